@@ -1,0 +1,109 @@
+using System;
+using System.Text;
+using System.Web;
+using System.Xml.Serialization;
+
+namespace Dranefen.FlickrServices
+{
+	#region class Utils - contains usefull methods
+	/// <summary>
+	/// Utility function to simplify repetitive code.
+	/// </summary>
+	internal sealed class Utils
+	{
+		#region Member variables
+		// Used to generate random strings
+		private static Random _Random = new Random(Environment.TickCount);
+		// Defines valid characters in output strings.
+		private static string _CharacterMap = "abcdefghijklmnopqrstuvwxyz";
+		// Defines Unix epoch starting point.
+		private static DateTime _EpochStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		/// <summary>
+		/// Defines cached item URL hash suffix.
+		/// </summary>
+		internal static string CacheFileSuffix = ".CacheItem.xml";
+		/// <summary>
+		/// Defines cached item file name prefix.
+		/// </summary>
+		internal static string CacheFilePrefix = ".ObjCache";
+		#endregion
+
+		#region Utility methods
+		/// <summary>
+		/// Encodes a string to be consumed by a URL with Uri escaping.
+		/// </summary>
+		/// <param name="s">String to be escaped.</param>
+		/// <returns>Uri escaped string.</returns>
+		internal static string UrlEncode(string s)
+		{
+			if (s == null) return null;
+			string result = HttpUtility.UrlEncode(s);
+			// HttpUtility.UrlEncode encodes spaces as '+'. They become "%20" here, so no '+' is
+			// left for the two replacements that follow.
+			result = result.Replace("+", "%20");
+			result = result.Replace("+", "-");
+			result = result.Replace("+", ".");
+			return result;
+		}
+		/// <summary>
+		/// Creates MD5 hash for the specified string.
+		/// </summary>
+		/// <param name="url">URL string to convert to MD5.</param>
+		/// <returns>String that contains converted MD5 hash.</returns>
+		internal static string GetUrlHash(string url)
+		{
+			System.Security.Cryptography.MD5CryptoServiceProvider MD5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+			// UTF-8 bytes are hashed, so the same URL always maps to the same key. A null url
+			// throws here.
+			byte[] data = Encoding.UTF8.GetBytes(url);
+			byte[] result = MD5.ComputeHash(data, 0, data.Length);
+			return BitConverter.ToString(result).Replace("-", string.Empty).ToLower();
+		}
+		/// <summary>
+		/// Converts string to integer.
+		/// </summary>
+		/// <param name="s">String to convert to integer.</param>
+		/// <returns>Integer value if convertable to integer otherwise 0.</returns>
+		internal static int StrToInt(string s)
+		{
+			int result = 0;
+			int.TryParse(s, out result);
+			return result;
+		}
+		/// <summary>
+		/// Generates random data string.
+		/// </summary>
+		/// <param name="size">Desired length.</param>
+		/// <returns>Random string.</returns>
+		internal static string GenerateUniqueString(int size)
+		{
+			char[] chars = new char[size];
+			// The lock is needed because System.Random is not thread-safe, and concurrent calls
+			// could corrupt its state.
+			lock (_Random)
+			{
+				for (int i = 0; i < size; ++i)
+				{
+					// Each character is one of 26 lowercase letters. A size of 16 gives 26^16
+					// possible strings, and a size of 0 gives an empty string.
+					char c = _CharacterMap[_Random.Next(_CharacterMap.Length)];
+					chars[i] = c;
+				}
+			}
+			return new string(chars);
+		}
+		/// <summary>
+		/// Converts DateTime to string.
+		/// </summary>
+		/// <param name="date">DateTime to convert to string.</param>
+		/// <returns>Formatted date string.</returns>
+		internal static string DateTimeToString(DateTime date)
+		{
+			// CacheFilePrefix is passed as the format string, so the output follows the custom
+			// date-format rules for those characters.
+			return date.ToString(CacheFilePrefix);
+		}
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,12 @@
+namespace Dranefen.General.Mail
+	{
+    #region NameSpaces
+
+
+	#endregion
+
+	/// <summary>
+	/// An enumeration holding all the methods for sending emails supported by this class.
+	/// </summary>
+	public enum EmailSendMethod { NotDefined, MAPI, SMTP }
+	}

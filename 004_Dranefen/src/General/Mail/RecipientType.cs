@@ -1,0 +1,12 @@
+namespace Dranefen.General.Mail
+	{
+    #region NameSpaces
+
+
+	#endregion
+
+	/// <summary>
+	/// A representation of an email message recipient's type.
+	/// </summary>
+	public enum RecipientType { NotDefined, To, CC, BCC }
+	}

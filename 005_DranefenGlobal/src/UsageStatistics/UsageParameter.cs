@@ -1,0 +1,79 @@
+namespace Dranefen.Global.UsageStatistics
+{
+	#region - Using directives -
+
+	#region .NET
+
+	#endregion
+
+	#endregion
+
+	#region - UsageParameter class -
+	/// <summary>
+	/// The representation of the description of a usage.
+	/// </summary>
+	public class UsageParameter
+	{
+		#region - Private fields -
+		/// <summary>
+		/// Name.
+		/// </summary>
+		private string ancName;
+		
+		/// <summary>
+		/// Value.
+		/// </summary>
+		private string ancValue;
+
+		#endregion
+
+		#region - Public properties -
+
+		#region - Name -
+		/// <summary>
+		/// Gets the name of the parameter.
+		/// </summary>
+		public string Name
+		{
+			get
+			{
+				return ancName;
+			}
+		}
+		
+		/// <summary>
+		/// Sets the name of the parameter.
+		/// </summary>
+		/// <param name="value"></param>
+		private void ancSetName(string value)
+		{
+			ancName = value;
+		}
+		#endregion
+
+		#region - Value -
+		/// <summary>
+		/// Gets the value of the parameter.
+		/// </summary>
+		public string Value
+		{
+			get
+			{
+				return ancValue;
+			}
+		}
+		
+		/// <summary>
+		/// Sets the value of the parameter.
+		/// </summary>
+		/// <param name="value"></param>
+		private void ancSetValue(string value)
+		{
+			ancValue = value;
+		}
+		#endregion
+
+		#endregion
+	}
+	#endregion
+}

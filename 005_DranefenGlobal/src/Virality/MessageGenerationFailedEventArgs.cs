@@ -1,0 +1,73 @@
+using System;
+
+namespace Dranefen.Global.Virality
+{
+	#region - MessageGenerationFailedEventArgs class -
+	/// <summary>
+	/// The messege generation failed event arguments.
+	/// </summary>
+	public class MessageGenerationFailedEventArgs : EventArgs
+	{
+		#region - Private fields -
+		/// <summary>
+		/// The code.
+		/// </summary>
+		private int ancCode;
+
+		/// <summary>
+		/// The error.
+		/// </summary>
+		private string ancError;
+		#endregion
+
+		#region - Public properties -
+
+		#region - Code -
+		/// <summary>
+		/// Gets the code.
+		/// </summary>
+		public int Code
+		{
+			get
+			{
+				return ancCode;
+			}
+		}
+		
+		/// <summary>
+		/// Sets the code.
+		/// </summary>
+		/// <param name="value"></param>
+		private void ancSetCode(int value)
+		{
+			ancCode = value;
+		}
+		#endregion
+
+		#region - Error -
+		/// <summary>
+		/// Gets the error.
+		/// </summary>
+		public string Error
+		{
+			get
+			{
+				return ancError;
+			}
+		}
+		
+		/// <summary>
+		/// Sets the error.
+		/// </summary>
+		/// <param name="value"></param>
+		private void ancSetError(string value)
+		{
+			ancError = value;
+		}
+		#endregion
+
+		#endregion
+	}
+
+	#endregion
+}

@@ -1,0 +1,168 @@
+/// <summary>
+///   A strongly-typed resource class, for looking up localized strings, etc.
+/// </summary>
+[global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+internal sealed class ImageResources2 {
+    
+    private static global::System.Resources.ResourceManager resourceMan;
+    
+    private static global::System.Globalization.CultureInfo resourceCulture;
+    
+    internal ImageResources2() {
+    }
+    
+    /// <summary>
+    ///   Returns the cached ResourceManager instance used by this class.
+    /// </summary>
+    internal static global::System.Resources.ResourceManager GetResourceManager() {
+        if (object.ReferenceEquals(resourceMan, null)) {
+            global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("VisionsAlbumCreator.Properties.Resources", typeof(ImageResources2).Assembly);
+            resourceMan = temp;
+        }
+        return resourceMan;
+    }
+    
+    /// <summary>
+    ///   Returns the culture used for all resource lookups of this class.
+    /// </summary>
+    internal static global::System.Globalization.CultureInfo GetResourceCulture() {
+        return resourceCulture;
+    }
+    
+    /// <summary>
+    ///   Overrides the current thread's CurrentUICulture property for all
+    ///   resource lookups using this strongly typed resource class.
+    /// </summary>
+    internal static void SetResourceCulture(global::System.Globalization.CultureInfo value) {
+        resourceCulture = value;
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource01() {
+        object obj = GetResourceManager().GetObject("backbutt", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource02() {
+        object obj = GetResourceManager().GetObject("BackIcon", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource03() {
+        object obj = GetResourceManager().GetObject("CloseBtn", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource04() {
+        object obj = GetResourceManager().GetObject("CreateAlbumIcon", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource05() {
+        object obj = GetResourceManager().GetObject("CreateAlbumIconDown", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource06() {
+        object obj = GetResourceManager().GetObject("CreateAlbumIconRollOver", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource07() {
+        object obj = GetResourceManager().GetObject("DefaultPhotoSetIcon", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource08() {
+        object obj = GetResourceManager().GetObject("DefaultPhotoSetMouseIcon", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource09() {
+        object obj = GetResourceManager().GetObject("FlickrLogoA", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource10() {
+        object obj = GetResourceManager().GetObject("FlickrLogoB", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource11() {
+        object obj = GetResourceManager().GetObject("PhotoSetsIcon", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource12() {
+        object obj = GetResourceManager().GetObject("PhotoSetNoPageIcon", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource13() {
+        object obj = GetResourceManager().GetObject("PhotoSetNoPageIconDown", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource14() {
+        object obj = GetResourceManager().GetObject("PhotoSetNoPageIconRollOver", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource15() {
+        object obj = GetResourceManager().GetObject("PhotoSetWithPageMouseOver", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+    
+    /// <summary>
+    ///   Looks up a localized resource of type System.Drawing.Bitmap.
+    /// </summary>
+    internal static System.Drawing.Bitmap GetBitmapResource16() {
+        object obj = GetResourceManager().GetObject("PhotoSetWithUrlDown", resourceCulture);
+        return ((System.Drawing.Bitmap)(obj));
+    }
+}
