@@ -82,6 +82,21 @@ namespace Dranefen.General
 		private Mutex m_Mutex;
 		private int m_RetryCount;
 
+		/// <summary>
+		/// A configuration named after its class.
+		/// </summary>
+		public Configuration()
+			: this(null, false, true, false)
+		{
+			m_ConfigurationName = GetType().Name;
+			LoadConfiguration();
+		}
+
+		public Configuration(string configurationName)
+			: this(configurationName, true, true, false)
+		{
+		}
+
 		public Configuration(string configurationName, bool tryLoading, bool autoSave, bool encrypt)
 		{
 			m_Parameters = new Parameters(this);
@@ -163,7 +178,7 @@ namespace Dranefen.General
 
 					// Deserialization does not know the owning configuration, so the link must be
 					// restored before change tracking is used.
-					m_Parameters.SetParameterChangeOwner(this);
+					m_Parameters.Internal_SetParent(this);
 					// Setting the properties during deserialization marks them as changed; this
 					// clears that so the loaded state counts as saved.
 					m_Parameters.SettingsChanged = false;
@@ -364,7 +379,7 @@ namespace Dranefen.General
 		{
 			// Builds a path such as <root>\.Config\Main.cfg for the name "Main", creating the
 			// folder when it is missing.
-			string path = String.Format(@"{0}\{1}.cfg", ms_RootPath, m_ConfigurationName);
+			string path = Path.Combine(ms_RootPath, m_ConfigurationName + ".cfg");
 			string pathOnly = Path.GetDirectoryName(path);
 
 			if (!Directory.Exists(pathOnly))

@@ -51,6 +51,8 @@ namespace Dranefen.General
 		{
 		ColorKeyTransparent,
 
-		ColorKeyOpaque
+		ColorKeyOpaque,
+
+		ColorTransparent = ColorKeyTransparent
 		} ;
 	}

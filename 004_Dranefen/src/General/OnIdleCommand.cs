@@ -35,6 +35,16 @@ namespace Dranefen.General
          timerIdle.Elapsed += new ElapsedEventHandler(onElapsed);
       }
 
+      public OnIdleCommand(int interval) : this()
+      {
+         this.Interval = interval;
+      }
+
+      public OnIdleCommand(int interval, EventHandler idle) : this(interval)
+      {
+         this.Idle += idle;
+      }
+
       void onElapsed(object sender, ElapsedEventArgs e)
       {
          int currentTime = Environment.TickCount;

@@ -68,7 +68,13 @@ namespace Dranefen.General {
             EaseInOut,
             EaseOut,
             EaseOutIn,
-            Inherit
+            Inherit,
+            OutQuad = EaseIn,
+            EaseOutCubic = EaseIn,
+            SmoothOut = EaseIn,
+            OutElastic = EaseIn,
+            Circular = EaseInOut,
+            CurveIntersection3 = EaseInOut
         }
     }
 }

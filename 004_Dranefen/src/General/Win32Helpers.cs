@@ -4,6 +4,7 @@ namespace Dranefen.General
     using System.Runtime.InteropServices;
     using System.Security.Permissions;
 
+#if false // Second copy: WIN32_FIND_DATA and FINDEX_* are built from NativeMethods.cs, whose field names callers use and whose FINDEX_SEARCH_OPS order is the one Windows uses.
     /// <summary>
     /// The layout and fixed string sizes must match the native find-data structure, or marshalling
     /// will read the fields at the wrong offsets.
@@ -53,6 +54,8 @@ namespace Dranefen.General
 
         FindExSearchLimitToDirectories
     }
+
+#endif
 
     /// <summary>Provides native file search functions.</summary>
     public class Win32Helpers

@@ -25,6 +25,7 @@ namespace Dranefen.Imaging
         private readonly int EXIF_SIGNED_CHAR_MAX = 65536;
         private readonly int EXIF_BYTE_MAX = 256;
         private readonly byte EXIF_UNSIGNED_BYTE_MAX = 127;
+        public const string TextFormat = "Tag 0x{0}";
         #endregion
 
         #region Constructor

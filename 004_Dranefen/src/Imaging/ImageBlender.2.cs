@@ -6,7 +6,6 @@ namespace Dranefen.Imaging
     using System.Drawing.Imaging;
     using System.Drawing.Drawing2D;
 
-    using Dranefen.Imaging.Factories;
     using Dranefen.General;
 
     #endregion

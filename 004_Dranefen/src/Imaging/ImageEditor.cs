@@ -17,6 +17,11 @@ namespace Dranefen.Imaging
 		protected Stream m_OpenedBitmap;
 
 		public ImageEditor(){}
+		public ImageEditor(string filename, bool validateImageData, bool readOnly){ LoadImage(filename, validateImageData, readOnly); }
+		public ImageEditor(string filename, bool validateImageData){ LoadImage(filename, validateImageData); }
+		public ImageEditor(string filename){ LoadImage(filename); }
+		public ImageEditor(Bitmap bitmap){ LoadImage(bitmap); }
+		public ImageEditor(Stream bitmapStream){ LoadImage(bitmapStream); }
 		
 		#region Loading
 		public void LoadImage(Stream bitmapStream)

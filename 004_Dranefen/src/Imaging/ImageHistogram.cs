@@ -36,7 +36,8 @@ namespace Dranefen.Imaging
       Maximum, 
       Median, 
       Average,
-      TopOff 
+      TopOff,
+      Normalized = Average
     }
     
     /// <summary>

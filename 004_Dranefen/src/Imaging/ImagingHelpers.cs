@@ -856,7 +856,7 @@ namespace Dranefen.Imaging
 		/// </summary>
 		/// <param name="bitmap"></param>
 		/// <param name="mask"></param>
-		public static void ApplyMask(Bitmap bitmap, Bitmap mask)
+		public static void ApplyMask(this Bitmap bitmap, Bitmap mask)
 		{
 			ApplyMask(bitmap, mask, new Rectangle(0, 0, bitmap.Width, bitmap.Height), Point.Empty);
 		}

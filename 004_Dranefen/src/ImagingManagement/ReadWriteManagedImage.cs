@@ -9,6 +9,11 @@ namespace Dranefen.ImagingManagement
 	/// </summary>
 	public sealed class ReadWriteManagedImage : ManagedImage 
 	{
+		public ReadWriteManagedImage(string imagePath, IImageConsumer consumer)
+			: base(consumer, imagePath, System.IO.FileAccess.ReadWrite, System.IO.FileShare.Read)
+		{
+		}
+
 		/// <summary>
 		/// Overriden to release the image of the first registered consumer (through TryReleaseImage and Release)
 		/// when more than one consumer is registered, before registering a new consumer.

@@ -26,6 +26,13 @@ namespace Dranefen.Thumbnails
 		public bool ProcessedNow;
 
 		/// <summary>
+		/// Creates an empty instance, filled by the XML reader of the thumbnails index.
+		/// </summary>
+		public ThumbnailData()
+		{
+		}
+
+		/// <summary>
 		///	Creates a new instance of the ThumbnailData class and initializes it with the sspecified properties
 		/// </summary>
 		/// <param name="fileInfo">The file for which the thumbnail data applies</param>
@@ -118,7 +125,7 @@ namespace Dranefen.Thumbnails
 					return m_ThumbnailsPath;
 				this.m_ThumbnailsPath = System.IO.Path.Combine(
 					ThumbnailsManager.ThumbnailsFolder,
-					string.Format("{0}{1}", GetHashCode(), string.Empty));
+					string.Format("{0}{1}", GetHashCode(), ThumbnailsManager.ThumbnailExtension));
 				return m_ThumbnailsPath;
 			}
 		}

@@ -166,9 +166,7 @@ namespace Dranefen.Thumbnails
 				{
 				// Now create the xml serializer and try to read the file from disk
 				xmlSerializer = new XmlSerializer(typeof(ThumbnailCollectionData));
-				// The folder path and file name are joined by plain concatenation, not
-				// Path.Combine.
-				var thumbFileInfo = new FileInfo(ThumbnailsFolder + DBFileName);
+				var thumbFileInfo = new FileInfo(Path.Combine(ThumbnailsFolder, DBFileName));
 
 				if (thumbFileInfo.Exists)
 					{
@@ -224,7 +222,7 @@ namespace Dranefen.Thumbnails
 				// Now create serializer and writer for writing the XML document to disk
 				xmlSerializer = new XmlSerializer(typeof(ThumbnailCollectionData));
 				// Passing false overwrites the index file instead of appending to it.
-				thumbFileStreamOut = new StreamWriter(ThumbnailsFolder + DBFileName, false);
+				thumbFileStreamOut = new StreamWriter(Path.Combine(ThumbnailsFolder, DBFileName), false);
 
 				// Only the serialization is locked, so other locked writes to the cache cannot
 				// change it while it is being written out.
@@ -262,7 +260,7 @@ namespace Dranefen.Thumbnails
 		public static ThumbnailData GetThumbnail(string imagePath, Size size, int frame)
 			{
 			// Create the hashcode
-			var hashCode = string.Format("{0}{1}{2}", imagePath, size, frame).GetHashCode();
+			var hashCode = string.Format("{0}|{1}|{2}", imagePath, size, frame).GetHashCode();
 
 			// Check if it already exists
 			if (!_thumbsData.Data.ContainsKey(hashCode))

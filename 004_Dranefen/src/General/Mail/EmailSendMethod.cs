@@ -8,5 +8,5 @@ namespace Dranefen.General.Mail
 	/// <summary>
 	/// An enumeration holding all the methods for sending emails supported by this class.
 	/// </summary>
-	public enum EmailSendMethod { NotDefined, MAPI, SMTP }
+	public enum EmailSendMethod { NotDefined, MAPI, SMTP, Mapi = MAPI, EmailClient = MAPI, Smtp = SMTP, UseCustomSmtpServer = SMTP }
 	}

@@ -8,5 +8,5 @@ namespace Dranefen.General.Mail
 	/// <summary>
 	/// A representation of an email message recipient's type.
 	/// </summary>
-	public enum RecipientType { NotDefined, To, CC, BCC }
+	public enum RecipientType { NotDefined, To, CC, BCC, Cc = CC, Bcc = BCC }
 	}

@@ -27,6 +27,13 @@ namespace Dranefen.General.Mail
         public SmtpCredentials Credentials;
 
         /// <summary>
+        /// Creates an empty instance, filled by XmlSerializer.
+        /// </summary>
+        public SmtpAccount()
+        {
+        }
+
+        /// <summary>
         /// ReplyTo is not set here and stays null until assigned.
         /// </summary>
         public SmtpAccount(String name, SmtpEmail email, SmtpServer server, SmtpCredentials credentials)

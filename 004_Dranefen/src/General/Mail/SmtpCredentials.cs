@@ -26,6 +26,13 @@ namespace Dranefen.General.Mail
             set { m_SecuredPassword = Cryptography.StringToSecureString(value); }
         }
 
+        /// <summary>
+        /// Creates an empty instance, filled by XmlSerializer.
+        /// </summary>
+        public SmtpCredentials()
+        {
+        }
+
         public SmtpCredentials(String username, String password, String domain)
         {
             UserName = username;

@@ -13,6 +13,13 @@ namespace Dranefen.General.Mail
         [XmlElement("address")]
         public String Address;
 
+        /// <summary>
+        /// Creates an empty instance, filled by XmlSerializer.
+        /// </summary>
+        public SmtpEmail()
+        {
+        }
+
         public SmtpEmail(String address, String displayName)
         {
             Address = address;

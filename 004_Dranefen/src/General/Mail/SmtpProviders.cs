@@ -49,6 +49,13 @@ namespace Dranefen.General.Mail
         public SmtpServer Configuration;
 
         /// <summary>
+        /// Creates an empty instance, filled by XmlSerializer.
+        /// </summary>
+        public SmtpProvider()
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the SmtpProvider class.
         /// </summary>
         /// <param name="name">The label name of the service provider.</param>

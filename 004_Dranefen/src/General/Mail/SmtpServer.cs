@@ -28,6 +28,13 @@ namespace Dranefen.General.Mail
 		public bool UseSSL;
 
 		/// <summary>
+		/// Creates an empty instance, filled by XmlSerializer.
+		/// </summary>
+		public SmtpServer()
+		{
+		}
+
+		/// <summary>
 		/// Initializes a new instance of the SmtpServer class.
 		/// </summary>
 		/// <param name="host">The IP address or hostname of the SMTP server.</param>

@@ -22,6 +22,16 @@ namespace Dranefen.General.Threading
         /// When used, the thread is messaged of its cancellation and allowed 
         /// to cancel itself before termination.
         /// </summary>
-        Soft
+        Soft,
+
+        /// <summary>
+        /// Same as <see cref="Aggresive" />.
+        /// </summary>
+        AbortAllThreads = Aggresive,
+
+        /// <summary>
+        /// Same as <see cref="Aggresive" />.
+        /// </summary>
+        Abort = Aggresive
         }
     }

@@ -40,6 +40,10 @@ namespace Dranefen.General.Threading {
     /// under thisLock.
     /// </summary>
     public sealed class ThreadQueueManager {
+        public ThreadQueueManager(int maximumRunningThreads) : this(maximumRunningThreads, 0) { }
+
+        public ThreadQueueManager(int maximumRunningThreads, int QueueLength) : this(maximumRunningThreads, QueueLength, true) { }
+
         public ThreadQueueManager(int maximumRunningThreads, int QueueLength, bool autoThreadStart) {
             // Establish the Maximum Allowable Running Threads
             this.maximumRunningThreads = maximumRunningThreads;
@@ -153,6 +157,10 @@ namespace Dranefen.General.Threading {
 
 
 
+
+        public void Abort() {
+            Abort(AbortMethods.Aggresive);
+        }
 
         public void Abort(AbortMethods abortMethod) {
             Abort(abortMethod, false, 0);

@@ -29,6 +29,12 @@ namespace Dranefen.General.Web
         /// Lets a plain string be passed where a PosterParameter is expected, giving a value with
         /// no content type.
         /// </summary>
+        public PosterParameter(string value, string contentType)
+        {
+            this.Value = value;
+            this.ContentType = contentType;
+        }
+
         public static implicit operator PosterParameter(string value)
         {
             return new PosterParameter(value, null);
@@ -128,6 +134,16 @@ namespace Dranefen.General.Web
         /// <param name="contentType">Content type.</param>
         /// <param name="timeout">Timeout in milliseconds, zero means no timeout.</param>
         /// <param name="parameters">List of parameter names and values to be posted.</param>
+        public WebDataPoster(string pageUrl)
+            : this(pageUrl, 30000)
+        {
+        }
+
+        public WebDataPoster(string pageUrl, int timeout)
+            : this(pageUrl, "multipart/form-data", timeout)
+        {
+        }
+
         public WebDataPoster(string pageUrl, string contentType, int timeout, params string[] parameters)
         {
             this.contentType = contentType;
@@ -434,6 +450,8 @@ namespace Dranefen.General.Web
         /// <summary>Returned when <see cref="WebDataPoster.AddParameter(string, string)"/> is called and there is already a parameter with the same name.</summary>
         public partial class ParameterNameExistsException : ParameterException
         {
+            public ParameterNameExistsException(string parameterName) : base(parameterName) { }
+
             public override string Message
             {
                 get
@@ -446,6 +464,8 @@ namespace Dranefen.General.Web
         /// <summary>Returned when <see cref="WebDataPoster.RemoveParameter"/> is called and there is no parameter with the given name.</summary>
         public partial class ParameterNameNotExistsException : ParameterException
         {
+            public ParameterNameNotExistsException(string parameterName) : base(parameterName) { }
+
             public override string Message
             {
                 get
