@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
+using Dranefen.Imaging;
 
 namespace Dranefen.GUI
 {

@@ -29,7 +29,7 @@ namespace Dranefen.GUI
         public AdvancedColorPicker()
         {
             InitializeComponent();
-            TransparentBackground = new TextureBrush(Skin.TransparentField);
+            TransparentBackground = new TextureBrush(Skin.Skin.TransparentField);
         }
         #endregion
 

@@ -1426,8 +1426,8 @@ namespace Dranefen.GUI
             {
                 return;
             }
-            General.Memory.DisposeObject(this.pageShadow);
-            General.Memory.DisposeObject(this.pageShadowSq);
+            Dranefen.General.Memory.DisposeObject(this.pageShadow);
+            Dranefen.General.Memory.DisposeObject(this.pageShadowSq);
             this.pageShadow = null;
             this.pageShadowSq = null;
             // No shadows are built for images smaller than the shadow offset in either dimension.
@@ -1556,7 +1556,7 @@ namespace Dranefen.GUI
         {
             if (this.image != null)
             {
-                General.Memory.DisposeObject(this.imageTracker);
+                Dranefen.General.Memory.DisposeObject(this.imageTracker);
                 Size imgSize;
                 float ratio;
 
@@ -2061,7 +2061,7 @@ namespace Dranefen.GUI
 
         private void setBackground()
         {
-            General.Memory.DisposeObject(this.backgroundBrush);
+            Dranefen.General.Memory.DisposeObject(this.backgroundBrush);
 
             try
             {
@@ -2280,7 +2280,7 @@ namespace Dranefen.GUI
                 {
                     ss.Path.Transform(m);
                 }
-                General.Memory.DisposeObject(this.selectionBeforeTransform);
+                Dranefen.General.Memory.DisposeObject(this.selectionBeforeTransform);
                 selectionChangedFlag = true;
             }
 
@@ -2864,29 +2864,29 @@ namespace Dranefen.GUI
         {
             if (disposing)
             {
-                General.Memory.DisposeObject(this.imageTracker);
-                General.Memory.DisposeObject(this.bgTracker);
-                General.Memory.DisposeObject(this.selectionPen);
+                Dranefen.General.Memory.DisposeObject(this.imageTracker);
+                Dranefen.General.Memory.DisposeObject(this.bgTracker);
+                Dranefen.General.Memory.DisposeObject(this.selectionPen);
 
-                General.Memory.DisposeObject(this.selectionBrush);
+                Dranefen.General.Memory.DisposeObject(this.selectionBrush);
 
-                General.Memory.DisposeObject(this.selectionClip);
-                General.Memory.DisposeObject(this.invSelectionClip);
-                General.Memory.DisposeObject(this.selectionPath);
+                Dranefen.General.Memory.DisposeObject(this.selectionClip);
+                Dranefen.General.Memory.DisposeObject(this.invSelectionClip);
+                Dranefen.General.Memory.DisposeObject(this.selectionPath);
 
-                General.Memory.DisposeObject(this.selection);
+                Dranefen.General.Memory.DisposeObject(this.selection);
 
-                General.Memory.DisposeObject(this.selectionTimer);
-                General.Memory.DisposeObject(this.selectionPath);
-                General.Memory.DisposeObject(this.pageShadowSq);
-                General.Memory.DisposeObject(this.pageShadow);
+                Dranefen.General.Memory.DisposeObject(this.selectionTimer);
+                Dranefen.General.Memory.DisposeObject(this.selectionPath);
+                Dranefen.General.Memory.DisposeObject(this.pageShadowSq);
+                Dranefen.General.Memory.DisposeObject(this.pageShadow);
 
-                General.Memory.DisposeObject(this.boundingBoxBrush1);
-                General.Memory.DisposeObject(this.boundingBoxBrush2);
-                General.Memory.DisposeObject(this.boundingBoxPen1);
-                General.Memory.DisposeObject(this.boundingBoxPen2);
+                Dranefen.General.Memory.DisposeObject(this.boundingBoxBrush1);
+                Dranefen.General.Memory.DisposeObject(this.boundingBoxBrush2);
+                Dranefen.General.Memory.DisposeObject(this.boundingBoxPen1);
+                Dranefen.General.Memory.DisposeObject(this.boundingBoxPen2);
 
-                General.Memory.DisposeObject(this.backgroundBrush);
+                Dranefen.General.Memory.DisposeObject(this.backgroundBrush);
 
                 // The image is cleared under the same lock that drawing code takes.
                 lock (ImageLockObject)
@@ -3093,7 +3093,7 @@ namespace Dranefen.GUI
 
         public void SetResampledImage()
         {
-            General.Memory.DisposeObject(this.ResampledImage);
+            Dranefen.General.Memory.DisposeObject(this.ResampledImage);
             // Only zoom below 100% uses a pre-scaled copy. At higher zoom PaintImage scales the
             // original directly.
             if ((this.image == null) || (Zoom >= 1))

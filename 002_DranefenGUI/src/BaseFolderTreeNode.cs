@@ -131,7 +131,7 @@ namespace Dranefen.GUI
 			lock (this) {
 				// Remove this node from its parent (only if it's a child node)
 				if (this is ChildFolderTreeNode) {
-					((this as ChildFolderTreeNode).Parent as BaseFolderTreeNode).ChildNodes.Remove(this as ChildFolderTreeNode);
+					((this as ChildFolderTreeNode).GetParentFolder() as BaseFolderTreeNode).ChildNodes.Remove(this as ChildFolderTreeNode);
 				}
 
 				// Remove all children if requested
@@ -216,7 +216,7 @@ namespace Dranefen.GUI
 			// Enumerate each sub folder and create tree node for it
 			foreach (string subFolder in FolderData.SubFolders) {
 				// Create child node
-				RootFolderTreeNode root = (currentParent is RootFolderTreeNode) ? (currentParent as RootFolderTreeNode) : ((currentParent as ChildFolderTreeNode).TopParent as RootFolderTreeNode);
+				RootFolderTreeNode root = (currentParent is RootFolderTreeNode) ? (currentParent as RootFolderTreeNode) : ((currentParent as ChildFolderTreeNode).GetRootFolder() as RootFolderTreeNode);
 				// When a folder without files is skipped, its own sub folders are created with the
 				// same currentParent, so they attach to the nearest kept ancestor and the tree
 				// skips that level. The root is found either directly or through TopParent, and

@@ -649,14 +649,7 @@ namespace Dranefen.GUI {
 
 		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
 		{
-			switch (specified) {
-				case BoundsSpecified.Size:
-					// Only a call that specifies exactly Size reaches the base, and it passes the
-					// current width and height. Every other BoundsSpecified combination is dropped
-					// here.
-					base.SetBoundsCore(x, y, this.Width, this.Height, specified);
-					break;
-			}
+			base.SetBoundsCore(x, y, width, height, specified);
 		}
 
 		/// <summary>

@@ -43,7 +43,7 @@ namespace Dranefen.GUI
 		{
 			// ReSharper disable DoNotCallOverridableMethodsInConstructor
 			panelImageBorder = new Panel();
-			imageBox = new PictureBox();
+			imageBox = new System.Windows.Forms.PictureBox();
 			checkBoxImageName = new CheckBox();
 			panelImageBorder.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(imageBox)).BeginInit();
@@ -243,7 +243,7 @@ namespace Dranefen.GUI
 		private IContainer components;
 		private CheckBox checkBoxImageName;
 		private Panel panelImageBorder;
-		private PictureBox imageBox;
+		private System.Windows.Forms.PictureBox imageBox;
 		private ThumbnailFitTypes wrapMode = ThumbnailFitTypes.ClipCenter;
 		private Color imageBorderColor = Color.LightGray;
 		private Color hoverImageBorderColor = SystemColors.Highlight;

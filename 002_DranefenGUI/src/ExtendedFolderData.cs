@@ -20,6 +20,14 @@ namespace Dranefen.GUI
 
 		private bool isExpanded;
 
+		public ExtendedFolderData()
+		{
+		}
+
+		public ExtendedFolderData(string path, string[] patterns) : base(path, patterns)
+		{
+		}
+
 		public bool IsExpanded
 		{
 			get

@@ -56,7 +56,7 @@ namespace Dranefen.GUI
 			FolderTreeView view = this.TreeView as FolderTreeView;
 			// Answers the request from the tree view's shared folder cache, keyed by path and
 			// patterns.
-			e.FolderData = view.GetFoldersCollection().GetFolderData(e.Node.Path, e.Node.Patterns);
+			e.FolderData = view.GetFoldersCollection().GetFolder(e.Node.Path, e.Node.Patterns);
 		}
 
 		private void _logicalNode_FolderTreeNode_NodeCompletedLoadingChildren(object sender, TreeNodeEventArgs e)
@@ -83,7 +83,7 @@ namespace Dranefen.GUI
 			// Setting this flag is what allows RefreshImages to start building mosaics for this
 			// node.
 			_hasLoadedImage = true;
-			this.ReDrawNode(false);
+			this.Refresh(false);
 		}
 
 		private void _logicalNode_FolderTreeNode_NodeStartedLoadingChildren(object sender, TreeNodeEventArgs e)
@@ -152,14 +152,14 @@ namespace Dranefen.GUI
 		/// </summary>
 		private void RefreshNodeImpl(bool user)
 		{
-			if (user) { this._logicalNode.RefreshNode(); }
+			if (user) { this._logicalNode.RefreshTreeData(); }
 			_loadedSmall = false;
 			_loadedMedium = false;
 			_loadedLarge = false;
 			_smallImage = null;
 			_mediumImage = null;
 			_largeImage = null;
-			this.ReDrawNode(false);
+			this.Refresh(false);
 		}
 
 		/// <summary>

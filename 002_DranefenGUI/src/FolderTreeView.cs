@@ -5,8 +5,6 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using Dranefen.General;
-using Dranefen.General.Controls.Browser.Folders;
-using Dranefen.General.Threaded;
 using Dranefen.General.Threading;
 using Dranefen.Skin;
 using Dranefen.Thumbnails;
@@ -48,7 +46,7 @@ namespace Dranefen.GUI
 					if (node.LogicalNode.LoadingState != NodeLoadingState.Full &&
 						node.LogicalNode is ChildFolderTreeNode)
 					{
-						(node.LogicalNode as ChildFolderTreeNode).LoadChildren();
+						(node.LogicalNode as ChildFolderTreeNode).PerformChildCreation();
 					}
 				}
 			};
@@ -224,7 +222,7 @@ namespace Dranefen.GUI
 						Size thumbSize = new Size(imageSize.Width / multiplier, imageSize.Height / multiplier);
 						// Thumbnails are fetched at a fixed 128 by 128 and then scaled down to the
 						// cell size when drawn.
-						ThumbnailCreationResult tcs = ThumbnailsManager.GetThumbnail(Files[i], new Size(128, 128));
+						ThumbnailData tcs = ThumbnailsManager.GetThumbnail(Files[i], new Size(128, 128));
 						string thumbnailPath = tcs.ThumbnailPath;
 						Point thumbLocation = new Point(i % multiplier * thumbSize.Width + imagePadding,
 													   i / multiplier * thumbSize.Height + imagePadding);
@@ -276,7 +274,7 @@ namespace Dranefen.GUI
 			// Cleared even when nothing was loaded, so RefreshImages can enqueue this node again
 			// later.
 			node._isLoadingImages = false;
-			node.ReDrawNode(false);
+			node.Refresh(false);
 		}
 
 		private void RefreshImages(FolderTreeNode node)
@@ -433,12 +431,12 @@ namespace Dranefen.GUI
 
 		public void FlushCacheChanges()
 		{
-			this._cache.FlushChanges();
+			this._cache.Done();
 		}
 
 		public void CompactCacheFolder()
 		{
-			this._cache.Compact();
+			this._cache.ClearRedundant();
 		}
 
 		public event EventHandler<RootNodeLoadingFailedEventArgs> RootsFailedToLoad

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace Dranefen.GUI
 {
     [System.ComponentModel.ToolboxItem(false)]
-    internal sealed class FormMessageOkCancel : SkinnedForm, o
+    internal sealed class FormMessageOkCancel : SkinnedForm
     {
         #region Designer Part
 
@@ -975,19 +975,5 @@ namespace Dranefen.GUI
         }
 
         #endregion
-
-        /// <summary>
-        /// The standard WinForms DialogResult is discarded, because the handlers record their own
-        /// extended result in _DialogResult.
-        /// </summary>
-        void o.__n7d3901fc887fa56e270e2b7e(IWin32Window _IWin32Window)
-        {
-            System.Windows.Forms.DialogResult _sysDialr = base.ShowDialog(_IWin32Window);
-        }
-
-        bool o.__nbbd874a7456b47c98640590c()
-        {
-            return this.InvokeRequired;
-        }
     }
 }

@@ -194,7 +194,7 @@ namespace Dranefen.GUI
                     // when its extension is in the supported list.
                     foreach (string entry in (string[])dragArgs.Data.GetData(DataFormats.FileDrop))
                     {						
-						np = Extensions.GetSupportedImageFilesExtensions(true, string.Empty);
+						np = Extensions.GetSupportedImageFilesExtensions("*.", string.Empty);
 
 						List<string> filesList = Files.ListFilesRaw(entry, np, System.IO.SearchOption.TopDirectoryOnly);
 						
@@ -206,7 +206,7 @@ namespace Dranefen.GUI
 						{
 							FileInfo fi = new FileInfo(entry);
 
-							if (Array.IndexOf(np, "." + fi.Extension.ToLower()) >= 0)
+							if (Array.IndexOf(np, "*" + fi.Extension.ToLower()) >= 0)
 							{
 								list.Add(entry);
 							}
@@ -221,7 +221,7 @@ namespace Dranefen.GUI
                     // are not walked.
                     foreach (FolderTreeNode entry in e.Collection)
                     {
-						list.AddRange(Files.ListFilesRaw(entry.LogicalNode.Path, Extensions.GetSupportedImageFilesExtensions(true, string.Empty), System.IO.SearchOption.TopDirectoryOnly));
+						list.AddRange(Files.ListFilesRaw(entry.LogicalNode.Path, Extensions.GetSupportedImageFilesExtensions("*.", string.Empty), System.IO.SearchOption.TopDirectoryOnly));
 					}
                 }
             } return list;

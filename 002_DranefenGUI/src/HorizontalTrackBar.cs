@@ -208,10 +208,7 @@ namespace Dranefen.GUI
 						        {
 							        case ControlButtonPositions.Near:
 								        Point ptRFar = new Point(nRulerPos, this.ClientRectangle.Height - nTickTextHeight);
-								        // The shadow is drawn when ShadowEnabled is not true,
-								        // which is the reverse of what the name suggests. Keep
-								        // this in step with the other two cases.
-								        if (this.ShadowEnabled != true)
+								        if (this.ShadowEnabled == ExpandedBoolean.True)
 								        {
 									        g.DrawString(nTickText, this.Font, new SolidBrush(this.ShadowColor), Point.Add(ptRFar, new Size(this.ShadowOffset)));
 								        }
@@ -221,7 +218,7 @@ namespace Dranefen.GUI
 								        Point ptRNear = new Point(nRulerPos, 0);
 								        Point ptRFar2 = new Point(nRulerPos, this.ClientRectangle.Height - nTickTextHeight);
 
-								        if (this.ShadowEnabled != true)
+								        if (this.ShadowEnabled == ExpandedBoolean.True)
 								        {
 									        g.DrawString(nTickText, this.Font, new SolidBrush(this.ShadowColor), Point.Add(ptRNear, new Size(this.ShadowOffset)));
 									        g.DrawString(nTickText, this.Font, new SolidBrush(this.ShadowColor), Point.Add(ptRFar2, new Size(this.ShadowOffset)));
@@ -232,7 +229,7 @@ namespace Dranefen.GUI
 								        break;
 							        case ControlButtonPositions.Far:
 								        Point ptRnear = new Point(nRulerPos, pRulerStartEnd.X);
-								        if (this.ShadowEnabled != true)
+								        if (this.ShadowEnabled == ExpandedBoolean.True)
 								        {
 									        g.DrawString(nTickText, this.Font, new SolidBrush(this.ShadowColor), Point.Add(ptRnear, new Size(this.ShadowOffset)));
 								        }

@@ -143,7 +143,7 @@ namespace Dranefen.GUI
                     {
                         if (this.Parent is TabbedPanelsHost)
                         {
-                            ((TabbedPanelsHost)(this.Parent)).InvalidateTab(this);
+                            ((TabbedPanelsHost)(this.Parent)).ApplyForeColor(this);
                         }
                     }
                 }

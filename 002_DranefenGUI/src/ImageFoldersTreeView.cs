@@ -409,7 +409,7 @@ namespace Dranefen.GUI
             }
         }
 
-        Color baseColor = SkinDesign.DefaultBasicBaseColor;
+        Color baseColor = new ChameleonForm.SkinDesignStructure().BasicBaseColor;
         Color customBaseColor;
         SkinType baseColorType = SkinType.Inherit;
 
@@ -1865,6 +1865,34 @@ namespace Dranefen.GUI
         #endregion
 
         #region Constructors
+
+        /// <summary>
+        /// Creates an empty tree view. LoadState must be called before folders are added.
+        /// </summary>
+        public ImageFoldersTreeView()
+        {
+            ControlInitialization();
+
+            root = new ImagesFolderNode(this);
+            selection = new ImagesFolderNodeSelectionList();
+            loadingSubfoldersSuspendTime = 1000;
+            QueueManager = new ThreadQueueManager(1);
+
+            stylePreferences = new StylePreferencesStructure(this);
+            stylePreferences.MatchStyles();
+
+            vScroll = new System.Windows.Forms.VScrollBar();
+            hScroll = new System.Windows.Forms.HScrollBar();
+            SetUpScroll();
+
+            searchField = new SimplePanel();
+            searchFieldLabel = new Label();
+            searchFieldTextBox = new TextBox();
+            searchDownButton = new Button();
+            searchUpButton = new Button();
+            closeSearchUIButton = new IconButton();
+            InitializeSearchField();
+        }
         
         private void ControlInitialization()
         {
@@ -2254,6 +2282,13 @@ namespace Dranefen.GUI
             internal string name;
             internal int picturesCount;
             internal string[] pictures;
+
+            /// <summary>
+            /// Used by the XML serializer; ReadXml fills the fields.
+            /// </summary>
+            public CachedFolderData()
+            {
+            }
 
             public CachedFolderData(string name, string[] searchPatterns)
             {

@@ -8,7 +8,6 @@ using System.Xml;
 using Dranefen.GUI.Design;
 using Dranefen.GUI.Editors;
 using Dranefen.General;
-using Dranefen.General.Localization;
 
 namespace Dranefen.GUI
 {
@@ -546,76 +545,76 @@ namespace Dranefen.GUI
             {
                 switch (current.Name)
                 {
-                    case nameof_XmlTags__Arrows:
+                    case "Arrows":
                         {
                             ReadArrowsData(current);
                             break;
                         }
-                    case nameof_XmlTags__CheckBoxes:
+                    case "CheckBoxes":
                         {
                             ReadCheckBoxData(current);
                             break;
                         }
-                    case nameof_XmlTags__CloseInterval:
+                    case "CloseInterval":
                         {
                             // int.Parse throws on text that is not a plain integer, so a malformed
                             // skin value stops the whole read.
                             internalCloseInterval = int.Parse(current.InnerText);
                             break;
                         }
-                    case nameof_XmlTags__OpenOnHover:
+                    case "OpenOnHover":
                         {
-                            // Any text other than bool_False turns hovering on, including empty or
+                            // Any text other than "false" turns hovering on, including empty or
                             // misspelled text.
-                            this.internalOpenOnHover = (current.InnerText == bool_False) ? ExpandedBoolean.False : ExpandedBoolean.True;
+                            this.internalOpenOnHover = (current.InnerText == "false") ? ExpandedBoolean.False : ExpandedBoolean.True;
                             break;
                         }
-                    case nameof_XmlTags__BetweenSpacing:
+                    case "BetweenSpacing":
                         {
                             internalFirstLevelBetweenSpacing = int.Parse(current.InnerText);
                             break;
                         }
-                    case nameof_XmlTags__ItemWidth:
+                    case "ItemWidth":
                         {
                             internalItemWidth = int.Parse(current.InnerText);
                             break;
                         }
-                    case nameof_XmlTags__ItemsLayoutStyle:
+                    case "ItemsLayoutStyle":
                         {
                             switch (current.InnerText)
                             {
-                                case nameof_XmlTags__Top: { internalItemsLayoutStyle = LayoutStyles.Top; break; }
-                                case nameof_XmlTags__Bottom: { internalItemsLayoutStyle = LayoutStyles.Bottom; break; }
-                                case nameof_XmlTags__Left: { internalItemsLayoutStyle = LayoutStyles.Left; break; }
-                                case nameof_XmlTags__Right: { internalItemsLayoutStyle = LayoutStyles.Right; break; }
+                                case "Top": { internalItemsLayoutStyle = LayoutStyles.Top; break; }
+                                case "Bottom": { internalItemsLayoutStyle = LayoutStyles.Bottom; break; }
+                                case "Left": { internalItemsLayoutStyle = LayoutStyles.Left; break; }
+                                case "Right": { internalItemsLayoutStyle = LayoutStyles.Right; break; }
                                 // Unknown layout text falls back to Top rather than failing.
                                 default: { internalItemsLayoutStyle = LayoutStyles.Top; break; }
                             }
                             break;
                         }
-                    case nameof_XmlTags__MenuItemDefaultSkin:
+                    case "MenuItemDefaultSkin":
                         {
                             menuItemDefaultSkinPath = current.InnerText;
                             break;
                         }
-                    case nameof_XmlTags__FirstLevelItemDefaultSkin:
+                    case "FirstLevelItemDefaultSkin":
                         {
                             firstLevelDefaultSkinPath = current.InnerText;
                             break;
                         }
-                    case nameof_XmlTags__PanelDefaultSkin:
+                    case "PanelDefaultSkin":
                         {
                             panelDefaultSkinPath = current.InnerText;
                             break;
                         }
-                    case nameof_XmlTags__ItemMargin:
+                    case "ItemMargin":
                         {
                             ReadMarginData(current);
                             break;
                         }
                     // The first-level layout images go into MenuItemSkin, and the current normal
                     // image is saved so HandleSkinStuff can switch back to it.
-                    case nameof_XmlTags__FirstLevelItemsLayout:
+                    case "FirstLevelItemsLayout":
                         {
                             ReadImageBitmapData(current, MenuItemSkin);
 
@@ -632,7 +631,7 @@ namespace Dranefen.GUI
             {
                 switch (mirCurrent.Name)
                 {
-                    case (nameof_XmlTags__Up):
+                    case ("Up"):
                         {
                             // Each image is cut out of the skin bitmap with the rectangle given in
                             // the tag text. The menu owns the cut images and disposes of them in
@@ -640,17 +639,17 @@ namespace Dranefen.GUI
                             this.Arrow.Up = CropImage(CurrentStructure.SkinBitmap, Conversions.ParseRectangle(mirCurrent.InnerText), new Point(0, 0));
                             break;
                         }
-                    case (nameof_XmlTags__Down):
+                    case ("Down"):
                         {
                             this.Arrow.Down = CropImage(CurrentStructure.SkinBitmap, Conversions.ParseRectangle(mirCurrent.InnerText), new Point(0, 0));
                             break;
                         }
-                    case (nameof_XmlTags__Left):
+                    case ("Left"):
                         {
                             this.Arrow.Left = CropImage(CurrentStructure.SkinBitmap, Conversions.ParseRectangle(mirCurrent.InnerText), new Point(0, 0));
                             break;
                         }
-                    case (nameof_XmlTags__Right):
+                    case ("Right"):
                         {
                             this.Arrow.Right = CropImage(CurrentStructure.SkinBitmap, Conversions.ParseRectangle(mirCurrent.InnerText), new Point(0, 0));
                             break;
@@ -665,12 +664,12 @@ namespace Dranefen.GUI
             {
                 switch (mirCurrent.Name)
                 {
-                    case (nameof_XmlTags__Checked):
+                    case ("Checked"):
                         {
                             this.CheckBox.Checked = CropImage(CurrentStructure.SkinBitmap, Conversions.ParseRectangle(mirCurrent.InnerText), new Point(0, 0));
                             break;
                         }
-                    case (nameof_XmlTags__Unchecked):
+                    case ("Unchecked"):
                         {
                             this.CheckBox.Unchecked = CropImage(CurrentStructure.SkinBitmap, Conversions.ParseRectangle(mirCurrent.InnerText), new Point(0, 0));
                             break;
@@ -685,14 +684,14 @@ namespace Dranefen.GUI
             {
                 switch (mirCurrent.Name)
                 {
-                    case (nameof_XmlTags__Top): { internalSpacingVertical = int.Parse(mirCurrent.InnerText); break; }
-                    case (nameof_XmlTags__Between): { internalSpacingBetween = int.Parse(mirCurrent.InnerText); break; }
-                    case (nameof_XmlTags__Left): { internalSpacingLeft = int.Parse(mirCurrent.InnerText); break; }
-                    case (nameof_XmlTags__Right): { internalSpacingRight = int.Parse(mirCurrent.InnerText); break; }
+                    case ("Top"): { internalSpacingVertical = int.Parse(mirCurrent.InnerText); break; }
+                    case ("Between"): { internalSpacingBetween = int.Parse(mirCurrent.InnerText); break; }
+                    case ("Left"): { internalSpacingLeft = int.Parse(mirCurrent.InnerText); break; }
+                    case ("Right"): { internalSpacingRight = int.Parse(mirCurrent.InnerText); break; }
                     // Inside the margin block, the between-spacing tag sets the group spacing.
                     // This differs from the same tag at the top level, which sets the spacing
                     // between first-level items.
-                    case (nameof_XmlTags__BetweenSpacing): { internalGroupSpacing = int.Parse(mirCurrent.InnerText); break; }
+                    case ("BetweenSpacing"): { internalGroupSpacing = int.Parse(mirCurrent.InnerText); break; }
                 }
             }
         }

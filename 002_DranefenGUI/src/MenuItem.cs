@@ -844,25 +844,25 @@ namespace Dranefen.GUI
 
                         case Menu.LayoutStyles.Top:
 
-                            location.Width	-=	this.Menu.Pushers.Down.Width;
+                            location.Width	-=	this.Menu.Arrow.Down.Width;
                             break;
 
                         case Menu.LayoutStyles.Bottom:
 
-                            location.Width	-=	this.Menu.Pushers.Up.Width;
+                            location.Width	-=	this.Menu.Arrow.Up.Width;
                             break;
 
                         case Menu.LayoutStyles.Left:
 
-                            location.Width	-=	this.Menu.Pushers.Right.Width;
+                            location.Width	-=	this.Menu.Arrow.Right.Width;
                             break;
 
                         default:
 
                             // In the Right layout the arrow is drawn at the left edge, so the text
                             // rectangle moves right as well as getting narrower.
-                            location.X		+=	this.Menu.Pushers.Left.Width;
-                            location.Width	-=	this.Menu.Pushers.Left.Width;
+                            location.X		+=	this.Menu.Arrow.Left.Width;
+                            location.Width	-=	this.Menu.Arrow.Left.Width;
                             break;
                     }
                 }
@@ -897,7 +897,7 @@ namespace Dranefen.GUI
                     &&	this.ParentMenuItem.ShowCheckMargin	)
                 {
 
-                    Bitmap	checkbox	=	this.Checked ? this.Menu.CheckboxImages.Checked : this.Menu.CheckboxImages.Unchecked;
+                    Bitmap	checkbox	=	this.Checked ? this.Menu.CheckBox.Checked : this.Menu.CheckBox.Unchecked;
 
                     // The check box takes a column at the left of the item, so the text area is
                     // shifted right by its width. Whether the column is shown is decided by the
@@ -942,32 +942,32 @@ namespace Dranefen.GUI
         						// open sideways and use the right arrow.
         						if ( this.Parent is Menu )
         						{
-        						b = this.Menu.Pushers.Down;
+        						b = this.Menu.Arrow.Down;
         						break;
         						}
         	 					 
-        	 					 b = this.Menu.Pushers.Right;
+        	 					 b = this.Menu.Arrow.Right;
         						break;
         	
         	case Menu.LayoutStyles.Bottom:
         	
         						if ( this.Parent is Menu )
         						{
-        						b = this.Menu.Pushers.Up;
+        						b = this.Menu.Arrow.Up;
         						break;
         						}
         						
-                                b = this.Menu.Pushers.Right;
+                                b = this.Menu.Arrow.Right;
         						break;	
         						
       			case Menu.LayoutStyles.Left:
-                                b = this.Menu.Pushers.Right;
+                                b = this.Menu.Arrow.Right;
         						break;
 
         	// Only the Right layout reaches here. Its submenus open to the left, so the left arrow
         	// is used and drawn at the item's left edge in the else branch below.
         	default:
-                            b = this.Menu.Pushers.Left;
+                            b = this.Menu.Arrow.Left;
         						break;
         }
 
@@ -1038,7 +1038,7 @@ namespace Dranefen.GUI
                 &&	this.ParentMenuItem.ShowCheckMargin	)
             {
 
-                Bitmap	checkbox	=	this.Checked ? this.Menu.CheckboxImages.Checked : this.Menu.CheckboxImages.Unchecked;
+                Bitmap	checkbox	=	this.Checked ? this.Menu.CheckBox.Checked : this.Menu.CheckBox.Unchecked;
 
                 // The image moves right by the check box width so it does not overlap the check
                 // column drawn in DrawText.
@@ -1538,13 +1538,13 @@ namespace Dranefen.GUI
                         continue;
                     }
 
-                    item.se = ControlStates.Normal;
+                    item.UIState = ControlStates.Normal;
                     item.Pushed = false;
 
                     item.Invalidate();
                 }
 
-                se	=	ControlStates.Pushed;
+                UIState	=	ControlStates.Pushed;
                 Pushed = true;
 
                 return;

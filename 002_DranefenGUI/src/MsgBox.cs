@@ -132,22 +132,22 @@ namespace Dranefen.GUI
             if (owner != null && owner.InvokeRequired) return (DialogResultType)owner.Invoke(new MsgBoxInvokeDeleg(Show), new object[] { message, caption, buttons, applyForAllText, applyForAllInit, showApplyForAll, previewImage, icon, defaultButton, owner });
 
             // A new form is built on each call, so no state carries over between dialogs.
-            MsgBoxForm form = new MsgBoxForm();
+            FormMessageOkCancel form = new FormMessageOkCancel();
             #region Set form property
 
             // Null or empty text leaves whatever default text the form already has, rather than
             // blanking the checkbox label.
-            if (!string.IsNullOrEmpty(applyForAllText)) form.ApplyForAllText = applyForAllText;
-            form.ApplyForAllInitValue = applyForAllInit;
-            form.ShowApplyForAllCheckBox = showApplyForAll;
-            form.BoxCaption = caption;
-            form.PreviewImage = previewImage;
-            form.BoxIcon = icon;
-            form.BoxButtons = buttons;
-            form.DefaultButton = defaultButton;
+            if (!string.IsNullOrEmpty(applyForAllText)) form.DialogResultAllMessage = applyForAllText;
+            form.DialogResultAll = applyForAllInit;
+            form.IsButtonDialogResultAll = showApplyForAll;
+            form.Title = caption;
+            form.ImagePictureBox = previewImage;
+            form.MessageBoxIcon = icon;
+            form.MessageBoxButtons = buttons;
+            form.MessageBoxDefaultButton = defaultButton;
             // The message is assigned last, after buttons, icon and preview, so the form has all
             // of them set by the time it receives the text.
-            form.BoxMessage = message;
+            form.MessageText = message;
 
             #endregion
 

@@ -5,8 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using Dranefen.General;
 using Dranefen.Thumbnails;
-using Dranefen.API;
-using Dranefen.Helper;
 
 
 namespace Dranefen.GUI

@@ -1,4 +1,3 @@
-using Dranefen.MCEControls;
 using Dranefen.Thumbnails;
 using System;
 using System.Windows.Forms;
@@ -271,7 +270,7 @@ namespace Dranefen.GUI
                     if (rtn.Width > 0 && rtn.Height > 0)
                     {
                         ta = new ThumbnailAttributes();
-                        ta.FitType = PictureWrap;
+                        ta.FitType = (ThumbnailFitTypes)Enum.Parse(typeof(ThumbnailFitTypes), PictureWrap.ToString());
                         ta.HorizontalAlignment = _PictureHorizontalAlignment;
                         ta.VerticalAlignment = _PictureVerticalAlignment;
                         ta.Size = rtn.Size;

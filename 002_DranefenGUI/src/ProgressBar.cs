@@ -133,7 +133,7 @@ namespace Dranefen.GUI
                 {
                     // The tween runs only when EffectsEnabled is False and the value increases.
                     // Any other change jumps straight to the new value.
-                    bool wait = this.EffectsEnabled == SkinTriBool.False && value > this.Value;
+                    bool wait = this.EffectsEnabled == ExpandedBoolean.False && value > this.Value;
                     // The tween starts from whatever is on screen now, so a change made mid-tween
                     // continues smoothly from the partial fill rather than restarting.
                     this.effectStartValue = this.displayedValue;
@@ -250,7 +250,7 @@ namespace Dranefen.GUI
 
             // Height is forced to the skin's auto size and only width stays free. The inequality
             // check stops the Size assignment from recursing through OnResize forever.
-            System.Drawing.Size autoSize = this.sh();
+            System.Drawing.Size autoSize = this.GetAutoSize();
 
             Size newSize = new Size(this.Width, autoSize.Height);
 
@@ -270,7 +270,7 @@ namespace Dranefen.GUI
 
             // The animated displayed value is painted only when EffectsEnabled is False and the
             // control is enabled. Every other case paints the target value directly.
-            if (this.EffectsEnabled == SkinTriBool.False)
+            if (this.EffectsEnabled == ExpandedBoolean.False)
             {
                 if (this.Enabled)
                 {

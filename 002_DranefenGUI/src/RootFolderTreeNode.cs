@@ -54,7 +54,7 @@ namespace Dranefen.GUI
             // most one load unless force is set.
             lock (this)
             {
-                if (this.LoadingState == NodeLoadingState.NotLoaded || force)
+                if (this.LoadingState == NodeLoadingState.Unloaded || force)
                 {
                     this.LoadingState =
                         NodeLoadingState.StartedLoadingChildren;
@@ -107,7 +107,7 @@ namespace Dranefen.GUI
                         {
                             if (childNode != null)
                             {
-                                childNode.ww();
+                                childNode.AbortChildCreation();
                             }
                         }
                     }
@@ -122,7 +122,7 @@ namespace Dranefen.GUI
 
         private void LoadChildren(object state)
         {
-            if (this.sz(this))
+            if (this.LoadNodeDetails(this))
             {
                 this.CreateChildren(this, 0);
             }

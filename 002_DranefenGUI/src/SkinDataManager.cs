@@ -490,7 +490,7 @@ namespace Dranefen.GUI
 			pStruct.Center = CutImage(structure.SkinBitmap, structure.ImageCoords.Center, start);
 		}
 
-		private static Bitmap CutImage(Bitmap source, Rectangle area, Point start)
+		internal static Bitmap CutImage(Bitmap source, Rectangle area, Point start)
 		{
 			try
 			{
@@ -519,7 +519,7 @@ namespace Dranefen.GUI
 		/// </summary>
 		/// <param name="wrapMode">The TextureWrapMode object to fill up.</param>
 		/// <param name="value">The wrap mode text to translate.</param>
-		private static void TranslateWrapMode(ref TextureWrapMode wrapMode, string value)
+		internal static void TranslateWrapMode(ref TextureWrapMode wrapMode, string value)
 		{
 			switch (value)
 			{
@@ -567,7 +567,7 @@ namespace Dranefen.GUI
 		/// Maps each ContentAlignment to vertical (LineAlignment) and horizontal (Alignment) string
 		/// alignment. Unlisted values leave the format unchanged.
 		/// </summary>
-		private static void TranslateAlignment(ContentAlignment align, StringFormat textFormat)
+		internal static void TranslateAlignment(ContentAlignment align, StringFormat textFormat)
 		{
 			switch (align)
 			{
@@ -617,7 +617,7 @@ namespace Dranefen.GUI
 		/// <param name="node">The XmlElement object.</param>
 		/// <param name="font">The font.</param>
 		/// <param name="color">The foreground color.</param>
-		private static void TranslateFontInfo(BaseControl control, XmlNode node, ref Font font, ref Color color)
+		internal static void TranslateFontInfo(BaseControl control, XmlNode node, ref Font font, ref Color color)
 		{
 			FontStyle style = FontStyle.Regular;
 			FontFamily fontFamily = control.Font.FontFamily;

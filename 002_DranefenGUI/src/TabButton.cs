@@ -103,7 +103,7 @@ namespace Dranefen.GUI {
             // NullReferenceException rather than an InvalidCastException.
             TabbedPanelsHost host = relatedPanel.Host as TabbedPanelsHost;
             if (host.SelectTabOnDragEnter) {
-                host.SelectTab(this);
+                host.SetCurrentTabButton(this);
             }
 
             base.OnDragEnter(drgevent);
@@ -118,7 +118,7 @@ namespace Dranefen.GUI {
             if (host.SelectTabOnDragEnter) {
                 // Passing null leaves no tab selected, so dragging out of the strip takes back the
                 // selection made on drag enter.
-                host.SelectTab(null);
+                host.SetCurrentTabButton(null);
             }
 
             base.OnDragLeave(e);

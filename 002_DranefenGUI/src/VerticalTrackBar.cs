@@ -212,7 +212,7 @@ namespace Dranefen.GUI
 								case ControlButtonPositions.Near:
 									Point l = new Point(
 										this.ClientRectangle.Width - (int)bmG.MeasureString(temp, Font).Width, y);
-									if (this.ShadowEnabled)
+									if (this.ShadowEnabled == ExpandedBoolean.True)
 										bmG.DrawString(temp, Font, new SolidBrush(
 											this.ShadowColor), Point.Add(l, new Size(this.ShadowOffset)));
 									bmG.DrawString(temp, this.Font, sb, l);
@@ -221,7 +221,7 @@ namespace Dranefen.GUI
 									Point l2 = new Point(0, y);
 									Point r = new Point(
 										this.ClientRectangle.Width - (int)bmG.MeasureString(temp, Font).Width, y);
-									if (this.ShadowEnabled)
+									if (this.ShadowEnabled == ExpandedBoolean.True)
 									{
 										bmG.DrawString(temp, Font, new SolidBrush(this.ShadowColor),
 											Point.Add(l2, new Size(this.ShadowOffset)));
@@ -233,7 +233,7 @@ namespace Dranefen.GUI
 									break;
 								case ControlButtonPositions.Far:
 									Point rt = new Point(span.X, y);
-									if (this.ShadowEnabled)
+									if (this.ShadowEnabled == ExpandedBoolean.True)
 										bmG.DrawString(temp, Font,
 											new SolidBrush(ShadowColor), Point.Add(rt, new Size(this.ShadowOffset)));
 									bmG.DrawString(temp, Font, sb, rt);

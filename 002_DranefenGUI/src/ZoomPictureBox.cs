@@ -328,9 +328,36 @@ namespace Dranefen.GUI
 
         #endregion Methods
 
+        /// <summary>
+        /// Sets the zoom so the image fits the control as asked, as AdvancedPictureBox does: never
+        /// above the actual size, and None keeps the zoom. The fitted image is centred again.
+        /// </summary>
         public override void Fit(AdvancedPictureBox.FitTypes fitType)
         {
-
+            if (m_Image == null)
+            {
+                return;
+            }
+            float zoom = m_Zoom;
+            switch (fitType)
+            {
+                case AdvancedPictureBox.FitTypes.All:
+                    zoom = Math.Min((float)ClientSize.Width / m_Image.Width, (float)ClientSize.Height / m_Image.Height);
+                    break;
+                case AdvancedPictureBox.FitTypes.Width:
+                    zoom = (float)ClientSize.Width / m_Image.Width;
+                    break;
+                case AdvancedPictureBox.FitTypes.Height:
+                    zoom = (float)ClientSize.Height / m_Image.Height;
+                    break;
+                case AdvancedPictureBox.FitTypes.Actual:
+                    zoom = 1;
+                    break;
+            }
+            this.Zoom = Math.Min(zoom, 1);
+            this.m_PictureLocation = Point.Empty;
+            this.Invalidate();
+            this.OnVisibleAreaChanged(this, EventArgs.Empty);
         }
     }
 }

@@ -216,7 +216,7 @@ namespace Dranefen.GUI.Controls
 					string criteria = (_state as string).ToLower();
 
 					// Notify everyone who is interested that a new search has begun.
-					FolderSearchStartedEventArgs e = new FolderSearchStartedEventArgs();
+					FolderSearchStartedEventArgs e = new FolderSearchStartedEventArgs() { PinnedFolders = new string[0] };
 					// Handlers can fill e.PinnedFolders, which is read right after this call, so
 					// pinned folders must be supplied synchronously.
 					OnSearchStarted(this, e);
@@ -502,9 +502,8 @@ namespace Dranefen.GUI.Controls
 
 				try
 				{
-					// Each extension entry is combined into the search pattern, so the entries are
-					// filename patterns and not bare extensions.
-					hFind = Win32Helpers.FindFirstFileEx(Path.Combine(folderPath, extension), FINDEX_INFO_LEVELS.FindExInfoBasic, out findData, FINDEX_SEARCH_OPS.FindExSearchNameMatch, IntPtr.Zero, ExtLargeFetchFlags);
+					// Each extension entry (".png") becomes the search pattern "*.png".
+					hFind = Win32Helpers.FindFirstFileEx(Path.Combine(folderPath, "*" + extension), FINDEX_INFO_LEVELS.FindExInfoBasic, out findData, FINDEX_SEARCH_OPS.FindExSearchNameMatch, IntPtr.Zero, ExtLargeFetchFlags);
 
 					if (hFind != Win32Helpers.INVALID_HANDLE_VALUE)
 					{

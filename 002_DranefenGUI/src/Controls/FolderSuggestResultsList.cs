@@ -293,7 +293,7 @@ namespace Dranefen.GUI.Controls {
 
 		private void InitializeComponent() {
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FolderSuggestResultsList));
-			this.borderPanel = new Dranefen.GUI.Components.SimplePanel();
+			this.borderPanel = new SimplePanel();
 			this.separatorPanel = new System.Windows.Forms.Panel();
 			this.resultsList = new Dranefen.GUI.Controls.ControlsList();
 			this.statusPanel = new System.Windows.Forms.Panel();

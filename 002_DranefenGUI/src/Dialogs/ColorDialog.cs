@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using Dranefen.GUI.Dialogs;
-using ContainerLabel = Dranefen.GUI.Components.ContainerLabel;
 using Dranefen.Properties;
 using Dranefen.GUI.Components;
 
@@ -22,9 +21,9 @@ namespace Dranefen.GUI.Dialogs
 
 		private IContainer components = null;
 		private AdvancedColorPicker advancedColorPicker;
-		private Panel badgePanel;
-		private Dranefen.GUI.Components.Button okButton;
-		private Dranefen.GUI.Components.Button cancelButton;
+		private System.Windows.Forms.Panel badgePanel;
+		private Dranefen.GUI.Button okButton;
+		private Dranefen.GUI.Button cancelButton;
 		private TabbedPanelsHost tabbedPanelsHost;
 		private HostedPanel advancedToolsPanel;
 		private HostedPanel webPalettePanel;
@@ -36,7 +35,7 @@ namespace Dranefen.GUI.Dialogs
 		private PredefinedColorPicker customColorPicker;
 		private IconButton removeColorToCustomPalette;
 		private IconButton addColorToCustomPalette;
-		private Panel paletteModifyButtonsWrapper;
+		private System.Windows.Forms.Panel paletteModifyButtonsWrapper;
 		private IconButton applyAndSaveSystemButton;
 		private Dranefen.GUI.Components.ToolTip toolTip;
 		bool eventsDisabled = false;
@@ -44,6 +43,11 @@ namespace Dranefen.GUI.Dialogs
 		#endregion
 
 		#region C# boilerplate
+
+		public ColorDialog()
+		{
+			InitializeComponent();
+		}
 
 		protected override void Dispose(bool disposing)
 		{
@@ -59,21 +63,21 @@ namespace Dranefen.GUI.Dialogs
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ColorDialog));
-			this.advancedColorPicker = new Dranefen.GUI.Dialogs.AdvancedColorPicker();
+			this.advancedColorPicker = new Dranefen.GUI.AdvancedColorPicker();
 			this.badgePanel = new System.Windows.Forms.Panel();
 			this.paletteModifyButtonsWrapper = new System.Windows.Forms.Panel();
-			this.addColorToCustomPalette = new Dranefen.GUI.Components.IconButton();
-			this.removeColorToCustomPalette = new Dranefen.GUI.Components.IconButton();
-			this.applyAndSaveSystemButton = new Dranefen.GUI.Components.IconButton();
-			this.okButton = new Dranefen.GUI.Components.Button();
-			this.cancelButton = new Dranefen.GUI.Components.Button();
-			this.tabbedPanelsHost = new Dranefen.GUI.Components.TabbedPanelsHost();
-			this.advancedToolsPanel = new Dranefen.GUI.Components.HostedPanel();
-			this.webPalettePanel = new Dranefen.GUI.Components.HostedPanel();
+			this.addColorToCustomPalette = new Dranefen.GUI.IconButton();
+			this.removeColorToCustomPalette = new Dranefen.GUI.IconButton();
+			this.applyAndSaveSystemButton = new Dranefen.GUI.IconButton();
+			this.okButton = new Dranefen.GUI.Button();
+			this.cancelButton = new Dranefen.GUI.Button();
+			this.tabbedPanelsHost = new Dranefen.GUI.TabbedPanelsHost();
+			this.advancedToolsPanel = new Dranefen.GUI.HostedPanel();
+			this.webPalettePanel = new Dranefen.GUI.HostedPanel();
 			this.webColorPicker = new Dranefen.GUI.Dialogs.PredefinedColorPicker();
-			this.systemPalettePanel = new Dranefen.GUI.Components.HostedPanel();
+			this.systemPalettePanel = new Dranefen.GUI.HostedPanel();
 			this.systemColorPicker = new Dranefen.GUI.Dialogs.PredefinedColorPicker();
-			this.customPalettePanel = new Dranefen.GUI.Components.HostedPanel();
+			this.customPalettePanel = new Dranefen.GUI.HostedPanel();
 			this.customColorPicker = new Dranefen.GUI.Dialogs.PredefinedColorPicker();
 			this.toolTip = new Dranefen.GUI.Components.ToolTip();
 			this.ContainerPanel.SuspendLayout();
@@ -139,7 +143,7 @@ namespace Dranefen.GUI.Dialogs
 			this.addColorToCustomPalette.Image = global::Dranefen.Properties.Resources.padded_add;
 			this.addColorToCustomPalette.Location = new System.Drawing.Point(25, 1);
 			this.addColorToCustomPalette.Name = "addColorToCustomPalette";
-			this.addColorToCustomPalette.ShadowEnabled = Dranefen.GUI.Components.ExpandedBoolean.False;
+			this.addColorToCustomPalette.ShadowEnabled = Dranefen.GUI.ExpandedBoolean.False;
 			this.addColorToCustomPalette.Size = new System.Drawing.Size(24, 24);
 			this.addColorToCustomPalette.SkinPath = "Controls\\SkinlessButton.png";
 			this.addColorToCustomPalette.TabIndex = 1;
@@ -154,7 +158,7 @@ namespace Dranefen.GUI.Dialogs
 			this.removeColorToCustomPalette.Image = global::Dranefen.Properties.Resources.padded_del;
 			this.removeColorToCustomPalette.Location = new System.Drawing.Point(0, 1);
 			this.removeColorToCustomPalette.Name = "removeColorToCustomPalette";
-			this.removeColorToCustomPalette.ShadowEnabled = Dranefen.GUI.Components.ExpandedBoolean.False;
+			this.removeColorToCustomPalette.ShadowEnabled = Dranefen.GUI.ExpandedBoolean.False;
 			this.removeColorToCustomPalette.Size = new System.Drawing.Size(24, 24);
 			this.removeColorToCustomPalette.SkinPath = "Controls\\SkinlessButton.png";
 			this.removeColorToCustomPalette.TabIndex = 0;
@@ -177,7 +181,7 @@ namespace Dranefen.GUI.Dialogs
 			this.applyAndSaveSystemButton.Image = global::Dranefen.Properties.Resources.padded_save;
 			this.applyAndSaveSystemButton.Location = new System.Drawing.Point(3, 4);
 			this.applyAndSaveSystemButton.Name = "applyAndSaveSystemButton";
-			this.applyAndSaveSystemButton.ShadowEnabled = Dranefen.GUI.Components.ExpandedBoolean.False;
+			this.applyAndSaveSystemButton.ShadowEnabled = Dranefen.GUI.ExpandedBoolean.False;
 			this.applyAndSaveSystemButton.Size = new System.Drawing.Size(24, 24);
 			this.applyAndSaveSystemButton.SkinPath = "Controls\\SkinlessButton.png";
 			this.applyAndSaveSystemButton.TabIndex = 0;
@@ -224,7 +228,7 @@ namespace Dranefen.GUI.Dialogs
 			this.tabbedPanelsHost.Controls.Add(this.customPalettePanel);
 			this.tabbedPanelsHost.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.tabbedPanelsHost.ItemSize = new System.Drawing.Size(100, 35);
-			this.tabbedPanelsHost.ItemsSizeMode = Dranefen.GUI.Components.TabbedPanelsHost.ItemsSizeModes.ByText;
+			this.tabbedPanelsHost.ItemsSizeMode = Dranefen.GUI.TabbedPanelsHost.ItemsSizeModes.ByText;
 			this.tabbedPanelsHost.Location = new System.Drawing.Point(0, 0);
 			this.tabbedPanelsHost.Name = "panelsHost";
 			this.tabbedPanelsHost.SelectedIndex = 0;
@@ -232,7 +236,7 @@ namespace Dranefen.GUI.Dialogs
 			this.tabbedPanelsHost.Size = new System.Drawing.Size(391, 341);
 			this.tabbedPanelsHost.TabIndex = 2;
 			this.toolTip.SetToolTip(this.tabbedPanelsHost, "");
-			this.tabbedPanelsHost.SelectedPanelChanged += new Dranefen.GUI.Components.PanelsHost.SelectedPanelChangedHandler(this.panelsHost_SelectedPanelChanged);
+			this.tabbedPanelsHost.SelectedPanelChanged += new Dranefen.GUI.PanelsHost.SelectedPanelChangedHandler(this.panelsHost_SelectedPanelChanged);
 			// 
 			// advancedToolsPanel
 			// 

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using Dranefen.General;
-using Dranefen.Themes;
 using Dranefen.Thumbnails;
 using System.ComponentModel.Design;
 using System.Globalization;
@@ -472,7 +471,7 @@ namespace Dranefen.GUI.Dialogs
 			this.btnCancel.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Left)));
 			this.btnCancel.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(20)))), ((int)(((byte)(20)))), ((int)(((byte)(20)))));
 			this.btnCancel.DialogResult = DialogResult.Cancel;
-			this.btnCancel.Image = Skin.CancelImage;
+			this.btnCancel.Image = Skin.Skin.CancelImage;
 			this.btnCancel.Location = new Point(308, 466);
 			this.btnCancel.Name = "btnCancel";
 			this.btnCancel.Size = new Size(80, 22);
@@ -622,7 +621,7 @@ namespace Dranefen.GUI.Dialogs
 			// 
 			this.btnShowSelectionPreview.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Right)));
 			this.btnShowSelectionPreview.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(20)))), ((int)(((byte)(20)))), ((int)(((byte)(20)))));
-			this.btnShowSelectionPreview.Image = Skin.OkImage;
+			this.btnShowSelectionPreview.Image = Skin.Skin.OkImage;
 			this.btnShowSelectionPreview.Location = new Point(394, 466);
 			this.btnShowSelectionPreview.Name = "btnShowSelectionPreview";
 			this.btnShowSelectionPreview.Size = new Size(80, 22);

@@ -30,6 +30,11 @@ namespace Dranefen.General.Forms
 		private System.Windows.Forms.Panel panel3;
 		private Dranefen.GUI.LoadingControl loadingControl1;
 
+		public ExceptionDialog()
+		{
+			this.InitializeComponent();
+		}
+
 		public ExceptionDialog(bool canIgnore)
 			: this()
 		{
@@ -263,7 +268,7 @@ namespace Dranefen.General.Forms
 			//
 			this.labelProgress.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom)
 						| AnchorStyles.Left)
-						| AnchorStyles.Right)));
+						| AnchorStyles.Right));
 			this.labelProgress.Location = new System.Drawing.Point(27, 0);
 			this.labelProgress.Name = "labelProgress";
 			this.labelProgress.Size = new System.Drawing.Size(284, 106);

@@ -16,7 +16,7 @@ namespace Dranefen.General.Forms
 
         public delegate void SetEnabledCallBack(Control control, bool enabled);
 
-        protected PictureBox pictureboxStep;
+        protected System.Windows.Forms.PictureBox pictureboxStep;
 
         protected PanelsHost PanelsHost;
 

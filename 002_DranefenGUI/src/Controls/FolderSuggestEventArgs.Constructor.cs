@@ -1,0 +1,10 @@
+namespace Dranefen.GUI.Controls
+{
+	public partial class FolderSuggestEventArgs
+	{
+		public FolderSuggestEventArgs(string folder)
+		{
+			SetFolder(folder);
+		}
+	}
+}
