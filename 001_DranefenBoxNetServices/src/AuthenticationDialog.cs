@@ -21,7 +21,7 @@ namespace Dranefen.BoxNetServices
 		private PanelsHost hostedPanels;
 		private HostedPanel initialPanel;
 		private HostedPanel errorPanel;
-		private Panel topPanel;
+		private System.Windows.Forms.Panel topPanel;
 		private Label titleLabel;
 		private LinkLabel openInBrowserLabel;
 		private ContextMenuStrip contextMenuStrip;
@@ -41,7 +41,7 @@ namespace Dranefen.BoxNetServices
 		private Label lblPhone;
 		private Label lblProfileEmail;
 		private Label lblEmail;
-		private PictureBox imgBoxLogo;
+		private System.Windows.Forms.PictureBox imgBoxLogo;
 		private Dranefen.GUI.Button skinnedButton1;
 		private Label label2;
 		private AuthToken _authenticationToken;

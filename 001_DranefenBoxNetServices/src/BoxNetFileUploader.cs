@@ -6,6 +6,7 @@ using System.Threading;
 
 namespace Dranefen.BoxNetServices
 {
+#if false // Second copy of UploadMode: BoxNetEnums.cs holds the one that is built.
 	/// <summary>
 	/// Defines the different modes of file upload.
 	/// </summary>
@@ -24,6 +25,7 @@ namespace Dranefen.BoxNetServices
 		/// </summary>
 		NewCopy,
 	}
+#endif
 
 	/// <summary>
 	/// Provides functionality for file uploading. Conain;s methods for aborting and enquiring current
@@ -277,15 +279,15 @@ namespace Dranefen.BoxNetServices
 					break;
 			}
 
-			string	uploadUrl = string.Format("https://upload.box.net/api/?request_type={0}&auth_token={1}&folder_id={2}", transferType, connector.AuthToken, this.currentFileFolderId.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			string	uploadUrl = string.Format("{3}?request_type={0}&auth_token={1}&folder_id={2}", transferType, connector.AuthToken, this.currentFileFolderId.ToString(System.Globalization.CultureInfo.InvariantCulture), WebServices.Upload);
 			HttpWebRequest	result = (HttpWebRequest)HttpWebRequest.Create(uploadUrl);
 			result.Method = "POST";
 
 			result.UserAgent = connector.UserAgents;
 			if(connector.Proxy != null)
 				result.Proxy = connector.Proxy;
-			// HttpTimeout is in seconds. For example, 30 gives 30000 milliseconds.
-			result.Timeout = connector.HttpTimeout * 1000;
+			// HttpTimeout is in milliseconds, as the connector's own requests use it.
+			result.Timeout = connector.HttpTimeout;
 			result.KeepAlive = false;
 
 			// This boundary must match the one used in the part headers and in the closing trailer
@@ -350,7 +352,7 @@ namespace Dranefen.BoxNetServices
 			// The file part is last so the file bytes can follow its headers directly. The double
 			// CRLF after Content-Type ends the part headers.
 			sb.Append(BoxNetConstants.Dashes + BoxNetConstants.BoundaryString + BoxNetConstants.CRLF);
-			sb.Append("Content-Disposition: form-data; name=\"new_file1\"; filename=\"" + this.currentTargetFilename + BoxNetConstants.CRLF);
+			sb.Append("Content-Disposition: form-data; name=\"new_file1\"; filename=\"" + this.currentTargetFilename + "\"" + BoxNetConstants.CRLF);
 			sb.Append("Content-Type: image/jpeg" + BoxNetConstants.CRLF + BoxNetConstants.CRLF);
 
 			return sb;
@@ -370,7 +372,7 @@ namespace Dranefen.BoxNetServices
 				StreamReader	sr = new StreamReader(response.GetResponseStream());
 				string	responseResult = sr.ReadToEnd();
 
-				result = (UploadedFilesResponse)BoxNetConnector.DeserializeToType(responseResult, typeof(UploadedFilesResponse));
+				result = (UploadedFilesResponse)BoxNetConnector.ProcessXmlResponse(responseResult, typeof(UploadedFilesResponse));
 			}
 			finally
 			{

@@ -48,7 +48,7 @@ namespace Dranefen.BoxNetServices
 		/// <summary>
 		/// Raw permissions code.
 		/// </summary>
-		[XmlAttribute("premissions", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		[XmlAttribute("permissions", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string RawPremissions;
 
 		/// <summary>

@@ -5,11 +5,29 @@ namespace Dranefen.GUI
 	/// <summary>
 	/// Stacks its visible task panels from top to bottom at the group's width.
 	/// </summary>
-	public class TaskPanelGroup : ScrollableControl
+	public class TaskPanelGroup : ScrollableControl, System.ComponentModel.ISupportInitialize
 	{
 		public TaskPanelGroup()
 		{
 			AutoScroll = true;
+		}
+
+		/// <summary>
+		/// Gets or sets how the group sizes itself when AutoSize is on.
+		/// </summary>
+		public AutoSizeMode AutoSizeMode
+		{
+			get { return GetAutoSizeMode(); }
+			set { SetAutoSizeMode(value); }
+		}
+
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
+			ArrangeTaskPanels();
 		}
 
 		/// <summary>

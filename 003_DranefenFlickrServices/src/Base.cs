@@ -3,10 +3,8 @@ using Dranefen.General;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using Dranefen.GlobalConfiguration;
 using System.Xml;
 using System.Windows.Forms;
-using Dranefen.General.Strings;
 
 
 

@@ -49,10 +49,10 @@ namespace Dranefen.FlickrServices
         {
             // The hash must be computed before the filename is built, because the name ends with
             // it.
-            m_UrlHash = Utilities.CalculateMD5FromString( url );
-            // The name combines a date-based base, the cache extension, the URL hash and ".xml".
-            // Two fetches of the same URL at different times therefore get different files.
-            m_CacheFile = Utilities.GetFilenameBase( m_CreationDate ) + flickrApi.csCacheFileExtension + m_UrlHash + ".xml";
+            m_UrlHash = Utils.GetUrlHash( url );
+            // The name is the cache prefix, the URL hash and the cache suffix, the form in which
+            // CacheManager finds the item files and reads the hash back from their names.
+            m_CacheFile = Utils.CacheFilePrefix + "." + m_UrlHash + Utils.CacheFileSuffix;
             m_Url = url;
 
             m_TimeToLive = timeToLive;

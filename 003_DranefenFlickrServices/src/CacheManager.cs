@@ -170,7 +170,7 @@ namespace Dranefen.FlickrServices
 							if (item != null)
 							{
 								// Evict items whose call identity changed or that have expired
-								if ((item.EntityKey != null && item.CallID != _EntityValidityList.Entities[item.EntityKey].CallID) || (item.TimeToLive != TimeSpan.MaxValue && DateTime.Now > item.ExpirationDate))
+								if ((item.EntityKey != null && (!_EntityValidityList.Entities.ContainsKey(item.EntityKey) || item.CallID != _EntityValidityList.Entities[item.EntityKey].CallID)) || (item.TimeToLive != TimeSpan.MaxValue && DateTime.Now > item.ExpirationDate))
 								{
 									EvictItemFromCache(item);
 								}
@@ -278,6 +278,8 @@ namespace Dranefen.FlickrServices
 				// Set item call identity
 				item.SetIdentity(entityKey,  callId);
 			}
+			// The item file is written first; the sizes below are read from it.
+			item.Serialize(_CachedDataFolder);
 			// Sizes are counted only when the LRU list reports a new entry, so storing the same
 			// item twice does not inflate the totals.
 			bool isNew = _LRU.InsertItem(item, recentUse);
@@ -693,7 +695,8 @@ namespace Dranefen.FlickrServices
 
 			// A missing entity gives a null call ID. That matches only items that were never
 			// stamped with an ID.
-			CallDetails details = _EntityValidityList.Entities[entityKey];
+			CallDetails details;
+			_EntityValidityList.Entities.TryGetValue(entityKey, out details);
 			string callID = details == null ? null : details.CallID;
 
 			if (item.CallID == callID)

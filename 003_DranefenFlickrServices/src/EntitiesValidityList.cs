@@ -46,6 +46,13 @@ namespace Dranefen.FlickrServices
 			// Existing entries are dropped so the list holds exactly what the XML describes.
 			m_Entities.Clear();
 
+			// A list saved with no entries is one empty element.
+			if (reader.IsEmptyElement)
+			{
+				reader.Read();
+				return;
+			}
+
 			// Consumes the wrapper element; the loop then reads Entry elements until the wrapper's
 			// end tag.
 			reader.ReadStartElement();

@@ -32,6 +32,14 @@ namespace Dranefen.FlickrServices
         }
 
         /// <summary>
+        /// Constructor from the error of a failed reply.
+        /// </summary>
+        /// <param name="error">The error element of the reply.</param>
+        public FlickrException(ResponseError error) : this(error.Code, error.Message)
+        {
+        }
+
+        /// <summary>
         /// Gets a error.
         /// </summary>
 		/// <returns>The error.</returns>

@@ -73,6 +73,10 @@ namespace Dranefen.FlickrServices
 
         }
 
+        public FlickrPhotoDownloader(FlickrConnector connector, string photoID, string url) : this(connector, photoID, url, CachingModes.Custom)
+        {
+        }
+
         public FlickrPhotoDownloader(FlickrConnector connector, string photoID, string url, CachingModes cachingMode)
         {
             //initialization
@@ -82,7 +86,7 @@ namespace Dranefen.FlickrServices
             this._cachingMode = cachingMode;
             // Extra cache key used both when looking up and when storing this photo, so cache hits
             // and writes agree.
-            this._cacheExtraKey = FlickrConnector.MakeEntityIdentifier(EntityTypes.PhotoContent, _photoID);
+            this._cacheExtraKey = CacheManager.GetCacheEntityKey(EntityTypes.PhotoContent, _photoID);
         }
 
         #region  Event Delegators 
@@ -273,7 +277,7 @@ namespace Dranefen.FlickrServices
                 // Custom uses the connector timeout, Infinite never expires, and any other mode's
                 // numeric value is used directly as the tick count of the lifetime.
                 TimeSpan timeout = cacheMode == CachingModes.Custom ? connector.CacheImagesTimeout : (cacheMode == CachingModes.Infinite ? TimeSpan.MaxValue : TimeSpan.FromTicks((long)cacheMode));
-                FlickrConnector.GetCacheManager().Add(new CacheItem(connector.CachingFolder, photoUrl, timeout, data, CacheItemType.ByteArray), connector.ForceRecaching, extra);
+                FlickrConnector.GetCacheManager().StoreItemInCache(new CacheItem(connector.CachingFolder, photoUrl, timeout, data, CacheItemType.ByteArray), connector.ForceRecaching, extra);
             }
         }
 
@@ -284,9 +288,9 @@ namespace Dranefen.FlickrServices
             // With ForceRecaching set the cache is never read, so every call goes to the network.
             if (!connector.ForceRecaching)
             {
-                if (connector.CacheImages && cacheMode != CachingModes.None && FlickrConnector.GetCacheManager().IsCached(photoUrl, extra))
+                if (connector.CacheImages && cacheMode != CachingModes.None && FlickrConnector.GetCacheManager().GetCachedItem(photoUrl, extra))
                 {
-                    CacheItem item = FlickrConnector.GetCacheManager().GetItem(photoUrl);
+                    CacheItem item = FlickrConnector.GetCacheManager().GetCachedItem(Utils.GetUrlHash(photoUrl));
                     if (item != null && item.SourceType == CacheItemType.ByteArray)
                     {
                         photoStream = new MemoryStream(item.Data);
@@ -295,7 +299,7 @@ namespace Dranefen.FlickrServices
                     {
                         // A cache hit that is null or not a byte array is removed so it will be
                         // replaced by the next download.
-                        FlickrConnector.GetCacheManager().Remove(item);
+                        FlickrConnector.GetCacheManager().EvictItemFromCache(item);
                     }
                 }
             }
@@ -313,7 +317,8 @@ namespace Dranefen.FlickrServices
             {
                 request.Proxy = connector.Proxy;
             }
-            request.Timeout = connector.HttpTimeout;
+            // HttpTimeout is given in seconds, and HttpWebRequest takes milliseconds.
+            request.Timeout = connector.HttpTimeout * 1000;
             // Connections are not kept alive, so each photo opens a fresh connection.
             request.KeepAlive = false;
 
@@ -325,7 +330,7 @@ namespace Dranefen.FlickrServices
             StateObject state = new StateObject();
             state.photoID = photoID;
             // A 32-character random id per download.
-            state.uid = StringHelper.GenerateRandomString(32);
+            state.uid = Utils.GenerateUniqueString(32);
             state.request = request;
             state.response = response;
             state.upCount = 0;
@@ -518,7 +523,7 @@ namespace Dranefen.FlickrServices
         /// <exception cref="FlickrException">An error has occurred with the underlying Flickr server.</exception>
         public static Stream DownloadPhotoStream(FlickrConnector connector, string photoID, string photoUrl, CachingModes cacheMode)
         {
-            string extra = FlickrConnector.MakeEntityIdentifier(EntityTypes.PhotoContent, photoID);
+            string extra = CacheManager.GetCacheEntityKey(EntityTypes.PhotoContent, photoID);
             Stream photoStream = null;
             
             // A cache hit is returned directly and is never re-cached.

@@ -10,7 +10,6 @@ using System.Collections;
 using System.Web;
 
 using Dranefen.Imaging;
-using Dranefen.Utils;
 using Dranefen.Global;
 
 namespace Dranefen.FlickrServices
@@ -585,7 +584,7 @@ namespace Dranefen.FlickrServices
             strb.Append("Content-Disposition: form-data; name=\"api_sig\"\r\n\r\n");
             // The signature part comes after the sorted parameters and is not part of the string
             // it signs.
-            strb.Append(HashHelpers.GetMD5Hash(sigMe.ToString()) + "\r\n");
+            strb.Append(Utils.GetUrlHash(sigMe.ToString()) + "\r\n");
 
             // Then comes the header of the image part.
             strb.Append("\r\n------DranefenMultipartBoundary\r\n");
@@ -631,11 +630,11 @@ namespace Dranefen.FlickrServices
 
             // conflict with global flickr collections
 
-            FlickrConnector.GetLoader().ClearCollection(EntityTypes.UntaggedPhotoCollection, connector.Caller.ID);
-            FlickrConnector.GetLoader().ClearCollection(EntityTypes.NotInSetPhotoCollection, connector.Caller.ID);
-            FlickrConnector.GetLoader().ClearCollection(EntityTypes.RecentPhotosCollection, connector.Caller.ID);
-            FlickrConnector.GetLoader().ClearCollection(EntityTypes.RecentlyUpdatesPhotoCollection, connector.Caller.ID);
-            FlickrConnector.GetLoader().ClearCollection(EntityTypes.FavoritesList, connector.Caller.ID);
+            FlickrConnector.GetCacheManager().RemoveEntityValidity(EntityTypes.UntaggedPhotoCollection, connector.Caller.ID);
+            FlickrConnector.GetCacheManager().RemoveEntityValidity(EntityTypes.NotInSetPhotoCollection, connector.Caller.ID);
+            FlickrConnector.GetCacheManager().RemoveEntityValidity(EntityTypes.RecentPhotosCollection, connector.Caller.ID);
+            FlickrConnector.GetCacheManager().RemoveEntityValidity(EntityTypes.RecentlyUpdatesPhotoCollection, connector.Caller.ID);
+            FlickrConnector.GetCacheManager().RemoveEntityValidity(EntityTypes.FavoritesList, connector.Caller.ID);
         }
 
         private static void SetReplacePhotoUploadArguments(FlickrConnector connector, Hashtable arguments, string replacePhotoID)
@@ -644,8 +643,8 @@ namespace Dranefen.FlickrServices
 
             // The cached photo entry is keyed by the photo ID. The favorites list is keyed by the
             // caller's ID.
-            FlickrConnector.GetLoader().ClearCollection(EntityTypes.FlickrPhoto, replacePhotoID);
-            FlickrConnector.GetLoader().ClearCollection(EntityTypes.FavoritesList, connector.Caller.ID);
+            FlickrConnector.GetCacheManager().RemoveEntityValidity(EntityTypes.PhotoContent, replacePhotoID);
+            FlickrConnector.GetCacheManager().RemoveEntityValidity(EntityTypes.FavoritesList, connector.Caller.ID);
         }
 
         /// <summary>

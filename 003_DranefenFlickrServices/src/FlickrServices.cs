@@ -7,10 +7,7 @@ using System.Security.Cryptography;
 using System.Drawing;
 using System.ComponentModel;
 
-using Dranefen.Networking;
 using Dranefen.FlickrServices;
-using Dranefen.Miscellaneous;
-using Dranefen.GlobalConfiguration;
 
 namespace Dranefen.FlickrServices
 {
@@ -38,6 +35,7 @@ namespace Dranefen.FlickrServices
 		OpenPublic
 	}
 
+#if false // Second copy of PermissionGroups: Response.cs holds the fuller copy, matching the reply's 0-3 and 99.
     /// <summary>
     /// This corresponse to the CopyrightAllowCommentPermId enum in the managed
     /// wrapper.
@@ -76,6 +74,7 @@ namespace Dranefen.FlickrServices
 		[XmlEnum("4")]
 		FriendsFamily
 	}
+#endif
 
     /// <summary>
     /// The reply carries "lots" once the count passes three, so Lots is a marker and not a count.
@@ -522,6 +521,7 @@ namespace Dranefen.FlickrServices
         public FlickrUrl UserPhotosUrl;
     }
 
+#if false // Second copy of FlickrUrl: Response.cs holds the fuller copy, reading the url attribute as the reply sends it.
     [Serializable()]
     public sealed class FlickrUrl
     {
@@ -534,6 +534,7 @@ namespace Dranefen.FlickrServices
         [XmlElement("url", Form = XmlSchemaForm.Unqualified)]
         public string Url;
     }
+#endif
 
     [Serializable()]
     public sealed class PhotoUrl
@@ -675,6 +676,7 @@ namespace Dranefen.FlickrServices
         public Photos Photos;
     }
 
+#if false // Second copy of Photos: Photos.cs holds the fuller copy (IPhotosPage); PhotoInformations served only this one.
     [Serializable()]
     public sealed class Photos
     {
@@ -759,6 +761,7 @@ namespace Dranefen.FlickrServices
 		[XmlIgnore()]
 		public OwnerInfo CurrentUser;
     }
+#endif
     #endregion
 
     #region Gets All Photos with Full Details
@@ -770,6 +773,7 @@ namespace Dranefen.FlickrServices
         public FullPhotoDetails PhotoDetails;
     }
 
+#if false // Second copy of FullPhotoDetails: Base.cs holds the fuller copy.
     [Serializable()]
     public sealed class FullPhotoDetails
     {
@@ -845,6 +849,7 @@ namespace Dranefen.FlickrServices
         [XmlElement("tags", Form = XmlSchemaForm.Unqualified)]
         public PhotoTags Tags;
     }
+#endif
 
     [Serializable()]
     public sealed class OwnerInfo
@@ -862,6 +867,7 @@ namespace Dranefen.FlickrServices
         public string Location;
     }
 
+#if false // Second copy of PhotoEditability: Response.cs holds the other copy.
     [Serializable()]
     public sealed class PhotoEditability
     {
@@ -874,6 +880,7 @@ namespace Dranefen.FlickrServices
         [XmlAttribute("canaddmeta", Form = XmlSchemaForm.Unqualified)]
         public int CanAddMeta;
     }
+#endif
 
     [Serializable()]
     public sealed class PhotoVisibility
@@ -892,6 +899,7 @@ namespace Dranefen.FlickrServices
         public bool IsFriend;
     }
 
+#if false // Second copy of PhotoDates: Base.cs holds the fuller copy.
     [Serializable()]
     public sealed class PhotoDates
     {
@@ -938,6 +946,7 @@ namespace Dranefen.FlickrServices
 		[XmlIgnore()]
 		public DateTime LastUpdate;
     }
+#endif
 
     [Serializable()]
     public sealed class PhotoPermissions
@@ -1153,6 +1162,7 @@ namespace Dranefen.FlickrServices
         public PhotoSetDetails PhotoSetDetails;
     }
 
+#if false // Second copy of PhotoSetPhotos: PhotoSetPhotos.cs holds the fuller copy (IPhotosPage); PhotoSetDescription served only this one.
     /// <summary>
     /// Paging here works like Photos: PhotoSet holds at most PerPage entries of page Page out of
     /// Pages.
@@ -1213,6 +1223,7 @@ namespace Dranefen.FlickrServices
         [XmlAttribute("isprimary", Form = XmlSchemaForm.Unqualified)]
         public string Primary;
     }
+#endif
     #endregion
 
     #region Comments
@@ -1304,6 +1315,7 @@ namespace Dranefen.FlickrServices
         public SuccessfullUpload UploadResult;
     }
 
+#if false // Second copy of TransferProgressEventArgs and FlickrPhotoEventArgs: their own files hold the fuller copies.
     /// <summary>
     /// Only PercentComplete is carried; senders are expected to keep it in 0 to 100.
     /// </summary>
@@ -1335,6 +1347,7 @@ namespace Dranefen.FlickrServices
         /// </summary>
         public TransferState Status;
     }
+#endif
 
     #region Delegates
     /// <summary>

@@ -128,6 +128,7 @@ namespace Dranefen.Global
 
             switch (args[i].Trim())
             {
+                case "ShowFileTypeWindow":
                 case "/NoLicenseDialog":
                     FileAssociationDialog dlg = new FileAssociationDialog();
                     ApplyFormSettings(dlg);

@@ -18,6 +18,14 @@ namespace Dranefen.Global
         private Dranefen.GUI.Button CancelButton;
         private Dranefen.GUI.Button OkButton;
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FileAssociationDialog"/> class.
+        /// </summary>
+        public FileAssociationDialog()
+        {
+            InitializeComponent();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

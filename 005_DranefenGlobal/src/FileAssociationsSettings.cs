@@ -594,7 +594,7 @@ namespace Dranefen.Global
 			this.horizontalTrackBar.Name = "horizontalTrackBar";
 			this.horizontalTrackBar.Pushed = false;
 			this.horizontalTrackBar.RulersColor = System.Drawing.Color.DimGray;
-			this.horizontalTrackBar.RulersType = Dranefen.GUI.TrackBarBase.RulerTypes.TopLeft;
+			this.horizontalTrackBar.RulersType = Dranefen.GUI.TrackBarBase.RulerTypes.Lines;
 			this.horizontalTrackBar.ShadowEnabled = Dranefen.GUI.ExpandedBoolean.True;
 			this.horizontalTrackBar.Size = new System.Drawing.Size(139, 29);
 			this.horizontalTrackBar.TabIndex = 1;
@@ -632,7 +632,7 @@ namespace Dranefen.Global
 			this.logoPictureBox.Name = "logoPictureBox";
 			this.logoPictureBox.PictureHorizontalAlignment = Dranefen.Thumbnails.HorizontalAlignmentTypes.Center;
 			this.logoPictureBox.PictureVerticalAlignment = Dranefen.Thumbnails.VerticalAlignmentTypes.Center;
-			this.logoPictureBox.PictureWrap = Dranefen.GUI.PictureBox.ImageFitTypes.CenterImage;
+			this.logoPictureBox.PictureWrap = Dranefen.GUI.PictureBox.ImageFitTypes.NoResize;
 			this.logoPictureBox.Pushed = false;
 			this.logoPictureBox.SeparatorHeight = 10;
 			this.logoPictureBox.Size = new System.Drawing.Size(144, 144);

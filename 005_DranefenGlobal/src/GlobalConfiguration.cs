@@ -95,7 +95,7 @@ namespace Dranefen.Global
 			this.Parameters.SetDefaultParameter("ThumbnailsGeneratorCacheFolder", System.IO.Path.Combine(General.Globals.CustomLocalAppData, "ThumbnailsGeneratorCacheFolder"));
 
 			// Print units
-			this.Parameters.SetDefaultEnumParameter("PrintUnits", Units.Millimeters);
+			this.Parameters.SetDefaultEnumParameter("PrintUnits", Units.mm);
 
 			// Ask for JPEG quality.
 			this.Parameters.SetDefaultParameter("AskForJpegQuality", bool.FalseString);

@@ -1260,7 +1260,7 @@ namespace Dranefen.Global
 			brightnessPicker.Name = "brightnessPicker";
 			brightnessPicker.Palette = ColorPicker.PaletteTypes.Brightness;
 			brightnessPicker.PickedLocation = new Point( 50, 0 );
-			brightnessPicker.PickerType = ColorPicker.PickerTypes.VerticalLine;
+			brightnessPicker.PickerType = ColorPicker.PickerTypes.Line;
 			brightnessPicker.Size = new Size( 210, 16 );
 			brightnessPicker.TabIndex = 0;
 			toolTip.SetToolTip( brightnessPicker, string.Empty );
@@ -1344,7 +1344,7 @@ namespace Dranefen.Global
 			huePicker.Dock = DockStyle.Fill;
 			huePicker.Location = new Point( 0, 0 );
 			huePicker.Name = "huePicker";
-			huePicker.Palette = ColorPicker.PaletteTypes.HueSaturation;
+			huePicker.Palette = ColorPicker.PaletteTypes.ColorAndSaturation;
 			huePicker.Size = new Size( 210, 60 );
 			huePicker.TabIndex = 0;
 			toolTip.SetToolTip( huePicker, string.Empty );

@@ -42,6 +42,14 @@ namespace Dranefen.Global
 
 		#region Methods
 
+		/// <summary>
+		/// Initializes a new instance of the <see cref="JPEGQualityParamsDialog"/> class.
+		/// </summary>
+		public JPEGQualityParamsDialog()
+		{
+			InitializeComponent();
+		}
+
 		#region Dispose
 
 		protected override void Dispose(bool disposing)
@@ -91,7 +99,7 @@ namespace Dranefen.Global
 			this.btnOK.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.btnOK.Click += new System.EventHandler(delegate(object sender, System.EventArgs e)
 			{
-				Configuration config = MainApplication.Configuration;
+				GlobalConfiguration config = MainApplication.Configuration;
 
 				config.DefaultJPEGQuality = this.jpqpPanel.QualityFactor;
 

@@ -19,6 +19,15 @@ namespace Dranefen.Global
 			private long quality;
 			private string name;
 			private string description;
+			public QualityPreset(long quality, string name) : this(quality, name, null)
+			{
+			}
+			public QualityPreset(long quality, string name, string description)
+			{
+				this.SetQuality(quality);
+				this.SetName(name);
+				this.SetDescription(description);
+			}
 			public long GetQuality()
 			{
 				return this.quality;
@@ -242,8 +251,8 @@ namespace Dranefen.Global
 			this.tbrValueSelect.Name = "_tbrValueSelect";
 			this.tbrValueSelect.Pushed = false;
 			this.tbrValueSelect.RulersColor = Color.FromArgb(51, 51, 51);
-			this.tbrValueSelect.RulersType = TrackBarBase.RulerTypes.LinesOnBoth;
-			this.tbrValueSelect.ShadowEnabled = ExpandedBoolean.Enabled;
+			this.tbrValueSelect.RulersType = TrackBarBase.RulerTypes.Lines;
+			this.tbrValueSelect.ShadowEnabled = ExpandedBoolean.True;
 			this.tbrValueSelect.Size = new Size(296, 26);
 			this.tbrValueSelect.TabIndex = 7;
 			this.tbrValueSelect.Text = "horizontalTrackBar2";

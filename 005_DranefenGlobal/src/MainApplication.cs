@@ -606,7 +606,7 @@ namespace Dranefen.Global
                     topicName = "Interface.ApplicationPreferences.aspx";
                     break;
                 case ApplicationHelpTopics.Introduction:
-                case ApplicationHelpTopics.None:
+                case ApplicationHelpTopics.Unknown:
                 default:
                     break;
             }
@@ -654,8 +654,8 @@ namespace Dranefen.Global
         /// <param name="includeSubfolders">if set to <c>true</c> include subfolders.</param>
         public static void ShowBackupDialog(System.Windows.Forms.Control owner, string folder, string[] patterns, bool includeSubfolders)
         {
-            ShowBackupDialog(owner, General.Files.ListFilesRawToArray(folder, patterns,
-                includeSubfolders ? System.IO.SearchOption.AllDirectories : System.IO.SearchOption.TopDirectoryOnly));
+            ShowBackupDialog(owner, General.Files.ListFilesRaw(folder, patterns,
+                includeSubfolders ? System.IO.SearchOption.AllDirectories : System.IO.SearchOption.TopDirectoryOnly).ToArray());
         }
 
         /// <summary>
@@ -984,11 +984,16 @@ namespace Dranefen.Global
             MainApplication.Configuration.MainFormWindowState = form.WindowState;
         }
         
+        /// <summary>
+        /// Gets the base address of the vendor's web services: the ServicesBaseUrl setting of the
+        /// application configuration, or the vendor's own address when it is not set.
+        /// </summary>
         public static string ServicesBaseUrl
         {
             get 
             {
-                return "http://services.example/Services/";
+                string baseUrl = System.Configuration.ConfigurationManager.AppSettings["ServicesBaseUrl"];
+                return string.IsNullOrEmpty(baseUrl) ? "http://services.example/Services/" : baseUrl;
             }
         }
 
@@ -1043,6 +1048,8 @@ namespace Dranefen.Global
             private System.Collections.Generic.List<object> keys;
             private Dranefen.GUI.Dialogs.PrintPreviewDialog.ImageRequestHandler handler;
 
+            public ImageListInformation(System.Collections.Generic.List<object> keys, Dranefen.GUI.Dialogs.PrintPreviewDialog.ImageRequestHandler handler) { Keys = keys; Handler = handler; }
+
             public System.Collections.Generic.List<object> Keys { get { return keys; } private set { keys = value; } }
             public Dranefen.GUI.Dialogs.PrintPreviewDialog.ImageRequestHandler Handler { get { return handler; } private set { handler = value; } }
         }
@@ -1055,6 +1062,8 @@ namespace Dranefen.Global
             /// </summary>
             private System.Collections.Generic.Dictionary<object, System.Drawing.Image> dictionary;
             private Dranefen.GUI.Dialogs.PrintPreviewDialog.ImageRequestHandler handler;
+
+            public ImageDictionaryInformation(System.Collections.Generic.Dictionary<object, System.Drawing.Image> dictionary, Dranefen.GUI.Dialogs.PrintPreviewDialog.ImageRequestHandler handler) { Dictionary = dictionary; Handler = handler; }
 
             public System.Collections.Generic.Dictionary<object, System.Drawing.Image> Dictionary { get { return dictionary; } private set { dictionary = value; } }
             public Dranefen.GUI.Dialogs.PrintPreviewDialog.ImageRequestHandler Handler { get { return handler; } private set { handler = value; } }

@@ -14,6 +14,8 @@ namespace Dranefen.Global
     using Dranefen.General;
     using Dranefen.General.Imaging;
     using Dranefen.GUI;
+    using Panel = System.Windows.Forms.Panel;
+    using PictureBox = System.Windows.Forms.PictureBox;
     using Dranefen.ImageTypes;
     using Dranefen.Thumbnails;
     using System.ComponentModel;
@@ -337,7 +339,7 @@ namespace Dranefen.Global
             // 
             this.SaveImageDialogSaveButton.Anchor = ( ( System.Windows.Forms.AnchorStyles ) ( ( System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right ) ) );
             this.SaveImageDialogSaveButton.BaseColor = System.Drawing.Color.FromArgb( ( (int) ( ( (byte) ( 20 ) ) ) ), ( (int) ( ( (byte) ( 20 ) ) ) ), ( (int) ( ( (byte) ( 20 ) ) ) ) );
-            this.SaveImageDialogSaveButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.SaveImageDialogCancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.SaveImageDialogSaveButton.Image = null;
             this.SaveImageDialogSaveButton.Location = new System.Drawing.Point( 494, 5 );
             this.SaveImageDialogSaveButton.Name = "SaveButton";
@@ -361,7 +363,7 @@ namespace Dranefen.Global
             this.SaveImageDialogCancelButton.Text = "Cancel";
             this.SaveImageDialogCancelButton.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.SaveImageDialogToolTip.SetToolTip( this.SaveImageDialogCancelButton, string.Empty );
-            this.SaveImageDialogCancelButton.Click += new System.EventHandler( this.CancelButtonClick );
+            this.SaveImageDialogSaveButton.Click += new System.EventHandler( this.CancelButtonClick );
             // 
             // SaveImageDialogPictureContainerPanel
             // 
@@ -595,7 +597,7 @@ namespace Dranefen.Global
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF( 6F, 13F );
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.CancelButton = this.SaveImageDialogSaveButton;
+            this.CancelButton = this.SaveImageDialogCancelButton;
             this.CanSize = false;
             this.ClientSize = new System.Drawing.Size( 650, 500 );
             this.KeyPreview = true;
@@ -975,7 +977,7 @@ namespace Dranefen.Global
         } // SaveImageDialogImageIndexValueChanged( object, EventArgs )
 
         /// <summary>
-        /// The event handler for the cancel button.
+        /// The event handler for the save button.
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">That event argument.</param>

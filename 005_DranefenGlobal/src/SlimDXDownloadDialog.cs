@@ -132,7 +132,7 @@ namespace Dranefen.Global
 			this.ancProgressBar.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(20)))), ((int)(((byte)(20)))), ((int)(((byte)(20)))));
 			this.ancProgressBar.Location = new System.Drawing.Point(3, 19);
 			this.ancProgressBar.Name = "ancProgressBar";
-			this.ancProgressBar.ProgressWrap = Dranefen.GUI.TextureWrapMode.Normal;
+			this.ancProgressBar.ProgressWrap = Dranefen.GUI.TextureWrapMode.None;
 			this.ancProgressBar.Pushed = false;
 			this.ancProgressBar.Size = new System.Drawing.Size(374, 14);
 			this.ancProgressBar.TabIndex = 3;

@@ -19,6 +19,27 @@ namespace Dranefen.Plugins.AutoDesigner
     [Guid("d0090e2d-d85e-41ab-bec7-08e2d70f403c"), KeyAttribute("backgroundimage")]   
     public sealed class BackgroundImageItem : Item, IXmlParsableItem
     {
+        /// <summary>
+        /// Used by templates that create the item by its type and then parse it.
+        /// </summary>
+        public BackgroundImageItem()
+            : this((Bitmap)null, null, Rectangle.Empty)
+        {
+        }
+
+        /// <summary>
+        /// Draws the picture over the whole page surface, unmasked.
+        /// </summary>
+        public BackgroundImageItem(Bitmap background)
+            : this(background, null, Rectangle.Empty)
+        {
+        }
+
+        public BackgroundImageItem(Bitmap background, Rectangle destination)
+            : this(background, null, destination)
+        {
+        }
+
         public BackgroundImageItem(Bitmap background, Bitmap mask, Rectangle destination)
         {
             this.background = background;

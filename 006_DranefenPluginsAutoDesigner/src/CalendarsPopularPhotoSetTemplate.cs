@@ -358,6 +358,8 @@ namespace Dranefen.Plugins.AutoDesigner
         #endregion
 
         #region Data members
+        // Ids of the cover and back page types, and the titles of their pages.
+        private const string cover = "cover", back = "back", coverPage = "Cover", backPage = "Back";
         private int startYear, startMonth, endYear, endMonth;
         private FontFamily familyName;
         private Size surfaceSize = new Size(3900, 3120);

@@ -78,9 +78,12 @@ namespace Dranefen.Plugins.AutoDesigner
         {
             LocalizationList.Items.Clear();
 
-            // Only installed Win32 cultures are offered; when none come back the list stays empty
-            // and no culture is selected.
+            // Installed Win32 cultures are offered. Mono has none, so its specific cultures stand
+            // in for them there; when neither comes back the list stays empty and no culture is
+            // selected.
             CultureInfo[] cInfo = CultureInfo.GetCultures(CultureTypes.InstalledWin32Cultures);
+            if (cInfo == null || cInfo.Length == 0)
+                cInfo = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
             if (cInfo == null || cInfo.Length == 0)
                 return;
 

@@ -16,6 +16,7 @@ namespace Dranefen.Plugins.AutoDesigner
     using TImagingExtensions = Dranefen.General.Imaging.Extensions;
     using TImagingHelpers = Dranefen.Imaging.ImagingHelpers;
     using TMemory = Dranefen.General.Memory;
+    using Panel = System.Windows.Forms.Panel;
 
     public class PhotoItemEditor : ItemConfigurationEditor
     {
@@ -331,7 +332,7 @@ namespace Dranefen.Plugins.AutoDesigner
             }
             else
             {
-                List<string> files = General.GetImageDropPaths(e);
+                List<string> files = General.GetImageDropPaths(e, General.ImageDropDataTypes.All);
                 if (files.Count > 0)
                 {
                     photoToBrowse = files[0];

@@ -360,7 +360,7 @@ namespace Dranefen.Plugins.AutoDesigner
             this.mRightToLeftTextBnt.Location = new System.Drawing.Point(285, 5);
             this.mRightToLeftTextBnt.Name = "mRightToLeftTextBnt";
             this.mRightToLeftTextBnt.Size = new System.Drawing.Size(24, 22);
-            this.mRightToLeftTextBnt.SkinPath = Dranefen.GUI.SkinIDs.ButtonSkinID;
+            this.mRightToLeftTextBnt.SkinPath = Dranefen.GUI.Locations.ButtonSkinPath;
             this.mRightToLeftTextBnt.TabIndex = 22;
             this.mRightToLeftTextBnt.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.toolTip1.SetToolTip(this.mRightToLeftTextBnt, "Right To Left Text Direction");
@@ -372,7 +372,7 @@ namespace Dranefen.Plugins.AutoDesigner
                         | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.panel1.BaseColor = System.Drawing.Color.White;
-            this.panel1.BaseColorType = Dranefen.GUI.SkinType.Control;
+            this.panel1.BaseColorType = Dranefen.GUI.SkinType.Custom;
             this.panel1.Controls.Add(this.mTextBox);
             this.panel1.Location = new System.Drawing.Point(0, 28);
             this.panel1.Name = "panel1";
@@ -429,7 +429,7 @@ namespace Dranefen.Plugins.AutoDesigner
             this.shadowBtn.Location = new System.Drawing.Point(259, 5);
             this.shadowBtn.Name = "shadowBtn";
             this.shadowBtn.Size = new System.Drawing.Size(24, 22);
-            this.shadowBtn.SkinPath = Dranefen.GUI.SkinIDs.ButtonSkinID;
+            this.shadowBtn.SkinPath = Dranefen.GUI.Locations.ButtonSkinPath;
             this.shadowBtn.TabIndex = 23;
             this.shadowBtn.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.toolTip1.SetToolTip(this.shadowBtn, "");

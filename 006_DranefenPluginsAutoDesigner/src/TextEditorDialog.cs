@@ -17,6 +17,19 @@ namespace Dranefen.Plugins.AutoDesigner
         private Dranefen.GUI.Button mCancelBtn;
         private TextEditorControl mTextEditor;
 
+		/// <summary>
+		/// Opens with the text, font, colour and direction of the given editor; they go back to it
+		/// only when the caller copies them after OK.
+		/// </summary>
+		public TextEditorDialog(TextEditorControl source)
+		{
+			InitializeComponent();
+			mTextEditor.Text = source.Text;
+			mTextEditor.SelectedFont = source.SelectedFont;
+			mTextEditor.SelectedFontColor = source.SelectedFontColor;
+			mTextEditor.TextRightToLeft = source.TextRightToLeft;
+		}
+
 		/// <summary> 
 		/// Clean up any resources being used.
 		/// </summary>
@@ -59,7 +72,7 @@ namespace Dranefen.Plugins.AutoDesigner
             this.mOKBtn.Location = new System.Drawing.Point(395, 276);
             this.mOKBtn.Name = "mOKBtn";
             this.mOKBtn.Size = new System.Drawing.Size(80, 22);
-            this.mOKBtn.SkinPath = Dranefen.GUI.SkinIDs.ButtonSkinID;
+            this.mOKBtn.SkinPath = Dranefen.GUI.Locations.ButtonSkinPath;
             this.mOKBtn.TabIndex = 1;
             this.mOKBtn.Text = "OK";
             this.mOKBtn.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -73,7 +86,7 @@ namespace Dranefen.Plugins.AutoDesigner
             this.mCancelBtn.Location = new System.Drawing.Point(313, 276);
             this.mCancelBtn.Name = "mCancelBtn";
             this.mCancelBtn.Size = new System.Drawing.Size(80, 22);
-            this.mCancelBtn.SkinPath = Dranefen.GUI.SkinIDs.ButtonSkinID;
+            this.mCancelBtn.SkinPath = Dranefen.GUI.Locations.ButtonSkinPath;
             this.mCancelBtn.TabIndex = 2;
             this.mCancelBtn.Text = "Cancel";
             this.mCancelBtn.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;

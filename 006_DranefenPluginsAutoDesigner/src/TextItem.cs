@@ -53,6 +53,15 @@ namespace Dranefen.Plugins.AutoDesigner
 		#region construction
 
 		/// <summary>
+		/// Initializes a new <see cref="TextItem"/> instance with no area, for templates that
+		/// create the item by its type and then parse it.
+		/// </summary>
+		public TextItem()
+			: this(null, RectangleF.Empty)
+		{
+		}
+
+		/// <summary>
 		/// Initializes a new <see cref="TextItem"/> instance.
 		/// </summary>
 		/// <param name="targetPoints">the target points of the text area.</param>

@@ -134,6 +134,21 @@ namespace Dranefen.Plugins.AutoDesigner
 		{}
 
 		/// <summary>
+		/// Initializes a new <see cref="TextItemConfig"/> instance without a shadow.
+		/// </summary>
+		/// <param name="text"></param>
+		/// <param name="font">the font to use</param>
+		/// <param name="color">the text color</param>
+		/// <param name="textFormat"></param>
+		public TextItemConfig(string text, Font font, Color color, StringFormat textFormat)
+		{
+			this.text = text;
+			this.font = font;
+			this.color = color;
+			this.format = textFormat;
+		}
+
+		/// <summary>
 		/// Initializes a new <see cref="TextItemConfig"/> instance.
 		/// </summary>
 		/// <param name="text"></param>

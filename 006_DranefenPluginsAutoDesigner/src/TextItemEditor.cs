@@ -15,6 +15,11 @@ namespace Dranefen.Plugins.AutoDesigner
         private Point graphicsOffset;
         private Color graphicsColor;
 
+        public TextItemEditor()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Apply the stored configuration to the item content editor UI.
         /// </summary>

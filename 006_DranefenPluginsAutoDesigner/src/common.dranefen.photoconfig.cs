@@ -25,6 +25,13 @@ namespace Dranefen.Plugins.AutoDesigner
         #region Ctros
 
         /// <summary>
+        /// An empty configuration: no photo yet. Also used by XmlSerializer.
+        /// </summary>
+        public PhotoItemConfig()
+        {
+        }
+
+        /// <summary>
         /// Holds either an in-memory photo or a file path, never both in practice. Draw prefers the
         /// path when both are set.
         /// </summary>

@@ -21,6 +21,13 @@ namespace Dranefen.Plugins.AutoDesigner
         #region Ctros
 
         /// <summary>
+        /// Used by templates that create the item by its type and then parse it.
+        /// </summary>
+        public PhotoItem()
+        {
+        }
+
+        /// <summary>
         /// targetPoints may be null, in which case Draw leaves the image undistorted.
         /// </summary>
         public PhotoItem(Size naturalSize, PointF[] targetPoints)

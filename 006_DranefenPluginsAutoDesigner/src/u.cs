@@ -991,6 +991,23 @@ namespace Dranefen.Plugins.AutoDesigner
             this.fillBounds = fillBounds;
         }
 
+        /// <summary>
+        /// Fills the whole template surface with one colour.
+        /// </summary>
+        public BackgroundBrushItem(System.Drawing.Color backgroundColor)
+            : this(new System.Drawing.SolidBrush(backgroundColor), System.Drawing.RectangleF.Empty)
+        {
+        }
+
+        /// <summary>
+        /// Used by templates that create the item by its type and then parse it; the brush stays
+        /// transparent until ParseItem sets one.
+        /// </summary>
+        public BackgroundBrushItem()
+            : this(System.Drawing.Color.Transparent)
+        {
+        }
+
         public override Dranefen.PluginsInterface.AutoDesigner.ItemConfigurationEditor CreateConfigurationEditor()
         {
             return null;

@@ -10,20 +10,19 @@ namespace Dranefen.PluginServices
     /// <summary>
     /// Defines the basic plug-in controller.
     /// </summary>
-    public class BasePluginController : IStore
+    public class BasePluginController : BaseController
     {
         /// <summary>
-        /// Every IStore member of this controller forwards to this wrapped instance.
+        /// The plug-in instance, created by CreateInstance on first use.
         /// </summary>
-        readonly IStore storeInstance;
+        PluginBase storeInstance;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="BasePluginController"/> class.
         /// </summary>
-        /// <param name="plugin">The plugin.</param>
-        public BasePluginController(IStore plugin)
+        /// <param name="pluginType">The type of the plugin.</param>
+        public BasePluginController(Type pluginType) : base(pluginType)
         {
-            storeInstance = plugin;
         }
 
         /// <summary>
@@ -31,25 +30,40 @@ namespace Dranefen.PluginServices
         /// that is controlled by the controller.
         /// </summary>
         /// <value>The instance.</value>
-        public IStore BaseInstance
+        public PluginBase BaseInstance
         {
             get
             {
+                if (storeInstance == null)
+                    storeInstance = CreateInstance();
                 return storeInstance;
             }
         }
 
-        #region IStore Members
+        /// <summary>
+        /// Creates the plug-in through its parameterless constructor.
+        /// </summary>
+        protected virtual PluginBase CreateInstance()
+        {
+            return Activator.CreateInstance(Type) as PluginBase;
+        }
+
+        /// <summary>
+        /// Gets whether the plug-in is switched on in its configuration. A plug-in without a
+        /// configuration cannot be switched off.
+        /// </summary>
+        public bool Enabled
+        {
+            get { return BaseInstance.Configuration == null || BaseInstance.Configuration.Enabled; }
+        }
 
         /// <summary>
         /// Gets the GUID of the store
         /// </summary>
         public Guid Guid
         {
-            get { return storeInstance.Guid; }
+            get { return PluginGuid; }
         }
-
-        #endregion
 
     }
 }

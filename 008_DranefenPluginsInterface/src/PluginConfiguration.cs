@@ -4,6 +4,12 @@ namespace Dranefen.PluginsInterface
 {
 	public class PluginConfiguration : Dranefen.General.Configuration
 	{
+		public PluginConfiguration()
+		{
+		}
+		public PluginConfiguration(string configurationName) : base(configurationName)
+		{
+		}
 		/// <summary>
 		/// Enabled defaults to true, so the Enabled getter can parse a value.
 		/// </summary>

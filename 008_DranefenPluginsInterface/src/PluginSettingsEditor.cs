@@ -12,6 +12,11 @@ namespace Dranefen.PluginsInterface
 	{
 		private System.ComponentModel.IContainer components = null;
 
+		public PluginSettingsEditor()
+		{
+			InitializeComponent();
+		}
+
 		/// <summary>
 		/// The base editor has no parameters and returns null; derived editors override this to
 		/// expose the parameters they edit.

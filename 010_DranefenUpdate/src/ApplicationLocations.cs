@@ -44,6 +44,21 @@ namespace Dranefen.Update
         }
 
         /// <summary>
+        /// Expands the path parameters of a version's content: <see cref="VersionFile.ApplicationFolderParameter"/>
+        /// becomes the startup path and <see cref="VersionFile.ConfigurationFolderParameter"/> the
+        /// application's configuration folder.
+        /// </summary>
+        /// <param name="path">The path to expand (null is left as it is).</param>
+        public void ProcessLocalPath(ref string path)
+        {
+            if (path == null)
+                return;
+
+            path = path.Replace(VersionFile.ApplicationFolderParameter, m_StartupPath)
+                .Replace(VersionFile.ConfigurationFolderParameter, Dranefen.General.Globals.CustomRoamingAppData);
+        }
+
+        /// <summary>
         /// Creates a new instance of the <see cref="ApplicationLocations"/> class using
         /// <see cref="Application.ExecutablePath"/> and <see cref="Application.StartupPath"/>
         /// properties of the application.

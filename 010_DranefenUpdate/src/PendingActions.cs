@@ -123,7 +123,67 @@ namespace Dranefen.Update
         /// <param name="reader">The <see cref="T:System.Xml.XmlReader"></see> stream from which the object is deserialized. </param>
         public void ReadXml(XmlReader reader)
         {
-            
+            XmlSerializer actionSerializer = new XmlSerializer(
+                typeof(PendingFileAction));
+            XmlSerializer commandSerializer = new XmlSerializer(
+                typeof(ExternalCommand));
+            List<string> files = new List<string>();
+            List<int> processIDs = new List<int>();
+            bool isEmpty = reader.IsEmptyElement;
+            reader.ReadStartElement();
+            if (isEmpty)
+            {
+                return;
+            }
+            reader.MoveToContent();
+            while (reader.NodeType == XmlNodeType.Element)
+            {
+                switch (reader.LocalName)
+                {
+                    case "Files":
+                        ReadList(reader, files, delegate { return reader.ReadElementContentAsString(); });
+                        break;
+                    case "ExecuteWhenDone":
+                        m_ExecuteWhenDone = reader.ReadElementContentAsBoolean();
+                        break;
+                    case "CommandToExecute":
+                        m_CommandToExecuteWhenDone = reader.ReadElementContentAsString();
+                        break;
+                    case "ProcessIDsToWait":
+                        ReadList(reader, processIDs, delegate { return reader.ReadElementContentAsInt(); });
+                        break;
+                    case "PendingFileAction":
+                        m_FileActions.Add((PendingFileAction)actionSerializer.Deserialize(reader));
+                        break;
+                    case "ExternalCommand":
+                        m_PendingCommands.Add((ExternalCommand)commandSerializer.Deserialize(reader));
+                        break;
+                    default:
+                        reader.Skip();
+                        break;
+                }
+                reader.MoveToContent();
+            }
+            m_Files = files.ToArray();
+            m_ProcesIDs = processIDs.ToArray();
+            reader.ReadEndElement();
+        }
+
+        private static void ReadList<T>(XmlReader reader, List<T> list, System.Func<T> readItem)
+        {
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
+            reader.ReadStartElement();
+            reader.MoveToContent();
+            while (reader.NodeType == XmlNodeType.Element)
+            {
+                list.Add(readItem());
+                reader.MoveToContent();
+            }
+            reader.ReadEndElement();
         }
 
         /// <summary>

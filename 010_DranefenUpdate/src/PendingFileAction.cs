@@ -20,6 +20,14 @@ namespace Dranefen.Update
         /// Creates a new instance of <see cref="PendingFileAction"/>
         /// class.
         /// </summary>
+        public PendingFileAction()
+        {
+        }
+
+        /// <summary>
+        /// Creates a new instance of <see cref="PendingFileAction"/>
+        /// class.
+        /// </summary>
         /// <param name="action">Action to take.</param>
         /// <param name="temporaryName">Temporary file name.</param>
         /// <param name="realName">Real file name.</param>
@@ -75,7 +83,12 @@ namespace Dranefen.Update
         /// <param name="reader">The <see cref="T:System.Xml.XmlReader"></see> stream from which the object is deserialized. </param>
         public void ReadXml(XmlReader reader)
         {
-            
+            reader.ReadStartElement();
+            m_Action = reader.ReadElementContentAsString("Action", string.Empty);
+            m_TemporaryName = reader.ReadElementContentAsString("TempFile", string.Empty);
+            m_RealName = reader.ReadElementContentAsString("RealFile", string.Empty);
+            m_TargetPath = reader.ReadElementContentAsString("TargetPath", string.Empty);
+            reader.ReadEndElement();
         }
 
         /// <summary>

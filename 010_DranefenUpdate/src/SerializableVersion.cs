@@ -37,7 +37,7 @@ namespace Dranefen.Update
         /// <param name="revision">Revision</param>
         public SerializableVersion(int major, int minor, int build, int revision)
         {
-            m_Version = new System.Version(major, minor, revision, build);
+            m_Version = new System.Version(major, minor, build, revision);
         }
         /// <summary>
         /// Gets an empty instance of the <see cref="SerializableVersion"/> class.
@@ -128,8 +128,8 @@ namespace Dranefen.Update
             {
                 SerializableVersion v = obj as SerializableVersion;
 
-                return new Version(this.Major, this.Minor, this.Revision, this.Build).CompareTo(
-                    new Version(v.Major, v.Minor, v.Revision, v.Build));
+                return new Version(this.Major, this.Minor, this.Build, this.Revision).CompareTo(
+                    new Version(v.Major, v.Minor, v.Build, v.Revision));
             }
             else
             {

@@ -42,7 +42,7 @@ namespace Dranefen.Update
 		}
 
 		private static UpdateServerDetails GetUpdateServerDetails() {
-			return new UpdateServerDetails(MainApplication.ServicesBaseUrl,
+			return new UpdateServerDetails(MainApplication.ServicesBaseUrl.TrimEnd('/'),
 				Cryptography.StringToSecureString("updateuser"),
 				Cryptography.StringToSecureString("<PASSWORD>"),
 				"Updates");
@@ -90,7 +90,7 @@ namespace Dranefen.Update
 				try {
 					// Effettuo il controllo, sincrono, per la presenza di aggiornamenti
 					// che siano della stessa release di quella corrente (a meno che non sia di default)
-					ReleaseStage stage = MainApplication.Configuration.CheckForNonFinalVersions ? ReleaseStage.AlphaBetaBuilds : ReleaseStage.Final;
+					ReleaseStage stage = MainApplication.Configuration.CheckForNonFinalVersions ? ReleaseStage.Alpha : ReleaseStage.Final;
 					ProductVersion latestVersion = UpdateInfoManager.GetLatestVersionDetails(updDetails, Application.ProductName, stage);
 					if (latestVersion != null) {
 						// Recupero le info inerenti la versione corrente
@@ -129,7 +129,7 @@ namespace Dranefen.Update
 					null, MessageBoxIcon.Exclamation, owner);
 
 				// Ticking the box turns off all later error notices.
-				if (result == DialogResultType.CheckBoxTicked)
+				if (result == DialogResultType.OKAll)
 					MainApplication.Configuration.ShowUpdateCheckErrors = false;
 			}
 		}

@@ -9,7 +9,6 @@ using Dranefen.Global.UsageStatistics;
 
 using Dranefen.General;
 using Dranefen.General.Networking;
-using Dranefen.General.Serialization;
 using Dranefen.General.Forms;
 using Dranefen.General.Threading;
 
@@ -507,7 +506,7 @@ namespace Dranefen.Update
 		private IContainer components = null;
 		private Label descriptionLabel1;
 		private Label descriptionLabelNewVersion;
-		private Panel panelChanges;
+		private System.Windows.Forms.Panel panelChanges;
 		private LinkLabel linkLabelShowChanges;
 		private Label labelNewVersion;
 		private Label labelWarning;
@@ -517,7 +516,7 @@ namespace Dranefen.Update
 		private Label descriptionLabelErrorInfo;
 		private Dranefen.GUI.ProgressBar progressBar;
 		private Label labelInstaller;
-		private Panel panelUpdating;
+		private System.Windows.Forms.Panel panelUpdating;
 		private Dranefen.GUI.CheckBox checkBoxNonFinalSearch;
 		private ListView listViewNews;
 		private ColumnHeader colChange;
@@ -525,11 +524,11 @@ namespace Dranefen.Update
 		private Label descriptionLabelNonFinalSearch;
 		private Label labelCurrentVersion;
 		private Label descriptionLabelCurrentVersion;
-		private Panel panelNonFinalWarning;
+		private System.Windows.Forms.Panel panelNonFinalWarning;
 		private Label labelNonFinalWarning;
 		private Label descriptionLabelNonFinalWarning;
 		private Label labelSourceInfo;
-		private Panel panelSource;
+		private System.Windows.Forms.Panel panelSource;
 		private Label descriptionLabelSource;
 		private LinkLabel labelSourceFile;
 		private PanelsHost panelsHostInfo;
@@ -544,7 +543,7 @@ namespace Dranefen.Update
 		private Label labelSpeed;
 		private Label labelTimeRemainingMeasure;
 		private Label labelSpeedMeasure;
-		private Panel panel4;
+		private System.Windows.Forms.Panel panel4;
 		private Label labelSourceHint;
 		#endregion
 
@@ -816,7 +815,7 @@ namespace Dranefen.Update
             this.progressBar.BaseColor = System.Drawing.Color.FromArgb(((int)(((byte)(20)))), ((int)(((byte)(20)))), ((int)(((byte)(20))))); this.progressBar.Dock = System.Windows.Forms.DockStyle.Fill;
             this.progressBar.Location = new System.Drawing.Point(0, 15);
             this.progressBar.Name = "progressBar";
-            this.progressBar.ProgressWrap = Dranefen.GUI.TextureWrapMode.Tiled;
+            this.progressBar.ProgressWrap = Dranefen.GUI.TextureWrapMode.Tile;
             this.progressBar.Pushed = false;
             this.progressBar.Size = new System.Drawing.Size(367, 14);
             this.progressBar.TabIndex = 13;

@@ -16,6 +16,10 @@ namespace Dranefen.Update
 		[XmlText()]
 		public string Description;
 		
+		public VersionChange()
+		{
+		}
+
 		public VersionChange(ChangeType changeType, string description)
 		{
 			// Store our data

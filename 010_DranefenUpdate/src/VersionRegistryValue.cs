@@ -22,6 +22,10 @@ namespace Dranefen.Update
 		private bool m_TriedLoading;
 		private RegistryKey m_RegKey;
 		
+		public VersionRegistryValue()
+		{
+		}
+
 		public VersionRegistryValue(RegistryHive hive, string key, string valueName, RegistryValueKind valueKind, string value)
 		{
 			// Store our data

@@ -645,7 +645,7 @@ public sealed class CachePanel : Dranefen.General.ConfigurationPanel
         this.tabbedPanelsHost1.Controls.Add(this.panel_Cache);
         this.tabbedPanelsHost1.Controls.Add(this.panel_Network);
         this.tabbedPanelsHost1.Dock = System.Windows.Forms.DockStyle.Fill;
-        this.tabbedPanelsHost1.ItemsSizeMode = Dranefen.GUI.TabbedPanelsHost.ItemsSizeModes.FitText;
+        this.tabbedPanelsHost1.ItemsSizeMode = Dranefen.GUI.TabbedPanelsHost.ItemsSizeModes.Individual;
         this.tabbedPanelsHost1.Location = new System.Drawing.Point(0, 0);
         this.tabbedPanelsHost1.Name = "tabbedPanelsHost1";
         this.tabbedPanelsHost1.SelectedIndex = 0;
@@ -762,15 +762,15 @@ public sealed class CachePanel : Dranefen.General.ConfigurationPanel
             for (int i = 0; i < configuration.GetAccounts().Count; i++)
             {
                 AccountRecord account = configuration.GetAccounts()[i];
-                lvListOfAccounts.Items.Add(new AccountItem(account.bdn, account.bdp, account.bdq, account.bdo));
+                lvListOfAccounts.Items.Add(new AccountItem(account.Target, account.Id, account.Key, account.DisplayName));
             }
         }
 
         if (String.IsNullOrEmpty(configuration.GetToken()))
             UpdateActiveAccount(null, null);
         else
-            UpdateActiveAccount(configuration.GetAccounts().bmh(configuration.GetToken()), 
-                                configuration.GetAccounts().alm(configuration.GetToken()));
+            UpdateActiveAccount(configuration.GetAccounts().GetDisplayByKey(configuration.GetToken()), 
+                                configuration.GetAccounts().GetIdByKey(configuration.GetToken()));
 
         // Integer division drops the remainder, so 2047 shows as "1 MB".
         lblCacheSizeVal.Text = String.Format("{0} MB", (FlickrConnector.CacheManager.TotalCacheFolderSize / 1024).ToString());
@@ -851,12 +851,12 @@ public sealed class CachePanel : Dranefen.General.ConfigurationPanel
 
         // Called with no arguments before every list item is passed back in, so the saved accounts
         // follow the list view as it stands.
-        configuration.GetAccounts().all();
+        configuration.GetAccounts().ClearAll();
 
         for (int i = 0; i < lvListOfAccounts.Items.Count; i++)
         {
             AccountItem item = lvListOfAccounts.Items[i] as AccountItem;
-            configuration.GetAccounts().all(item.Provider,
+            configuration.GetAccounts().AddProvider(item.Provider,
                                             item.Token,
                                             item.UserName,
                                             item.Nsid);

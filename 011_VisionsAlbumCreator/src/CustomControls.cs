@@ -912,7 +912,7 @@ internal sealed class PhotoDownloadControl : UserControl
 		this.PicThumbnailBox.Name = StringTable.bha(-1677506280);
 		this.PicThumbnailBox.PictureHorizontalAlignment = Dranefen.Thumbnails.HorizontalAlignmentTypes.Center;
 		this.PicThumbnailBox.PictureVerticalAlignment = Dranefen.Thumbnails.VerticalAlignmentTypes.Center;
-		this.PicThumbnailBox.PictureWrap = Dranefen.GUI.PictureBox.ImageFitTypes.Fit;
+		this.PicThumbnailBox.PictureWrap = Dranefen.GUI.PictureBox.ImageFitTypes.ProportionalFit;
 		this.PicThumbnailBox.Pushed = false;
 		this.PicThumbnailBox.SeparatorHeight = 5;
 		this.PicThumbnailBox.ShadowEnabled = Dranefen.GUI.ExpandedBoolean.True;

@@ -401,7 +401,7 @@ public sealed class DownloadDialog : SkinnedForm
 		this.progressBar.BaseColor = System.Drawing.Color.FromArgb(((System.Byte)(20)), ((System.Byte)(20)), ((System.Byte)(20)));
 		this.progressBar.Location = new System.Drawing.Point(4, 8);
 		this.progressBar.Name = "progressBar";
-		this.progressBar.ProgressWrap = Dranefen.GUI.TextureWrapMode.Repeat;
+		this.progressBar.ProgressWrap = Dranefen.GUI.TextureWrapMode.Tile;
 		this.progressBar.Pushed = false;
 		this.progressBar.Size = new System.Drawing.Size(274, 14);
 		this.progressBar.TabIndex = 1;

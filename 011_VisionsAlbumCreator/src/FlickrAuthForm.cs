@@ -6,6 +6,8 @@ using System.Diagnostics;
 using Dranefen.General;
 using Dranefen.GUI;
 using Dranefen.FlickrServices;
+using Panel = System.Windows.Forms.Panel;
+using PictureBox = System.Windows.Forms.PictureBox;
 
 public sealed class FlickrAuthForm : SkinnedForm
 {
@@ -429,7 +431,7 @@ public sealed class FlickrAuthForm : SkinnedForm
         {
             // A new connector is created on every click, so the provider currently chosen by the
             // radio buttons is the one used.
-            this.flickrConnector = AppServices.flickrConnector.CreateNew(this.GetTargetProvider());
+            this.flickrConnector = AppServices.SynchronizerConfiguration.CreateConnector(this.GetTargetProvider());
             // An empty or null frob counts as failure, the same as an exception.
             this.frob = this.flickrConnector.Auth_GetFrob();
             if (string.IsNullOrEmpty(this.frob))
@@ -563,16 +565,16 @@ public sealed class FlickrAuthForm : SkinnedForm
         {
             return TargetProvider.Flickr;
         }
-        return TargetProvider.Zoomr;
+        return TargetProvider.Hq23;
     }
 
     private 	void pictureBoxSrc_Click(object sender, EventArgs e)
     {
-        Web.Services.OpenUrl(@"www.flickr.com/thepool");
+        Dranefen.General.Web.Services.OpenUrl(@"www.flickr.com/thepool");
     }
 
     private 	void pictureBoxDest_Click(object sender, EventArgs e)
     {
-        Web.Services.OpenUrl(@"www.photo-gallery.example");
+        Dranefen.General.Web.Services.OpenUrl(@"www.photo-gallery.example");
     }
 }

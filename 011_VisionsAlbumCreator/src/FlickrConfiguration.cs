@@ -201,6 +201,10 @@ sealed public class FlickrConfiguration : Configuration {
 		Parameters.SetParameter(StringTable.GetString(-1677523996), value.ToString(CultureInfo.InvariantCulture));
 	}
 
+	public long GetPageSize() {
+		return long.Parse(Parameters.GetParameter(StringTable.GetString(-1677523955)), CultureInfo.InvariantCulture);
+	}
+
 	public string GetStorageFolder() {
 		return Parameters.GetParameter(StringTable.GetString(-1677523400));
 	}
@@ -278,10 +282,10 @@ sealed public class FlickrConfiguration : Configuration {
 		string[] targetProviders = new string[_AccounsManager.Count];
 		int i;
 		for (i = 0; i < _AccounsManager.Count; i++) {
-			names[i] = _AccounsManager[i].ProfileName;
-			apiKeys[i] = _AccounsManager[i].ApiKey;
-			sharedSecrets[i] = _AccounsManager[i].SharedSecret;
-			targetProviders[i] = _AccounsManager[i].TargetProvider.ToString();
+			names[i] = _AccounsManager[i].Id;
+			apiKeys[i] = _AccounsManager[i].Key;
+			sharedSecrets[i] = _AccounsManager[i].DisplayName;
+			targetProviders[i] = _AccounsManager[i].Target.ToString();
 		}
 		// The old names are read before the write so the change event can carry both the old and
 		// the new values.

@@ -30,6 +30,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 	private ContextMenuStrip helpStrip;
 	private ToolStripMenuItem helpMenuItem;
 	private ToolStripMenuItem aboutMenuItem;
+	private ToolStripMenuItem updateMenuItem;
 	private Dranefen.GUI.Separator separator;
 	private Dranefen.GUI.IconButton backupButton;
 	private ToolStripMenuItem visionsMenuItem;
@@ -152,6 +153,19 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 
 
 	/// <summary>
+	/// Hands key presses to the panel, which expects its host to forward them.
+	/// </summary>
+	/// <param name="e">the key event arguments</param>
+	protected override void OnKeyDown(KeyEventArgs e)
+	{
+		base.OnKeyDown(e);
+		if(this.HasContentPanel())
+		{
+			this.GetContentPanel().OnKeyDownPreview(e);
+		}
+	}
+
+	/// <summary>
 	/// Occurs when the form is closing.
 	/// </summary>
 	/// <param name="e">A CancelEventArgs that contains the event data.</param>
@@ -210,7 +224,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 	/// <param name="e">standard event arguments</param>
 	private void OnButtonClick(object sender, System.EventArgs e)
 	{
-		Dranefen.GUI.General.OpenControlContextMenu(preferencesButton, this.helpStrip, 0, 1);
+		Dranefen.GUI.General.OpenControlContextMenu(preferencesButton, this.preferencesContextMenu, 0, 1);
 
 	}
 
@@ -221,7 +235,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 	/// <param name="e">standard event arguments</param>
 	private void OnMenuButtonClick(object sender, System.EventArgs e)
 	{
-		Dranefen.GUI.General.OpenControlContextMenu(this.readMeButton, this.preferencesContextMenu, 0, 1);
+		Dranefen.GUI.General.OpenControlContextMenu(this.readMeButton, this.helpStrip, 0, 1);
 
 	}
 
@@ -252,21 +266,21 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		//set the selected configuration for display
 		switch(tabSelect)
 		{
-			// Any value not listed here, ApplicationPreferencesPanels.General included, falls to
-			// the default case and opens the general configuration.
-			case ApplicationPreferencesPanels.Visions:
+			// Any value not listed here falls to the default case and opens the general
+			// configuration.
+			case ApplicationPreferencesPanels.Create:
 				pref.SetConfigPanel((Dranefen.General.Configuration)AutoDesignerPanel.Settings);
 				break;
 
-			case ApplicationPreferencesPanels.VisionsSynchronizer:
+			case ApplicationPreferencesPanels.Share:
 				pref.SetConfigPanel((Dranefen.General.Configuration)AppServices.SynchronizerConfiguration);
 				break;
 
-			case ApplicationPreferencesPanels.GeneralSettings:
+			case ApplicationPreferencesPanels.General:
 				pref.SetConfigPanel((Dranefen.General.Configuration)Dranefen.Global.MainApplication.Configuration);
 				break;
 
-			case ApplicationPreferencesPanels.PluginSetting:
+			case ApplicationPreferencesPanels.AddOns:
 				pref.SetConfigPanel((Dranefen.General.Configuration)Dranefen.PluginServices.PluginsManager.Configuration);
 				break;
 
@@ -288,9 +302,8 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 	/// <param name="e">standard event arguments</param>
 	private void OnPreferencesMenuItemClick(object sender, EventArgs e)
 	{
-		// General has no case of its own in ShowPreferences, so it opens through the default
-		// branch.
-		ShowPreferences(ApplicationPreferencesPanels.General);
+		// The Visions item opens the online accounts page, the General item the general page.
+		ShowPreferences(sender == this.visionsPreferencesMenuItem ? ApplicationPreferencesPanels.Share : ApplicationPreferencesPanels.General);
 	}
 
 	/// <summary>
@@ -401,6 +414,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		this.visionsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 		this.helpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 		this.aboutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+		this.updateMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 		this.separator = new Dranefen.GUI.Separator();
 		this.preferencesButton = new Dranefen.GUI.IconButton();
 		this.backupButton = new Dranefen.GUI.IconButton();
@@ -444,13 +458,14 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		this.generalPreferencesMenuItem.Name = "generalPreferencesMenuItem";
 		this.generalPreferencesMenuItem.Size = new System.Drawing.Size(180, 22);
 		this.generalPreferencesMenuItem.Text = "General";
-		this.generalPreferencesMenuItem.Click += new System.EventHandler(this.OnUpdateMenuItemClick);
+		this.generalPreferencesMenuItem.Click += new System.EventHandler(this.OnPreferencesMenuItemClick);
 		// 
 		// helpStrip
 		// 
 		this.helpStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
 		this.visionsMenuItem,
 		this.helpMenuItem,
+		this.updateMenuItem,
 		this.aboutMenuItem});
 		this.helpStrip.Name = "MenuContextMenuStrip";
 		this.helpStrip.Size = new System.Drawing.Size(153, 92);
@@ -478,6 +493,13 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		this.aboutMenuItem.Size = new System.Drawing.Size(152, 22);
 		this.aboutMenuItem.Text = "About";
 		this.aboutMenuItem.Click += new System.EventHandler(this.OnMenuAboutItemClick);
+		// 
+		// updateMenuItem
+		// 
+		this.updateMenuItem.Name = "updateMenuItem";
+		this.updateMenuItem.Size = new System.Drawing.Size(152, 22);
+		this.updateMenuItem.Text = "Check for updates";
+		this.updateMenuItem.Click += new System.EventHandler(this.OnUpdateMenuItemClick);
 		// 
 		// separator
 		// 

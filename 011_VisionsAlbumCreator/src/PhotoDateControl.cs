@@ -69,7 +69,7 @@ sealed class PhotoDateControl: UserControl
             Cursor = Cursors.WaitCursor;
 
             // Default for the exact-date path; the month/year branch below overwrites it.
-            _granularity = Granularity.Day;
+            _granularity = Granularity.Full;
 
             System.DateTime local;
             if (_useOriginalDateCheckBox.Checked)
@@ -88,14 +88,14 @@ sealed class PhotoDateControl: UserControl
                     // Throws FormatException on a non-numeric year; the catch below shows it as an
                     // error and nothing is sent.
                     local = new System.DateTime(System.Int32.Parse(_lastMonthYearTextBox.Text), 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-                    _granularity = Granularity.Year;
+                    _granularity = Granularity.YearOnly;
                 }
                 else
                 {
                     // Combo index 0..11 maps to months 1..12, e.g. index 2 ("Mar") with year 2005
                     // gives 1 March 2005.
                     local = new System.DateTime(System.Int32.Parse(_lastMonthYearTextBox.Text), _lastMonthCombo.SelectedIndex + 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-                    _granularity = Granularity.Month;
+                    _granularity = Granularity.YearAndMonth;
                 }
             }
 
@@ -103,7 +103,7 @@ sealed class PhotoDateControl: UserControl
             System.DateTime utc = new System.DateTime(_taken.Value.Year, _taken.Value.Month, _taken.Value.Day,
               _takenTimePicer.Value.Hour, _takenTimePicer.Value.Minute, _takenTimePicer.Value.Second, System.DateTimeKind.Local);
 
-            AppServices.Instance.FlickrApi().Photos_SetDates(_photoId, utc, local, _granularity);
+            AppServices.Instance.GetFlickrConnector().Photos_SetDates(_photoId, utc, local, _granularity);
 
             isSuccess = true;
         }
@@ -157,7 +157,7 @@ sealed class PhotoDateControl: UserControl
 
         switch (granularity)
         {
-            case Granularity.Year:
+            case Granularity.YearOnly:
                 // Selects the "Year" entry, which also fires the combo handler and sets the
                 // granularity again.
                 _lastMonthCombo.SelectedIndex = 12;                    
@@ -165,7 +165,7 @@ sealed class PhotoDateControl: UserControl
 
                 _monthYearHostedPanels.SelectedPanel = _dateTimePanel;
                 break;
-            case Granularity.Month:
+            case Granularity.YearAndMonth:
                 // Month 1..12 becomes combo index 0..11.
                 _lastMonthCombo.SelectedIndex = dateTaken.Month - 1;
                 _lastMonthYearTextBox.Text = dateTaken.Year.ToString();
@@ -179,15 +179,15 @@ sealed class PhotoDateControl: UserControl
 
         // Changing Checked raises the check handler, which switches the visible panel and may
         // overwrite _granularity.
-        _useOriginalDateCheckBox.Checked = (granularity == Granularity.Day);
+        _useOriginalDateCheckBox.Checked = (granularity == Granularity.Full);
 
         // One boolean drives all editing controls and the EXIF link: true only when the caller
         // owns the photo and has at least read-write permission.
         _infoPanel.Enabled = 
             _monthYearHostedPanels.Enabled = _useOriginalDateCheckBox.Enabled = 
             _runIconButton.Enabled = _getLastModDate.Visible =  
-            ((owner == AppServices.Instance.FlickrApi().Caller.ID) && 
-            (AppServices.Instance.FlickrApi().ApplicationPermissoions >= Permission.Read_Write));
+            ((owner == AppServices.Instance.GetFlickrConnector().Caller.ID) && 
+            (AppServices.Instance.GetFlickrConnector().ApplicationPermissoions >= PermissionLevels.Write));
     }
 
     public System.DateTime GetTakenDate()
@@ -217,7 +217,7 @@ sealed class PhotoDateControl: UserControl
         if (_useOriginalDateCheckBox.Checked)
         {
             _monthYearHostedPanels.SelectedPanel = _dateOnlyPanel;
-            _granularity = Granularity.Day;
+            _granularity = Granularity.Full;
         }
         else
         {
@@ -227,11 +227,11 @@ sealed class PhotoDateControl: UserControl
             _monthYearHostedPanels.SelectedPanel = _dateTimePanel;
             if (_lastMonthCombo.SelectedIndex == 12) //l'anno
             {
-                _granularity = Granularity.Year;
+                _granularity = Granularity.YearOnly;
             }
             else
             {
-                _granularity = Granularity.Month;
+                _granularity = Granularity.YearAndMonth;
             }
         }
     }
@@ -269,11 +269,11 @@ sealed class PhotoDateControl: UserControl
     {
         if (_lastMonthCombo.SelectedIndex == 12)
         {
-            _granularity = Granularity.Year;
+            _granularity = Granularity.YearOnly;
         }
         else
         {
-            _granularity = Granularity.Month;
+            _granularity = Granularity.YearAndMonth;
         }
     }
 
@@ -284,7 +284,7 @@ sealed class PhotoDateControl: UserControl
     private void OnLinkClick(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
     {
         Cursor = Cursors.WaitCursor;
-        ExifProperties exif = AppServices.Instance.FlickrApi().Photos_GetExif(_photoId);
+        ExifProperties exif = AppServices.Instance.GetFlickrConnector().Photos_GetExif(_photoId);
         bool disp = false;
         if (exif != null && exif.Properties != null)
         {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Panel = System.Windows.Forms.Panel;
 
 [ToolboxItem(false)]
 internal sealed class PhotoGalleryControl : UserControl {
@@ -50,7 +51,7 @@ internal sealed class PhotoGalleryControl : UserControl {
     private List<PendingCall> history = new System.Collections.Generic.List<PendingCall>();
     private ThreadQueueManager threadQueue = new Dranefen.General.Threading.ThreadQueueManager(3, 250);
     private DateTime loadStamp = System.DateTime.MinValue;
-    private long pageSize = AppServices.afl.ya();
+    private long pageSize = AppServices.SynchronizerConfiguration.GetPageSize();
     private long currentPage = 1L;
     private long totalPages = 1L;
     private object[] pageArguments;
@@ -88,7 +89,7 @@ internal sealed class PhotoGalleryControl : UserControl {
 
     public PhotoGalleryControl() {
         this.InitializeComponent();
-        this.connector = AppServices.afl.blf();
+        this.connector = AppServices.SynchronizerConfiguration.GetDefaultConnector();
         this.AttachQueueEvents();
         this.UpdateNavigationVisibility();
     }
@@ -480,7 +481,7 @@ internal sealed class PhotoGalleryControl : UserControl {
         this.pbLoader.Dock = System.Windows.Forms.DockStyle.Bottom;
         this.pbLoader.Location = new System.Drawing.Point(0, 386);
         this.pbLoader.Name = "pbLoader";
-        this.pbLoader.ProgressWrap = Dranefen.GUI.TextureWrapMode.Clamp;
+        this.pbLoader.ProgressWrap = Dranefen.GUI.TextureWrapMode.None;
         this.pbLoader.Pushed = false;
         this.pbLoader.Size = new System.Drawing.Size(600, 14);
         this.pbLoader.TabIndex = 0;
@@ -1519,7 +1520,7 @@ internal sealed class PhotoGalleryControl : UserControl {
     }
 
     private void OnSaveClick(object sender, System.EventArgs e) {
-        SaveSelectedPhotos(AppServices.afl.ble());
+        SaveSelectedPhotos(AppServices.SynchronizerConfiguration.GetStorageFolder());
     }
 
     /// <summary>

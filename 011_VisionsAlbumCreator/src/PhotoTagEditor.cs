@@ -112,7 +112,7 @@ internal sealed class PhotoTagEditor : System.Windows.Forms.UserControl {
 				// With no tag id, nothing is sent to the service, but the tag still counts as
 				// removed and the notification fires.
 				if (!string.IsNullOrEmpty(_tagID))
-					AppServices.Instance.GetProvider().Photos_RemoveTag(_photoID, _tagID);
+					AppServices.Instance.GetFlickrConnector().Photos_RemoveTag(_photoID, _tagID);
 				// This is set only after the service call returns, so a failed call never raises
 				// the notification from the finally block.
 				removed = true;
@@ -190,7 +190,7 @@ internal sealed class PhotoTagEditor : System.Windows.Forms.UserControl {
 			_tagID = tag.ID;
 			// Whether the remove button is shown is decided once here from the owner and the tag
 			// author; it is not rechecked when RemoveTag runs.
-			_canEdit = AppServices.Instance.GetProvider().CanEditMeta(ownerID, tag.Author);
+			_canEdit = AppServices.Instance.GetFlickrConnector().CanEditMeta(ownerID, tag.Author);
 			UpdateButtonState();
 		}
 
@@ -206,7 +206,7 @@ internal sealed class PhotoTagEditor : System.Windows.Forms.UserControl {
 			SetLabelText(tagText);
 			_photoID = photoID;
 			_tagID = tagID;
-			_canEdit = AppServices.Instance.GetProvider().CanEditMeta(ownerID, tagEditor);
+			_canEdit = AppServices.Instance.GetFlickrConnector().CanEditMeta(ownerID, tagEditor);
 			UpdateButtonState();
 		}
 

@@ -90,7 +90,7 @@ public sealed class PluginPickerControl : UserControl
         this.layoutsFlowPanel.AutoHeight = true;
         this.layoutsFlowPanel.AutoHorizontalSpacing = true;
         this.layoutsFlowPanel.BaseColor = System.Drawing.Color.Gainsboro;
-        this.layoutsFlowPanel.BaseColorType = Dranefen.GUI.SkinType.Solid;
+        this.layoutsFlowPanel.BaseColorType = Dranefen.GUI.SkinType.Custom;
         this.layoutsFlowPanel.DragStartDistance = new System.Drawing.Size(5, 5);
         this.layoutsFlowPanel.HorizontalSpacing = 63;
         this.layoutsFlowPanel.ImageBorderColor = System.Drawing.Color.Transparent;

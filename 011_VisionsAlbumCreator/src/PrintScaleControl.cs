@@ -108,7 +108,7 @@ public sealed class PrintScaleControl : UserControl
         this._presentationPanel.MinimumSize = new System.Drawing.Size(51, 34);
         this._presentationPanel.Name = "_presentationPanel";
         this._presentationPanel.Size = new System.Drawing.Size(211, 109);
-        this._presentationPanel.State = Dranefen.GUI.TaskPanel.StateTypes.Maximized;
+        this._presentationPanel.State = Dranefen.GUI.TaskPanel.StateTypes.Open;
         this._presentationPanel.TabIndex = 0;
         this._presentationPanel.TabStop = false;
         this._presentationPanel.Text = "Presentation";
@@ -179,7 +179,7 @@ public sealed class PrintScaleControl : UserControl
         this._customPanel.MinimumSize = new System.Drawing.Size(51, 34);
         this._customPanel.Name = "_customPanel";
         this._customPanel.Size = new System.Drawing.Size(211, 82);
-        this._customPanel.State = Dranefen.GUI.TaskPanel.StateTypes.Maximized;
+        this._customPanel.State = Dranefen.GUI.TaskPanel.StateTypes.Open;
         this._customPanel.TabIndex = 1;
         this._customPanel.TabStop = false;
         this._customPanel.Text = "Sizing Options";
@@ -284,7 +284,7 @@ public sealed class PrintScaleControl : UserControl
         this._infoPanel.MinimumSize = new System.Drawing.Size(51, 34);
         this._infoPanel.Name = "_infoPanel";
         this._infoPanel.Size = new System.Drawing.Size(211, 84);
-        this._infoPanel.State = Dranefen.GUI.TaskPanel.StateTypes.Maximized;
+        this._infoPanel.State = Dranefen.GUI.TaskPanel.StateTypes.Open;
         this._infoPanel.TabIndex = 2;
         this._infoPanel.TabStop = false;
         this._infoPanel.Text = "Page Info";
@@ -476,7 +476,7 @@ public sealed class PrintScaleControl : UserControl
 		}
 
 		Units unit = Dranefen.Global.MainApplication.Configuration.PrintUnits;
-		double convertionRate = UnitsUpDown.GetConvertionRate(Units.Inch, unit);
+		double convertionRate = UnitsUpDown.GetConvertionRate(Units.inches, unit);
 		SizeF pagePixelSize = new SizeF(_parameter.SurfaceSize.Width * zoomRatio, _parameter.SurfaceSize.Height * zoomRatio);
 		// Pixels are divided by the DPI of each axis to get inches, which are then converted to
 		// the configured print units. Example: 3000 px at ratio 0.5 and 300 DPI gives 5 inches.

@@ -94,7 +94,7 @@ namespace Dranefen.General
         public static Stream EncryptStream(Stream inputStream, SecureString key)
         {
             DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
-            string k = SecureStringToString(key);
+            string k = SecureStringToString(key).Substring(0, 8); // DES takes an 8-byte key and IV
             cryptoProvider.Key = Encoding.ASCII.GetBytes(k);
             cryptoProvider.IV = Encoding.ASCII.GetBytes(k);
             k = null;
@@ -118,7 +118,7 @@ namespace Dranefen.General
         public static void EncryptStream(Stream inputStream, string outputFilename, SecureString key)
         {
             DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
-            string k = SecureStringToString(key);
+            string k = SecureStringToString(key).Substring(0, 8); // DES takes an 8-byte key and IV
             cryptoProvider.Key = Encoding.ASCII.GetBytes(k);
             cryptoProvider.IV = Encoding.ASCII.GetBytes(k);
             k = null;
@@ -174,7 +174,7 @@ namespace Dranefen.General
             {
                 cryptoProvider = new DESCryptoServiceProvider();
 
-                string k = SecureStringToString(key);
+                string k = SecureStringToString(key).Substring(0, 8); // DES takes an 8-byte key and IV
                 cryptoProvider.Key = Encoding.ASCII.GetBytes(k);
                 cryptoProvider.IV = Encoding.ASCII.GetBytes(k);
                 k = null;

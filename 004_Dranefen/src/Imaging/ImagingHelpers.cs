@@ -570,8 +570,10 @@ namespace Dranefen.Imaging
 			source.UnlockBits(sourceData);
 			ret.UnlockBits(destinationData);
 
-			// A new Bitmap gets a default resolution, so the source DPI is copied across.
-			ret.SetResolution(source.HorizontalResolution, source.VerticalResolution);
+			// A new Bitmap gets a default resolution, so the source DPI is copied across (libgdiplus
+			// gives bitmaps made in memory none, which SetResolution refuses).
+			if (source.HorizontalResolution > 0)
+				ret.SetResolution(source.HorizontalResolution, source.VerticalResolution);
 
 			return ret;
 		}

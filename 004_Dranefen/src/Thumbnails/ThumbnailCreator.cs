@@ -102,7 +102,9 @@ namespace Dranefen.Thumbnails
 			thumbnail = new Bitmap(targetSize.Width, targetSize.Height);
 			// The source resolution is kept while drawing so DrawImageUnscaled places pixels one
 			// to one; it is reset to 96 dpi before returning.
-			thumbnail.SetResolution(sourceImage.HorizontalResolution,sourceImage.VerticalResolution);
+			// libgdiplus gives bitmaps made in memory no resolution, which SetResolution refuses.
+			if (sourceImage.HorizontalResolution > 0)
+				thumbnail.SetResolution(sourceImage.HorizontalResolution,sourceImage.VerticalResolution);
 
 			Graphics g = Graphics.FromImage(thumbnail);
 			g.InterpolationMode = thumbnailAttributes.InterpolationMode;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Dranefen.GUI;
+using Panel = System.Windows.Forms.Panel;
 
 namespace GlobalConfiguration
 {

@@ -72,7 +72,7 @@ namespace Dranefen.Global.ImageMerging
 			this.progressBar.BaseColor = Color.FromArgb(20, 20, 20);
 			this.progressBar.Location = new Point(3, 6);
 			this.progressBar.Name = "progressBar";
-			this.progressBar.ProgressWrap = TextureWrapMode.Clamp;
+			this.progressBar.ProgressWrap = TextureWrapMode.None;
 			this.progressBar.Pushed = false;
 			this.progressBar.Size = new Size(0x177, 14);
 			this.progressBar.TabIndex = 1;
@@ -187,7 +187,6 @@ namespace Dranefen.Global.ImageMerging
 					filter += '|';
 				filter += string.Format("{0} ({1})|{1}", this.possibleMergers[i].ExtensionsTitle, this.possibleMergers[i].Extensions);
 			}
-			filter += '|';
 
 			res.Filter = filter;
 			res.CheckPathExists = true;

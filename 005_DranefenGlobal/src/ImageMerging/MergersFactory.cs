@@ -42,7 +42,7 @@ namespace Dranefen.Global.ImageMerging
 			GetAll();
 			for (int i = 0; i < mergers.Length; i++)
 			{
-				// Extensions is a single string such as ".tiff;.tif", so this is a substring test
+				// Extensions is a single string such as "*.tiff;*.tif", so this is a substring test
 				// and ".tif" also matches.
 				if (mergers[i].Extensions.Contains(extension))
 					return mergers[i];

@@ -83,10 +83,10 @@ namespace Dranefen.Global.ImageMerging
 		{
 			try
 			{
+				this.filename = filename;
 				if (File.Exists(this.filename))
 					this.fileExisted = true;
 				this.finalImage = firstImage;
-				this.filename = filename;
 				this.stream = new FileStream(this.filename, FileMode.Create, FileAccess.Write, FileShare.Read);
 				this.fileExisted = false;
 				this.writeImage(this.finalImage, true);

@@ -36,7 +36,7 @@ namespace Dranefen.Global.ImageMerging
 		{
 			// A semicolon-separated list, used as the save dialog filter pattern and searched by
 			// substring in MergersFactory.FromExtension.
-			get { return ".tiff;.tif"; }
+			get { return "*.tiff;*.tif"; }
 		}
 
 		/// <summary>

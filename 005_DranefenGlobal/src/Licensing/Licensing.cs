@@ -15,6 +15,9 @@ namespace Dranefen.Global.Licensing
 	{
 		public string Name;
 		public string Version;
+		public ProductData()
+		{
+		}
 		public ProductData(string name, string version)
 		{
 			this.Name = name;
@@ -27,6 +30,9 @@ namespace Dranefen.Global.Licensing
       public string FirstName;
       public string LastName;
       public string Email;
+      public ClientData()
+      {
+      }
       public ClientData(string firstName, string lastName, string email)
       {
          this.FirstName = firstName;
@@ -87,6 +93,10 @@ namespace Dranefen.Global.Licensing
 		private string licenseFile;
 		private SerialBasedLicense license;
 		private ProductData targetProduct;
+		public LicensingController(ProductData targetProduct)
+		{
+			this.SetTargetProduct(targetProduct);
+		}
 		public SerialBasedLicense License
 		{
 			get
@@ -125,14 +135,14 @@ namespace Dranefen.Global.Licensing
 		}
 		internal void SaveLicense(SerialBasedLicense serialLicense, string serial)
 		{
-			// The file is written and the in-memory licence replaced only when rt returns true.
+			// The file is written and the in-memory licence replaced only when the serial is valid.
 			// Otherwise the serial is reported through InvalidSerialException.
-			if (serialLicense.rt(serial))
+			if (serialLicense.ValidateSerial(serial))
 			{
-				// rx runs before rw, so the stream that gets encrypted is taken after the product
-				// is applied.
-				serialLicense.rx(this.TargetProduct);
-				Stream stream = serialLicense.rw();
+				// The product is applied before the export, so the stream that gets encrypted
+				// carries it.
+				serialLicense.Product = this.TargetProduct;
+				Stream stream = serialLicense.ExportAsXML();
 				Cryptography.EncryptStream(stream, this.LicenseFile, LicensingController.LicenseFileKey);
 				stream.Dispose();
 				this.SetLicense(serialLicense);
@@ -149,7 +159,7 @@ namespace Dranefen.Global.Licensing
 				Stream stream = Cryptography.DecryptFile(this.LicenseFile, LicensingController.LicenseFileKey);
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(SerialBasedLicense));
 				SerialBasedLicense loadedLicense = xmlSerializer.Deserialize(stream) as SerialBasedLicense;
-				loadedLicense.ry(product, true);
+				loadedLicense.Validate(product, true);
 				return loadedLicense;
 			}
 			return null;
@@ -191,6 +201,10 @@ namespace Dranefen.Global.Licensing
 	public class InvalidProductExeption : InvalidLicenseException
 	{
 		private string expectedProduct;
+		public InvalidProductExeption(string expectedProduct)
+		{
+			this.SetExpectedProduct(expectedProduct);
+		}
 		public string ExcpetedProduct
 		{
 			get
@@ -213,6 +227,10 @@ namespace Dranefen.Global.Licensing
 	public partial class InvalidSerialException : InvalidLicenseException
 	{
 		private string serial;
+		public InvalidSerialException(string serial)
+		{
+			this.SetSerial(serial);
+		}
 		public string Serial
 		{
 			get
@@ -245,6 +263,10 @@ namespace Dranefen.Global.Licensing
 	public class LicenseRejectedException : InvalidLicenseException
 	{
 		private string reason;
+		public LicenseRejectedException(string reason)
+		{
+			this.SetReason(reason);
+		}
 		public string Reason
 		{
 			get
@@ -289,6 +311,10 @@ namespace Dranefen.Global.Licensing
 	public class InvalidActivationKeyException : InvalidLicenseException
 	{
 		private string activationKey;
+		public InvalidActivationKeyException(string activationKey)
+		{
+			this.SetActivationKey(activationKey);
+		}
 		public string ActivationKey
 		{
 			get

@@ -10,6 +10,19 @@ namespace Dranefen.Global.Licensing
 	{
         private bool showInTrial;
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RegistrationForm"/> class for the product
+        /// of the controller.
+        /// </summary>
+        /// <param name="controller">The controller that holds and stores the licence.</param>
+        public RegistrationForm(LicensingController controller)
+        {
+            InitializeComponent();
+            SetProduct(controller.TargetProduct);
+            SetController(controller);
+            ShowLicense();
+        }
+
         public ProductData Product
         {
             get { return product;}
@@ -104,13 +117,13 @@ namespace Dranefen.Global.Licensing
 
             if (showInTrial)
             {
-                DialogResultType result = GUI.MsgBox.Show(Strings.LicenseFormRemoveLicenseQuestion,
+                GUI.DialogResultType result = GUI.MsgBox.Show(Strings.LicenseFormRemoveLicenseQuestion,
                     Strings.LicenseFormRemoveLicenseCaption, MessageBoxButtons.YesNo,
                     MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2, this);
 
-                if (result == DialogResultType.Yes)
+                if (result == GUI.DialogResultType.Yes)
                 {
-                    Controller.ClearLicenses();
+                    Controller.RemoveLicense();
                 }
 
                 DialogResult = DialogResult.OK;
@@ -122,7 +135,7 @@ namespace Dranefen.Global.Licensing
                 {
                     SerialBasedLicense license = new SerialBasedLicense(this.Product,
                         new ClientData(this.textBox_firstName.Text, textBox_lastName.Text, this.textBox_email.Text), new HardwareLockData());
-                    Controller.SaveLicenses(license, this.textBox_serialNumber.Text);
+                    Controller.SaveLicense(license, this.textBox_serialNumber.Text);
 
                     GUI.MsgBox.Show(string.Format(Strings.LicenseFormRegistrationOK, this.Product.Name), Strings.LicenseFormRegistrationOKTitle,
                         MessageBoxButtons.OK, MessageBoxIcon.Information, this);

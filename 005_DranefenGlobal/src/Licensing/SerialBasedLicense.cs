@@ -33,6 +33,13 @@ namespace Dranefen.Global.Licensing
         internal static readonly SerialBasedLicense DesignModeLicense = new SerialBasedLicense(new ProductData("sdditagy889", "788kdr33455566"),
             new ClientData("designer", "designer", "designer"), new HardwareLockData());
         
+        /// <summary>
+        /// Creates an empty instance, filled by XmlSerializer.
+        /// </summary>
+        public SerialBasedLicense()
+        {
+        }
+
         public SerialBasedLicense(ProductData product, ClientData client, HardwareLockData hardware)
         {
             Product = product;

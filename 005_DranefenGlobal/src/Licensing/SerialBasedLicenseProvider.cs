@@ -13,7 +13,7 @@ namespace Dranefen.Global.Licensing
                 {
                     LicensingController controller = instance as LicensingController;
                     
-                    SerialBasedLicense controlLicense = controller.RetrieveLicense(controller.TargetProduct);
+                    SerialBasedLicense controlLicense = controller.LoadLicense(controller.TargetProduct);
                 
                     if (controlLicense == null)
                     {

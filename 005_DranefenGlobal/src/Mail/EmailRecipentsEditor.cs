@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Dranefen.General.Mail;
 using Dranefen.GUI;
+using ControlsList = Dranefen.GUI.Controls.ControlsList;
 using Button = Dranefen.GUI.Button;
 using GroupBox = Dranefen.GUI.GroupBox;
 

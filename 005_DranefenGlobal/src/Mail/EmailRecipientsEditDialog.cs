@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Dranefen.GUI;
+using Panel = System.Windows.Forms.Panel;
 using Button = Dranefen.GUI.Button;
 
 namespace Dranefen.Global.Mail
@@ -23,6 +24,14 @@ namespace Dranefen.Global.Mail
         /// </summary>
         private ICollection<RecipientData> recipients;
 
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="EmailRecipientsEditDialog"/> class.
+        /// </summary>
+        public EmailRecipientsEditDialog()
+        {
+            InitializeComponent();
+        }
 
         /// <summary>
         /// Clean up any resources being used.

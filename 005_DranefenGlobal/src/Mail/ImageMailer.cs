@@ -170,7 +170,7 @@ namespace Dranefen.Global.Mail
 
                                 // A configured size choice overrides the dimension check above and
                                 // suppresses the prompt. Original sends the files unchanged.
-                                if (MainApplication.Configuration.ResizeOnSendChoice != CustomSizes.Ask)
+                                if (MainApplication.Configuration.ResizeOnSendChoice != CustomSizes.Undefined)
                                 {
                                     askForSize = false;
 

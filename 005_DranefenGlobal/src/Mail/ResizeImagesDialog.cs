@@ -24,6 +24,14 @@ namespace Dranefen.Global.Mail
 		private Dranefen.GUI.RadioButton RadOriginal;
 		private Dranefen.GUI.CheckBox CheckRemember;
 		/// <summary>
+		/// Initializes a new instance of the <see cref="ResizeImagesDialog"/> class.
+		/// </summary>
+		public ResizeImagesDialog()
+		{
+			InitializeComponent();
+		}
+
+		/// <summary>
 		/// Clean up any resources used.
 		/// </summary>
 		protected override void Dispose( bool disposing )

@@ -56,6 +56,15 @@ namespace Dranefen.Global.Mail
 		private Dranefen.GUI.Button CancelButton;
 		private Dranefen.GUI.Button OkButton;
 		/// <summary>
+		/// Initializes a new instance of the <see cref="SmtpAccountsConfigWindow"/> class.
+		/// </summary>
+		public SmtpAccountsConfigWindow()
+		{
+			InitializeComponent();
+			this.ManageAccountsPanel.LoadAccounts();
+		}
+
+		/// <summary>
 		/// Clean up any resources used.
 		/// </summary>
 		protected override void Dispose( bool disposing )

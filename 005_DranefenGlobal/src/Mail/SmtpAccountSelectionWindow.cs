@@ -19,6 +19,14 @@ namespace Dranefen.Global.Mail
 		private Dranefen.GUI.Button button1;
 		private Dranefen.GUI.Button button2;
 		/// <summary>
+		/// Initializes a new instance of the <see cref="SmtpAccountSelectionWindow"/> class.
+		/// </summary>
+		public SmtpAccountSelectionWindow()
+		{
+			InitializeComponent();
+		}
+
+		/// <summary>
 		/// Clean up any resources used.
 		/// </summary>
 		protected override void Dispose( bool disposing )

@@ -25,6 +25,15 @@ namespace Dranefen.Global.Mail
 		#endregion
 
 		#region Construction / Destruction
+		/// <summary>
+		/// Initializes a new instance of the <see cref="SmtpAccountsSelector"/> class.
+		/// </summary>
+		public SmtpAccountsSelector()
+		{
+			InitializeComponent();
+			LoadAccounts();
+		}
+
 		protected override void Dispose( bool disposing )
 		{
 			if( disposing && ( components != null ) )

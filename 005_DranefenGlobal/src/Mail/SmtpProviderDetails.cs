@@ -51,6 +51,16 @@ namespace Dranefen.Global.Mail
         #endregion
 
         #region Construction and destruction
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SmtpProviderDetails"/> class.
+        /// </summary>
+        /// <param name="provider">The provider to show.</param>
+        public SmtpProviderDetails(SmtpProvider provider)
+        {
+            InitializeComponent();
+            LoadProvider(provider);
+        }
+
         protected override void Dispose( bool disposing )
 		{
 			if( disposing && ( components != null ) )

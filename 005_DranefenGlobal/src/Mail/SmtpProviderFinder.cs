@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Dranefen.GUI;
+using Panel = System.Windows.Forms.Panel;
 using Dranefen.General.Mail;
 
 namespace Dranefen.Global.Mail
@@ -48,6 +49,14 @@ namespace Dranefen.Global.Mail
 		#endregion
 		
         #region Initialization and disposing
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SmtpProviderFinder"/> class.
+        /// </summary>
+        public SmtpProviderFinder()
+        {
+            InitializeComponent();
+        }
+
         protected override void Dispose( bool disposing )
 		{
 			if( disposing && ( components != null ) ){

@@ -15,6 +15,8 @@ using Dranefen.General.Mail;
 using Dranefen.General.Web;
 
 using Dranefen.GUI;
+using ControlsList = Dranefen.GUI.Controls.ControlsList;
+using Panel = System.Windows.Forms.Panel;
 
 namespace Dranefen.Global.Mail
 {
@@ -41,6 +43,15 @@ namespace Dranefen.Global.Mail
     static SecureString serverUsr = Dranefen.General.Cryptography.StringToSecureString("YOUR_SERVER_USER");
     static SecureString serverPswd = Dranefen.General.Cryptography.StringToSecureString("YOUR_SERVER_PASSWORD");
     static readonly string ServiceUrl = String.Format("{0}mail.asmx/GetProviders", MainApplication.ServicesBaseUrl);
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="SmtpProvidersList"/> class.
+    /// </summary>
+    public SmtpProvidersList()
+    {
+      InitializeComponent();
+      InitializeWebRequest();
+    }
 
     void InitializeWebRequest()
     {
@@ -164,7 +175,7 @@ namespace Dranefen.Global.Mail
       this.cpNoRecordsFound = new Dranefen.GUI.HostedPanel();
       this.lNoRecordsFound = new System.Windows.Forms.Label();
       this.cpProviders = new Dranefen.GUI.HostedPanel();
-      this.clProviders = new Dranefen.GUI.ControlsList();
+      this.clProviders = new Dranefen.GUI.Controls.ControlsList();
       this.pnlSearch = new System.Windows.Forms.Panel();
       this.gbProviders.SuspendLayout();
       this.ctPanels.SuspendLayout();

@@ -27,6 +27,19 @@ namespace Dranefen.Global.UsageStatistics
 
 		#endregion
 
+		#region - Constructors -
+		/// <summary>
+		/// Initializes a new instance of the <see cref="UsageParameter"/> class.
+		/// </summary>
+		/// <param name="name">The name of the parameter.</param>
+		/// <param name="value">The value of the parameter.</param>
+		public UsageParameter(string name, string value)
+		{
+			ancSetName(name);
+			ancSetValue(value);
+		}
+		#endregion
+
 		#region - Public properties -
 
 		#region - Name -

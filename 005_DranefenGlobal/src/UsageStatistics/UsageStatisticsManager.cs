@@ -94,7 +94,7 @@ namespace Dranefen.Global.UsageStatistics
 			ancDelayLocker = new object();
 
 			ancConsoleInformationAdded = false;
-			ancServerURL = $"http://{MainApplication.ServicesBaseUrl}/Statistics.aspx";
+			ancServerURL = $"{MainApplication.ServicesBaseUrl}Statistics.aspx";
 
 			ancCommandsUser = Cryptography.StringToSecureString("<statistics-commands-user>");
 			ancCommandsPassword = Cryptography.StringToSecureString("<statistics-commands-password>");

@@ -26,6 +26,19 @@ namespace Dranefen.Global.Virality
 		private string ancBody;
 		#endregion
 
+		#region - Constructors -
+		/// <summary>
+		/// Initializes a new instance of the <see cref="MessageGeneratedEventArgs"/> class.
+		/// </summary>
+		/// <param name="subject">The message subject.</param>
+		/// <param name="body">The message body.</param>
+		public MessageGeneratedEventArgs(string subject, string body)
+		{
+			ancSetSubject(subject);
+			ancSetBody(body);
+		}
+		#endregion
+
 		#region - Public properties -
 
 		#region - Subject -

@@ -20,6 +20,19 @@ namespace Dranefen.Global.Virality
 		private string ancError;
 		#endregion
 
+		#region - Constructors -
+		/// <summary>
+		/// Initializes a new instance of the <see cref="MessageGenerationFailedEventArgs"/> class.
+		/// </summary>
+		/// <param name="code">The error code.</param>
+		/// <param name="error">The error message.</param>
+		public MessageGenerationFailedEventArgs(int code, string error)
+		{
+			ancSetCode(code);
+			ancSetError(error);
+		}
+		#endregion
+
 		#region - Public properties -
 
 		#region - Code -

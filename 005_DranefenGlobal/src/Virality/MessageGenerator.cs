@@ -29,7 +29,7 @@ namespace Dranefen.Global.Virality
 
 		#region Private fields
 
-		private static string virallyServiceUrl = String.Format("{0}/{1}/", MainApplication.ServicesBaseUrl, "virality");
+		private static string virallyServiceUrl = String.Format("{0}{1}/", MainApplication.ServicesBaseUrl, "virality");
 		private static SecureString generateMessageClientKeyValue = Cryptography.StringToSecureString("GENERATE_MESSAGE_CLIENT_KEY");
 		private static SecureString getMessageListClientKeyValue = Cryptography.StringToSecureString("GET_MESSAGE_LIST_CLIENT_KEY");
 		private static SecureString generateMessageSecretValue = Cryptography.StringToSecureString("GENERATE_MESSAGE_SECRET");
@@ -111,6 +111,7 @@ namespace Dranefen.Global.Virality
 
 			xmlRequestP += "</SimpleMesageRequest>";
 
+			poster.ClearParameters();
 			poster.AddParameter("request", xmlRequestP);
 			string timestamp = ValueGenerator.GenerateRandomString(32);
 

@@ -522,6 +522,15 @@ namespace Dranefen.Global.Virality
 		private string error;
 
 		/// <summary>
+		/// Initializes a new instance of the <see cref="RecommendationSendFailed"/> class.
+		/// </summary>
+		public RecommendationSendFailed(int code, string error)
+		{
+			SetCode(code);
+			SetError(error);
+		}
+
+		/// <summary>
 		/// Gets the code for this error.
 		/// </summary>
 		public int Code

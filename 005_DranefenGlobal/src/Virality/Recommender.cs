@@ -76,7 +76,7 @@ namespace Dranefen.Global.Virality
         /// <summary>
         /// Built once, when the class is first used, from MainApplication.ServicesBaseUrl.
         /// </summary>
-        private static string SERVICE_URL = String.Format(@"https://{0}/{1}", MainApplication.ServicesBaseUrl, "ShareLink/Share.aspx");
+        private static string SERVICE_URL = String.Format(@"{0}{1}", MainApplication.ServicesBaseUrl, "ShareLink/Share.aspx");
         private static SecureString MESSAGE_FORMAT = Cryptography.StringToSecureString("<?xml version=\"1.0\" encoding=\"utf-16\"?>{0}<SimpleMessageRequest><SenderName>{1}</SenderName><SenderEmail>{2}</SenderEmail>{0}<Recipients>{0}{3}{0}</Recipients>{0}<Message>{4}</Message>{0}</SimpleMessageRequest>");
         private static SecureString MESSAGE_RECIPIENT_FORMAT = Cryptography.StringToSecureString("<Recipient>{0}</Recipient>{1}");
         private static SecureString SECRET_TOKEN = Cryptography.StringToSecureString("YOUR_SECRET_TOKEN");
@@ -169,6 +169,9 @@ namespace Dranefen.Global.Virality
             }
             xml += "</SimpleMessageRequest>";
 
+            // A new poster for each send, so that neither the fields nor the handlers of the last
+            // send carry over.
+            this.webDataPoster = new WebDataPoster(SERVICE_URL, 60000);
             this.webDataPoster.AddParameter(Constants.FIELD_REQUEST, xml);
 
             // A fresh 32-character salt is generated on every send. It is posted alongside the

@@ -174,7 +174,7 @@ namespace Dranefen.Global.Virality
         /// <returns>Connection is available</returns>
         public bool IsConnectionAvailable(out string statusDescription)
         {
-            string testUrl = Services.TestUrl;
+            string testUrl = MainApplication.ServicesBaseUrl;
             return Services.IsConnectionAvailable(testUrl, out statusDescription);
         }
 

@@ -5,6 +5,10 @@ namespace Dranefen.PluginServices.AutoDesigner
 {
     public class AutoDesignerPluginController : BasePluginController
     {
+        public AutoDesignerPluginController(System.Type pluginType) : base(pluginType)
+        {
+        }
+
         public Dranefen.PluginsInterface.AutoDesigner.AutoDesignerPluginBase Instance
         {
             get { return BaseInstance as Dranefen.PluginsInterface.AutoDesigner.AutoDesignerPluginBase; }

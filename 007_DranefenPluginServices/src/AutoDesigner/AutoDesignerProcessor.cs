@@ -7,7 +7,7 @@ using System.Drawing.Imaging;
 using System.Threading;
 
 using Dranefen.General.Threading;
-using Dranefen.GlobalConfiguration;
+using Dranefen.PluginsInterface.Filtering;
 using Dranefen.Imaging;
 using Dranefen.PluginsInterface;
 using Dranefen.PluginsInterface.AutoDesigner;
@@ -900,6 +900,11 @@ namespace Dranefen.PluginServices.AutoDesigner
                     }, this.processPriority, new object[] { layerProcessor });
                     layerIndex++;
                 }
+            }
+            else
+            {
+                // With no layer to drain, nothing else would finish the page.
+                this.FinishPage(args);
             }
         }
 

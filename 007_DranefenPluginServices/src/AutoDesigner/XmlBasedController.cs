@@ -7,6 +7,11 @@ namespace Dranefen.PluginServices.AutoDesigner
 {
 	public class XmlBasedController : AutoDesignerPluginController
 	{
+		/// <summary>
+		/// The extension of the template source files that are loaded from the plug-in folder.
+		/// </summary>
+		public const string XmlBasedPluginExtension = "xml";
+
 		private string sourceFile;
 		private Guid guid;
 		private string key;
@@ -58,9 +63,9 @@ namespace Dranefen.PluginServices.AutoDesigner
 
 		protected override PluginBase CreateInstance()
 		{
-			// The template is built from the file path and the version read above, so
-			// LoadSourceFile must run before any instance is created.
-			Dranefen.Plugins.AutoDesigner.XmlBasedTemplate xmlInstance = Activator.CreateInstance(typeof(Dranefen.Plugins.AutoDesigner.XmlBasedTemplate), new object[]{this.sourceFile, this.pluginVersion}) as Dranefen.Plugins.AutoDesigner.XmlBasedTemplate;
+			// The template is built from the file path, with its configuration named after the GUID
+			// read above, so LoadSourceFile must run before any instance is created.
+			Dranefen.Plugins.AutoDesigner.XmlBasedTemplate xmlInstance = Activator.CreateInstance(typeof(Dranefen.Plugins.AutoDesigner.XmlBasedTemplate), new object[]{this.sourceFile, this.guid.ToString()}) as Dranefen.Plugins.AutoDesigner.XmlBasedTemplate;
 			PluginEventWiring.BindAutoDesignerEvents(xmlInstance);
 			return xmlInstance;
 		}

@@ -13,6 +13,19 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 		/// </summary>
 		private PageTypesCollection pageTypes = null;
 
+		#region CTORS
+
+		public AutoDesignerPluginBase()
+		{
+		}
+
+		public AutoDesignerPluginBase(PluginConfiguration configuration)
+			: base(configuration)
+		{
+		}
+
+		#endregion
+
 		#region ABSTRACT METHODS
 
 		/// <summary>

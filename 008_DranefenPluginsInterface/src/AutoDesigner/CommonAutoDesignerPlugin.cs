@@ -6,6 +6,19 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 	/// </summary>
 	public abstract class CommonAutoDesignerPlugin : AutoDesignerPluginBase
 	{
+		#region CTORS
+
+		public CommonAutoDesignerPlugin()
+		{
+		}
+
+		public CommonAutoDesignerPlugin(PluginConfiguration configuration)
+			: base(configuration)
+		{
+		}
+
+		#endregion
+
 		#region PROPERTIES
 
 		public override bool Browsable

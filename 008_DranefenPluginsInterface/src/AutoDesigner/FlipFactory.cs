@@ -70,7 +70,7 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 		/// <param name="surfaceSize">Size of surface, on which flipping should be done.</param>
 		/// <param name="points">Points collection to be flipped.</param>
 		/// <returns>Resultant collection.</returns>
-		public static PointF[] FlipPoints(bool flipHorizontally, bool flipVertically, Size surfaceSize, PointF[] points)
+		public static PointF[] FlipPoints(bool flipHorizontally, bool flipVertically, Size surfaceSize, params PointF[] points)
 		{
 			if (points == null || points.Length == 0)
 				return points;

@@ -9,6 +9,15 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 	public class LayerMeta
 	{
 		/// <summary>
+		/// Instantiates a new meta-object whose title is its key, with no category, description or
+		/// bounding points.
+		/// </summary>
+		public LayerMeta(string key)
+			: this(key, null, key, null, null)
+		{
+		}
+
+		/// <summary>
 		/// Instantiates a new meta-object and sets its parameters. For faster performance, all
 		/// parameters should be of Intern type.
 		/// </summary>

@@ -174,7 +174,7 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 				{
 					// Each dependency is redirected to the copy inside the new container. If a
 					// dependency is missing from this page, a KeyNotFoundException is thrown.
-					newLayer.DependsOn.Add(layers[layer.MetaData.Key]);
+					newLayer.DependsOn.AddRange(layers[layer.MetaData.Key]);
 				}
 			}
 

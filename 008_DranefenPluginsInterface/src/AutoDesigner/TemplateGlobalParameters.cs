@@ -8,6 +8,23 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 	public sealed class TemplateGlobalParameters
 	{
 		/// <summary>
+		/// Initializes a new object with a given surface size and print settings, with both ratios 1.
+		/// </summary>
+		public TemplateGlobalParameters(Size surfaceSize, PrintSettings printSettings)
+			: this(surfaceSize, printSettings, 1, 1)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new object with a given surface size and ratios, and the default print
+		/// settings.
+		/// </summary>
+		public TemplateGlobalParameters(Size surfaceSize, double webSurfaceSizeRatio, double printerSurfaceSizeRatio)
+			: this(surfaceSize, PrintSettings.Default, webSurfaceSizeRatio, printerSurfaceSizeRatio)
+		{
+		}
+
+		/// <summary>
 		/// Initialized a new object with a given surface size, print settings and ratio.
 		/// </summary>
 		/// <param name="surfaceSize">Size of the surface.</param>

@@ -8,6 +8,10 @@ namespace Dranefen.PluginsInterface.Filtering
 	{
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Label messageLabel;
+		public EmptyFilterSettings()
+		{
+			InitializeComponent();
+		}
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && components != null)

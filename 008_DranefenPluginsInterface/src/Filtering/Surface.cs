@@ -19,6 +19,9 @@ namespace Dranefen.PluginsInterface.Filtering
 		private System.Drawing.Rectangle m_BoundingBox;
 		private int m_PixelsCount;
 		private bool m_ReadOnly;
+		public Surface(System.Drawing.Bitmap bitmap, System.Drawing.Rectangle boundingBox) : this(bitmap, boundingBox, false)
+		{
+		}
 		public Surface(System.Drawing.Bitmap bitmap, System.Drawing.Rectangle boundingBox, bool readOnly)
 		{
 			if (bitmap == null)

@@ -13,6 +13,11 @@ namespace Dranefen.PluginsInterface.Searching
 		/// </summary>
 		Exception m_exception;
 
+		public FailedSearchEventArgs(Exception failureException)
+		{
+			SetException(failureException);
+		}
+
 		/// <summary>
 		/// Gets the exception which caused the search to fail.
 		/// </summary>

@@ -342,7 +342,7 @@ namespace VisionsAlbumCreator
 					AnchorStyles.Right);
 				this.layerProgressBar.Location = new System.Drawing.Point(3, 18);
 				this.layerProgressBar.Name = StringTable.bha(-1677511044);
-				this.layerProgressBar.ProgressWrap = TextureWrapMode.Loop;
+				this.layerProgressBar.ProgressWrap = TextureWrapMode.Tile;
 				this.layerProgressBar.Pushed = false;
 				this.layerProgressBar.Size = new System.Drawing.Size(346, 14);
 				this.layerProgressBar.TabIndex = 1;
@@ -364,7 +364,7 @@ namespace VisionsAlbumCreator
 					AnchorStyles.Right);
 				this.pageProgressBar.Location = new System.Drawing.Point(3, 34);
 				this.pageProgressBar.Name = StringTable.bha(-1677511131);
-				this.pageProgressBar.ProgressWrap = TextureWrapMode.Loop;
+				this.pageProgressBar.ProgressWrap = TextureWrapMode.Tile;
 				this.pageProgressBar.Pushed = false;
 				this.pageProgressBar.Size = new System.Drawing.Size(346, 14);
 				this.pageProgressBar.TabIndex = 1;

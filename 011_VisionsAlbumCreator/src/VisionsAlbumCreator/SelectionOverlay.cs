@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Dranefen.GUI;
+using Dranefen.GUI.Controls;
 using Dranefen.General;
 
 namespace VisionsAlbumCreator

@@ -63,5 +63,20 @@ namespace Dranefen.General
 				return folders;
 			}
 		}
+
+		/// <summary>
+		/// Reads a list file (one path a line, as the shell hands several files to the program);
+		/// blank lines are skipped. A missing file gives null.
+		/// </summary>
+		public static string[] LoadListFromTemp(string listFile)
+		{
+			if (!File.Exists(listFile))
+				return null;
+			List<string> files = new List<string>();
+			foreach (string line in File.ReadAllLines(listFile))
+				if (line.Trim().Length > 0)
+					files.Add(line.Trim());
+			return files.ToArray();
+		}
 	}
 }

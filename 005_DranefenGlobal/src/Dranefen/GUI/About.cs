@@ -28,7 +28,7 @@ namespace Dranefen.GUI
 
         private IContainer components = null;
 
-        private Panel panelBckg;
+        private System.Windows.Forms.Panel panelBckg;
         private Dranefen.GUI.Controls.VisionsSharer visionsSharer;
         private RichTextBox rtbDescription;
         private Label lblUrl;

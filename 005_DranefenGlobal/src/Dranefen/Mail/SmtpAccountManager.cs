@@ -165,7 +165,7 @@ namespace Dranefen.Mail
 			this.toggleDefaultAccountButton.SkinPath = @"forms\configurations\mailsmtp";
 			this.toggleDefaultAccountButton.Size = new System.Drawing.Size(110, 22);
 			this.toggleDefaultAccountButton.TabIndex = 1;
-			this.toggleDefaultAccountButton.Text = "Set as Default";
+			this.toggleDefaultAccountButton.Text = "Clear Default";
 			this.toggleDefaultAccountButton.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.toggleDefaultAccountButton.Click += new System.EventHandler(this.toggleDefaultAccountButton_Click);
 			// 
@@ -178,7 +178,7 @@ namespace Dranefen.Mail
 			this.deleteAccountButton.SkinPath = @"forms\configurations\mailsmtp";
 			this.deleteAccountButton.Size = new System.Drawing.Size(110, 22);
 			this.deleteAccountButton.TabIndex = 0;
-			this.deleteAccountButton.Text = "Delete Account";
+			this.deleteAccountButton.Text = "Set as Default";
 			this.deleteAccountButton.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.deleteAccountButton.Click += delegate(object sender, System.EventArgs e)
 			{
@@ -235,7 +235,7 @@ namespace Dranefen.Mail
 			this.remoteAccountButton.SkinPath = @"forms\configurations\mailsmtp";
 			this.remoteAccountButton.Size = new System.Drawing.Size(80, 22);
 			this.remoteAccountButton.TabIndex = 2;
-			this.remoteAccountButton.Text = "Remote";
+			this.remoteAccountButton.Text = "Remove";
 			this.remoteAccountButton.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			this.remoteAccountButton.Click += new System.EventHandler(this.remoteAccountButton_Click);
 			// 

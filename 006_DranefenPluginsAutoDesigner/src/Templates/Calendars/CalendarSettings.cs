@@ -8,6 +8,23 @@ namespace Dranefen.Plugins.AutoDesigner.Templates.Calendars {
     /// calendar, and the fonts, formats and colours used by enabled features must be set.
     /// </summary>
     public class CalendarSettings {
+        /// <summary>
+        /// Settings for one month drawn into rectangle; the texts start black and centred in their
+        /// cells.
+        /// </summary>
+        public CalendarSettings(int year, int month, RectangleF rectangle, CultureInfo culture) {
+            Year = year;
+            Month = month;
+            Rectangle = rectangle;
+            Culture = culture;
+            DayFormat = Helpers.CreateStringFormat(StringAlignment.Center, StringAlignment.Center);
+            DayNamesFormat = Helpers.CreateStringFormat(StringAlignment.Center, StringAlignment.Center);
+            DaySpecialTextFormat = Helpers.CreateStringFormat(StringAlignment.Center, StringAlignment.Center);
+            DayFontColor = Color.Black;
+            DayNamesFontColor = Color.Black;
+            DaySpecialTextFontColor = Color.Black;
+        }
+
         public int Year {
             get;
             set;

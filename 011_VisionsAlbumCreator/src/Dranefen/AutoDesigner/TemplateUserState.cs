@@ -83,6 +83,10 @@ namespace Dranefen.AutoDesigner
             reader.ReadElementString(XmlIds.ELM_PARAMS);
          }
 
+         // The template builds its page types from its parameters, so they are applied before
+         // the pages are generated again.
+         plugInstance.FillDefaultPages(new PagesContainer(), pluginParams ?? plugInstance.DefaultParameters);
+
          List<PendingCopy> copyPagesOf = new List<PendingCopy>();
 
          pages = new PagesContainer();
@@ -132,7 +136,7 @@ namespace Dranefen.AutoDesigner
                      XmlSerializer ser = new XmlSerializer(layerConfigType);
                      ItemConfiguration cfg = ser.Deserialize(reader) as ItemConfiguration;
                      pg.Layers[key].Configuration = cfg;
-                     reader.ReadEndElement();
+                     // Deserialize consumed the configuration's end tag, so this closes the item.
                      reader.ReadEndElement();
                   }
                   else

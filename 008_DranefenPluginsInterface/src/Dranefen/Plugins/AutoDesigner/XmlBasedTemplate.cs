@@ -195,7 +195,8 @@ namespace Dranefen.Plugins.AutoDesigner
         #region ProceedDocument
 
         /// <summary>
-        /// Does nothing when there is no document or no autoDesignerTemplate root. Any missing
+        /// Does nothing when there is no document or no autoDesignerTemplate element, which is the
+        /// root or sits in a template source file beside its TemplateSource header. Any missing
         /// section is skipped, and its fields keep their defaults, including a null
         /// TemplateGlobalParameters when globalParameters is absent. Logic types are read before
         /// default pages so the ids listed there can be found in pageXmlNodes when FillDefaultPages
@@ -205,7 +206,7 @@ namespace Dranefen.Plugins.AutoDesigner
         {
             if (sourceDocument == null)
                 return;
-            XmlNode root = sourceDocument.SelectSingleNode("autoDesignerTemplate");
+            XmlNode root = sourceDocument.SelectSingleNode("//autoDesignerTemplate");
             if (root == null)
                 return;
 

@@ -1,0 +1,11 @@
+using System;
+
+namespace Dranefen.PluginServices.Automation
+{
+	public sealed partial class AutomationPluginController
+	{
+		public AutomationPluginController(Type pluginType) : base(pluginType)
+		{
+		}
+	}
+}

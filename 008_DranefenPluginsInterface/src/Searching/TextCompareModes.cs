@@ -1,0 +1,11 @@
+namespace Dranefen.PluginsInterface.Searching
+{
+	/// <summary>
+	/// How SearchParameters.StringsMatch compares a text with the searched text.
+	/// </summary>
+	public enum TextCompareModes
+	{
+		Equals,
+		Contains
+	}
+}

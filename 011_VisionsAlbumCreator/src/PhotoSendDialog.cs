@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Dranefen.FlickrServices;
+using Dranefen.GUI;
+
+/// <summary>
+/// Saves photos of the account to a folder, one PhotoDownloadControl per photo, and closes with OK
+/// once each of them has finished.
+/// </summary>
+internal sealed class PhotoSendDialog : SkinnedForm
+{
+	private readonly FlickrConnector connector;
+	private readonly FullPhotoDetails[] photos;
+	private readonly string folder;
+	private readonly List<PhotoDownloadControl> pending = new List<PhotoDownloadControl>();
+	private int failedCount;
+
+	private FlowLayoutPanel itemsPanel;
+	private Dranefen.GUI.Button cancelButton;
+
+	public PhotoSendDialog(FlickrConnector connector, FullPhotoDetails[] photos, string folder)
+	{
+		this.connector = connector;
+		this.photos = photos;
+		this.folder = folder;
+
+		itemsPanel = new FlowLayoutPanel();
+		itemsPanel.AutoScroll = true;
+		itemsPanel.Dock = DockStyle.Fill;
+		cancelButton = new Dranefen.GUI.Button();
+		cancelButton.Dock = DockStyle.Bottom;
+		cancelButton.Text = "Cancel";
+		cancelButton.Click += OnCancelClick;
+		ContainerPanel.Controls.Add(itemsPanel);
+		ContainerPanel.Controls.Add(cancelButton);
+		CancelButton = cancelButton;
+		ClientSize = new System.Drawing.Size(420, 300);
+		ShowInTaskbar = false;
+		Text = folder;
+	}
+
+	protected override void OnLoad(EventArgs e)
+	{
+		base.OnLoad(e);
+		foreach (FullPhotoDetails photo in photos)
+		{
+			if (photo == null)
+			{
+				continue;
+			}
+			PhotoDownloadControl item = new PhotoDownloadControl(connector, photo, folder);
+			item.AddDownloadCompletedHandler(new EventHandler<DownloadCompletedEventArgs>(OnPhotoSaved));
+			item.AddDownloadCompletedHandler(new EventHandler<DownloadFailedEventArgs>(OnPhotoFailed));
+			pending.Add(item);
+			itemsPanel.Controls.Add(item);
+		}
+		if (pending.Count == 0)
+		{
+			DialogResult = DialogResult.OK;
+			Close();
+			return;
+		}
+		foreach (PhotoDownloadControl item in pending.ToArray())
+		{
+			item.StartDownload();
+		}
+	}
+
+	private void OnPhotoSaved(object sender, DownloadCompletedEventArgs e)
+	{
+		Finish(sender as PhotoDownloadControl);
+	}
+
+	private void OnPhotoFailed(object sender, DownloadFailedEventArgs e)
+	{
+		failedCount++;
+		Finish(sender as PhotoDownloadControl);
+	}
+
+	private void Finish(PhotoDownloadControl item)
+	{
+		if (InvokeRequired)
+		{
+			BeginInvoke(new Action<PhotoDownloadControl>(Finish), item);
+			return;
+		}
+		pending.Remove(item);
+		// Failures keep the dialog open so the user sees which photos were not saved.
+		if (pending.Count == 0 && failedCount == 0)
+		{
+			DialogResult = DialogResult.OK;
+			Close();
+		}
+	}
+
+	private void OnCancelClick(object sender, EventArgs e)
+	{
+		foreach (PhotoDownloadControl item in pending.ToArray())
+		{
+			item.CancelDownload();
+		}
+		pending.Clear();
+		DialogResult = DialogResult.Cancel;
+		Close();
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which pages the output size applies to.
+/// </summary>
+public enum SurfaceSelection
+{
+	Single,
+	None,
+	Multiple
+}
