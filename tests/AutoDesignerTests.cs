@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -95,14 +96,17 @@ namespace Tests
             LoadPlugins();
 
             Assert.Equal("Photo Set Calendar", Template(CalendarGuid).Title);
-            Assert.Equal("Photo Frame", Template(PhotoFrameGuid).Title);
             Assert.Equal("Greeting card", Template(GreetingGuid).Title);
             Assert.True(PluginsManager.AutoDesignerPlugins[CalendarGuid] is AutoDesignerPluginController);
 
-            // The postcard can't even start: its title is a hidden string, so it is left out.
+            // The postcard can't even start (its title is a hidden string) and the photo frame
+            // can't give its preview (its image resources' name is one), so both are left out.
+            Assembly plugin = PluginsManager.AutoDesignerItems["text"].Type.Assembly;
             Assert.Null(PluginsManager.AutoDesignerPlugins[PostcardGuid]);
-            Type postcard = PluginsManager.AutoDesignerItems["text"].Type.Assembly.GetType("Dranefen.Plugins.AutoDesigner.CardseCardPostcardTemplate");
-            AssertStoppedByStringResolver(Record.Exception(() => Activator.CreateInstance(postcard)));
+            AssertStoppedByStringResolver(Record.Exception(() => Activator.CreateInstance(plugin.GetType("Dranefen.Plugins.AutoDesigner.CardseCardPostcardTemplate"))));
+            Assert.Null(PluginsManager.AutoDesignerPlugins[PhotoFrameGuid]);
+            var photoFrame = (AutoDesignerPluginBase)Activator.CreateInstance(plugin.GetType("Dranefen.Plugins.AutoDesigner.CardseCardPhotoFrameTemplate"));
+            AssertStoppedByStringResolver(Record.Exception(() => photoFrame.PreviewImage));
         }
 
         [Fact]
@@ -131,13 +135,9 @@ namespace Tests
         {
             LoadPlugins();
 
-            foreach (Guid guid in new[] { CalendarGuid, PhotoFrameGuid })
-            {
-                AutoDesignerPluginBase template = Template(guid);
-                PluginSettingsEditor settings = template.CreateSettingsDialog();
-                AssertStoppedByStringResolver(Record.Exception(() =>
-                    template.FillDefaultPages(new PagesContainer(), settings == null ? null : settings.Parameters)));
-            }
+            AutoDesignerPluginBase template = Template(CalendarGuid);
+            PluginSettingsEditor settings = template.CreateSettingsDialog();
+            AssertStoppedByStringResolver(Record.Exception(() => template.FillDefaultPages(new PagesContainer(), settings.Parameters)));
         }
 
         [Fact]

@@ -138,20 +138,7 @@ namespace Tests
         /// </summary>
         static AutoDesignerPanel OpenNewCard(Form form)
         {
-            // The welcome page shows every template; 006's built-in ones, loaded by other tests,
-            // can't show their previews without 006's hidden resource, so they step aside here.
-            var templates = (System.Collections.IList)PluginsManager.AutoDesignerPlugins;
-            var others = templates.Cast<Dranefen.PluginServices.AutoDesigner.AutoDesignerPluginController>().Where(c => !(c.Instance is CardTemplate)).ToList();
-            others.ForEach(templates.Remove);
-            AutoDesignerPanel panel;
-            try
-            {
-                panel = new AutoDesignerPanel();
-            }
-            finally
-            {
-                others.ForEach(c => templates.Add(c));
-            }
+            AutoDesignerPanel panel = new AutoDesignerPanel();
             panel.Dock = DockStyle.Fill;
             form.Controls.Add(panel);
             form.Show();

@@ -79,7 +79,7 @@ namespace Dranefen.PluginServices
                 try
                 {
                     if (typeof(AutoDesignerPluginBase).IsAssignableFrom(type))
-                        autoDesignerPlugins.Add(type);
+                        AddTemplate(type);
                     else if (typeof(Item).IsAssignableFrom(type))
                         autoDesignerItems.Add(new BaseController(type));
                     else if (typeof(ItemConfiguration).IsAssignableFrom(type))
@@ -98,6 +98,28 @@ namespace Dranefen.PluginServices
                 catch
                 {
                 }
+            }
+        }
+
+        /// <summary>
+        /// Templates are listed with their title and preview, so one that cannot give them is
+        /// left out like one that cannot be created.
+        /// </summary>
+        static void AddTemplate(Type type)
+        {
+            int count = autoDesignerPlugins.Count;
+            autoDesignerPlugins.Add(type);
+            if (autoDesignerPlugins.Count == count)
+                return;
+            AutoDesignerPluginBase template = ((AutoDesignerPluginController)((System.Collections.IList)autoDesignerPlugins)[count]).Instance;
+            try
+            {
+                GC.KeepAlive(template.Title);
+                GC.KeepAlive(template.PreviewImage);
+            }
+            catch
+            {
+                autoDesignerPlugins.RemoveAt(count);
             }
         }
 
