@@ -19,8 +19,8 @@ namespace Tests
     public class FlickrServicesTests : IDisposable
     {
         // The key and secret the program sends while its hidden strings stay undecoded.
-        const string ApiKey = "#-1677524043";
-        const string SharedSecret = "#-1677524114";
+        const string ApiKey = "1677524043";
+        const string SharedSecret = "1677524114";
         static readonly DateTime ExifTaken = new DateTime(2009, 7, 14, 10, 20, 30);
 
         readonly HttpListener listener = new HttpListener();

@@ -64,8 +64,8 @@ namespace StandIns
 
         public Flickr(string dataFolder)
         {
-            // The key and secret the program passes from its hidden strings ("#" + id).
-            secrets["#-1677524043"] = "#-1677524114";
+            // The key and secret the program passes from its hidden strings (the id's digits).
+            secrets["1677524043"] = "1677524114";
             string folder = Path.Combine(dataFolder, "flickr");
             if (!Directory.Exists(folder))
                 folder = dataFolder;
