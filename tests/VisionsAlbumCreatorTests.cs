@@ -15,7 +15,7 @@ namespace Tests
     /// Part 011, the program: the album designer driven through its panel as the main window
     /// hosts it, the main window's key forwarding and the designer's preferences page.
     /// </summary>
-    public class VisionsAlbumCreatorTests
+    public partial class VisionsAlbumCreatorTests
     {
         /// <summary>
         /// A text layer's settings; the rendered page shows the text's length as the red of its

@@ -37,6 +37,8 @@ public static class Program {
 		}
 		handler.TryToLockInstance();
 		if (handler.IsInstanceRunning) {
+			// This start lets go of its handle on the running instance's lock.
+			handler.ReleaseInstanceLock();
 			return;
 		}
 		Dranefen.PluginServices.PluginsManager.LoadPlugins();
@@ -47,6 +49,7 @@ public static class Program {
 			// Without a valid licence the program goes on only while the trial lasts.
 			using (RegistrationForm registration = new RegistrationForm(licensing)) {
 				if (registration.ShowDialog() != DialogResult.OK && !MainApplication.Configuration.InTrialMode) {
+					handler.ReleaseInstanceLock();
 					return;
 				}
 			}

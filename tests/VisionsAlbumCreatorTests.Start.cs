@@ -1,0 +1,379 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Dranefen.FlickrServices;
+using Dranefen.General.Forms;
+using Dranefen.Global;
+using Dranefen.Global.Licensing;
+using Dranefen.Global.UsageStatistics;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Part 011, the program's start: Program.Main run on an STA thread of its own, as the program
+    /// starts, with its registration form, main window, preferences, About and exception dialog.
+    /// </summary>
+    public partial class VisionsAlbumCreatorTests
+    {
+        /// <summary>
+        /// What the installer leaves on the given date, and a first start's configuration: the
+        /// install date the configuration keeps from its first read is dropped from its file.
+        /// </summary>
+        static void Installed(DateTime date)
+        {
+            StandIns.Program.Install(AppDomain.CurrentDomain.BaseDirectory, date);
+            MainApplication.Configuration.SaveConfiguration();
+            string file = Path.Combine(Path.Combine(Dranefen.General.Globals.CustomRoamingAppData, ".Config"), "Unimon.NET.Settings.xml.cfg");
+            XDocument settings = XDocument.Load(file);
+            settings.Root.Elements("parameter").Where(p => (string)p.Attribute("name") == "InstallationDate").Remove();
+            settings.Save(file);
+            MainApplication.Configuration = new Dranefen.Global.GlobalConfiguration();
+            // Past the launch that opens the share form, and with no update check (no update server).
+            MainApplication.Configuration.TotalApplicationLaunches = 3;
+            MainApplication.Configuration.CheckForUpdates = false;
+        }
+
+        /// <summary>
+        /// The shared photo cache's sizes before the program first ran here: the program's online
+        /// accounts settings set them from their defaults, which are hidden strings.
+        /// </summary>
+        static long[] photoCacheSizes;
+
+        static Thread StartProgram(params string[] args)
+        {
+            ICachingManager cache = FlickrConnector.CacheManager;
+            photoCacheSizes = photoCacheSizes ?? new[] { cache.MaximumCacheFolderSize, cache.MaximumCacheBufferSize, cache.MinimumCacheItemSize };
+            Thread thread = new Thread(() => Program.Main(args)) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return thread;
+        }
+
+        /// <summary>
+        /// Waits for a shown form of the type that matches, on whatever thread it runs.
+        /// </summary>
+        static T Shown<T>(Func<T, bool> match = null) where T : Form
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (DateTime.Now < end)
+            {
+                try
+                {
+                    T form = Application.OpenForms.Cast<Form>().ToArray().OfType<T>().FirstOrDefault(f => f.Visible && f.IsHandleCreated && (match == null || match(f)));
+                    if (form != null)
+                    {
+                        return form;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The list changed while it was read.
+                }
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException("No " + typeof(T).Name + " was shown.");
+        }
+
+        static void On(Control control, Action action)
+        {
+            control.Invoke(action);
+        }
+
+        /// <summary>
+        /// Clicks on the control's thread without waiting, for clicks that open a modal dialog.
+        /// </summary>
+        static void ClickLater(Control control, Action click)
+        {
+            control.BeginInvoke(click);
+        }
+
+        /// <summary>
+        /// Closes a dialog, again until it has gone: a close that comes before its modal loop is lost.
+        /// </summary>
+        static void Dismiss(Form form)
+        {
+            for (int i = 0; i < 50 && form.Visible; i++)
+            {
+                On(form, form.Close);
+                Thread.Sleep(200);
+            }
+            Assert.False(form.Visible);
+        }
+
+        static void PressButton(Form form, string name)
+        {
+            On(form, () => Named<Dranefen.GUI.Button>(form, name).PerformClick());
+        }
+
+        /// <summary>
+        /// Starts the program in its trial and goes past the registration form to the main window.
+        /// </summary>
+        static MainForm StartInTrial(out Thread program, params string[] args)
+        {
+            Installed(DateTime.Now);
+            program = StartProgram(args);
+            PressButton(Shown<RegistrationForm>(), "cancelButton");
+            return Shown<MainForm>();
+        }
+
+        /// <summary>
+        /// A menu of the main window, or one of its items.
+        /// </summary>
+        static T Item<T>(MainForm main, string name)
+        {
+            return (T)typeof(MainForm).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main);
+        }
+
+        static void Close(MainForm main, Thread program)
+        {
+            On(main, main.Close);
+            Assert.True(program.Join(30000));
+            FlickrConnector.CacheManager.SetCacheFolderSize(photoCacheSizes[0]);
+            FlickrConnector.CacheManager.SetCacheBufferSize(photoCacheSizes[1]);
+            FlickrConnector.CacheManager.SetMinimumCacheItemSize(photoCacheSizes[2]);
+        }
+
+        [Fact]
+        public void StartOpensTheMainWindowOnTheDesignersWelcomePage()
+        {
+            Thread program;
+            MainForm main = StartInTrial(out program);
+
+            On(main, () => Assert.Equal("welcomeHostedPanel", Named<Dranefen.GUI.PanelsHost>(main, "mainPanelsHost").SelectedPanel.Name));
+
+            Close(main, program);
+        }
+
+        /// <summary>
+        /// Mono's named mutexes hold within one process only (Mono 6.8; MONO_ENABLE_SHM no longer
+        /// shares them), so this holds for a second start in the same process, not for a second
+        /// "mono VisionsAlbumCreator.exe".
+        /// </summary>
+        [Fact]
+        public void ASecondStartWhileTheProgramRunsOpensNoSecondWindow()
+        {
+            Thread program;
+            MainForm main = StartInTrial(out program);
+
+            Assert.True(StartProgram().Join(30000));
+
+            Assert.Single(Application.OpenForms.Cast<Form>().ToArray().OfType<MainForm>());
+            Close(main, program);
+        }
+
+        [Fact]
+        public void AFolderArgumentOpensTheWindowOnThatFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Thread program;
+            MainForm main = StartInTrial(out program, folder);
+
+            On(main, () => Assert.Equal(folder, Named<Control>(main, "statusLabel").Text));
+
+            Close(main, program);
+            Directory.Delete(folder);
+        }
+
+        /// <summary>
+        /// Opens the preferences from the Settings button's General item on the General page, opens
+        /// the pages, ticks the designer's "discard layers with transparent areas" and leaves with
+        /// the named button.
+        /// </summary>
+        static void ChangeInPreferences(MainForm main, string leaveWith)
+        {
+            On(main, () =>
+            {
+                Named<Dranefen.GUI.IconButton>(main, "preferencesButton").PerformClick();
+                Assert.True(Item<ContextMenuStrip>(main, "preferencesContextMenu").Visible);
+            });
+            ClickLater(main, () => Item<ToolStripMenuItem>(main, "generalPreferencesMenuItem").PerformClick());
+            ApplicationPreferences preferences = Shown<ApplicationPreferences>();
+            On(preferences, () =>
+            {
+                Dranefen.GUI.PanelsHost pages = Named<Dranefen.GUI.PanelsHost>(preferences, "panelsHost");
+                Dranefen.GUI.IconButton[] buttons = Named<Panel>(preferences, "panel1").Controls.OfType<Dranefen.GUI.IconButton>().ToArray();
+                Assert.Equal(4, buttons.Length);
+                Assert.IsType<Dranefen.Global.GlobalConfiguration>(buttons.Single(b => b.Pushed).Tag);
+                // Not the online accounts page: its cache sizes default to hidden strings, whose
+                // stand-in numbers lie outside its ranges, so it opens only once in-range sizes
+                // have been saved.
+                foreach (Dranefen.GUI.IconButton button in buttons.Where(b => !(b.Tag is FlickrConfiguration)))
+                {
+                    button.PerformClick();
+                    Assert.IsAssignableFrom<Dranefen.General.ConfigurationPanel>(pages.SelectedPanel.Controls[0]);
+                }
+                buttons.Single(b => b.Tag == AutoDesignerPanel.Settings).PerformClick();
+                Dranefen.GUI.CheckBox discard = Named<Dranefen.GUI.CheckBox>(preferences, "discardLayersWithTransparentAreasCheckBox");
+                discard.Checked = !discard.Checked;
+                Named<Dranefen.GUI.Button>(preferences, leaveWith).PerformClick();
+            });
+        }
+
+        [Fact]
+        public void PreferencesKeepAChangeAfterOkAndDropItAfterCancel()
+        {
+            bool before = AutoDesignerPanel.Settings.DiscardLayersWithTransparentAreas();
+            Thread program;
+            MainForm main = StartInTrial(out program);
+            try
+            {
+                ChangeInPreferences(main, "OkButton");
+                Assert.Equal(!before, new AutoDesignerConfiguration().DiscardLayersWithTransparentAreas());
+
+                ChangeInPreferences(main, "CancelButton");
+                Assert.Equal(!before, AutoDesignerPanel.Settings.DiscardLayersWithTransparentAreas());
+                Assert.Equal(!before, new AutoDesignerConfiguration().DiscardLayersWithTransparentAreas());
+            }
+            finally
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToArray().OfType<ApplicationPreferences>().Where(f => f.Visible))
+                {
+                    Dismiss(open);
+                }
+                Close(main, program);
+                AutoDesignerPanel.Settings.SetDiscardLayersWithTransparentAreas(before);
+                AutoDesignerPanel.Settings.SaveConfiguration();
+            }
+        }
+
+        [Fact]
+        public void AboutOpensFromTheHelpMenu()
+        {
+            Thread program;
+            MainForm main = StartInTrial(out program);
+            On(main, () =>
+            {
+                Named<Dranefen.GUI.IconButton>(main, "readMeButton").PerformClick();
+                Assert.True(Item<ContextMenuStrip>(main, "helpStrip").Visible);
+            });
+
+            ClickLater(main, () => Item<ToolStripMenuItem>(main, "aboutMenuItem").PerformClick());
+            Dranefen.GUI.About about = Shown<Dranefen.GUI.About>();
+            Dismiss(about);
+
+            Close(main, program);
+        }
+
+        static bool Offer(CommonApplicationHandler handler, params string[] args)
+        {
+            int i = 0;
+            bool continueLoading = true;
+            Assert.True(handler.HandleArgument(args, ref i, ref continueLoading));
+            Assert.Equal(args.Length - 1, i);
+            return continueLoading;
+        }
+
+        /// <summary>
+        /// The switches as Program offers them. The tests set no service address, so each sending
+        /// fails (the code's default host doesn't exist) and leaves its failure as an event to send
+        /// later. /Uninstall opens the vendor's uninstall page in the browser, so it is left out.
+        /// </summary>
+        [Fact]
+        public void EachMaintenanceSwitchDoesItsWork()
+        {
+            CommonApplicationHandler handler = new CommonApplicationHandler();
+            Dranefen.Global.GlobalConfiguration configuration = MainApplication.Configuration;
+            configuration.SendAnonymousUsageData = true;
+            string id = configuration.UniqueID;
+
+            Assert.True(Offer(handler, "/RegenerateID"));
+            Assert.NotEqual(id, configuration.UniqueID);
+
+            UsageStatisticsManager.AddUsageInformation(UsageGroup.Update, 0, 1);
+            Assert.True(Offer(handler, "/ClearUsageTime"));
+            Assert.Equal(string.Empty, configuration.UsageInformationEvents);
+
+            foreach (string[] send in new[] { new[] { "/SendUsageTime" }, new[] { "/SendUsageTimeAllData" }, new[] { "/SendUsageValues", "1", "2", "3" } })
+            {
+                configuration.UsageInformationEvents = string.Empty;
+                UsageStatisticsManager.AddUsageInformation(UsageGroup.Update, 0, 1);
+                Assert.Equal(send[0] == "/SendUsageTime", Offer(handler, send));
+                WaitFor(() => configuration.UsageInformationEvents.Contains("<TypeID>" + (int)Usage.ErrorSendingInformation + "</TypeID>"));
+            }
+        }
+
+        [Fact]
+        public void WithoutLicenceAMadeUpSerialIsRefusedAndCancelGoesOnInTheTrial()
+        {
+            Installed(DateTime.Now);
+            Thread program = StartProgram();
+            RegistrationForm registration = Shown<RegistrationForm>();
+            On(registration, () =>
+            {
+                Named<Control>(registration, "textBox_firstName").Text = "Ann";
+                Named<Control>(registration, "textBox_lastName").Text = "Smith";
+                Named<Control>(registration, "textBox_email").Text = "ann@example.org";
+                Named<Control>(registration, "textBox_serialNumber").Text = "1234-5678-MADE-UP";
+            });
+            ClickLater(registration, () => Named<Dranefen.GUI.Button>(registration, "okButton").PerformClick());
+            Form message = Shown<Form>(f => f != registration && !(f is MainForm));
+            string text = null;
+            On(message, () =>
+            {
+                text = string.Join(" ", AllControls(message).Select(c => c.Text));
+            });
+            Dismiss(message);
+            Assert.Contains("Serial number is invalid.", text);
+
+            PressButton(registration, "cancelButton");
+
+            Close(Shown<MainForm>(), program);
+        }
+
+        static Control[] AllControls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c))).ToArray();
+        }
+
+        [Fact]
+        public void WhenTheTrialIsOverCancelOnTheRegistrationFormEndsTheProgram()
+        {
+            Installed(DateTime.Now.AddDays(-20));
+            Thread program = StartProgram();
+
+            PressButton(Shown<RegistrationForm>(), "cancelButton");
+
+            Assert.True(program.Join(30000));
+            Assert.Empty(Application.OpenForms.Cast<Form>().ToArray().OfType<MainForm>());
+        }
+
+        [Fact]
+        public void AnExceptionOnTheUIThreadReachesTheExceptionDialog()
+        {
+            Thread program;
+            MainForm main = StartInTrial(out program);
+            PaintEventHandler fail = null;
+            fail = (sender, e) =>
+            {
+                main.Paint -= fail;
+                throw new InvalidOperationException("thrown on the UI thread");
+            };
+            On(main, () =>
+            {
+                main.Paint += fail;
+                main.Invalidate();
+            });
+
+            // Each start in this process has installed its handler, and each shows the dialog.
+            ExceptionDialog dialog = Shown<ExceptionDialog>();
+            On(dialog, () => Assert.Equal("thrown on the UI thread", dialog.Exception.Message));
+            DateTime quiet = DateTime.Now.AddSeconds(3);
+            while (DateTime.Now < quiet)
+            {
+                if (dialog.Visible)
+                {
+                    PressButton(dialog, "butIgnore");
+                    quiet = DateTime.Now.AddSeconds(3);
+                }
+                Thread.Sleep(100);
+            }
+
+            Close(main, program);
+        }
+    }
+}
