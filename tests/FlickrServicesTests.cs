@@ -67,7 +67,7 @@ namespace Tests
         /// A noisy JPEG (so that even its square size passes the cache's minimum item size), with
         /// an EXIF original date when one is given.
         /// </summary>
-        static byte[] NewJpeg(DateTime? taken)
+        internal static byte[] NewJpeg(DateTime? taken)
         {
             var random = new Random(1);
             byte[] jpeg;

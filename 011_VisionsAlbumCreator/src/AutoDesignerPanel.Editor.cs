@@ -34,6 +34,8 @@ public sealed partial class AutoDesignerPanel
     double renderScale = 1;
     SurfaceScaleMode outputScaleMode = SurfaceScaleMode.SinglePageSize;
     Page renderingPage;
+    HostedPanel photosHostedPanel = new HostedPanel();
+    PhotoGalleryControl photoGallery;
 
     #region menus and settings
 
@@ -45,6 +47,16 @@ public sealed partial class AutoDesignerPanel
         exportIconButton.Click += delegate { ExportDesign(); };
         printIconButton.Click += delegate { ShowPrintPreview(); };
         uploadIconButton.Click += delegate { UploadDesign(); };
+        photosHostedPanel.Name = "photosHostedPanel";
+        photosHostedPanel.Text = "Photos";
+        sideTabsHost.Controls.Add(photosHostedPanel);
+        sideTabsHost.SelectedPanelChanged += delegate(object sender, PanelsHost.HostedPanelEventArgs e)
+        {
+            if (e.SelectedPanel == photosHostedPanel && photoGallery == null)
+            {
+                ShowAccountPhotos();
+            }
+        };
         undoIconButton.Click += delegate { UndoLayerChange(); };
         redoIconButton.Click += delegate { RedoLayerChange(); };
         zoomInIconButton.Click += delegate { applicator.Zoom = applicator.Zoom * 2f; };
@@ -1272,6 +1284,44 @@ public sealed partial class AutoDesignerPanel
         {
             MsgBox.Show(string.Format("The pages can't be uploaded: {0}", (ex.InnerException ?? ex).Message), "Upload", MessageBoxButtons.OK, MessageBoxIcon.Error, this);
         }
+    }
+
+    /// <summary>
+    /// Shows the photos of the online account in the side tab; the "more" item of a photo's menu
+    /// holds its dates and tags.
+    /// </summary>
+    void ShowAccountPhotos()
+    {
+        photoGallery = new PhotoGalleryControl();
+        photoGallery.Dock = DockStyle.Fill;
+        // This overload subscribes to the photo menu's opening.
+        photoGallery.SubscribeImageDoubleClick(new EventHandler(delegate { photoGallery.SetMoreDropDown(CreatePhotoDetailsDropDown(photoGallery.GetSelectedPhotos())); }));
+        photosHostedPanel.Controls.Add(photoGallery);
+        photoGallery.PushPage(AppServices.Instance.GetFlickrConnector().Photos_Search, true, new object[] { "user_id", "me" });
+    }
+
+    /// <summary>
+    /// The dates and the tags of the one selected photo; empty for several.
+    /// </summary>
+    static ToolStripDropDown CreatePhotoDetailsDropDown(Dranefen.FlickrServices.FullPhotoDetails[] photos)
+    {
+        ToolStripDropDown dropDown = new ToolStripDropDown();
+        if (photos.Length != 1 || photos[0] == null)
+        {
+            return dropDown;
+        }
+        Dranefen.FlickrServices.FullPhotoDetails photo = photos[0];
+        PhotoDateControl dates = new PhotoDateControl();
+        dates.LoadDates(photo.Owner.NSID, photo.ID, photo.Dates.Taken, photo.Dates.TakenGranularity, photo.Dates.LastUpdate);
+        dropDown.Items.Add(new ToolStripControlHost(dates));
+        if (photo.TagsCollection != null && photo.TagsCollection.Tags != null)
+        {
+            foreach (Dranefen.FlickrServices.PhotoTag tag in photo.TagsCollection.Tags)
+            {
+                dropDown.Items.Add(new ToolStripControlHost(new PhotoTagEditor(photo.ID, photo.Owner.NSID, tag)));
+            }
+        }
+        return dropDown;
     }
 
     #endregion

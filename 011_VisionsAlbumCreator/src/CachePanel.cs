@@ -762,7 +762,7 @@ public sealed class CachePanel : Dranefen.General.ConfigurationPanel
             for (int i = 0; i < configuration.GetAccounts().Count; i++)
             {
                 AccountRecord account = configuration.GetAccounts()[i];
-                lvListOfAccounts.Items.Add(new AccountItem(account.Target, account.Id, account.Key, account.DisplayName));
+                lvListOfAccounts.Items.Add(new AccountItem(account.Target, account.Key, account.DisplayName, account.Id));
             }
         }
 
@@ -857,9 +857,9 @@ public sealed class CachePanel : Dranefen.General.ConfigurationPanel
         {
             AccountItem item = lvListOfAccounts.Items[i] as AccountItem;
             configuration.GetAccounts().AddProvider(item.Provider,
+                                            item.Nsid,
                                             item.Token,
-                                            item.UserName,
-                                            item.Nsid);
+                                            item.UserName);
         }
 
         configuration.SaveAccounts();
@@ -995,8 +995,19 @@ public sealed class CachePanel : Dranefen.General.ConfigurationPanel
     private void butChangeAccount_Click(object sender, EventArgs e)
     {
         // The button is enabled only while something is selected, so index 0 exists. With several
-        // rows selected, only the first one is used.
-        UpdateActiveAccount(lvListOfAccounts.SelectedItems[0] as AccountItem);
+        // rows selected, only the first one is used. It becomes active once its token logs in.
+        AccountItem account = lvListOfAccounts.SelectedItems[0] as AccountItem;
+        FlickrConnector connector = configuration.CreateConnector(account.Provider);
+        connector.SetToken(account.Provider, account.Token);
+        using (FlickrLoginForm login = new FlickrLoginForm(connector))
+        {
+            if (login.ShowDialog(this) != DialogResult.OK)
+            {
+                MsgBox.Show(login.LoginError.Message, login.Text, MessageBoxButtons.OK, MessageBoxIcon.Error, this);
+                return;
+            }
+        }
+        UpdateActiveAccount(account);
     }
 
     private void UpdateActiveAccount(AccountItem account)

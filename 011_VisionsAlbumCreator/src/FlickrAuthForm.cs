@@ -406,7 +406,7 @@ public sealed class FlickrAuthForm : SkinnedForm
             this.linkCopyToClipboad.Enabled = false;
             this.linkLabelTextUser.Enabled = true;
             DialogResultType result = MsgBox.Show("The URL could not be copied to the clipboard. Retry?", "Retry", MessageBoxButtons.YesNo, MessageBoxIcon.Hand, this);
-            if (result == DialogResultType.Retry)
+            if (result == DialogResultType.Yes)
             {
                 // Each retry re-enters this method, so the prompt repeats until the copy succeeds
                 // or the user declines.

@@ -981,7 +981,7 @@ internal sealed class PhotoGalleryControl : UserControl {
     private void LoadPageWorker(QueuedThreadState state) {
         CallTarget target = (CallTarget) ((object[]) state.Parameters)[0];
         System.DateTime stamp = (System.DateTime) ((object[]) state.Parameters)[1];
-        IPhotosPage page = target((long) currentPage, (long) pageSize, (object[]) ((object[]) state.Parameters)[2]);
+        IPhotosPage page = target((long) pageSize, (long) currentPage, (object[]) ((object[]) state.Parameters)[2]);
         // The target call has already run by this point. Only its result is discarded when the
         // stamp no longer matches or the queue asked this job to abort.
         if(stamp != loadStamp || state.Abort) return;
@@ -1501,7 +1501,7 @@ internal sealed class PhotoGalleryControl : UserControl {
         DialogResultType answer = Dranefen.GUI.MsgBox.Show(question, StringTable.bha(-1677493870), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2, this);
         if (answer == DialogResultType.Yes) {
             Cursor = Cursors.WaitCursor;
-            foreach(GraphicImage image in fpImages.Selection) {
+            foreach(GraphicImage image in new List<GraphicImage>(fpImages.Selection)) {
                 FullPhotoDetails picture = image.Tag as FullPhotoDetails;
                 try {
                     connector.Photos_Delete(picture.ID);
