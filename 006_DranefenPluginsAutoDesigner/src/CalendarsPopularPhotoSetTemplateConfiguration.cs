@@ -11,7 +11,7 @@ namespace Dranefen.Plugins.AutoDesigner
 	/// Settings panel for the calendar photo set: picks a culture for month names and a
 	/// month-and-year range, and writes each change straight into the parameters object it exposes.
 	/// </summary>
-	public class CalendarsPopularPhotoSetTemplateConfiguration : PluginSettingsEditor
+	public class CalendarsPopularPhotoSetTemplateConfiguration : Dranefen.PluginsInterface.AutoDesigner.TemplateSettingsEditor
 	{
         private NumericUpDown RangeStartYear;
         private Label label2;

@@ -62,6 +62,8 @@ namespace Dranefen.Plugins.AutoDesigner
 				this.format.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
 			}
 			reader.ReadEndElement();
+			// Closes the configuration's own element, as XmlSerializer expects of ReadXml.
+			reader.ReadEndElement();
 		}
 
 		/// <summary>

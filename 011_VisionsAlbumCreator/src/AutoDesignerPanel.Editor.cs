@@ -524,7 +524,12 @@ public sealed partial class AutoDesignerPanel
         templateParametersEditor.LoadSettings(pluginParameters);
         templateParametersEditor.Dock = DockStyle.Fill;
         editorPanelsHost.Controls.Clear();
-        editorPanelsHost.Controls.Add(templateParametersEditor);
+        // A panels host holds only hosted panels, so the editor goes into one.
+        HostedPanel settingsPage = new HostedPanel();
+        settingsPage.Text = autoDesignerPlugin.Title;
+        settingsPage.Controls.Add(templateParametersEditor);
+        editorPanelsHost.Controls.Add(settingsPage);
+        editorPanelsHost.SelectedPanel = settingsPage;
         mainPanelsHost.SelectedPanel = settingsHostedPanel;
         return true;
     }
@@ -743,6 +748,11 @@ public sealed partial class AutoDesignerPanel
             RefreshPages();
             if (form.HasChanges())
             {
+                // The layers draw themselves flipped, so what was rendered of them is dropped too.
+                foreach (KeyValuePair<string, Layer> pair in page.Layers)
+                {
+                    layerCache.Remove(pair.Value);
+                }
                 previewCache.Remove(page);
                 RegeneratePage(page);
             }
@@ -987,6 +997,13 @@ public sealed partial class AutoDesignerPanel
         if (autoDesignerPlugin == null || page == null || !IsHandleCreated)
         {
             return;
+        }
+        if (previewCache.Get(page) == null)
+        {
+            // The page's preview was dropped from the cache, which disposed it, so it is no
+            // longer shown.
+            applicator.ShowPage(null, null);
+            previewPictureBox.Image = null;
         }
         Page source = page is CopyPage ? (page as CopyPage).CopyOf : page;
         renderScale = PreviewScale();
