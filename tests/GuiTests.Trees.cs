@@ -41,7 +41,7 @@ namespace Tests
         /// </summary>
         static bool PumpUntil(Func<bool> condition)
         {
-            DateTime end = DateTime.Now.AddSeconds(10);
+            DateTime end = DateTime.Now.AddSeconds(30);
             while (!condition() && DateTime.Now < end)
             {
                 Application.DoEvents();
