@@ -57,9 +57,10 @@ namespace Dranefen.Global
 		private bool ancFallback;
 
 		/// <summary>
-		/// The setup package downloader.
+		/// The setup package downloader, from the SlimDXDownloadUrl setting of the application
+		/// configuration, or from the vendor's own address when it is not set.
 		/// </summary>
-		private StreamDownloader _dlDownload = new StreamDownloader(@"http://downloads.example/SlimDX.msi");
+		private StreamDownloader _dlDownload = new StreamDownloader(System.Configuration.ConfigurationManager.AppSettings["SlimDXDownloadUrl"] ?? @"http://downloads.example/SlimDX.msi");
 		#endregion
 
 		#region - Constructors -

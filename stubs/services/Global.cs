@@ -1,7 +1,8 @@
 // Stand-in for the vendor's program-wide web services that part 005 calls under its ServicesBaseUrl
 // setting (path /Services/): usage statistics (Statistics.aspx), the licence check
 // (servicecenter_licensing.php, which always refuses), the message generator (virality/), the
-// recommendation mailer (ShareLink/Share.aspx) and the SMTP provider search (mail.asmx/GetProviders).
+// recommendation mailer (ShareLink/Share.aspx), the SMTP provider search (mail.asmx/GetProviders) and
+// the setup package downloads (downloads/<file>, from <data folder>/downloads/).
 // What each request carries is kept under <data folder>/global/<service>/; answers are made from the
 // request and from what is kept. The providers are the lines "name|country|host|port|ssl" of
 // <data folder>/smtp-providers.txt, plus the SMTP sink of SmtpSink.cs.
@@ -57,7 +58,7 @@ namespace StandIns
                     answer = Providers(Field(context.Request, body, "name") ?? string.Empty);
                     break;
                 default:
-                    return false;
+                    return service.StartsWith("downloads/") && Download(context, Path.GetFileName(path));
             }
 
             byte[] bytes = Encoding.UTF8.GetBytes(answer);
@@ -123,6 +124,22 @@ namespace StandIns
                     SecurityElement.Escape(p[0]), SecurityElement.Escape(p[1]), SecurityElement.Escape(p[2]), p[3], p[4]);
             }
             return xml.Append("</providers></knownproviders>").ToString();
+        }
+
+        /// <summary>
+        /// A setup package (the SlimDX runtime's): the file of that name in the data folder's
+        /// downloads folder.
+        /// </summary>
+        bool Download(HttpListenerContext context, string name)
+        {
+            string file = Path.Combine(Path.Combine(this.dataFolder, "downloads"), name);
+            if (!File.Exists(file))
+                return false;
+            byte[] bytes = File.ReadAllBytes(file);
+            context.Response.ContentType = "application/octet-stream";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            return true;
         }
 
         static string Failed(int code, string message)

@@ -49,7 +49,7 @@ namespace Dranefen.Imaging
 
 			try
 			{
-				ext = "." + Path.GetExtension(filename).ToLower();
+				ext = "*" + Path.GetExtension(filename).ToLower();
 
 				if(string.IsNullOrEmpty(ext))
 					return null;

@@ -60,6 +60,7 @@ namespace Dranefen.Mail
 		{
 			this.smtpAccount.AccountName = this.accountNameTextBox.Text;
 			this.smtpAccount.Email = new SmtpEmail(this.emailTextBox.Text, this.displayNameTextBox.Text);
+			this.smtpAccount.ReplyTo = this.smtpAccount.Email;
 			this.smtpAccount.Server = new SmtpServer(this.hostTextBox.Text, (int)this.portNumericUpDown.Value, this.sslCheckBox.Checked);
 			this.smtpAccount.Credentials = new SmtpCredentials(this.userNameTextBox.Text, this.passwordTextBox.Text, null);
 		}
