@@ -19,12 +19,12 @@ namespace Tests
     /// </summary>
     public class BoxNetServicesTests : IDisposable
     {
-        const string Login = "user@example.com";
+        internal const string Login = "user@example.com";
         const string Password = "secret";
 
         readonly HttpListener listener = new HttpListener();
         readonly string data = Path.Combine(Path.GetTempPath(), "box" + Guid.NewGuid().ToString("N"));
-        readonly List<string> messages = new List<string>();
+        internal readonly List<string> messages = new List<string>();
 
         /// <summary>
         /// Starts the stand-in with one account, points the program's Box.net addresses at it and
@@ -92,7 +92,7 @@ namespace Tests
         /// copied to the clipboard and opened (here fetched with the account's login), then
         /// "continue after login".
         /// </summary>
-        static void SignIn(AuthenticationDialog dialog)
+        internal static void SignIn(AuthenticationDialog dialog)
         {
             Link(Named<LinkLabel>(dialog, "loginLabel"));
             Link(Named<LinkLabel>(dialog, "openInBrowserLabel"));
@@ -105,7 +105,7 @@ namespace Tests
         /// Once the backup dialog has finished (its button reads Close), keeps the text of its
         /// report of the failures (if any, which it then closes) and its status line, and closes it.
         /// </summary>
-        void CloseWhenDone(BackupDialog dialog)
+        internal void CloseWhenDone(BackupDialog dialog)
         {
             var button = Named<Dranefen.GUI.Button>(dialog, "closeButton");
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -113,7 +113,7 @@ namespace Tests
             {
                 if (button.Text != "Close")
                     return;
-                Form report = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f != dialog);
+                Form report = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Owner == dialog);
                 if (report != null)
                 {
                     if (!report.Visible)
@@ -129,7 +129,7 @@ namespace Tests
             timer.Start();
         }
 
-        static Folder BackupFolder(string token)
+        internal static Folder BackupFolder(string token)
         {
             FolderTree tree = new BoxNetConnector("YOUR_BOXNET_API_KEY", token).GetAccountTree(0, new[] { "nozip" });
             Folder root = tree.GetFolder("Visions Backup", false);
@@ -188,26 +188,6 @@ namespace Tests
 
             Assert.Contains("No image files found.", messages.Single());
             Assert.Equal(string.Empty, BoxNetConfiguration.Instance.CurrentAuthKey);
-        }
-
-        [Fact]
-        public void AccountsPageSignsInAndShowsTheAccount()
-        {
-            WhenShown<AuthenticationDialog>(SignIn);
-            using (var preferences = new Form())
-            using (var page = BoxNetConfiguration.Instance.ConfigurationPanel)
-            {
-                preferences.Controls.Add(page);
-                preferences.Show();
-                page.UpdateConfigurationPanel();
-
-                Named<Dranefen.GUI.Button>(page, "loginButton").PerformClick();
-                page.UpdateConfigurationPanel();
-
-                Assert.Equal(Login, Named<LinkLabel>(page, "currentUserNameLabel").Text);
-                // The stored account is the signed-in one: its token lists the account.
-                Assert.NotNull(new BoxNetConnector("YOUR_BOXNET_API_KEY", BoxNetConfiguration.Instance.CurrentAuthKey).GetAccountTree(0, new[] { "nozip" }).Folder);
-            }
         }
 
         [Fact]

@@ -62,11 +62,12 @@ namespace Tests
 
         /// <summary>
         /// The main window as the program makes it; its launch counter is set so that the launch
-        /// doesn't hit the share dialog's turn.
+        /// doesn't hit the share dialog's turn, and it checks for no update.
         /// </summary>
         static MainForm NewMainForm(string path)
         {
             Dranefen.Global.MainApplication.Configuration.TotalApplicationLaunches = 10;
+            Dranefen.Global.MainApplication.Configuration.CheckForUpdates = false;
             MainForm main = new MainForm(path);
             main.Show();
             Application.DoEvents();
@@ -150,6 +151,9 @@ namespace Tests
         /// <summary>Saves through Ctrl+Shift+S and the file dialog.</summary>
         static void SaveAs(MainForm main, string path)
         {
+            // Mono's dialog opens in the folder it last saved in, and when a test has deleted that
+            // folder, in the desktop folder, which it says is missing when there is none.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             WhenShown(f => f.Text == "Save As", f =>
             {
                 f.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && !c.Text.StartsWith("Album")).Text = path;

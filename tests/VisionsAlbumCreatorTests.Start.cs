@@ -128,10 +128,18 @@ namespace Tests
             return (T)typeof(MainForm).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(main);
         }
 
+        /// <summary>
+        /// Closes the main window, after any dialog a failed test left open, so that the program
+        /// ends and the next start is not taken for a second instance.
+        /// </summary>
         static void Close(MainForm main, Thread program)
         {
+            foreach (Form open in Application.OpenForms.Cast<Form>().ToArray().Where(f => f != main && f.Visible))
+            {
+                open.BeginInvoke(new Action(open.Close));
+            }
             On(main, main.Close);
-            Assert.True(program.Join(30000));
+            Assert.True(program.Join(30000), "Still open: " + string.Join(", ", Application.OpenForms.Cast<Form>().ToArray().Select(f => f.GetType().Name + (f.Visible ? string.Empty : " (hidden)"))));
             FlickrConnector.CacheManager.SetCacheFolderSize(photoCacheSizes[0]);
             FlickrConnector.CacheManager.SetCacheBufferSize(photoCacheSizes[1]);
             FlickrConnector.CacheManager.SetMinimumCacheItemSize(photoCacheSizes[2]);
@@ -197,7 +205,7 @@ namespace Tests
             {
                 Dranefen.GUI.PanelsHost pages = Named<Dranefen.GUI.PanelsHost>(preferences, "panelsHost");
                 Dranefen.GUI.IconButton[] buttons = Named<Panel>(preferences, "panel1").Controls.OfType<Dranefen.GUI.IconButton>().ToArray();
-                Assert.Equal(4, buttons.Length);
+                Assert.Equal(5, buttons.Length);
                 Assert.IsType<Dranefen.Global.GlobalConfiguration>(buttons.Single(b => b.Pushed).Tag);
                 // Not the online accounts page: its cache sizes default to hidden strings, whose
                 // stand-in numbers lie outside its ranges, so it opens only once in-range sizes
@@ -212,6 +220,8 @@ namespace Tests
                 discard.Checked = !discard.Checked;
                 Named<Dranefen.GUI.Button>(preferences, leaveWith).PerformClick();
             });
+            // The click returns before the dialog's modal loop hides it.
+            WaitFor(() => !preferences.Visible);
         }
 
         [Fact]
@@ -231,10 +241,6 @@ namespace Tests
             }
             finally
             {
-                foreach (Form open in Application.OpenForms.Cast<Form>().ToArray().OfType<ApplicationPreferences>().Where(f => f.Visible))
-                {
-                    Dismiss(open);
-                }
                 Close(main, program);
                 AutoDesignerPanel.Settings.SetDiscardLayersWithTransparentAreas(before);
                 AutoDesignerPanel.Settings.SaveConfiguration();

@@ -255,6 +255,9 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		pref.AddConfigPanel((Dranefen.General.Configuration)AppServices.SynchronizerConfiguration, 
 			Strings.VisionsPreferencesMenuItem,
 			ImageResources2.GetBitmapResource12());
+		pref.AddConfigPanel(Dranefen.BoxNetServices.BoxNetConfiguration.Instance,
+			Strings.BackupPreferencesMenuItem,
+			ImageResources2.GetBitmapResource12());
 		pref.AddConfigPanel((Dranefen.General.Configuration)AutoDesignerPanel.Settings, 
 			Strings.VisionsSettingsPreferencesMenuItem,
 			ImageResources2.GetBitmapResource04());
