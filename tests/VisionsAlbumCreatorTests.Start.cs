@@ -275,9 +275,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// The switches as Program offers them. The tests set no service address, so each sending
-        /// fails (the code's default host doesn't exist) and leaves its failure as an event to send
-        /// later. /Uninstall opens the vendor's uninstall page in the browser, so it is left out.
+        /// The switches as Program offers them. No stand-in is served at the services address then,
+        /// so each sending fails and leaves its failure as an event to send later. /Uninstall opens the vendor's uninstall page in the browser, so it is left out.
         /// </summary>
         [Fact]
         public void EachMaintenanceSwitchDoesItsWork()

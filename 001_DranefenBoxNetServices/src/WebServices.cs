@@ -25,8 +25,10 @@ namespace Dranefen.BoxNetServices
 
 		private static string GetSetting(string name, string defaultValue)
 		{
-			string value = ConfigurationManager.AppSettings[name];
-			return string.IsNullOrEmpty(value) ? defaultValue : value;
+			// Read from the configuration file: under Mono, System.Web may put its own configuration
+			// in place of the application's.
+			KeyValueConfigurationElement setting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[name];
+			return setting == null || string.IsNullOrEmpty(setting.Value) ? defaultValue : setting.Value;
 		}
 	}
 }

@@ -992,9 +992,19 @@ namespace Dranefen.Global
         {
             get 
             {
-                string baseUrl = System.Configuration.ConfigurationManager.AppSettings["ServicesBaseUrl"];
+                string baseUrl = GetSetting("ServicesBaseUrl");
                 return string.IsNullOrEmpty(baseUrl) ? "http://services.example/Services/" : baseUrl;
             }
+        }
+
+        /// <summary>
+        /// Reads a setting from the application configuration file: under Mono, System.Web may put
+        /// its own configuration in place of the application's.
+        /// </summary>
+        internal static string GetSetting(string name)
+        {
+            System.Configuration.KeyValueConfigurationElement setting = System.Configuration.ConfigurationManager.OpenExeConfiguration(System.Configuration.ConfigurationUserLevel.None).AppSettings.Settings[name];
+            return setting == null ? null : setting.Value;
         }
 
         /// <summary>

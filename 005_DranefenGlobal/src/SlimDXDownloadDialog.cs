@@ -60,7 +60,7 @@ namespace Dranefen.Global
 		/// The setup package downloader, from the SlimDXDownloadUrl setting of the application
 		/// configuration, or from the vendor's own address when it is not set.
 		/// </summary>
-		private StreamDownloader _dlDownload = new StreamDownloader(System.Configuration.ConfigurationManager.AppSettings["SlimDXDownloadUrl"] ?? @"http://downloads.example/SlimDX.msi");
+		private StreamDownloader _dlDownload = new StreamDownloader(MainApplication.GetSetting("SlimDXDownloadUrl") ?? @"http://downloads.example/SlimDX.msi");
 		#endregion
 
 		#region - Constructors -
