@@ -22,7 +22,7 @@ namespace Tests
         internal const string Login = "user@example.com";
         const string Password = "secret";
 
-        readonly HttpListener listener = new HttpListener();
+        readonly IDisposable served;
         readonly string data = Path.Combine(Path.GetTempPath(), "box" + Guid.NewGuid().ToString("N"));
         internal readonly List<string> messages = new List<string>();
 
@@ -34,24 +34,8 @@ namespace Tests
         {
             Directory.CreateDirectory(Path.Combine(data, "box"));
             File.WriteAllText(Path.Combine(data, "box", "users.txt"), Login + " " + Password);
-            var standIn = new StandIns.Box(data);
-            int port = new Random().Next(20000, 40000);
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            new Thread(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = listener.GetContext(); }
-                    catch (Exception) { return; } // stopped
-                    if (!standIn.Handle(context))
-                        context.Response.StatusCode = 404;
-                    context.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
-
-            string box = "http://127.0.0.1:" + port + "/box";
+            served = ServicesHost.Serve(new StandIns.Box(data));
+            string box = new Uri(MainApplication.ServicesBaseUrl).GetLeftPart(UriPartial.Authority) + "/box";
             WebServices.RESTServer = box + "/api";
             WebServices.Login = box;
             WebServices.Upload = box + "/upload/";
@@ -62,7 +46,7 @@ namespace Tests
 
         public void Dispose()
         {
-            listener.Stop();
+            served.Dispose();
             Directory.Delete(data, true);
         }
 

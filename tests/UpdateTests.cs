@@ -6,6 +6,7 @@ using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using Dranefen.Global;
 using Dranefen.Update;
 using Microsoft.Win32;
 using Xunit;
@@ -20,7 +21,7 @@ namespace Tests
     {
         const string Product = "Visions Album Creator";
 
-        readonly HttpListener listener = new HttpListener();
+        readonly IDisposable served;
         readonly string data = Path.Combine(Path.GetTempPath(), "updates" + Guid.NewGuid().ToString("N"));
         readonly string installed;
         readonly UpdateServerDetails server;
@@ -44,28 +45,13 @@ namespace Tests
             WriteManifest("1.1.0.0", "Final", "<DirectDownloadUrl>Setup-1.1.0.0.exe</DirectDownloadUrl><InstallerArguments>\"" + installed + "\" /quiet</InstallerArguments>");
             WriteManifest("1.2.0.0", "Beta", string.Empty);
 
-            var standIn = new StandIns.Update(data);
-            int port = new Random().Next(20000, 40000);
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            new Thread(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try { context = listener.GetContext(); }
-                    catch (Exception) { return; } // stopped
-                    if (!standIn.Handle(context))
-                        context.Response.StatusCode = 404;
-                    context.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
-            server = new UpdateServerDetails("http://127.0.0.1:" + port + "/Services", null, null, "Updates");
+            served = ServicesHost.Serve(new StandIns.Update(data));
+            server = new UpdateServerDetails(MainApplication.ServicesBaseUrl.TrimEnd('/'), null, null, "Updates");
         }
 
         public void Dispose()
         {
-            listener.Stop();
+            served.Dispose();
             Directory.Delete(data, true);
         }
 
