@@ -117,7 +117,16 @@ namespace Tests
             Installed(DateTime.Now);
             program = StartProgram(args);
             PressButton(Shown<RegistrationForm>(), "cancelButton");
-            return Shown<MainForm>();
+            return ProgramWindow();
+        }
+
+        /// <summary>
+        /// The main window of the program's thread, not one that a test made on its own thread and
+        /// whose disposal Mono has not yet taken off the open forms.
+        /// </summary>
+        static MainForm ProgramWindow()
+        {
+            return Shown<MainForm>(f => f.InvokeRequired);
         }
 
         /// <summary>
@@ -327,7 +336,7 @@ namespace Tests
 
             PressButton(registration, "cancelButton");
 
-            Close(Shown<MainForm>(), program);
+            Close(ProgramWindow(), program);
         }
 
         static Control[] AllControls(Control parent)
