@@ -117,16 +117,7 @@ namespace Tests
             Installed(DateTime.Now);
             program = StartProgram(args);
             PressButton(Shown<RegistrationForm>(), "cancelButton");
-            return ProgramWindow();
-        }
-
-        /// <summary>
-        /// The main window of the program's thread, not one that a test made on its own thread and
-        /// whose disposal Mono has not yet taken off the open forms.
-        /// </summary>
-        static MainForm ProgramWindow()
-        {
-            return Shown<MainForm>(f => f.InvokeRequired);
+            return Shown<MainForm>();
         }
 
         /// <summary>
@@ -336,7 +327,7 @@ namespace Tests
 
             PressButton(registration, "cancelButton");
 
-            Close(ProgramWindow(), program);
+            Close(Shown<MainForm>(), program);
         }
 
         static Control[] AllControls(Control parent)
