@@ -31,7 +31,10 @@ namespace Dranefen.General.Web
 		{
 			get
 			{
-				string baseUrl = Dranefen.Global.MainApplication.GetSetting("ServicesBaseUrl");
+				// Read from the configuration file: under Mono, System.Web may put its own
+				// configuration in place of the application's.
+				KeyValueConfigurationElement setting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["ServicesBaseUrl"];
+				string baseUrl = setting == null ? null : setting.Value;
 				if (string.IsNullOrEmpty(baseUrl)) {
 					baseUrl = "http://services.example/Services/";
 				}
