@@ -358,10 +358,11 @@ namespace Tests
                 main.Paint -= fail;
                 throw new InvalidOperationException("thrown on the UI thread");
             };
-            On(main, () =>
+            // Refresh paints at once: a paint only queued by Invalidate may wait for another.
+            ClickLater(main, () =>
             {
                 main.Paint += fail;
-                main.Invalidate();
+                main.Refresh();
             });
 
             // Each start in this process has installed its handler, and each shows the dialog.

@@ -122,8 +122,16 @@ public sealed class DownloadTask : UserControl
 		}
 	}
 
+	/// <summary>
+	/// The dialog handles the end of a task on its own thread: it disposes the task there.
+	/// </summary>
 	private void OnUploadFinished(object sender, FlickrPhotoEventArgs e)
 	{
+		if (InvokeRequired)
+		{
+			BeginInvoke(new EventHandler<FlickrPhotoEventArgs>(OnUploadFinished), sender, e);
+			return;
+		}
 		photoId = e.PhotoID ?? uploader.ReturnedPhotoId;
 		progress = 100;
 		SetProgressBar(100);
@@ -136,6 +144,11 @@ public sealed class DownloadTask : UserControl
 
 	private void OnUploadFailed(object sender, FlickrPhotoTransferFailed e)
 	{
+		if (InvokeRequired)
+		{
+			BeginInvoke(new EventHandler<FlickrPhotoTransferFailed>(OnUploadFailed), sender, e);
+			return;
+		}
 		CloseStream();
 		if (skipped != null)
 		{
