@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -206,19 +207,50 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PrintingFromTheCommandLineNeedsAnInstalledPrinter()
+		public void PrintingFromTheCommandLineShowsThePhotoInThePreview()
 		{
-			// These machines have no printer (no CUPS server), so the program refuses the preview.
-			string message = null;
-			WhenFormShown(f => f.Text == "Print word counter", box =>
+			// The printer is the CUPS stand-in of stubs/printer. The photo is black, and a PNG: the
+			// JPEGs libgdiplus writes have no resolution, which the preview gives its copy of a photo.
+			string photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+			using (Bitmap bitmap = new Bitmap(64, 48))
 			{
-				message = string.Join(" ", ControlsOf(box).Select(c => c.Text));
-				box.Close();
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					graphics.Clear(Color.Black);
+				}
+				bitmap.SetResolution(96, 96);
+				bitmap.Save(photo, ImageFormat.Png);
+			}
+			Bitmap page = null;
+			WhenFormShown(f => PreviewedPage(f) != null, form =>
+			{
+				page = PreviewedPage(form);
+				form.Close();
 			});
 
-			CommandLine("-E", "-A", NewPhoto(64, 48));
+			CommandLine("-E", "-A", photo);
 
-			Assert.Contains("There are no installed printers on your system!", message);
+			Assert.Contains(Pixels(page), c => c.A == 255 && c.R < 30 && c.G < 30 && c.B < 30);
+		}
+
+		/// <summary>
+		/// The first page a print preview dialog shows, once it has computed its pages.
+		/// </summary>
+		internal static Bitmap PreviewedPage(Form form)
+		{
+			PreviewPageInfo[] pages = form is Dranefen.GUI.Dialogs.PrintPreviewDialog ? ControlsOf(form).OfType<Dranefen.GUI.Dialogs.PrintPreviewControl>().Single().PageInfo : null;
+			return pages == null ? null : new Bitmap(pages[0].Image);
+		}
+
+		internal static IEnumerable<Color> Pixels(Bitmap bitmap)
+		{
+			for (int y = 0; y < bitmap.Height; y += 2)
+			{
+				for (int x = 0; x < bitmap.Width; x += 2)
+				{
+					yield return bitmap.GetPixel(x, y);
+				}
+			}
 		}
 
 		[Fact]

@@ -358,22 +358,19 @@ namespace Tests
         }
 
         /// <summary>
-        /// The pages are rendered for the print preview, which Mono opens only with an installed
-        /// printer (CUPS), and this machine has none.
+        /// The printer is the CUPS stand-in of stubs/printer.
         /// </summary>
         [Fact]
-        public void PrintPreviewRendersThePagesAndNeedsAPrinter()
+        public void PrintPreviewShowsTheRenderedPage()
         {
             using (MainForm main = OpenPhotoCard())
             {
-                string message = null;
+                Bitmap page = null;
                 WhenShown(f => f.Text == "Output size", f =>
                 {
-                        WhenShown(g => g.GetType().Name == "FormMessageOkCancel", g =>
+                    WhenShown(g => GlobalTests.PreviewedPage(g) != null, g =>
                     {
-                        Func<Control, string> texts = null;
-                        texts = c => c.Text + "|" + string.Concat(c.Controls.Cast<Control>().Select(texts));
-                        message = texts(g);
+                        page = GlobalTests.PreviewedPage(g);
                         g.Close();
                     });
                     f.Controls.Find("ContainerPanel", true).Single().Controls.OfType<Dranefen.GUI.Button>().First(b => b.Text == "OK").PerformClick();
@@ -381,7 +378,7 @@ namespace Tests
 
                 Press(main, Keys.Control | Keys.P);
 
-                Assert.Contains("There are no installed printers", message);
+                Assert.Contains(GlobalTests.Pixels(page), c => c.B > 200 && c.R < 60 && c.G < 60);
             }
         }
     }
