@@ -93,6 +93,7 @@ namespace Tests
 
         /// <summary>
         /// Closes a dialog, again until it has gone: a close that comes before its modal loop is lost.
+        /// Then waits for the end of that loop, when ShowDialog destroys the dialog's window.
         /// </summary>
         static void Dismiss(Form form)
         {
@@ -102,6 +103,7 @@ namespace Tests
                 Thread.Sleep(200);
             }
             Assert.False(form.Visible);
+            WaitFor(() => !form.IsHandleCreated);
         }
 
         static void PressButton(Form form, string name)
@@ -220,8 +222,9 @@ namespace Tests
                 discard.Checked = !discard.Checked;
                 Named<Dranefen.GUI.Button>(preferences, leaveWith).PerformClick();
             });
-            // The click returns before the dialog's modal loop hides it.
-            WaitFor(() => !preferences.Visible);
+            // The click returns before the dialog's modal loop ends; ShowDialog then destroys its
+            // window. Closing the main window inside that loop would leave the program running.
+            WaitFor(() => !preferences.IsHandleCreated);
         }
 
         [Fact]
