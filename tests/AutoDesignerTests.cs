@@ -25,25 +25,20 @@ namespace Tests
         static readonly Guid PostcardGuid = new Guid("14386515-5962-46ce-869B-8B91A11258DD");
         static readonly Guid GreetingGuid = new Guid("6F1C2A1E-3B0D-4C55-9A7E-2D8F0B6C4E11");
 
-        static string PluginsFolder
-        {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(PluginsManager).Assembly.Location), "Plugins"); }
-        }
-
         /// <summary>
         /// Writes an XML template of the plug-in's items into the plug-in folder, then loads the
         /// plug-ins: a green picture under a red "Hello".
         /// </summary>
         static void LoadPlugins()
         {
-            Directory.CreateDirectory(Path.Combine(PluginsFolder, "greeting"));
+            Directory.CreateDirectory(Path.Combine(PluginServicesTests.PluginsFolder, "greeting"));
             using (Bitmap background = new Bitmap(200, 100))
             {
                 using (Graphics g = Graphics.FromImage(background))
                     g.Clear(Color.Green);
-                background.Save(Path.Combine(PluginsFolder, "greeting", "background.png"));
+                background.Save(Path.Combine(PluginServicesTests.PluginsFolder, "greeting", "background.png"));
             }
-            File.WriteAllText(Path.Combine(PluginsFolder, "greeting." + XmlBasedController.XmlBasedPluginExtension),
+            File.WriteAllText(Path.Combine(PluginServicesTests.PluginsFolder, "greeting." + XmlBasedController.XmlBasedPluginExtension),
                 "<Dranefen><TemplateSource Version=\"1.0\" Guid=\"" + GreetingGuid + "\" Key=\"tests.greeting\"/>" +
                 "<autoDesignerTemplate><general><title>Greeting card</title><author>Tests</author><version>1.0</version>" +
                 "<releaseDate><year>2026</year><month>12</month><day>1</day></releaseDate><type>Cards</type><category>Tests</category>" +
@@ -76,20 +71,6 @@ namespace Tests
             Assert.Contains("StringResolver.LookupString", e.GetBaseException().StackTrace);
         }
 
-        static Bitmap Render(AutoDesignerPluginBase plugin, Page page)
-        {
-            AutoDesignerProcessor processor = new AutoDesignerProcessor();
-            ManualResetEvent done = new ManualResetEvent(false);
-            Bitmap result = null;
-            Exception failure = null;
-            processor.ProcessFinished += (s, e) => { result = e.Result[page]; done.Set(); };
-            processor.ProcessFailed += (s, e) => { failure = e.Exception; done.Set(); };
-            processor.ProcessPage(plugin, page, null);
-            Assert.True(done.WaitOne(10000), "the page never finished");
-            Assert.Null(failure);
-            return result;
-        }
-
         [Fact]
         public void TemplatesInThePluginFolderAreListedWithTheirTitles()
         {
@@ -118,7 +99,7 @@ namespace Tests
             PagesContainer pages = new PagesContainer();
             template.FillDefaultPages(pages, null);
             Page page = pages.Cast<Page>().Single();
-            Bitmap result = Render(template, page);
+            Bitmap result = PluginServicesTests.Render(template, page);
 
             Assert.Equal(template.TemplateGlobalParameters.SurfaceSize, result.Size);
             Assert.Equal(Color.Green.ToArgb(), result.GetPixel(10, 50).ToArgb());

@@ -119,7 +119,7 @@ namespace Tests
             public override string WebSite { get { return string.Empty; } }
         }
 
-        static string PluginsFolder
+        internal static string PluginsFolder
         {
             get { return Path.Combine(Path.GetDirectoryName(typeof(PluginsManager).Assembly.Location), "Plugins"); }
         }
@@ -144,7 +144,7 @@ namespace Tests
             return path;
         }
 
-        static Bitmap Render(AutoDesignerPluginBase plugin, Page page)
+        internal static Bitmap Render(AutoDesignerPluginBase plugin, Page page)
         {
             AutoDesignerProcessor processor = new AutoDesignerProcessor();
             ManualResetEvent done = new ManualResetEvent(false);

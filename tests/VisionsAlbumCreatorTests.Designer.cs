@@ -21,18 +21,13 @@ namespace Tests
         static readonly Guid PhotoCardGuid = new Guid("0b7f3c1e-5d2a-4e8b-9c61-7a2f4d8e1b33");
         static readonly Guid CalendarGuid = new Guid("2051AF1A-696A-46f6-9262-A9672BC5C72F");
 
-        static string Plugins
-        {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(PluginsManager).Assembly.Location), "Plugins"); }
-        }
-
         /// <summary>
         /// Writes an XML template into the plug-in folder: my photo (a blue picture with a yellow
         /// square) as its background, under my text in red, then loads the plug-ins.
         /// </summary>
         static void LoadPhotoCard()
         {
-            Directory.CreateDirectory(Path.Combine(Plugins, "photocard"));
+            Directory.CreateDirectory(Path.Combine(PluginServicesTests.PluginsFolder, "photocard"));
             using (Bitmap photo = new Bitmap(200, 100))
             {
                 using (Graphics g = Graphics.FromImage(photo))
@@ -40,9 +35,9 @@ namespace Tests
                     g.Clear(Color.Blue);
                     g.FillRectangle(Brushes.Yellow, 0, 0, 20, 20);
                 }
-                photo.Save(Path.Combine(Plugins, "photocard", "photo.png"));
+                photo.Save(Path.Combine(PluginServicesTests.PluginsFolder, "photocard", "photo.png"));
             }
-            File.WriteAllText(Path.Combine(Plugins, "photocard." + XmlBasedController.XmlBasedPluginExtension),
+            File.WriteAllText(Path.Combine(PluginServicesTests.PluginsFolder, "photocard." + XmlBasedController.XmlBasedPluginExtension),
                 "<Dranefen><TemplateSource Version=\"1.0\" Guid=\"" + PhotoCardGuid + "\" Key=\"tests.photocard\"/>" +
                 "<autoDesignerTemplate><general><title>Photo card</title><author>Tests</author><version>1.0</version>" +
                 "<releaseDate><year>2026</year><month>12</month><day>1</day></releaseDate><type>Cards</type><category>My cards</category>" +

@@ -1,5 +1,3 @@
-using System.Configuration;
-
 namespace Dranefen.BoxNetServices
 {
 	/// <summary>
@@ -25,10 +23,8 @@ namespace Dranefen.BoxNetServices
 
 		private static string GetSetting(string name, string defaultValue)
 		{
-			// Read from the configuration file: under Mono, System.Web may put its own configuration
-			// in place of the application's.
-			KeyValueConfigurationElement setting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[name];
-			return setting == null || string.IsNullOrEmpty(setting.Value) ? defaultValue : setting.Value;
+			string value = Dranefen.Global.MainApplication.GetSetting(name);
+			return string.IsNullOrEmpty(value) ? defaultValue : value;
 		}
 	}
 }

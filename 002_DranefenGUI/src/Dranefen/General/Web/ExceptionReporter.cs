@@ -31,10 +31,7 @@ namespace Dranefen.General.Web
 		{
 			get
 			{
-				// Read from the configuration file: under Mono, System.Web may put its own
-				// configuration in place of the application's.
-				KeyValueConfigurationElement setting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings["ServicesBaseUrl"];
-				string baseUrl = setting == null ? null : setting.Value;
+				string baseUrl = Dranefen.Global.MainApplication.GetSetting("ServicesBaseUrl");
 				if (string.IsNullOrEmpty(baseUrl)) {
 					baseUrl = "http://services.example/Services/";
 				}
