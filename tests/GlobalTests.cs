@@ -209,18 +209,8 @@ namespace Tests
 		[Fact]
 		public void PrintingFromTheCommandLineShowsThePhotoInThePreview()
 		{
-			// The printer is the CUPS stand-in of stubs/printer. The photo is black, and a PNG: the
-			// JPEGs libgdiplus writes have no resolution, which the preview gives its copy of a photo.
-			string photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
-			using (Bitmap bitmap = new Bitmap(64, 48))
-			{
-				using (Graphics graphics = Graphics.FromImage(bitmap))
-				{
-					graphics.Clear(Color.Black);
-				}
-				bitmap.SetResolution(96, 96);
-				bitmap.Save(photo, ImageFormat.Png);
-			}
+			// The printer is the CUPS stand-in of stubs/printer. The photo is a PNG: the JPEGs
+			// libgdiplus writes have no resolution, which the preview gives its copy of a photo.
 			Bitmap page = null;
 			WhenFormShown(f => PreviewedPage(f) != null, form =>
 			{
@@ -228,7 +218,7 @@ namespace Tests
 				form.Close();
 			});
 
-			CommandLine("-E", "-A", photo);
+			CommandLine("-E", "-A", NewPhoto(64, 48, true));
 
 			Assert.Contains(Pixels(page), c => c.A == 255 && c.R < 30 && c.G < 30 && c.B < 30);
 		}
@@ -489,13 +479,20 @@ namespace Tests
 			Assert.False(continueLoading);
 		}
 
-		private static string NewPhoto(int width, int height)
+		/// <summary>
+		/// A black photo, a JPEG or a PNG.
+		/// </summary>
+		private static string NewPhoto(int width, int height, bool png = false)
 		{
-			string photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg");
+			string photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + (png ? ".png" : ".jpg"));
 			using (Bitmap bitmap = new Bitmap(width, height))
 			{
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					graphics.Clear(Color.Black);
+				}
 				bitmap.SetResolution(96, 96);
-				bitmap.Save(photo, ImageFormat.Jpeg);
+				bitmap.Save(photo, png ? ImageFormat.Png : ImageFormat.Jpeg);
 			}
 			return photo;
 		}
