@@ -482,7 +482,7 @@ namespace Tests
 		/// <summary>
 		/// A black photo, a JPEG or a PNG.
 		/// </summary>
-		private static string NewPhoto(int width, int height, bool png = false)
+		internal static string NewPhoto(int width, int height, bool png = false)
 		{
 			string photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + (png ? ".png" : ".jpg"));
 			using (Bitmap bitmap = new Bitmap(width, height))

@@ -169,7 +169,9 @@ namespace Tests
             Thread program;
             MainForm main = StartInTrial(out program);
 
-            Assert.True(StartProgram().Join(30000));
+            Thread second = StartProgram();
+            PressButton(Shown<RegistrationForm>(), "cancelButton");
+            Assert.True(second.Join(30000));
 
             Assert.Single(Application.OpenForms.Cast<Form>().ToArray().OfType<MainForm>());
             Close(main, program);
@@ -190,8 +192,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Opens the preferences from the Settings button's General item on the General page, opens
-        /// the pages, ticks the designer's "discard layers with transparent areas" and leaves with
+        /// Opens the preferences from the Settings button's General item on the General page, tries
+        /// another colour, opens the pages, ticks the designer's "discard layers with transparent areas" and leaves with
         /// the named button.
         /// </summary>
         static void ChangeInPreferences(MainForm main, string leaveWith)
@@ -209,6 +211,9 @@ namespace Tests
                 Dranefen.GUI.IconButton[] buttons = Named<Panel>(preferences, "panel1").Controls.OfType<Dranefen.GUI.IconButton>().ToArray();
                 Assert.Equal(5, buttons.Length);
                 Assert.IsType<Dranefen.Global.GlobalConfiguration>(buttons.Single(b => b.Pushed).Tag);
+                // A colour tried on the General page re-skins the dialog, and again when it closes.
+                NumericUpDown red = Named<NumericUpDown>(preferences, "numRed");
+                red.Value = red.Value == 0 ? 1 : 0;
                 // Not the online accounts page: its cache sizes default to hidden strings, whose
                 // stand-in numbers lie outside its ranges, so it opens only once in-range sizes
                 // have been saved.
@@ -223,8 +228,9 @@ namespace Tests
                 Named<Dranefen.GUI.Button>(preferences, leaveWith).PerformClick();
             });
             // The click returns before the dialog's modal loop ends; ShowDialog then destroys its
-            // window. Closing the main window inside that loop would leave the program running.
-            WaitFor(() => !preferences.IsHandleCreated);
+            // window, and the main window disposes it, with no exception dialog in between.
+            // Closing the main window inside that loop would leave the program running.
+            WaitFor(() => preferences.IsDisposed);
         }
 
         [Fact]
@@ -339,19 +345,19 @@ namespace Tests
         }
 
         [Fact]
-        public void WhenTheTrialIsOverCancelOnTheRegistrationFormEndsTheProgram()
+        public void WhenTheTrialIsOverCancelOnTheRegistrationFormEndsTheProgramBeforeItsSwitches()
         {
             Installed(DateTime.Now.AddDays(-20));
-            Thread program = StartProgram();
+            Thread program = StartProgram("-E", "-A", GlobalTests.NewPhoto(64, 48, true));
 
             PressButton(Shown<RegistrationForm>(), "cancelButton");
 
             Assert.True(program.Join(30000));
-            Assert.Empty(Application.OpenForms.Cast<Form>().ToArray().OfType<MainForm>());
+            Assert.Empty(Application.OpenForms.Cast<Form>().ToArray().Where(f => f is MainForm || f is Dranefen.GUI.Dialogs.PrintPreviewDialog));
         }
 
         [Fact]
-        public void AnExceptionOnTheUIThreadReachesTheExceptionDialog()
+        public void AnExceptionOnTheUIThreadReachesTheExceptionDialogWhichReportsIt()
         {
             Thread program;
             MainForm main = StartInTrial(out program);
@@ -361,27 +367,64 @@ namespace Tests
                 main.Paint -= fail;
                 throw new InvalidOperationException("thrown on the UI thread");
             };
-            // Refresh paints at once: a paint only queued by Invalidate may wait for another.
-            ClickLater(main, () =>
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            using (ServicesHost.Serve(new StandIns.Global(folder)))
             {
-                main.Paint += fail;
-                main.Refresh();
-            });
-
-            // Each start in this process has installed its handler, and each shows the dialog.
-            ExceptionDialog dialog = Shown<ExceptionDialog>();
-            On(dialog, () => Assert.Equal("thrown on the UI thread", dialog.Exception.Message));
-            DateTime quiet = DateTime.Now.AddSeconds(3);
-            while (DateTime.Now < quiet)
-            {
-                if (dialog.Visible)
+                // Refresh paints at once: a paint only queued by Invalidate may wait for another.
+                ClickLater(main, () =>
                 {
-                    PressButton(dialog, "butIgnore");
-                    quiet = DateTime.Now.AddSeconds(3);
+                    main.Paint += fail;
+                    main.Refresh();
+                });
+
+                // Each start in this process has installed its handler, and each shows the dialog:
+                // each sends its report, and the dialog closes when it has gone.
+                ExceptionDialog dialog = Shown<ExceptionDialog>();
+                On(dialog, () => Assert.Equal("thrown on the UI thread", dialog.Exception.Message));
+                DateTime quiet = DateTime.Now.AddSeconds(3);
+                while (DateTime.Now < quiet)
+                {
+                    bool ready = false;
+                    if (dialog.Visible)
+                    {
+                        On(dialog, () => ready = dialog.Visible && Named<Dranefen.GUI.Button>(dialog, "butReport").Enabled);
+                    }
+                    if (ready)
+                    {
+                        PressButton(dialog, "butReport");
+                        quiet = DateTime.Now.AddSeconds(3);
+                    }
+                    Thread.Sleep(100);
                 }
-                Thread.Sleep(100);
             }
 
+            string[] reports = Directory.GetFiles(Path.Combine(folder, "global", "exceptionreport"));
+            Assert.Contains("thrown on the UI thread", Uri.UnescapeDataString(File.ReadAllText(reports[0]).Replace('+', ' ')));
+            Close(main, program);
+        }
+
+        /// <summary>
+        /// F1 asks for the preferences' help page. These machines open no web page (Mono starts no
+        /// browser for a link), so the program says it can not open it.
+        /// </summary>
+        [Fact]
+        public void F1InPreferencesOpensItsHelpPage()
+        {
+            Thread program;
+            MainForm main = StartInTrial(out program);
+            On(main, () => Named<Dranefen.GUI.IconButton>(main, "preferencesButton").PerformClick());
+            ClickLater(main, () => Item<ToolStripMenuItem>(main, "generalPreferencesMenuItem").PerformClick());
+            ApplicationPreferences preferences = Shown<ApplicationPreferences>();
+
+            ClickLater(preferences, () => typeof(Control).GetMethod("OnHelpRequested", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(preferences, new object[] { new HelpEventArgs(System.Drawing.Point.Empty) }));
+            Form message = Shown<Form>(f => f != preferences && !(f is MainForm));
+            string text = null;
+            On(message, () => text = string.Join(" ", AllControls(message).Select(c => c.Text)));
+            Dismiss(message);
+            Assert.Contains("Can not open URL", text);
+
+            Dismiss(preferences);
+            WaitFor(() => preferences.IsDisposed);
             Close(main, program);
         }
     }

@@ -121,6 +121,7 @@ namespace Tests
             {
                 Installed(DateTime.Now);
                 Thread program = StartProgram("-update");
+                PressButton(Shown<Dranefen.Global.Licensing.RegistrationForm>(), "cancelButton");
                 UpdateWizard wizard = Shown<UpdateWizard>();
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>().ToArray(), f => f is MainForm && f.Visible);
 

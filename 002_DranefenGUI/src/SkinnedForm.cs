@@ -65,7 +65,8 @@ namespace Dranefen.GUI
 		{
 			foreach (Control control in controls) {
 				BaseControl baseControl = control as BaseControl;
-				if (baseControl != null) {
+				// A control that is being disposed, or is disposed, has let go of its skin.
+				if (baseControl != null && !baseControl.Disposing && !baseControl.IsDisposed) {
 					baseControl.UpdateSkin();
 				}
 				this.UpdateChildrenSkin(control.Controls);

@@ -522,6 +522,7 @@ namespace Dranefen.Global
 
         public static void ShowHelp(System.Windows.Forms.Control owner, ApplicationHelpTopics topic)
         {
+            OpenLink(WebsiteLink + "/" + GetTopicName(topic), owner);
         }
 
         private static string GetTopicName(ApplicationHelpTopics item)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Dranefen.Global;
@@ -9,8 +10,9 @@ using Dranefen.Global.Licensing;
 /// </summary>
 public static class Program {
 	/// <summary>
-	/// Offers each argument to the command line handlers, then, when none of them ran its own
-	/// dialog, opens the main window on the argument none took, once per user session
+	/// Offers each argument to the maintenance switches, checks the licence, offers the rest to the
+	/// other command line handlers, then, when none of them ran its own dialog, opens the main
+	/// window on the argument none took, once per user session
 	/// </summary>
 	/// <param name="args">The command line arguments</param>
 	[STAThread]
@@ -22,11 +24,32 @@ public static class Program {
 		if (MainApplication.IsTerminalSession()) {
 			return;
 		}
-		string startupPath = null;
 		bool continueLoading = true;
+		// The maintenance switches run before the licence check; the rest wait for it.
+		List<string> others = new List<string>();
 		for (int i = 0; i < args.Length && continueLoading; i++) {
-			if (!handler.HandleArgument(args, ref i, ref continueLoading)
-				&& !MainApplication.HandleCmdLineArgument(args, ref i, ref continueLoading)
+			if (!handler.HandleArgument(args, ref i, ref continueLoading)) {
+				others.Add(args[i]);
+			}
+		}
+		if (!continueLoading) {
+			return;
+		}
+		LicensingController licensing = new LicensingController(new ProductData(Application.ProductName, Application.ProductVersion));
+		try {
+			licensing.Validate();
+		} catch (LicenseException) {
+			// Without a valid licence the program goes on only while the trial lasts.
+			using (RegistrationForm registration = new RegistrationForm(licensing)) {
+				if (registration.ShowDialog() != DialogResult.OK && !MainApplication.Configuration.InTrialMode) {
+					return;
+				}
+			}
+		}
+		string startupPath = null;
+		args = others.ToArray();
+		for (int i = 0; i < args.Length && continueLoading; i++) {
+			if (!MainApplication.HandleCmdLineArgument(args, ref i, ref continueLoading)
 				&& !Dranefen.Update.UpdateUtils.HandleCmdLineArgument(args, ref i, ref continueLoading)
 				&& !CommandLine.TryParseSwitch(args, ref i, ref continueLoading)) {
 				startupPath = args[i];
@@ -42,18 +65,6 @@ public static class Program {
 			return;
 		}
 		Dranefen.PluginServices.PluginsManager.LoadPlugins();
-		LicensingController licensing = new LicensingController(new ProductData(Application.ProductName, Application.ProductVersion));
-		try {
-			licensing.Validate();
-		} catch (LicenseException) {
-			// Without a valid licence the program goes on only while the trial lasts.
-			using (RegistrationForm registration = new RegistrationForm(licensing)) {
-				if (registration.ShowDialog() != DialogResult.OK && !MainApplication.Configuration.InTrialMode) {
-					handler.ReleaseInstanceLock();
-					return;
-				}
-			}
-		}
 		Application.Run(new MainForm(startupPath));
 		handler.KeepLockAlive();
 		handler.ReleaseInstanceLock();

@@ -1,8 +1,9 @@
 // Stand-in for the vendor's program-wide web services that part 005 calls under its ServicesBaseUrl
 // setting (path /Services/): usage statistics (Statistics.aspx), the licence check
 // (servicecenter_licensing.php, which always refuses), the message generator (virality/), the
-// recommendation mailer (ShareLink/Share.aspx), the SMTP provider search (mail.asmx/GetProviders) and
-// the setup package downloads (downloads/<file>, from <data folder>/downloads/).
+// recommendation mailer (ShareLink/Share.aspx), the SMTP provider search (mail.asmx/GetProviders), the
+// error reports (ExceptionReport.aspx) and the setup package downloads (downloads/<file>, from
+// <data folder>/downloads/).
 // What each request carries is kept under <data folder>/global/<service>/; answers are made from the
 // request and from what is kept. The providers are the lines "name|country|host|port|ssl" of
 // <data folder>/smtp-providers.txt, plus the SMTP sink of SmtpSink.cs.
@@ -53,6 +54,10 @@ namespace StandIns
                     break;
                 case "sharelink/share.aspx":
                     answer = Share(body);
+                    break;
+                case "exceptionreport.aspx":
+                    Keep("exceptionreport", body);
+                    answer = "<responses><response status=\"ok\"/></responses>";
                     break;
                 case "mail.asmx/getproviders":
                     answer = Providers(Field(context.Request, body, "name") ?? string.Empty);

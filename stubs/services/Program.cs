@@ -1,6 +1,7 @@
 // Stand-in for the hosts these machines lack, started by stubs/start and by the tests:
 //   StandIns install <install folder> [<install date yyyy-MM-dd>]
-//       writes what the program's installer writes to the registry (Mono's file registry here);
+//       writes what the program's installer writes to the registry (Mono's file registry here), once:
+//       values already there stay, unless a date is given;
 //   StandIns serve <port> <data folder>
 //       answers, on 127.0.0.1, the web services the program calls. Each class of this assembly with a
 //       method "bool Handle(HttpListenerContext)" (and a constructor taking the data folder, or none)
@@ -23,7 +24,7 @@ namespace StandIns
         {
             if (args.Length >= 2 && args[0] == "install")
             {
-                Install(args[1], args.Length > 2 ? DateTime.ParseExact(args[2], "yyyy-MM-dd", CultureInfo.InvariantCulture) : DateTime.Now);
+                Install(args[1], args.Length > 2 ? DateTime.ParseExact(args[2], "yyyy-MM-dd", CultureInfo.InvariantCulture) : DateTime.Now, args.Length == 2);
                 return 0;
             }
             if (args.Length >= 3 && args[0] == "serve")
@@ -37,21 +38,28 @@ namespace StandIns
 
         /// <summary>
         /// The installer's registry values: HKLM\SOFTWARE\Dranefen\&lt;product without spaces&gt; names the active
-        /// version, whose key holds the install folder, release stage, version and install date.
+        /// version, whose key holds the install folder, release stage, version and install date. With keepWritten,
+        /// a value that is there already stays as it is.
         /// </summary>
-        public static void Install(string installLocation, DateTime installDate)
+        public static void Install(string installLocation, DateTime installDate, bool keepWritten = false)
         {
             string version = typeof(Program).Assembly.GetName().Version.ToString();
             string productKey = @"SOFTWARE\Dranefen\" + Product.Replace(" ", string.Empty);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(productKey))
-                key.SetValue("ActiveVersion", version);
+                Write(key, "ActiveVersion", version, keepWritten);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(productKey + @"\" + version))
             {
-                key.SetValue("InstallLocation", installLocation);
-                key.SetValue("ProductStage", "Final");
-                key.SetValue("VersionNumber", version);
-                key.SetValue("InstallDate", EncodeInstallDate(installDate));
+                Write(key, "InstallLocation", installLocation, keepWritten);
+                Write(key, "ProductStage", "Final", keepWritten);
+                Write(key, "VersionNumber", version, keepWritten);
+                Write(key, "InstallDate", EncodeInstallDate(installDate), keepWritten);
             }
+        }
+
+        static void Write(RegistryKey key, string name, string value, bool keepWritten)
+        {
+            if (!keepWritten || key.GetValue(name) == null)
+                key.SetValue(name, value);
         }
 
         /// <summary>
