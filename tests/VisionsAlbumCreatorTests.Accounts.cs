@@ -482,6 +482,28 @@ namespace Tests
         }
 
         [Fact]
+        public void AnUploadWithNoAccountEndsWithItsPagesCountedAsFailed()
+        {
+            ForgetAccounts();
+            using (Form form = new Form())
+            {
+                AutoDesignerPanel panel = OpenNewCard(form);
+                RenderedRed(panel);
+                string feedback = null;
+                WhenShown<SkinnedForm>(sizes => sizes.AcceptButton.PerformClick());
+                WhenShown<DownloadDialog>(dialog =>
+                {
+                    feedback = Named<System.Windows.Forms.Label>(dialog, "feedback").Text;
+                    dialog.Close();
+                });
+
+                Field<IconButton>(panel, "uploadIconButton").PerformClick();
+
+                Assert.Equal("0 sent, 1 failed, 0 duplicates", feedback);
+            }
+        }
+
+        [Fact]
         public void ClearingTheCacheOnTheAccountsPageEmptiesIt()
         {
             using (ConnectedAccount account = new ConnectedAccount(PermissionLevels.Write))

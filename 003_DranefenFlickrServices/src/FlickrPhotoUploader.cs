@@ -344,12 +344,13 @@ namespace Dranefen.FlickrServices
                     mSyncEvent.WaitOne();
 
             }
-            catch
+            catch (Exception ex)
             {
                 if (request != null) request.Abort();
                 if (requestStream != null) requestStream.Close();
 
                 CleanActiveUpload(state);
+                HandleUploadFailed(this, new FlickrPhotoTransferFailed(null, ex));
             }
         }
 

@@ -33,6 +33,7 @@ namespace Dranefen.PluginServices
             okButton.Text = "OK";
             okButton.DialogResult = DialogResult.OK;
             okButton.Dock = DockStyle.Bottom;
+            okButton.Size = new Size(80, 22);
 
             ContainerPanel.Controls.Add(details);
             ContainerPanel.Controls.Add(okButton);

@@ -7,6 +7,7 @@ public sealed partial class AutoDesignerPanel
     private System.Windows.Forms.ColumnHeader pageTitleColumnHeader;
     private System.Windows.Forms.ColumnHeader pageCopyColumnHeader;
     private System.Windows.Forms.Panel layerEditorPanel;
+    private Dranefen.GUI.Menu taskMenu;
 
     private void InitializeComponent()
     {
@@ -63,6 +64,7 @@ public sealed partial class AutoDesignerPanel
         this.previewPictureBox = new System.Windows.Forms.PictureBox();
         this.rightPanel = new System.Windows.Forms.Panel();
         this.taskPanel = new Dranefen.GUI.TaskPanel();
+        this.taskMenu = new Dranefen.GUI.Menu();
         this.newMenuItem = new Dranefen.GUI.MenuItem();
         this.openMenuItem = new Dranefen.GUI.MenuItem();
         this.saveMenuItem = new Dranefen.GUI.MenuItem();
@@ -304,13 +306,19 @@ public sealed partial class AutoDesignerPanel
         SetupMenuItem(this.exportMenuItem, "Export...");
         SetupMenuItem(this.printMenuItem, "Print preview...");
         SetupMenuItem(this.settingsMenuItem, "Template settings...");
-        this.taskPanel.Controls.Add(this.settingsMenuItem);
-        this.taskPanel.Controls.Add(this.printMenuItem);
-        this.taskPanel.Controls.Add(this.exportMenuItem);
-        this.taskPanel.Controls.Add(this.saveAsMenuItem);
-        this.taskPanel.Controls.Add(this.saveMenuItem);
-        this.taskPanel.Controls.Add(this.openMenuItem);
-        this.taskPanel.Controls.Add(this.newMenuItem);
+        // The items are a Menu's, which lays them out one under another in the order added.
+        this.taskMenu.Dock = System.Windows.Forms.DockStyle.Fill;
+        this.taskMenu.FirstLevelBetweenSpacing = 0;
+        this.taskMenu.ItemsLayoutStyle = Dranefen.GUI.Menu.LayoutStyles.Left;
+        this.taskMenu.Name = "taskMenu";
+        this.taskMenu.Controls.Add(this.newMenuItem);
+        this.taskMenu.Controls.Add(this.openMenuItem);
+        this.taskMenu.Controls.Add(this.saveMenuItem);
+        this.taskMenu.Controls.Add(this.saveAsMenuItem);
+        this.taskMenu.Controls.Add(this.exportMenuItem);
+        this.taskMenu.Controls.Add(this.printMenuItem);
+        this.taskMenu.Controls.Add(this.settingsMenuItem);
+        this.taskPanel.Controls.Add(this.taskMenu);
         this.taskPanel.Dock = System.Windows.Forms.DockStyle.Top;
         this.taskPanel.Name = "taskPanel";
         this.taskPanel.Size = new System.Drawing.Size(260, 7 * 22 + 4);
@@ -415,7 +423,6 @@ public sealed partial class AutoDesignerPanel
 
     private void SetupMenuItem(Dranefen.GUI.MenuItem item, string text)
     {
-        item.Dock = System.Windows.Forms.DockStyle.Top;
         item.Image = null;
         item.Size = new System.Drawing.Size(250, 22);
         item.Text = text;

@@ -1024,7 +1024,11 @@ public sealed partial class AutoDesignerPanel
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new EventHandler<LayerProcessEventArgs>(OnPreviewLayerFinished), sender, e);
+            // Once the panel's window is gone (the program closing) there is nothing to show.
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new EventHandler<LayerProcessEventArgs>(OnPreviewLayerFinished), sender, e);
+            }
             return;
         }
         int last = e.Page.Layers.Count - 1;
@@ -1035,7 +1039,10 @@ public sealed partial class AutoDesignerPanel
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new EventHandler<AutoDesignerProcessEventArgs>(OnPreviewFinished), sender, e);
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new EventHandler<AutoDesignerProcessEventArgs>(OnPreviewFinished), sender, e);
+            }
             return;
         }
         progressPanel.Visible = false;
@@ -1079,7 +1086,10 @@ public sealed partial class AutoDesignerPanel
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new EventHandler<AutoDesignerProcessFailedEventArgs>(OnPreviewFailed), sender, e);
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new EventHandler<AutoDesignerProcessFailedEventArgs>(OnPreviewFailed), sender, e);
+            }
             return;
         }
         progressPanel.Visible = false;
@@ -1090,7 +1100,10 @@ public sealed partial class AutoDesignerPanel
     {
         if (InvokeRequired)
         {
-            BeginInvoke(new EventHandler(OnPreviewAborted), sender, e);
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new EventHandler(OnPreviewAborted), sender, e);
+            }
             return;
         }
         progressPanel.Visible = false;
@@ -1177,10 +1190,12 @@ public sealed partial class AutoDesignerPanel
             ok.Text = "OK";
             ok.DialogResult = DialogResult.OK;
             ok.Dock = DockStyle.Bottom;
+            ok.Size = new Size(80, 22);
             Dranefen.GUI.Button cancel = new Dranefen.GUI.Button();
             cancel.Text = "Cancel";
             cancel.DialogResult = DialogResult.Cancel;
             cancel.Dock = DockStyle.Bottom;
+            cancel.Size = new Size(80, 22);
             sizes.Dock = DockStyle.Fill;
             dialog.ContainerPanel.Controls.Add(sizes);
             dialog.ContainerPanel.Controls.Add(ok);
