@@ -89,6 +89,7 @@ namespace Tests
         /// </summary>
         void RunWizard(Func<string, int> answer)
         {
+            MainApplication.Configuration.CheckForNonFinalVersions = true;
             using (UpdateWizard wizard = new UpdateWizard(ApplicationLocations.FromRunningApplication(), server, Product, new SerializableVersion("1.0.0.0"), ReleaseStage.Final, true))
             {
                 int step = 0;
@@ -108,9 +109,13 @@ namespace Tests
                     }
                     else if (step < 2 && wizard.Visible && Named<Dranefen.GUI.Button>(wizard, "_butNext").Enabled)
                     {
-                        // The box on the first page asks for final versions only.
+                        // The box on the first page opens as the preferences say; unticked, it
+                        // asks for final versions only.
                         if (step == 0)
-                            Named<Dranefen.GUI.CheckBox>(wizard, "checkBoxNonFinalSearch").Checked = true;
+                        {
+                            messages.Add("Non-final " + Named<Dranefen.GUI.CheckBox>(wizard, "checkBoxNonFinalSearch").Checked);
+                            Named<Dranefen.GUI.CheckBox>(wizard, "checkBoxNonFinalSearch").Checked = false;
+                        }
                         if (step++ == 1)
                         {
                             messages.Add(Named<Label>(wizard, "labelCurrentVersion").Text + " -> " + Named<Label>(wizard, "labelNewVersion").Text);
@@ -132,12 +137,14 @@ namespace Tests
 
             Assert.Equal(new[]
             {
+                "Non-final True",
                 "CurrentAppVersionIs 1.0.0.0 Final -> CurrentAppVersionIs 1.1.0.0 Final",
                 "New New in 1.1.0.0",
                 "Fix Fixed in 1.1.0.0",
                 "PleaseWait: UpdateDownloaded",
             }, messages);
             Assert.Equal(installed + " /quiet", Installed());
+            Assert.False(MainApplication.Configuration.CheckForNonFinalVersions);
         }
 
         [Fact]
@@ -152,9 +159,10 @@ namespace Tests
         }
 
         /// <summary>
-        /// The file-level engine on two manifests of an application folder: the file and the
-        /// registry value the update changes are backed up and restored, the pre-process command
-        /// runs from the application folder, and the pending actions are written and read back.
+        /// The file-level engine on two manifests of an application folder: an upgrade whose file
+        /// and registry value changed, are new and are gone is backed up, applied as its items say
+        /// and restored; the pre-process command runs from the application folder, and the pending
+        /// actions are written and read back.
         /// </summary>
         [Fact]
         public void EngineBacksUpAndRestoresAndKeepsPendingActions()
@@ -163,37 +171,62 @@ namespace Tests
             Directory.CreateDirectory(app);
             CompileInstaller(Path.Combine(app, "tool.exe"));
             string key = @"Software\UpdateTests" + Guid.NewGuid().ToString("N");
-            Func<string, string, ProductVersion> manifest = (version, value) => UpdateInfoManager.GetProductVersionDetails(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(
+            Func<string, string, string> value = (name, text) => "<RegistryValue><Hive>CurrentUser</Hive><Key>" + key + "</Key><ValueKind>String</ValueKind><ValueName>" + name + "</ValueName><Value>" + text + "</Value></RegistryValue>";
+            Func<string, string, string> file = (name, hash) => "<File><Name>" + name + "</Name><LocalPath>%APPLICATION_FOLDER%</LocalPath><MD5Hash>" + hash + "</MD5Hash></File>";
+            Func<string, string, string, ProductVersion> manifest = (version, text, only) => UpdateInfoManager.GetProductVersionDetails(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(
                 "<ProductVersion><Product>Engine</Product><Version>" + version + "</Version>"
                 + "<PreprocessCommands><Command><Filename>%APPLICATION_FOLDER%/tool.exe</Filename><Arguments>\"" + installed + "\" pre-process</Arguments><Wait>true</Wait></Command></PreprocessCommands>"
-                + "<Content><Registry><RegistryValue><Hive>CurrentUser</Hive><Key>" + key + "</Key><ValueKind>String</ValueKind><ValueName>Setting</ValueName><Value>" + value + "</Value></RegistryValue></Registry>"
-                + "<Files><File><Name>data.txt</Name><LocalPath>%APPLICATION_FOLDER%</LocalPath><MD5Hash>" + value + "</MD5Hash></File></Files></Content></ProductVersion>")));
-            ProductVersion current = manifest("1.0.0.0", "old"), next = manifest("1.1.0.0", "new");
-            string file = Path.Combine(app, "data.txt");
-            File.WriteAllText(file, "installed");
-            current.Content.Registry[0].SetValue();
+                + "<Content><Registry>" + value("Setting", text) + value(only + "Setting", text) + "</Registry>"
+                + "<Files>" + file("Data.txt", text) + file(only + ".txt", text) + "</Files></Content></ProductVersion>")));
+            ProductVersion current = manifest("1.0.0.0", "old", "Old"), next = manifest("1.1.0.0", "new", "New");
+            File.WriteAllText(Path.Combine(app, "Data.txt"), "installed");
+            File.WriteAllText(Path.Combine(app, "Old.txt"), "installed");
+            foreach (VersionRegistryValue installedValue in current.Content.Registry)
+                installedValue.SetValue();
+            Func<string[]> state = () =>
+            {
+                using (RegistryKey values = Registry.CurrentUser.OpenSubKey(key))
+                    return new[] { "Data.txt", "New.txt", "Old.txt" }.Select(name => File.Exists(Path.Combine(app, name)) ? File.ReadAllText(Path.Combine(app, name)) : "-")
+                        .Concat(new[] { "Setting", "NewSetting", "OldSetting" }.Select(name => (string)values.GetValue(name) ?? "-")).ToArray();
+            };
 
             Type availableVersion = typeof(UpdateItem).Assembly.GetType("Dranefen.Update.AvailableVersion");
             object update = Activator.CreateInstance(availableVersion, new ApplicationLocations(app, Path.Combine(app, "main.exe")), next, current);
             var items = (List<UpdateItem>)availableVersion.GetMethod("GetUpdatedItems").Invoke(update, null);
-            Assert.Equal(new[] { VersionObjectState.Updated, VersionObjectState.Updated }, items.Select(i => i.State).ToArray());
+            Assert.Equal(UpdateType.Upgrade, availableVersion.GetMethod("GetUpdateType").Invoke(update, null));
+            Assert.Equal(new[] { "Updated Data.txt new", "Added New.txt new", "Deleted Old.txt old", "Added NewSetting new", "Deleted OldSetting old", "Updated Setting new" },
+                items.Select(i => i.State + " " + (i.Item is VersionFile ? ((VersionFile)i.Item).Name + " " + ((VersionFile)i.Item).MD5Hash : ((VersionRegistryValue)i.Item).ValueName + " " + ((VersionRegistryValue)i.Item).Value)).ToArray());
             foreach (UpdateItem item in items)
                 ((IRestorable)item.Item).Backup(item.State);
-            File.WriteAllText(file, "changed");
-            next.Content.Registry[0].SetValue();
+            foreach (UpdateItem item in items)
+            {
+                VersionFile itemFile = item.Item as VersionFile;
+                if (itemFile == null && item.State == VersionObjectState.Deleted)
+                    ((VersionRegistryValue)item.Item).DeleteValue();
+                else if (itemFile == null)
+                    ((VersionRegistryValue)item.Item).SetValue();
+                else if (item.State == VersionObjectState.Deleted)
+                    File.Delete(itemFile.FullName);
+                else
+                    File.WriteAllText(itemFile.FullName, "changed");
+            }
+            Assert.Equal(new[] { "changed", "changed", "-", "new", "new", "-" }, state());
             foreach (UpdateItem item in items)
                 ((IRestorable)item.Item).Restore(item.State);
-            Assert.Equal("installed", File.ReadAllText(file));
-            using (RegistryKey value = Registry.CurrentUser.OpenSubKey(key))
-                Assert.Equal("old", value.GetValue("Setting"));
+            Assert.Equal(new[] { "installed", "-", "installed", "old", "-", "old" }, state());
             Registry.CurrentUser.DeleteSubKeyTree(key);
+
+            // Installing a version where none is: an upgrade that adds everything.
+            object install = availableVersion.GetMethod("CreateForCurrentApplication").Invoke(null, new object[] { new ApplicationLocations(app, Path.Combine(app, "main.exe")), next });
+            Assert.Equal(UpdateType.Upgrade, availableVersion.GetMethod("GetUpdateType").Invoke(install, null));
+            Assert.All((List<UpdateItem>)availableVersion.GetMethod("GetUpdatedItems").Invoke(install, null), i => Assert.Equal(VersionObjectState.Added, i.State));
 
             next.PreprocessCommands[0].Execute();
             Assert.Equal(installed + " pre-process", Installed());
 
-            File.WriteAllText(file + "." + FileHelper.PendingActionFileExtension, "new");
+            File.WriteAllText(Path.Combine(app, "Data.txt." + FileHelper.PendingActionFileExtension), "new");
             var pending = new PendingActions(new[] { 42 }, app, "main.exe", true);
-            pending.AddPendingFileAction(new PendingFileAction("Replace", "data.txt." + FileHelper.PendingActionFileExtension, "data.txt", app));
+            pending.AddPendingFileAction(new PendingFileAction("Replace", "Data.txt." + FileHelper.PendingActionFileExtension, "Data.txt", app));
             pending.AddPendingCommand(next.PreprocessCommands[0]);
             var serializer = new XmlSerializer(typeof(PendingActions));
             var written = new StringWriter();

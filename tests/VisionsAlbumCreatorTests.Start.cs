@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -9,6 +10,7 @@ using Dranefen.General.Forms;
 using Dranefen.Global;
 using Dranefen.Global.Licensing;
 using Dranefen.Global.UsageStatistics;
+using Dranefen.Thumbnails;
 using Xunit;
 
 namespace Tests
@@ -192,11 +194,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// Opens the preferences from the Settings button's General item on the General page, tries
-        /// another colour, opens the pages, ticks the designer's "discard layers with transparent areas" and leaves with
-        /// the named button.
+        /// Opens the preferences from the Settings button's General item, on the General page.
         /// </summary>
-        static void ChangeInPreferences(MainForm main, string leaveWith)
+        static ApplicationPreferences OpenPreferences(MainForm main)
         {
             On(main, () =>
             {
@@ -204,7 +204,16 @@ namespace Tests
                 Assert.True(Item<ContextMenuStrip>(main, "preferencesContextMenu").Visible);
             });
             ClickLater(main, () => Item<ToolStripMenuItem>(main, "generalPreferencesMenuItem").PerformClick());
-            ApplicationPreferences preferences = Shown<ApplicationPreferences>();
+            return Shown<ApplicationPreferences>();
+        }
+
+        /// <summary>
+        /// Opens the preferences on the General page, tries another colour, opens the pages, ticks the designer's
+        /// "discard layers with transparent areas" and leaves with the named button.
+        /// </summary>
+        static void ChangeInPreferences(MainForm main, string leaveWith)
+        {
+            ApplicationPreferences preferences = OpenPreferences(main);
             On(preferences, () =>
             {
                 Dranefen.GUI.PanelsHost pages = Named<Dranefen.GUI.PanelsHost>(preferences, "panelsHost");
@@ -254,6 +263,37 @@ namespace Tests
                 AutoDesignerPanel.Settings.SetDiscardLayersWithTransparentAreas(before);
                 AutoDesignerPanel.Settings.SaveConfiguration();
             }
+        }
+
+        /// <summary>
+        /// A thumbnail made while the program runs is in the index its end saves and its next start
+        /// loads (a new process begins with an empty index): the General preferences count it with
+        /// the others on disk, and their Clean keeps it.
+        /// </summary>
+        [Fact]
+        public void ThumbnailsOfAnEarlierRunAreCountedAndKeptByCleanInTheGeneralPreferences()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string photo = NewPhotoFile(folder, "photo");
+            Thread program;
+            MainForm main = StartInTrial(out program);
+            string thumbnail = null;
+            On(main, () => thumbnail = ThumbnailsManager.GetThumbnail(photo, new System.Drawing.Size(128, 128)).ThumbnailPath);
+            Close(main, program);
+            typeof(ThumbnailsManager).GetField("_thumbsData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new ThumbnailCollectionData());
+
+            main = StartInTrial(out program);
+            ApplicationPreferences preferences = OpenPreferences(main);
+            string count = Directory.GetFiles(ThumbnailsManager.ThumbnailsFolder, "*" + ThumbnailsManager.ThumbnailExtension).Length.ToString();
+            WaitFor(() => (string)preferences.Invoke(new Func<string>(() => Named<Label>(preferences, "lblCachedThumbnailsCount").Text)) == count);
+            ClickLater(preferences, () => Named<Dranefen.GUI.Button>(preferences, "btnCleanThumbnailsData").PerformClick());
+            Dismiss(Shown<Form>(f => f != main && f != preferences));
+            Assert.True(File.Exists(thumbnail));
+
+            Dismiss(preferences);
+            Close(main, program);
+            Directory.Delete(folder, true);
         }
 
         [Fact]
@@ -412,9 +452,7 @@ namespace Tests
         {
             Thread program;
             MainForm main = StartInTrial(out program);
-            On(main, () => Named<Dranefen.GUI.IconButton>(main, "preferencesButton").PerformClick());
-            ClickLater(main, () => Item<ToolStripMenuItem>(main, "generalPreferencesMenuItem").PerformClick());
-            ApplicationPreferences preferences = Shown<ApplicationPreferences>();
+            ApplicationPreferences preferences = OpenPreferences(main);
 
             ClickLater(preferences, () => typeof(Control).GetMethod("OnHelpRequested", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(preferences, new object[] { new HelpEventArgs(System.Drawing.Point.Empty) }));
             Form message = Shown<Form>(f => f != preferences && !(f is MainForm));

@@ -183,7 +183,7 @@ namespace Dranefen.Global
 				InvokeManager.SetText( lblThumbnailsCachePath, ThumbnailsManager.ThumbnailsFolder );
 
 				DirectoryInfo directory = new DirectoryInfo( ThumbnailsManager.ThumbnailsFolder );
-				FileInfo[] files = directory.GetFiles( "*.thb", SearchOption.TopDirectoryOnly );
+				FileInfo[] files = directory.GetFiles( "*" + ThumbnailsManager.ThumbnailExtension, SearchOption.TopDirectoryOnly );
 				long totalFileSize = 0;
 
 				for( int i = 0 ; i < files.Length ; i++ )

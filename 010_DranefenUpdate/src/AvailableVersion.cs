@@ -20,7 +20,7 @@ namespace Dranefen.Update
             m_NewVersion = newVersion;
             m_CurrentVersion = currentVersion;
 
-            int compareVersions = m_CurrentVersion.Version.CompareTo(m_NewVersion.Version);
+            int compareVersions = m_NewVersion.Version.CompareTo(m_CurrentVersion.Version);
             if(compareVersions == 0)
             {
                 throw new ArgumentException("Current version and new version have the same version");
@@ -49,9 +49,9 @@ namespace Dranefen.Update
             ProcessCommandsLocalPath(currentVersion.PreprocessCommands);
             ProcessCommandsLocalPath(currentVersion.PostprocessCommands);
             m_Items.Clear();
-            AppendComparedArray(m_Items, newVersion.Content.Files, currentVersion.Content.Files);
-            AppendComparedArray(m_Items, newVersion.Content.Registry, 
-                currentVersion.Content.Registry);
+            AppendComparedArray(m_Items, currentVersion.Content.Files, newVersion.Content.Files);
+            AppendComparedArray(m_Items, currentVersion.Content.Registry, 
+                newVersion.Content.Registry);
         }
 
         private void ProcessCommandsLocalPath(ExternalCommand[] commands)
@@ -152,8 +152,8 @@ namespace Dranefen.Update
         public static AvailableVersion CreateForCurrentApplication(ApplicationLocations locations, 
             ProductVersion newVersion)
         {
-            return new AvailableVersion(locations,
-                new ProductVersion(newVersion.ProductName, SerializableVersion.Empty), newVersion);
+            return new AvailableVersion(locations, newVersion,
+                new ProductVersion(newVersion.ProductName, SerializableVersion.Empty));
         }
 
         /// <summary>

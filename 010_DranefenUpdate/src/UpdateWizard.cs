@@ -42,7 +42,7 @@ namespace Dranefen.Update
 		{
 			this.InitializeComponent();
 
-			this.checkBoxNonFinalSearch.Checked = !MainApplication.Configuration.CheckForNonFinalVersions;
+			this.checkBoxNonFinalSearch.Checked = MainApplication.Configuration.CheckForNonFinalVersions;
 
 			if (currentVersion.Equals(targetVersion)) {
 				throw new Exception(Strings.SameVersion);	// if targetVersion==currentVersion then why did you use this overload?
@@ -72,7 +72,7 @@ namespace Dranefen.Update
 		{
 			this.InitializeComponent();
 
-			this.checkBoxNonFinalSearch.Checked = !MainApplication.Configuration.CheckForNonFinalVersions;
+			this.checkBoxNonFinalSearch.Checked = MainApplication.Configuration.CheckForNonFinalVersions;
 
 			this.restartApplication = restartAfterUpdate;
 			this.appLocations = applicationLocations;
@@ -332,7 +332,7 @@ namespace Dranefen.Update
 					// we did not have target version (updating by minimum required version information)
 					this.currentVersion = UpdateInfoManager.GetProductVersionDetails(this.serverDetails, this.productName, this.minimumVersion);
 					this.targetVersion = UpdateInfoManager.GetLatestVersionDetails(this.serverDetails, this.productName,
-						this.checkBoxNonFinalSearch.Checked ? ReleaseStage.Final : ReleaseStage.Alpha);
+						this.checkBoxNonFinalSearch.Checked ? ReleaseStage.Alpha : ReleaseStage.Final);
 				}
 
 				//
@@ -471,9 +471,9 @@ namespace Dranefen.Update
 
 		private void CheckBoxNonFinalSearch_CheckedChanged(object sender, EventArgs e)
 		{
-			this.panelNonFinalWarning.Visible = !this.checkBoxNonFinalSearch.Checked;
+			this.panelNonFinalWarning.Visible = this.checkBoxNonFinalSearch.Checked;
 
-			MainApplication.Configuration.CheckForNonFinalVersions = !this.checkBoxNonFinalSearch.Checked;
+			MainApplication.Configuration.CheckForNonFinalVersions = this.checkBoxNonFinalSearch.Checked;
 		}
 
 		private void LinkLabelShowChanges_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -19,6 +19,7 @@ namespace Dranefen.Update
 		public string Value;
 		public bool DeleteKeyIfEmpty;
 		private bool m_BackupCreated;
+		private object m_BackupValue;
 		private bool m_TriedLoading;
 		private RegistryKey m_RegKey;
 		
@@ -93,18 +94,21 @@ namespace Dranefen.Update
 		#region IRestorable implementation
 
 		/// <summary>
-		/// No registry data is read here; Restore rewrites this object's own Value rather than the
-		/// value found before the update.
+		/// An Updated entry is the new version's, so the value it replaces is read here for Restore.
 		/// </summary>
 		void IRestorable.Backup(VersionObjectState state)
 		{
+			// Keep the value the update replaces
+			m_BackupValue = this.Exists ? this.SubKey.GetValue(this.ValueName) : null;
+
 			// Note that a backup was created
 			m_BackupCreated = true;
 		}
 
 		/// <summary>
-		/// Updated or Deleted entries are written back from this object's data; any other state
-		/// deletes the value.
+		/// Updated entries get back the value read by Backup, Deleted ones are written back from
+		/// this object's data; any other state (or an Updated value that was missing) deletes the
+		/// value.
 		/// </summary>
 		void IRestorable.Restore(VersionObjectState state)
 		{
@@ -112,8 +116,11 @@ namespace Dranefen.Update
 			if(m_BackupCreated)
 			{
 				// Depending on the state, perform an operation
-				if(state==VersionObjectState.Updated || 
-				   state==VersionObjectState.Deleted)
+				if(state==VersionObjectState.Updated && m_BackupValue!=null)
+				{
+					this.SubKey.SetValue(this.ValueName, m_BackupValue, this.ValueKind);
+				}
+				else if(state==VersionObjectState.Deleted)
 				{
 					SetValue();
 				}
