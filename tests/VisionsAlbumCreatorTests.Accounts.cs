@@ -328,8 +328,12 @@ namespace Tests
 
                 RightClick(gallery, PhotoTitled(gallery, "photo1"));
 
-                Assert.Equal(photo.Dates.Taken, Details<PhotoDateControl>(gallery).Single().GetTakenDate());
+                PhotoDateControl dates = Details<PhotoDateControl>(gallery).Single();
+                Assert.Equal(photo.Dates.Taken, dates.GetTakenDate());
                 Assert.Contains("beach", Details<PhotoTagEditor>(gallery).Select(t => t.GetLabelText()));
+                // Laid out whole: the apply button below the last date row, each tag row as high as its remove button.
+                Assert.True(Field<Control>(dates, "_opButtonsPanel").Top >= Field<Control>(dates, "_infoPanel").Bottom);
+                Assert.All(Details<PhotoTagEditor>(gallery), t => Assert.True(t.Height >= Field<IconButton>(t, "btnRemove").Height));
                 Field<ContextMenuStrip>(gallery, "cmImageContextMenu").Close();
             }
         }
@@ -355,17 +359,20 @@ namespace Tests
                     // The menu's save item; its dialog closes once both are saved.
                     Field<ToolStripMenuItem>(gallery, "tsmiSaveImage").PerformClick();
 
-                    // The code names the files "<folder>\<title>_<id>.jpg"; Mono, without the
-                    // path mapping it no longer has, writes them beside the folder under that name.
-                    Assert.Equal(2, Directory.GetFiles(Path.GetTempPath()).Count(f => f.StartsWith(folder + "\\")));
+                    // Each in the folder at the original size the service gives, named "<title>_<id>".
+                    Assert.Equal(2, Directory.GetFiles(folder).Length);
+                    foreach (FullPhotoDetails photo in images.Images.Cast<GraphicImage>().Select(i => (FullPhotoDetails)i.Tag))
+                    {
+                        PhotoSize original = account.Connector.Photos_GetSizes(photo.ID).Sizes.Single(s => s.Label == "Original");
+                        using (System.Drawing.Image saved = System.Drawing.Image.FromFile(Directory.GetFiles(folder, "*_" + photo.ID + ".*").Single()))
+                            Assert.Equal(new System.Drawing.Size(original.Width, original.Height), saved.Size);
+                    }
                 }
             }
             finally
             {
                 settings.SetStorageFolder(before);
                 Directory.Delete(folder, true);
-                foreach (string file in Directory.GetFiles(Path.GetTempPath()).Where(f => f.StartsWith(folder + "\\")))
-                    File.Delete(file);
             }
         }
 

@@ -1345,12 +1345,13 @@ public sealed partial class AutoDesignerPanel
         Dranefen.FlickrServices.FullPhotoDetails photo = photos[0];
         PhotoDateControl dates = new PhotoDateControl();
         dates.LoadDates(photo.Owner.NSID, photo.ID, photo.Dates.Taken, photo.Dates.TakenGranularity, photo.Dates.LastUpdate);
-        dropDown.Items.Add(new ToolStripControlHost(dates));
+        dropDown.Items.Add(new ToolStripControlHost(dates) { AutoSize = false, Size = dates.Size });
         if (photo.TagsCollection != null && photo.TagsCollection.Tags != null)
         {
             foreach (Dranefen.FlickrServices.PhotoTag tag in photo.TagsCollection.Tags)
             {
-                dropDown.Items.Add(new ToolStripControlHost(new PhotoTagEditor(photo.ID, photo.Owner.NSID, tag)));
+                PhotoTagEditor editor = new PhotoTagEditor(photo.ID, photo.Owner.NSID, tag);
+                dropDown.Items.Add(new ToolStripControlHost(editor) { AutoSize = false, Size = editor.Size });
             }
         }
         return dropDown;

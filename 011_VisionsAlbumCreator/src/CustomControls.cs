@@ -819,7 +819,7 @@ internal sealed class PhotoDownloadControl : UserControl
 
 
 	// replaces characters that cannot appear in a file name (including path separators)
-	private static string ToFileNamePart(string value)
+	internal static string ToFileNamePart(string value)
 	{
 		// Null and empty values are returned unchanged.
 		if (string.IsNullOrEmpty(value))

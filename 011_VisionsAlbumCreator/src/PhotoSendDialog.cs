@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Dranefen.FlickrServices;
 using Dranefen.GUI;
 
 /// <summary>
-/// Saves photos of the account to a folder, one PhotoDownloadControl per photo, and closes with OK
-/// once each of them has finished.
+/// Saves photos of the account to a folder at their original size, one PhotoDownloadControl per
+/// photo (which shows its thumbnail, kept in the temporary folder), and closes with OK once each
+/// of them has been saved.
 /// </summary>
 internal sealed class PhotoSendDialog : SkinnedForm
 {
@@ -30,6 +33,7 @@ internal sealed class PhotoSendDialog : SkinnedForm
 		itemsPanel.Dock = DockStyle.Fill;
 		cancelButton = new Dranefen.GUI.Button();
 		cancelButton.Dock = DockStyle.Bottom;
+		cancelButton.Height = 22;
 		cancelButton.Text = "Cancel";
 		cancelButton.Click += OnCancelClick;
 		ContainerPanel.Controls.Add(itemsPanel);
@@ -49,7 +53,7 @@ internal sealed class PhotoSendDialog : SkinnedForm
 			{
 				continue;
 			}
-			PhotoDownloadControl item = new PhotoDownloadControl(connector, photo, folder);
+			PhotoDownloadControl item = new PhotoDownloadControl(connector, photo, Path.GetTempPath());
 			item.AddDownloadCompletedHandler(new EventHandler<DownloadCompletedEventArgs>(OnPhotoSaved));
 			item.AddDownloadCompletedHandler(new EventHandler<DownloadFailedEventArgs>(OnPhotoFailed));
 			pending.Add(item);
@@ -69,7 +73,50 @@ internal sealed class PhotoSendDialog : SkinnedForm
 
 	private void OnPhotoSaved(object sender, DownloadCompletedEventArgs e)
 	{
-		Finish(sender as PhotoDownloadControl);
+		PhotoDownloadControl item = sender as PhotoDownloadControl;
+		FullPhotoDetails photo = e.GetPhotoDetails();
+		ThreadPool.QueueUserWorkItem(delegate { SaveOriginal(item, photo); });
+	}
+
+	/// <summary>
+	/// Runs on a pool thread: writes the photo at its original size into the folder, named as the
+	/// tile names its thumbnail ("title_id"), with the photo's own format.
+	/// </summary>
+	private void SaveOriginal(PhotoDownloadControl item, FullPhotoDetails photo)
+	{
+		Exception error = null;
+		try
+		{
+			string path = Path.Combine(folder, PhotoDownloadControl.ToFileNamePart(photo.Title) + "_" + PhotoDownloadControl.ToFileNamePart(photo.ID) + "." + photo.OriginalFormat);
+			using (Stream original = FlickrPhotoDownloader.DownloadPhotoStream(connector, photo.ID, FlickrConnector.GetPhotoSourceUrl(connector.Provider, photo, "Original"), CachingModes.None))
+			using (Stream file = File.Create(path))
+			{
+				original.CopyTo(file);
+			}
+		}
+		catch (Exception ex)
+		{
+			error = ex;
+		}
+		if (IsHandleCreated)
+		{
+			BeginInvoke(new Action<PhotoDownloadControl, FullPhotoDetails, Exception>(OnOriginalSaved), item, photo, error);
+		}
+	}
+
+	private void OnOriginalSaved(PhotoDownloadControl item, FullPhotoDetails photo, Exception error)
+	{
+		// Cancel has given up on the photos still pending.
+		if (!pending.Contains(item))
+		{
+			return;
+		}
+		if (error != null)
+		{
+			failedCount++;
+			MsgBox.Show(string.Format("{0} was not saved.\nReason: {1}", photo.Title, error.Message), Text, MessageBoxButtons.OK, MessageBoxIcon.Error, this);
+		}
+		Finish(item);
 	}
 
 	private void OnPhotoFailed(object sender, DownloadFailedEventArgs e)
