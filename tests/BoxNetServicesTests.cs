@@ -87,7 +87,8 @@ namespace Tests
 
         /// <summary>
         /// Once the backup dialog has finished (its button reads Close), keeps the text of its
-        /// report of the failures (if any, which it then closes) and its status line, and closes it.
+        /// report of the failures (if any, which it then closes) and its status line, and closes it
+        /// with the mouse (keeping what that throws).
         /// </summary>
         internal void CloseWhenDone(BackupDialog dialog)
         {
@@ -108,9 +109,28 @@ namespace Tests
                 }
                 timer.Dispose();
                 messages.Add(Named<Label>(dialog, "statusLabel").Text);
-                button.PerformClick();
+                try
+                {
+                    MouseClick(button);
+                }
+                catch (Exception e)
+                {
+                    messages.Add(e.Message);
+                }
             };
             timer.Start();
+        }
+
+        /// <summary>
+        /// Presses and releases the left mouse button on the control, as its window gets them.
+        /// </summary>
+        static void MouseClick(Control control)
+        {
+            const int WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, MK_LBUTTON = 1;
+            Message down = Message.Create(control.Handle, WM_LBUTTONDOWN, (IntPtr)MK_LBUTTON, (IntPtr)((5 << 16) | 5));
+            Message up = Message.Create(control.Handle, WM_LBUTTONUP, IntPtr.Zero, (IntPtr)((5 << 16) | 5));
+            control.WindowTarget.OnMessage(ref down);
+            control.WindowTarget.OnMessage(ref up);
         }
 
         internal static Folder BackupFolder(string token)
@@ -183,13 +203,16 @@ namespace Tests
             string token = connector.GetAuthToken(ticket).AuthTokenString;
             new BoxNetConnector("YOUR_BOXNET_API_KEY", token).Logout();
             BoxNetConfiguration.Instance.CurrentAuthKey = token;
+            string list = Path.Combine(data, "list.tmp");
+            File.WriteAllLines(list, new[] { NewFile("a.jpg", 10), NewFile("b.jpg", 20) });
             WhenShown<BackupDialog>(CloseWhenDone);
 
-            RunCommandLine("-D", "-D", NewFile("photo.jpg", 10));
+            RunCommandLine("-D", "-DT", list);
 
             Assert.Equal(2, messages.Count);
             Assert.Contains("The user is not authenticated", messages[0]);
-            Assert.Equal("1 of 1 file(s) could not be backed up.", messages[1]);
+            // It failed before the first file: neither is backed up.
+            Assert.Equal("2 of 2 file(s) could not be backed up.", messages[1]);
         }
 
         /// <summary>

@@ -79,6 +79,7 @@ namespace Dranefen.BoxNetServices
 		private void Backup()
 		{
 			List<string> failed = new List<string>();
+			int backedUp = 0;
 			try
 			{
 				BoxNetConfiguration config = BoxNetConfiguration.Instance;
@@ -100,6 +101,10 @@ namespace Dranefen.BoxNetServices
 						{
 							this.SetStatus(null, (int)((index + e.ProgressPercents / 100f) * 100f / this.files.Length));
 						};
+						uploader.UploadFinished += delegate(object sender, UploadFinishedEventArgs e)
+						{
+							backedUp++;
+						};
 						uploader.UploadFailed += delegate(object sender, UploadFinishedEventArgs e)
 						{
 							failed.Add(string.Format("{0}: {1}", file, e.UploadResult.Status));
@@ -116,7 +121,7 @@ namespace Dranefen.BoxNetServices
 			{
 				failed.Add(ex.Message);
 			}
-			this.Invoke(new MethodInvoker(delegate { this.BackupDone(failed); }));
+			this.Invoke(new MethodInvoker(delegate { this.BackupDone(failed, backedUp); }));
 		}
 
 		/// <summary>
@@ -155,7 +160,7 @@ namespace Dranefen.BoxNetServices
 			}));
 		}
 
-		private void BackupDone(List<string> failed)
+		private void BackupDone(List<string> failed, int backedUp)
 		{
 			this.backupThread = null;
 			this.closeButton.Text = "Close";
@@ -171,7 +176,7 @@ namespace Dranefen.BoxNetServices
 			}
 			else
 			{
-				this.statusLabel.Text = string.Format("{0} of {1} file(s) could not be backed up.", Math.Min(failed.Count, this.files.Length), this.files.Length);
+				this.statusLabel.Text = string.Format("{0} of {1} file(s) could not be backed up.", this.files.Length - backedUp, this.files.Length);
 				MsgBox.Show("The backup failed for:\r\n" + string.Join("\r\n", failed.ToArray()), "Backup", MessageBoxButtons.OK, MessageBoxIcon.Error, this);
 			}
 		}

@@ -919,7 +919,8 @@ namespace Dranefen.GUI
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
-			if (e.Button == MouseButtons.Left)
+			// Button raises Click before this: a Click that closed the form has disposed the control.
+			if (e.Button == MouseButtons.Left && !IsDisposed)
 				ButtonReleased();
 			base.OnMouseUp(e);
 		}
