@@ -124,7 +124,7 @@ namespace Tests
         /// <summary>
         /// Presses and releases the left mouse button on the control, as its window gets them.
         /// </summary>
-        static void MouseClick(Control control)
+        internal static void MouseClick(Control control)
         {
             const int WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, MK_LBUTTON = 1;
             Message down = Message.Create(control.Handle, WM_LBUTTONDOWN, (IntPtr)MK_LBUTTON, (IntPtr)((5 << 16) | 5));

@@ -133,16 +133,6 @@ namespace Tests
             form.Controls.Find(name, true).Cast<IButtonControl>().Single().PerformClick();
         }
 
-        /// <summary>Clicks the control with the mouse's left button, as the window system tells it.</summary>
-        static void MouseClick(Control control)
-        {
-            foreach (int message in new[] { 0x201, 0x202 })
-            {
-                typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(control, new object[] { Message.Create(control.Handle, message, (IntPtr)(message == 0x201 ? 1 : 0), (IntPtr)(5 << 16 | 5)) });
-            }
-        }
-
         static void PageMenu(AutoDesignerPanel panel, string text)
         {
             Named<ListView>(panel, "pagesListView").ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text.StartsWith(text)).PerformClick();
@@ -225,7 +215,7 @@ namespace Tests
             {
                 AutoDesignerPanel panel = PanelOf(main);
 
-                MouseClick(AllControls(panel).OfType<Dranefen.GUI.MenuItem>().Single(i => i.Text == "New design"));
+                BoxNetServicesTests.MouseClick(AllControls(panel).OfType<Dranefen.GUI.MenuItem>().Single(i => i.Text == "New design"));
 
                 Assert.Same(Named<Control>(panel, "welcomeHostedPanel"), Named<Dranefen.GUI.PanelsHost>(panel, "mainPanelsHost").SelectedPanel);
             }
