@@ -64,11 +64,11 @@ namespace Tests
         }
 
         /// <summary>
-        /// What the installer wrote, once it has run (or null after a few seconds).
+        /// What the installer wrote, once it has written it (or null after a few seconds).
         /// </summary>
         string Installed()
         {
-            for (int i = 0; i < 50 && !File.Exists(installed); i++)
+            for (int i = 0; i < 50 && (!File.Exists(installed) || new FileInfo(installed).Length == 0); i++)
                 Thread.Sleep(100);
             return File.Exists(installed) ? File.ReadAllText(installed) : null;
         }

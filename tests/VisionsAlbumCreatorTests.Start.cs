@@ -266,34 +266,42 @@ namespace Tests
         }
 
         /// <summary>
-        /// A thumbnail made while the program runs is in the index its end saves and its next start
-        /// loads (a new process begins with an empty index): the General preferences count it with
-        /// the others on disk, and their Clean keeps it.
+        /// The thumbnails a job switch makes (the print preview's Pages of -E -ETMP) are in the index
+        /// the program's end saves and its next start loads (a new process begins with an empty
+        /// index): the General preferences' Clean then deletes only the one whose photo is gone.
         /// </summary>
         [Fact]
-        public void ThumbnailsOfAnEarlierRunAreCountedAndKeptByCleanInTheGeneralPreferences()
+        public void ThumbnailsOfAJobSwitchStayCachedAndCleanDeletesOnlyThoseOfDeletedPhotos()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            string photo = NewPhotoFile(folder, "photo");
-            Thread program;
-            MainForm main = StartInTrial(out program);
-            string thumbnail = null;
-            On(main, () => thumbnail = ThumbnailsManager.GetThumbnail(photo, new System.Drawing.Size(128, 128)).ThumbnailPath);
-            Close(main, program);
+            ThumbnailsManager.ClearThumbnailsData();
+            string[] photos = { GlobalTests.NewPhoto(64, 48, true), GlobalTests.NewPhoto(48, 64, true) };
+            string list = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tmp");
+            File.WriteAllLines(list, photos);
+            Installed(DateTime.Now);
+            Thread program = StartProgram("-E", "-ETMP", list);
+            PressButton(Shown<RegistrationForm>(), "cancelButton");
+            Form preview = Shown<Dranefen.GUI.Dialogs.PrintPreviewDialog>();
+            WaitFor(() => (bool)preview.Invoke(new Func<bool>(() => Named<Dranefen.GUI.Button>(preview, "btnPageSettings").Visible)));
+            PressButton(preview, "btnPageSettings");
+            WaitFor(() => (int)preview.Invoke(new Func<int>(() => Named<FlowLayoutPanel>(preview, "flpThumbnails").Controls.Count)) == 2);
+            Dismiss(preview);
+            Assert.True(program.Join(30000));
             typeof(ThumbnailsManager).GetField("_thumbsData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new ThumbnailCollectionData());
+            File.Delete(photos[1]);
 
-            main = StartInTrial(out program);
+            MainForm main = StartInTrial(out program);
             ApplicationPreferences preferences = OpenPreferences(main);
-            string count = Directory.GetFiles(ThumbnailsManager.ThumbnailsFolder, "*" + ThumbnailsManager.ThumbnailExtension).Length.ToString();
-            WaitFor(() => (string)preferences.Invoke(new Func<string>(() => Named<Label>(preferences, "lblCachedThumbnailsCount").Text)) == count);
+            WaitFor(() => (string)preferences.Invoke(new Func<string>(() => Named<Label>(preferences, "lblCachedThumbnailsCount").Text)) == "2");
             ClickLater(preferences, () => Named<Dranefen.GUI.Button>(preferences, "btnCleanThumbnailsData").PerformClick());
-            Dismiss(Shown<Form>(f => f != main && f != preferences));
-            Assert.True(File.Exists(thumbnail));
+            Form message = Shown<Form>(f => f != main && f != preferences);
+            string text = null;
+            On(message, () => text = string.Join(" ", AllControls(message).Select(c => c.Text)));
+            Dismiss(message);
+            Assert.Contains("1 thumbnails were deleted", text);
+            Assert.Single(Directory.GetFiles(ThumbnailsManager.ThumbnailsFolder, "*" + ThumbnailsManager.ThumbnailExtension));
 
             Dismiss(preferences);
             Close(main, program);
-            Directory.Delete(folder, true);
         }
 
         [Fact]

@@ -108,8 +108,6 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		// The skin color is applied to the form's existing controls before the panel is added to
 		// them.
 		this.SkinDesign.ApplyColorToAll(Dranefen.Global.MainApplication.Configuration.SkinBaseColor);
-		// The thumbnails of earlier runs are found again through their saved index.
-		Dranefen.Thumbnails.ThumbnailsManager.LoadThumbnailsData();
 		// This does nothing if the startup path already created the panel.
 		this.CreateVisionsPanel();
 		// Window metrics are restored after the panel is in place.
@@ -208,10 +206,9 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		//save all configurations
 		MainApplication.SaveMainFormMatrics(this);
 		((Dranefen.General.Configuration)MainApplication.Configuration).SaveConfiguration();			
-		// Form metrics are saved first, then the main configuration, the panel settings and the
-		// thumbnails index. Each is saved independently of the others.
+		// Form metrics are saved first, then the main configuration, then the panel settings. Each
+		// is saved independently of the others.
 		AutoDesignerPanel.Settings.SaveConfiguration();
-		Dranefen.Thumbnails.ThumbnailsManager.SaveThumbnailsData();
 		
 		// The base call runs last, after all saving is done.
 		base.OnClosed (e);

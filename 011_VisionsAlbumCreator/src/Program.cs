@@ -46,27 +46,33 @@ public static class Program {
 				}
 			}
 		}
-		string startupPath = null;
-		args = others.ToArray();
-		for (int i = 0; i < args.Length && continueLoading; i++) {
-			if (!MainApplication.HandleCmdLineArgument(args, ref i, ref continueLoading)
-				&& !Dranefen.Update.UpdateUtils.HandleCmdLineArgument(args, ref i, ref continueLoading)
-				&& !CommandLine.TryParseSwitch(args, ref i, ref continueLoading)) {
-				startupPath = args[i];
+		// The thumbnail index is loaded once for whichever job runs, and saved as the program ends.
+		Dranefen.Thumbnails.ThumbnailsManager.LoadThumbnailsData();
+		try {
+			string startupPath = null;
+			args = others.ToArray();
+			for (int i = 0; i < args.Length && continueLoading; i++) {
+				if (!MainApplication.HandleCmdLineArgument(args, ref i, ref continueLoading)
+					&& !Dranefen.Update.UpdateUtils.HandleCmdLineArgument(args, ref i, ref continueLoading)
+					&& !CommandLine.TryParseSwitch(args, ref i, ref continueLoading)) {
+					startupPath = args[i];
+				}
 			}
-		}
-		if (!continueLoading) {
-			return;
-		}
-		handler.TryToLockInstance();
-		if (handler.IsInstanceRunning) {
-			// This start lets go of its handle on the running instance's lock.
+			if (!continueLoading) {
+				return;
+			}
+			handler.TryToLockInstance();
+			if (handler.IsInstanceRunning) {
+				// This start lets go of its handle on the running instance's lock.
+				handler.ReleaseInstanceLock();
+				return;
+			}
+			Dranefen.PluginServices.PluginsManager.LoadPlugins();
+			Application.Run(new MainForm(startupPath));
+			handler.KeepLockAlive();
 			handler.ReleaseInstanceLock();
-			return;
+		} finally {
+			Dranefen.Thumbnails.ThumbnailsManager.SaveThumbnailsData();
 		}
-		Dranefen.PluginServices.PluginsManager.LoadPlugins();
-		Application.Run(new MainForm(startupPath));
-		handler.KeepLockAlive();
-		handler.ReleaseInstanceLock();
 	}
 }
