@@ -257,57 +257,61 @@ namespace Dranefen.FlickrServices
 		/// <param name="entityKey">Entity identity.</param>
 		public void StoreItemInCache(CacheItem item, bool recentUse, string entityKey)
 		{
-			// Do not store too small items
-			if (item.DataLength < _CacheFolderMinimumCacheItemSize || item.DataLength > _CacheFolderMaximumCacheBufferSize) return;
+			// The gallery stores the photos it loads from several threads at once.
+			lock (_SyncLock)
+			{
+				// Do not store too small items
+				if (item.DataLength < _CacheFolderMinimumCacheItemSize || item.DataLength > _CacheFolderMaximumCacheBufferSize) return;
 
-			string callId;
-			if (entityKey != null)
-			{
-				// Each entity key gets one random call ID of 16 lowercase letters, created on
-				// first store and shared by all of its later items. Once the entity is removed,
-				// its next store creates a new ID and older items no longer match.
-				if (!_EntityValidityList.Entities.ContainsKey(entityKey))
+				string callId;
+				if (entityKey != null)
 				{
-					callId = Utils.GenerateUniqueString(16);
-					_EntityValidityList.Entities.Add(entityKey, new CallDetails(callId, DateTime.Now));
+					// Each entity key gets one random call ID of 16 lowercase letters, created on
+					// first store and shared by all of its later items. Once the entity is removed,
+					// its next store creates a new ID and older items no longer match.
+					if (!_EntityValidityList.Entities.ContainsKey(entityKey))
+					{
+						callId = Utils.GenerateUniqueString(16);
+						_EntityValidityList.Entities.Add(entityKey, new CallDetails(callId, DateTime.Now));
+					}
+					else
+					{
+						callId = _EntityValidityList.Entities[entityKey].CallID;
+					}
+					// Set item call identity
+					item.SetIdentity(entityKey,  callId);
 				}
-				else
+				// The item file is written first; the sizes below are read from it.
+				item.Serialize(_CachedDataFolder);
+				// Sizes are counted only when the LRU list reports a new entry, so storing the same
+				// item twice does not inflate the totals.
+				bool isNew = _LRU.InsertItem(item, recentUse);
+				if (isNew)
 				{
-					callId = _EntityValidityList.Entities[entityKey].CallID;
+					// Any earlier mapping for this URL hash is replaced, so the table keeps the newest
+					// file name.
+					if (_EntityIDs.ContainsKey(item.UrlHash))
+					{
+						_EntityIDs.Remove(item.UrlHash);
+					}
+					_EntityIDs.Add(item.UrlHash, item.CacheFilename);
+					string fileName = Path.Combine(_CachedDataFolder, item.CacheFilename);
+					// The length is read from the file on disk, so that file is expected to exist at
+					// this point.
+					FileInfo fileInfo = new FileInfo(fileName);
+					_CacheFolderTotalCacheFolderSize += fileInfo.Length;
+					_CacheFolderTotalCacheBufferSize += fileInfo.Length;
 				}
-				// Set item call identity
-				item.SetIdentity(entityKey,  callId);
-			}
-			// The item file is written first; the sizes below are read from it.
-			item.Serialize(_CachedDataFolder);
-			// Sizes are counted only when the LRU list reports a new entry, so storing the same
-			// item twice does not inflate the totals.
-			bool isNew = _LRU.InsertItem(item, recentUse);
-			if (isNew)
-			{
-				// Any earlier mapping for this URL hash is replaced, so the table keeps the newest
-				// file name.
-				if (_EntityIDs.ContainsKey(item.UrlHash))
+				// The buffer is trimmed before the folder. Folder trimming also subtracts from the
+				// buffer for items it finds in the LRU list.
+				if (_CacheFolderTotalCacheBufferSize > _CacheFolderMaximumCacheBufferSize)
 				{
-					_EntityIDs.Remove(item.UrlHash);
+					CorrectCacheBuffer();
 				}
-				_EntityIDs.Add(item.UrlHash, item.CacheFilename);
-				string fileName = Path.Combine(_CachedDataFolder, item.CacheFilename);
-				// The length is read from the file on disk, so that file is expected to exist at
-				// this point.
-				FileInfo fileInfo = new FileInfo(fileName);
-				_CacheFolderTotalCacheFolderSize += fileInfo.Length;
-				_CacheFolderTotalCacheBufferSize += fileInfo.Length;
-			}
-			// The buffer is trimmed before the folder. Folder trimming also subtracts from the
-			// buffer for items it finds in the LRU list.
-			if (_CacheFolderTotalCacheBufferSize > _CacheFolderMaximumCacheBufferSize)
-			{
-				CorrectCacheBuffer();
-			}
-			if (_CacheFolderTotalCacheFolderSize > _CacheFolderMaximumCacheFolderSize)
-			{
-				CorrectCacheFolder();
+				if (_CacheFolderTotalCacheFolderSize > _CacheFolderMaximumCacheFolderSize)
+				{
+					CorrectCacheFolder();
+				}
 			}
 		}
 
