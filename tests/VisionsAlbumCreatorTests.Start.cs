@@ -293,11 +293,7 @@ namespace Tests
             ApplicationPreferences preferences = OpenPreferences(main);
             WaitFor(() => (string)preferences.Invoke(new Func<string>(() => Named<Label>(preferences, "lblCachedThumbnailsCount").Text)) == "2");
             ClickLater(preferences, () => Named<Dranefen.GUI.Button>(preferences, "btnCleanThumbnailsData").PerformClick());
-            Form message = Shown<Form>(f => f != main && f != preferences);
-            string text = null;
-            On(message, () => text = string.Join(" ", AllControls(message).Select(c => c.Text)));
-            Dismiss(message);
-            Assert.Contains("1 thumbnails were deleted", text);
+            Assert.Contains("1 thumbnails were deleted", DismissedText(f => f != main && f != preferences));
             Assert.Single(Directory.GetFiles(ThumbnailsManager.ThumbnailsFolder, "*" + ThumbnailsManager.ThumbnailExtension));
 
             Dismiss(preferences);
@@ -373,18 +369,23 @@ namespace Tests
                 Named<Control>(registration, "textBox_serialNumber").Text = "1234-5678-MADE-UP";
             });
             ClickLater(registration, () => Named<Dranefen.GUI.Button>(registration, "okButton").PerformClick());
-            Form message = Shown<Form>(f => f != registration && !(f is MainForm));
-            string text = null;
-            On(message, () =>
-            {
-                text = string.Join(" ", AllControls(message).Select(c => c.Text));
-            });
-            Dismiss(message);
-            Assert.Contains("Serial number is invalid.", text);
+            Assert.Contains("Serial number is invalid.", DismissedText(f => f != registration && !(f is MainForm)));
 
             PressButton(registration, "cancelButton");
 
             Close(Shown<MainForm>(), program);
+        }
+
+        /// <summary>
+        /// The texts of a shown message that matches, read before it is dismissed.
+        /// </summary>
+        static string DismissedText(Func<Form, bool> match)
+        {
+            Form message = Shown(match);
+            string text = null;
+            On(message, () => text = string.Join(" ", AllControls(message).Select(c => c.Text)));
+            Dismiss(message);
+            return text;
         }
 
         static Control[] AllControls(Control parent)
@@ -463,11 +464,7 @@ namespace Tests
             ApplicationPreferences preferences = OpenPreferences(main);
 
             ClickLater(preferences, () => typeof(Control).GetMethod("OnHelpRequested", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(preferences, new object[] { new HelpEventArgs(System.Drawing.Point.Empty) }));
-            Form message = Shown<Form>(f => f != preferences && !(f is MainForm));
-            string text = null;
-            On(message, () => text = string.Join(" ", AllControls(message).Select(c => c.Text)));
-            Dismiss(message);
-            Assert.Contains("Can not open URL", text);
+            Assert.Contains("Can not open URL", DismissedText(f => f != preferences && !(f is MainForm)));
 
             Dismiss(preferences);
             WaitFor(() => preferences.IsDisposed);
