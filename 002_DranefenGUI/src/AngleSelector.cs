@@ -156,7 +156,8 @@ namespace Dranefen.GUI {
 				i = 360 - i;
 
 			// Skalieren
-			Angle = ((i + (angleSteps / 2)) / angleSteps) * angleSteps;
+			int scaled = ((i + (angleSteps / 2)) / angleSteps) * angleSteps;
+			Angle = scaled >= 360 ? 0 : scaled;
 		}
 
 		/// <summary>
