@@ -136,7 +136,7 @@ namespace Dranefen.GUI
 
 				// Remove all children if requested
 				if (removedChildren) {
-					foreach (ChildFolderTreeNode node in ChildNodes) {
+					foreach (ChildFolderTreeNode node in ChildNodes.ToArray()) {
 						node.Remove(true);
 					}
 				}
