@@ -57,8 +57,9 @@ namespace Dranefen.GUI
                     // never touches the caller's image. Setting null keeps the old disabled
                     // bitmap, but it is only drawn while Image is not null.
                     _disabledImage = value.Clone() as Bitmap;
-                    ImagingHelpers.ApplyEmboss(_disabledImage, 1, 0.75f, 0.5f, false,
-                        new Rectangle(0, 0, _disabledImage.Width, _disabledImage.Height));
+                    if (_disabledImage != null)
+                        ImagingHelpers.ApplyEmboss(_disabledImage, 1, 0.75f, 0.5f, false,
+                            new Rectangle(0, 0, _disabledImage.Width, _disabledImage.Height));
                 }
                 Invalidate();
             }
