@@ -524,7 +524,7 @@ namespace Dranefen.GUI
         /// <param name="e">A <see cref="T:System.Windows.Forms.PaintEventArgs"/> that contains the event data.</param>
         protected override void OnPaint( PaintEventArgs e )
         {
-            // Without a cached palette (no palette bitmap) only the base painting runs and no
+            // Without a cached palette (no palette bitmap or an empty client area) only the base painting runs and no
             // marker is drawn.
             if ( enabledPalette != null )
             {
@@ -651,7 +651,7 @@ namespace Dranefen.GUI
             // The source palette is tiled with flipping and stretched to the client size with
             // nearest-neighbour sampling, so picked pixels keep exact palette colors and are not
             // blended.
-            if ( PaletteBitmap != null )
+            if ( PaletteBitmap != null && ClientRectangle.Width > 0 && ClientRectangle.Height > 0 )
             {
                 enabledPalette = new Bitmap( ClientRectangle.Width, ClientRectangle.Height );
                 using ( Graphics graph = Graphics.FromImage( enabledPalette ) )
@@ -708,10 +708,10 @@ namespace Dranefen.GUI
         /// </summary>
         public void EndInit()
         {
-            // Picking runs while inInit is still true, so this call does nothing. The location
-            // restored by the designer is only applied on a later pick.
-            PickColor( pickedLocation );
+            // Initialization ends before picking, so the location restored by the designer is
+            // applied here.
             inInit = false;
+            PickColor( pickedLocation );
         }
 
         #endregion Methods 
