@@ -157,13 +157,15 @@ namespace Dranefen.GUI.Controls
 				searchTimer = null;
 			}
 
-			if (searchThread != null)
+			// The search thread clears the field when it finishes, so it is read once.
+			Thread thread = searchThread;
+			if (thread != null)
 			{
 				// Abort interrupts a scan in progress; the find helpers rethrow
 				// ThreadAbortException so the abort is not swallowed, and Join waits until their
 				// finally blocks have closed their handles.
-				searchThread.Abort();
-				searchThread.Join();
+				thread.Abort();
+				thread.Join();
 				searchThread = null;
 			}
 
@@ -559,9 +561,14 @@ namespace Dranefen.GUI.Controls
 					}
 			}
 
-			// Any key press cancels the pending timer and the running search; the TextChanged that
-			// follows starts a fresh one.
-			StopSearchInternal(false);
+			// Any key press cancels the pending timer and the running search and ends the search
+			// state, as the clear button does; the TextChanged that follows, if any, starts a fresh
+			// one.
+			if (IsSearching())
+			{
+				StopSearchInternal(true);
+				ResetSearchState();
+			}
 		}
 
 
