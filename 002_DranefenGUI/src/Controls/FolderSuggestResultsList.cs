@@ -147,7 +147,7 @@ namespace Dranefen.GUI.Controls {
 				suggestHeight = this.resultsList.Controls[0].Height;
 			}
 			this.Width = this.suggestControl.Width;
-			this.Height = this.statusPanel.Height + this.Margin.Bottom + Math.Min(Math.Max(this.resultsList.Controls.Count, this.maxItems) * suggestHeight, this.minItems * suggestHeight);
+			this.Height = this.statusPanel.Height + this.Margin.Bottom + Math.Min(Math.Max(this.resultsList.Controls.Count, this.minItems) * suggestHeight, this.maxItems * suggestHeight);
 		}
 
 		/// <summary>
