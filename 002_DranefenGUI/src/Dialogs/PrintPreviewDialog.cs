@@ -334,7 +334,9 @@ namespace Dranefen.GUI.Dialogs
 
 				if (this.useFilePaths) {
 					Memory.DisposeObject(image);
-					Memory.DisposeObject(image2Paint);
+					if (cbea == null || image2Paint != cbea.Image) {
+						Memory.DisposeObject(image2Paint);
+					}
 				}
 
 				if (this.imageRequestHandler != null && cbea != null && cbea.DisposeOnFinish) {
