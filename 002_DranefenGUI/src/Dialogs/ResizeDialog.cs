@@ -502,7 +502,7 @@ namespace Dranefen.GUI.Dialogs
 
 						// In pixel mode the height is derived from the width and truncated. For
 						// 1920x1080 and a width of 1000, the height is (int)(1000 / 1.777) = 562.
-						this.newSize.Height = (int)(this.newSize.Width / this.aspectRatio);
+						this.newSize.Height = Math.Max(1, (int)(this.newSize.Width / this.aspectRatio));
 
 						this.numericHeight.Value = this.newSize.Height;
 
@@ -565,8 +565,8 @@ namespace Dranefen.GUI.Dialogs
 					{
 
 						// For 1920x1080 and a height of 500, the width is (int)(500 * 1.777) =
-						// 888.
-						this.newSize.Width = (int)(this.newSize.Height * this.aspectRatio);
+						// 888. It is at least 1, the box's minimum.
+						this.newSize.Width = Math.Max(1, (int)(this.newSize.Height * this.aspectRatio));
 
 						this.numericWidth.Value = this.newSize.Width;
 
@@ -657,7 +657,11 @@ namespace Dranefen.GUI.Dialogs
 
 				this.aspectRatioPicture.Visible = true;
 
+				this.newSize = this.currentSize;
+
 				this.isChanging = false;
+
+				this.TestChange();
 
 			}
 
@@ -675,8 +679,8 @@ namespace Dranefen.GUI.Dialogs
 
 		{
 
-			// hasChanged is refreshed only from the two value handlers, so a reset through the
-			// check box does not update it.
+			// hasChanged is refreshed from the two value handlers and from a reset through the
+			// check box.
 			this.hasChanged = this.newSize.Width != this.currentSize.Width || this.newSize.Height != this.currentSize.Height;
 
 		}
@@ -775,9 +779,9 @@ namespace Dranefen.GUI.Dialogs
 
 					// newSize is converted back to a percentage of the original size. For a width
 					// of 960 out of 1920, that is 50.
-					this.numericWidth.Value = (int)Math.Round((float)this.newSize.Width / this.currentSize.Width * 100);
+					this.numericWidth.Value = Math.Min((int)Math.Round((float)this.newSize.Width / this.currentSize.Width * 100), this.maxPercent.Width);
 
-					this.numericHeight.Value = (int)Math.Round((float)this.newSize.Height / this.currentSize.Height * 100);
+					this.numericHeight.Value = Math.Min((int)Math.Round((float)this.newSize.Height / this.currentSize.Height * 100), this.maxPercent.Height);
 
 				}
 
