@@ -144,11 +144,11 @@ namespace Dranefen.Automation
       switch (e.KeyCode)
       {
         case Keys.Up:
-          Value += smallChange;
+          Value = allowFloatingPoint ? Value + smallChange : Math.Ceiling(Value + smallChange);
           break;
 
         case Keys.Down:
-          Value -= smallChange;
+          Value = allowFloatingPoint ? Value - smallChange : Math.Floor(Value - smallChange);
           break;
         case Keys.Right:
           break;
