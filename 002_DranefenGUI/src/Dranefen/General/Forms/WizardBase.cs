@@ -54,9 +54,10 @@ namespace Dranefen.General.Forms
             set
             {
                 this._NavigationEnabled = value;
-                // Next and Back are enabled only when navigation and their own flag are both true.
+                // Next and Back are enabled only when navigation and their own flag are both true,
+                // and Back stays disabled on the first page.
                 SetEnabled(this._butNext, value && this._blnNextEnabled);
-                SetEnabled(this._butPrevious, value && this._blnPreviousEnabled);
+                SetEnabled(this._butPrevious, value && this._blnPreviousEnabled && this.PanelsHost.SelectedIndex != 0);
 
             }
         }
