@@ -162,6 +162,7 @@ namespace Dranefen.GUI
 				if (value != null && value is EmbeddedControl && embeddedControl.Instance == control)
 				{
 					this.Controls.Remove(control);
+					control.TextChanged -= this.BoundedControlValueChanged;
 					boundedItems.Remove(enumerator.Key);
 					boundedControls.Remove(enumerator.Key);
 					// Stops at once because removing from the table invalidates the enumerator.
@@ -236,6 +237,10 @@ namespace Dranefen.GUI
 		private void SetBoundedControlSubItemText(Control control, string text)
 		{
 			ListViewItem.ListViewSubItem boundedControlSubitem = GetBoundedControlSubitem(control);
+			if (boundedControlSubitem == null)
+			{
+				return;
+			}
 			// Compared before the assignment so the event fires only on an actual change.
 			bool flag = boundedControlSubitem.Text != text;
 			boundedControlSubitem.Text = text;
