@@ -61,6 +61,13 @@ namespace Dranefen.GUI
 
 		private void _logicalNode_FolderTreeNode_NodeCompletedLoadingChildren(object sender, TreeNodeEventArgs e)
 		{
+			if (this.TreeView.InvokeRequired)
+			{
+				this.TreeView.Invoke(
+					new EventHandler<TreeNodeEventArgs>(_logicalNode_FolderTreeNode_NodeCompletedLoadingChildren),
+					new object[] { sender, e });
+				return;
+			}
 			// Copies only the cached images that exist, so missing sizes stay null and get built
 			// on demand later.
 			ExtendedFolderData data = e.Node.FolderData as ExtendedFolderData;
@@ -182,7 +189,8 @@ namespace Dranefen.GUI
 		{
 			bool ignore = ignoreChildren;
 			base.Collapse(ignore);
-			this.GetData(this).IsExpanded = false;
+			ExtendedFolderData d = this.GetData(this);
+			if (d != null) { d.IsExpanded = false; }
 		}
 
 		private ExtendedFolderData GetData(FolderTreeNode node)
