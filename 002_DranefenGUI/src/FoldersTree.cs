@@ -30,8 +30,7 @@ namespace Dranefen.GUI {
         private string[] m_InitalDirectories;
         private bool m_AllowDragItem;
         /// <summary>
-        /// Set by the hover event, so the node that is dragged is the last one hovered, not
-        /// necessarily the one under the mouse-down point.
+        /// Set on mouse-down to the node under the pointer, so that node is the one dragged.
         /// </summary>
         private DirectoryNode m_MouseDownNode;
         private Point m_MouseDownPoint;        
@@ -209,6 +208,7 @@ namespace Dranefen.GUI {
         /// </summary>
         private void tvDirectories_NodeMouseDown(object sender, MouseEventArgs e) {
             m_MouseDownPoint = e.Location;
+            m_MouseDownNode = tvDirectories.GetNodeAt(e.Location) as DirectoryNode;
 
             // A drag can start only if dragging is allowed at the moment the button goes down.
             if (m_AllowDragItem) {
@@ -236,15 +236,22 @@ namespace Dranefen.GUI {
         /// <summary>
         /// Before a branch opens, temporary child nodes are cleared; the directory is only read
         /// when no real children remain, so a branch loads its subfolders once and reopening it
-        /// does not duplicate them. GetDirectories can throw, for example on a folder that cannot
-        /// be read.
+        /// does not duplicate them. A folder that cannot be read (access denied, or gone) opens
+        /// with no children.
         /// </summary>
         protected virtual void tvDirectories_BeforeExpand(Object sender, TreeViewCancelEventArgs e) {
             var node = e.Node as DirectoryNode;
             node.ClearTempNodes();
 
             if (e.Node.Nodes.Count == 0) {
-                DirectoryInfo[] infArray = node.Info.GetDirectories();
+                DirectoryInfo[] infArray;
+                try {
+                    infArray = node.Info.GetDirectories();
+                } catch (UnauthorizedAccessException) {
+                    return;
+                } catch (IOException) {
+                    return;
+                }
                 
                 for (Int32 i = 0; i < infArray.Length; ++i) {
                     var dirInfo = infArray[i];
@@ -307,7 +314,6 @@ namespace Dranefen.GUI {
             };
 
             this.tvDirectories.NodeMouseHover += delegate(object sender, TreeNodeMouseHoverEventArgs e) {
-                m_MouseDownNode = e.Node as DirectoryNode;
                 this.OnNodeMouseHover(this, new DirectoryNodeEventArgs(e.Node as DirectoryNode));
             };
 
