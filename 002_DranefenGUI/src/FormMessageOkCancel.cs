@@ -139,8 +139,8 @@ namespace Dranefen.GUI
             this.panelsHost.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.panelsHost.Location = new System.Drawing.Point(0, 88);
             this.panelsHost.Name = r.fs(988739175);
-            this.panelsHost.SelectedIndex = 1;
-            this.panelsHost.SelectedPanel = this.buttonPanel1ButtonOk;
+            this.panelsHost.SelectedIndex = 0;
+            this.panelsHost.SelectedPanel = this.buttonPanel0Buttons;
             this.panelsHost.Size = new System.Drawing.Size(260, 27);
             this.panelsHost.TabIndex = 3;
 
