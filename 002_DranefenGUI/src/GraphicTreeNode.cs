@@ -517,7 +517,11 @@ namespace Dranefen.GUI {
 		}
 		public GraphicTreeNode this[int index] {
 			get { return this.innerList[index]; }
-			set { this.innerList[index]=value; }
+			set {
+				value.parent=this.Owner;
+				SetTreeView(value,this.Owner.TreeView);
+				this.innerList[index]=value;
+			}
 		}
 		public GraphicTreeNode Add(string text) {
 			GraphicTreeNode node=new GraphicTreeNode(text);
@@ -527,7 +531,7 @@ namespace Dranefen.GUI {
 		public int Add(GraphicTreeNode node) {
 			this.innerList.Add(node);
 			node.parent=this.Owner;
-			node.treeView=this.Owner.TreeView;
+			SetTreeView(node,this.Owner.TreeView);
 			// Children of a collapsed parent are not drawn, so only an expanded parent triggers a
 			// repaint.
 			if ((node.parent!=null) && node.parent.IsExpanded)
@@ -575,7 +579,7 @@ namespace Dranefen.GUI {
 		}
 		public void Insert(int index,GraphicTreeNode node) {
 			node.parent=this.Owner;
-			node.treeView=this.Owner.TreeView;
+			SetTreeView(node,this.Owner.TreeView);
 			this.innerList.Insert(index,node);
 			if ((node.parent!=null) && node.parent.IsExpanded)
 				this.ForceRefresh();
@@ -594,10 +598,11 @@ namespace Dranefen.GUI {
 			// Deselect must run while the node is still attached, because it returns early once
 			// treeView is null.
 			node.Deselect(true);
+			// The parent's state is read before the removal, because removing its last child makes
+			// IsExpanded false, and before the lines below clear the link.
+			bool wasExpanded=(node.parent!=null) && node.parent.IsExpanded;
 			this.innerList.Remove(node);
-			// This check reads the parent before the next lines clear it, so it has to stay above
-			// them.
-			if ((node.parent!=null) && node.parent.IsExpanded)
+			if (wasExpanded)
 				this.ForceRefresh();
 			node.parent=null;
 			node.treeView=null;
@@ -608,8 +613,9 @@ namespace Dranefen.GUI {
 
 			GraphicTreeNode node=this.innerList[index];
 			node.Deselect(true);
+			bool wasExpanded=(node.parent!=null) && node.parent.IsExpanded;
 			this.innerList.RemoveAt(index);
-			if ((node.parent!=null) && node.parent.IsExpanded)
+			if (wasExpanded)
 				this.ForceRefresh();
 			node.parent=null;
 			node.treeView=null;
@@ -617,6 +623,13 @@ namespace Dranefen.GUI {
 
 		internal void ForceRefresh() {
 			this.owner.Refresh(true);
+		}
+
+		private static void SetTreeView(GraphicTreeNode node,GraphicTreeView treeView) {
+			node.treeView=treeView;
+			foreach (GraphicTreeNode child in node.Nodes) {
+				SetTreeView(child,treeView);
+			}
 		}
 	}
 }
