@@ -322,9 +322,11 @@ namespace Dranefen.GUI
 
 			// draw the text first with the base color
 			if (CurrentHeader.UseBaseColor)
-				TextRenderer.DrawText(e.Graphics, Text, CurrentHeader.Font, textRectangle, BaseColor, TextFormatFlags);
+				using (SolidBrush brush = new SolidBrush(BaseColor))
+					e.Graphics.DrawString(Text, CurrentHeader.Font, brush, textRectangle, TextFormat);
 		
-			TextRenderer.DrawText(e.Graphics, Text, CurrentHeader.Font, textRectangle, ForeColor, TextFormatFlags);
+			using (SolidBrush brush = new SolidBrush(CurrentHeader.ForeColor != Color.Empty ? CurrentHeader.ForeColor : ForeColor))
+				e.Graphics.DrawString(Text, CurrentHeader.Font, brush, textRectangle, TextFormat);
 		}
 
 		/// <summary>
