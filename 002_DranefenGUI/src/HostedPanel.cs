@@ -41,9 +41,8 @@ namespace Dranefen.GUI
             {
                 if (this.Parent != null)
                 {
-                    // Direct cast: any non-PanelsHost parent throws InvalidCastException here
-                    // rather than returning null.
-                    return (PanelsHost)this.Parent;
+                    // Safe cast: any non-PanelsHost parent yields null.
+                    return this.Parent as PanelsHost;
                 }
                 return null;
             }
