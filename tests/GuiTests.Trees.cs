@@ -124,6 +124,10 @@ namespace Tests
                 var folder = tree.GetRoots().Single();
                 Assert.True(PumpUntil(() => folder.GetSubFolders().Length == 2));
                 Assert.Equal(new[] { "Alpha", "Beta" }, folder.GetSubFolders().Select(n => n.Info.Name).OrderBy(n => n));
+
+                string state = Path.Combine(root, "state.xml");
+                tree.SaveState(state);
+                Assert.NotNull(ImageFoldersTreeView.CachedFolders.LoadState(state));
             }
         }
 

@@ -529,6 +529,9 @@ namespace Dranefen.GUI
                 items.Add(item.Info.FullName);
             }
 
+            // Pending preview and subfolder jobs are aborted before their nodes are disposed.
+            QueueManager.Abort();
+
             // Disposing the root disposes every descendant's preview bitmap and subfolder timer
             // first.
             root.Dispose();
@@ -642,7 +645,7 @@ namespace Dranefen.GUI
 
                 // A start node hidden under a collapsed parent is not in the visible order, so the
                 // search restarts from the top instead.
-                if (startNode.Parent == null || startNode.Parent.Collapsed)
+                if (startNode.Parent == null || (startNode.Parent.Collapsed && !startNode.Parent.IsRoot))
                     startNode = root.SubFolders[0];
 
                 // Search-down walks with GetPrevious, and search-up walks with GetNext. The flag
@@ -684,7 +687,7 @@ namespace Dranefen.GUI
 
             ImagesFolderNode startNode = lastSelectedNode;
 
-            if (startNode.Parent == null || startNode.Parent.Collapsed)
+            if (startNode.Parent == null || (startNode.Parent.Collapsed && !startNode.Parent.IsRoot))
                 startNode = root.SubFolders[0];
 
             ImagesFolderNode node = startNode.Search(searchFieldTextBox.Text, true);
@@ -865,7 +868,7 @@ namespace Dranefen.GUI
 
         /// <summary>
         /// Scroll bar properties have to be set on the UI thread, because layout can be recomputed
-        /// from queued background work such as PostBuild. Off-thread calls are re-dispatched with a
+        /// from queued background work such as Process. Off-thread calls are re-dispatched with a
         /// blocking Invoke.
         /// </summary>
         void ChangeScrollProperties(ScrollBar scroll, ScrollProperty property)
@@ -2116,12 +2119,13 @@ namespace Dranefen.GUI
 
             /// <summary>
             /// The order must mirror WriteXml: pattern count attribute, pattern elements, then Data
-            /// with one entry per folder. The first Read steps off the root element onto
+            /// with one entry per folder. The root element is entered first, then
             /// SearchPatterns.
             /// </summary>
             public void ReadXml(XmlReader reader)
             {
-                reader.Read(); //CachedFolders
+                reader.ReadStartElement(); //CachedFolders
+                reader.MoveToContent();
 
                 // int.Parse throws when the attribute is missing. LoadState turns any such failure
                 // into an empty cache.
@@ -2129,23 +2133,28 @@ namespace Dranefen.GUI
                 // Shared with every entry read below, so all entries filter with the patterns
                 // saved in the file.
                 searchPatterns = new string[count];
+                bool isEmpty = reader.IsEmptyElement;
+                reader.ReadStartElement(); //SearchPatterns
 
                 for (int i = 0; i < count; i++)
                 {
                     searchPatterns[i] = reader.ReadElementString();
                 }
 
-                // With zero patterns, SearchPatterns was written as an empty element. This
-                // ReadEndElement then finds no end tag.
-                reader.ReadEndElement(); //SearchPatterns
+                // With zero patterns, SearchPatterns was written as an empty element, which has
+                // no end tag to read.
+                if (!isEmpty)
+                    reader.ReadEndElement(); //SearchPatterns
 
+                reader.MoveToContent();
+                isEmpty = reader.IsEmptyElement;
                 reader.ReadStartElement(Strings._000160); //Data
 
                 XmlSerializer data_serlzr = new XmlSerializer(typeof(CachedFolderData));
 
                 // Reads entries until Data's end tag. A duplicate folder path makes Dictionary.Add
                 // throw.
-                while (reader.NodeType != XmlNodeType.EndElement)
+                while (!isEmpty && reader.MoveToContent() != XmlNodeType.EndElement)
                 {
                     CachedFolderData cachedData = data_serlzr.Deserialize(reader) as CachedFolderData;
                     // The patterns are not stored per entry, so they are restored from the shared
@@ -2154,7 +2163,10 @@ namespace Dranefen.GUI
                     data.Add(cachedData.name, cachedData);
                 }
 
-                reader.ReadEndElement(); //Data
+                if (!isEmpty)
+                    reader.ReadEndElement(); //Data
+
+                reader.ReadEndElement(); //CachedFolders
             }
 
             public void WriteXml(XmlWriter writer)
@@ -2350,12 +2362,14 @@ namespace Dranefen.GUI
             /// </summary>
             public void ReadXml(XmlReader reader)
             {
+                reader.ReadStartElement(); //Folder
                 name = reader.ReadElementString();
                 picturesCount = int.Parse(reader.ReadElementString());
                 // ToBinary/FromBinary keep the DateTime's Kind as well as its ticks, so the
                 // comparison in ValidatePictures matches exactly after reloading.
                 lastWriteTime = DateTime.FromBinary(long.Parse(reader.ReadElementString()));
 
+                reader.MoveToContent();
                 if (reader.NodeType == XmlNodeType.Element)
                 {
                     if (reader.Name == Strings._000156)
@@ -2898,10 +2912,10 @@ namespace Dranefen.GUI
 
             void PostBuild(DirectoryInfo info, ImagesFolderNode node)
             {
-                // The node may have been removed from its parent while this job waited in the
-                // queue. A detached node is left alone. Parent must be non-null, so this is never
-                // called on root.
-                if (node.Parent.SubFolders.IndexOf(node) == -1) //NOTE: We need to check that this node hasn't been deleted in meantime (from main thread?, linked list is too unstable)
+                // The node may have been removed from its parent, or disposed with the old root
+                // by RebuildTree, while this call waited. A detached node is left alone. Parent
+                // must be non-null, so this is never called on root.
+                if (node.Parent.SubFolders == null || node.Parent.SubFolders.IndexOf(node) == -1) //NOTE: We need to check that this node hasn't been deleted in meantime (from main thread?, linked list is too unstable)
                     return;
 
                 if (isSubFoldersBuilded)
@@ -3343,7 +3357,7 @@ namespace Dranefen.GUI
                                             Host.QueueManager.EnqueueThread(
                                                 (QueuedThreadState queueState) =>
                                                 {
-                                                    PostBuild(Info, this);
+                                                    Host.BeginInvoke(new MethodInvoker(() => PostBuild(Info, this)));
                                                 }, ThreadPriority.Normal);
 
                                             if (loadSubFoldersTimer != null)
