@@ -189,10 +189,10 @@ namespace Dranefen.GUI {
 					string rgb = "RGB";
 					if(p >= 0 && p <= 255) {
 						info = String.Format("{0}: {1}", p, rgb);
-						if(ihd.IncludeRedChannel) info += String.Format(" R:{0}{1}", ihd.RedCounts[p], rgb);
-						if(ihd.IncludeGreenChannel) info += String.Format(" G:{0}{1}", ihd.GreenCounts[p], rgb);
-						if(ihd.IncludeBlueChannel) info += String.Format(" B:{0}{1}", ihd.BlueCounts[p], rgb);
-						if(ihd.IncludeRGBChannel) info += String.Format(" N:{0}{1}", ihd.RGBCounts[p], rgb);
+						if(ihd.IncludeRedChannel) info += String.Format(" R:{0}", ihd.RedCounts[p]);
+						if(ihd.IncludeGreenChannel) info += String.Format(" G:{0}", ihd.GreenCounts[p]);
+						if(ihd.IncludeBlueChannel) info += String.Format(" B:{0}", ihd.BlueCounts[p]);
+						if(ihd.IncludeRGBChannel) info += String.Format(" N:{0}", ihd.RGBCounts[p]);
 					}
 				}
 			}
