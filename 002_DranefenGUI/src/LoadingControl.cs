@@ -94,6 +94,17 @@ namespace Dranefen.GUI
 			base.Invalidate();
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				timer.Stop();
+				timer.Tick -= new EventHandler(OnTimerTick);
+				timer.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
 		public void BeginInit()
 		{
 		}
