@@ -83,8 +83,8 @@ namespace Dranefen.GUI
         {
             this.PaddingChanged += new EventHandler(Menu_PaddingChanged);
 
-            // The interval is copied now, when the skin has not been read, so it holds whatever
-            // CloseInterval returns at construction.
+            // The interval is copied now, before the skin has been read; reading the skin's
+            // CloseInterval copies it again.
             CloseTimer.Interval = CloseInterval;
             // The timer fires once: it closes every open item and then stops itself until it is
             // started again.
@@ -560,6 +560,7 @@ namespace Dranefen.GUI
                             // int.Parse throws on text that is not a plain integer, so a malformed
                             // skin value stops the whole read.
                             internalCloseInterval = int.Parse(current.InnerText);
+                            CloseTimer.Interval = CloseInterval;
                             break;
                         }
                     case "OpenOnHover":
