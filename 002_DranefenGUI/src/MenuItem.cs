@@ -1201,6 +1201,20 @@ namespace Dranefen.GUI
         #region Item Positioning
         //	Add	a	background	panel	and	offset	our	items	so	that	the	background	is	full	size.
 
+            int	liveCount	=	0;
+            for	( int i	=	0; i < this.ControlHandles.Length; i++ )
+            {
+
+                MenuItem	child	=	MenuItem.FromHandle( this.ControlHandles[i] ) as MenuItem;
+
+                if	( child != null && ( child.Parent == this || child.Parent == this.panel ) )
+                {
+
+                    this.ControlHandles[ liveCount++ ]	=	this.ControlHandles[i];
+                }
+            }
+            Array.Resize( ref this.ControlHandles, liveCount );
+
             if	( this.ControlHandles.Length > 0 )
             {
 
