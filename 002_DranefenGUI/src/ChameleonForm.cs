@@ -943,7 +943,7 @@ namespace Dranefen.GUI {
 			IntPtr lp = m.LParam;
 			// new Point(int) splits the packed lParam: the low 16 bits are X and the high 16 bits
 			// are Y.
-			Point clientPoint = new Point(lp.ToInt32());
+			Point clientPoint = new Point(unchecked((int)lp.ToInt64()));
 			Point clientPointConverted = this.ClientPointToGraphicsPointConverter(clientPoint);
 
 			// The order of these tests matters. Corners are checked before edges so that a corner
@@ -991,7 +991,7 @@ namespace Dranefen.GUI {
 		private void ControlNcMouseMove(ref Message m)
 		{
 			IntPtr lp = m.LParam;
-			Point clientPoint = new Point(lp.ToInt32());
+			Point clientPoint = new Point(unchecked((int)lp.ToInt64()));
 			Point clientPointConverted = this.ClientPointToGraphicsPointConverter(clientPoint);
 
 			if(this.ProcessCaptionButtons(this.CloseCaptionButton, clientPointConverted, MouseButtonEvents.Move) ||
@@ -1134,7 +1134,7 @@ namespace Dranefen.GUI {
 		private void ControlNcMouseDown(ref Message m, MouseButtonEvents e)
 		{
 			IntPtr lp = m.LParam;
-			Point clientPoint = this.ClientPointToGraphicsPointConverter(new Point(lp.ToInt32()));
+			Point clientPoint = this.ClientPointToGraphicsPointConverter(new Point(unchecked((int)lp.ToInt64())));
 			NonClientMouseEventArgs args = new NonClientMouseEventArgs(MouseButtons.Left, 1, clientPoint.X, clientPoint.Y, 0, (int)m.WParam);
 			// If a caption button took the click, the message never reaches DefWndProc, so Windows
 			// does not start a caption drag from the button. Other frame clicks fall through to

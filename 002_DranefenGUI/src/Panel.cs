@@ -217,7 +217,7 @@ namespace Dranefen.GUI
 
 			// The low 16 bits of LParam hold the screen X and the high 16 bits the screen Y, which
 			// the Point(int) constructor splits apart.
-			Point mousePosition = new Point(hit.ToInt32());
+			Point mousePosition = new Point(unchecked((int)hit.ToInt64()));
 			Rectangle rhScrollCheckRect = new Rectangle(
 				new Point(CurrentStructure.Normal.Left.Width, Height - SystemInformation.HorizontalScrollBarHeight - CurrentStructure.Normal.Bottom.Height),
 				new Size(Width - CurrentStructure.Normal.Left.Width - CurrentStructure.Normal.Right.Width, SystemInformation.HorizontalScrollBarHeight));
@@ -255,9 +255,9 @@ namespace Dranefen.GUI
 				m.Result = (IntPtr)GUIWin32.HT.HTCLIENT;
 			}
 
-			if (Geometry.IsPointInRectangle(mousePosition, rhScrollCheckRect))
+			if (HScroll && Geometry.IsPointInRectangle(mousePosition, rhScrollCheckRect))
 				m.Result = (IntPtr)GUIWin32.HT.HTHSCROLL;
-			else if (Geometry.IsPointInRectangle(mousePosition, rVScrollCheckRect))
+			else if (VScroll && Geometry.IsPointInRectangle(mousePosition, rVScrollCheckRect))
 				m.Result = (IntPtr)GUIWin32.HT.HTVSCROLL;
 		}
 

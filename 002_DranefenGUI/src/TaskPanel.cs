@@ -543,7 +543,7 @@ namespace Dranefen.GUI
 
 			// WM_NCHITTEST packs screen coordinates into lParam, so the hit point and every
 			// rectangle below are compared in screen space.
-			Point p = new Point(lParam.ToInt32());
+			Point p = new Point(unchecked((int)lParam.ToInt64()));
 
 			// Check to see if it could be resizeable (top must be hit).
 			if (this.EnableResize)
@@ -1145,7 +1145,7 @@ namespace Dranefen.GUI
 
 			bool ret;
 
-			Point pPos = new Point(mPos.ToInt32());
+			Point pPos = new Point(unchecked((int)mPos.ToInt64()));
 
 			// Get rectangle area for the state button.
 			Rectangle pr = new Rectangle(
@@ -1192,7 +1192,7 @@ namespace Dranefen.GUI
 			if (this.EnableClose)
 			{
 				// Get the mouse position.
-				Point pPos = new Point(mPos.ToInt32());
+				Point pPos = new Point(unchecked((int)mPos.ToInt64()));
 
 				// Get rectangle area for the close button.
 				Rectangle pr = new Rectangle(
