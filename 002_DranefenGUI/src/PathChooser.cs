@@ -93,7 +93,7 @@ namespace Dranefen.GUI
 
             UncheckAllTreeNodes();
 
-            foreach (string selectedPath in SelectedPaths)
+            foreach (string selectedPath in new List<string>(SelectedPaths))
             {
                 foreach (DirectoryNode rootnode in tvDirectories.Nodes)
                 {
