@@ -141,6 +141,7 @@ namespace Dranefen.GUI
                 if (Font.Height > _previousTextSize.Height)
                     _TextBoxSize.Height = Font.Height;
 
+                InitImageBitmap();
                 Invalidate();
             }
         }
@@ -284,6 +285,7 @@ namespace Dranefen.GUI
                             ta.BackgroundBrush = new SolidBrush(GetPictureBackColor());
                         }
 
+                        Memory.DisposeObject(_WrappedImage);
                         _WrappedImage = ThumbnailCreator.FromImage((Image)Image, ta);
                         // The brush is only needed while the thumbnail is built, so it is released
                         // straight after.
