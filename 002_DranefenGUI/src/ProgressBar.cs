@@ -22,6 +22,7 @@ namespace Dranefen.GUI
             this.ShowText = false;
             this.TabStop = false;
 
+            this.tweenTimer.SynchronizingObject = this;
             this.tweenTimer.Elapsed += delegate(Object sender, ElapsedEventArgs args)
             {
                 int now = System.Environment.TickCount;
@@ -51,7 +52,7 @@ namespace Dranefen.GUI
                     this.tweenTimer.Stop();
                 }
 
-                // This handler runs on a System.Timers thread pool thread, not the UI thread.
+                // This handler is marshalled to the UI thread through the timer's SynchronizingObject.
                 this.Invalidate();
             };
         }
