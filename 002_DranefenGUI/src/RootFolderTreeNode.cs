@@ -15,18 +15,25 @@ namespace Dranefen.GUI
         {
             this.loadingPriority = loadingPriority;
 
-            // The handler is added to a static event and never removed, so the static event keeps
-            // this node reachable.
+            // The handler is added to a static event and holds this node only through a weak
+            // reference, so the static event does not keep this node reachable.
+            WeakReference weakSelf = new WeakReference(this);
             FileSystemWatchers.FileSystemContentChanged += delegate(object sender, ContentChangedEventArgs args)
             {
+                RootFolderTreeNode node = weakSelf.Target as RootFolderTreeNode;
+                if (node == null)
+                {
+                    return;
+                }
+
                 ContentChangedEventArgs eventArgs = args;
                 string changedPath = eventArgs.Path;
 
                 // Only exact path matches trigger a refresh. Changes in subfolders are ignored
                 // here.
-                if (changedPath == this.Path)
+                if (changedPath == node.Path)
                 {
-                    this.ScheduleRefresh(args.EventArgs);
+                    node.ScheduleRefresh(args.EventArgs);
                 }
             };
         }
