@@ -427,9 +427,9 @@ namespace Dranefen.GUI
 						ReadFontData(subNode, ref header.Font, ref header.ForeColor);
 						break;
 					case "gradientAngle":
-						// float.Parse uses the current culture, so decimal separators follow the
-						// machine settings.
-						header.GradientAngle = float.Parse(subNode.InnerText);
+						// The angle is read with the invariant culture, so a decimal point is
+						// understood under every locale.
+						header.GradientAngle = float.Parse(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 					case "padding":
 						header.Padding = Conversions.ParsePadding(subNode.InnerText);

@@ -40,14 +40,17 @@ namespace Dranefen.GUI
 			// keeps its own copy of a skin and GDI+ objects are not shared across threads.
 			string info = GetSkinInfoString(skinPath);
 
-			if (knownSkins.ContainsKey(info))
+			lock (knownSkins)
 			{
-				structure = knownSkins[info];
-				return;
-			}
+				if (knownSkins.ContainsKey(info))
+				{
+					structure = knownSkins[info];
+					return;
+				}
 
-			// A miss builds a new structure and adds it to the cache under the same key.
-			GetNewStructure(ref structure, control, skinPath);
+				// A miss builds a new structure and adds it to the cache under the same key.
+				GetNewStructure(ref structure, control, skinPath);
+			}
 		}
 
 		#region Private helper functions
@@ -152,10 +155,8 @@ namespace Dranefen.GUI
 				}
 			}
 
-			XmlNode current = doc.FirstChild;
-			// The first node is taken to be the XML declaration. A document without one would make
-			// the root's next sibling the data node instead.
-			current = current.NextSibling; // Skip <xml version ... />
+			// The root element is the data node, whether or not an XML declaration comes first.
+			XmlNode current = doc.DocumentElement;
 
 			structure.XmlData = current;
 		}
@@ -658,9 +659,9 @@ namespace Dranefen.GUI
 						}
 						break;
 					case "FontSize":
-						// float.Parse uses the current culture, so a decimal point may be misread
-						// under other locales.
-						fontSize = float.Parse(subNode.InnerText);
+						// The size is read with the invariant culture, so a decimal point is
+						// understood under every locale.
+						fontSize = float.Parse(subNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 					case "Color":
 						color = Conversions.ParseColor(subNode.InnerText);
