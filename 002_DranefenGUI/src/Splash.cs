@@ -123,9 +123,9 @@ namespace Dranefen.GUI
         public void Close()
         {
             m_Close = true;
-            // Close blocks the caller until the splash thread reports closed; if Show was never
-            // called, IsClosed stays false and this never returns.
-            Wait();
+            // Close blocks the caller until the splash thread reports closed; if Show never
+            // started the thread, there is nothing to wait for.
+            if (m_Thread != null) Wait();
         }
 
         /// <summary>
