@@ -347,7 +347,8 @@ namespace Dranefen.GUI
                 f.EnabledChanged += delegate(object sender, EventArgs args)
                 {
                     HostedPanel panel = sender as HostedPanel;
-                    m_HostedPanels[panel].Enabled = panel.Enabled;
+                    TabButton button;
+                    if (m_HostedPanels.TryGetValue(panel, out button)) button.Enabled = panel.Enabled;
                 };
 
                 // The map entry must exist before the button is added and the layout runs, because
