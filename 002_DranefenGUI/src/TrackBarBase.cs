@@ -838,7 +838,7 @@ namespace Dranefen.GUI {
       // The index is shifted by Minimum. With Minimum 2 and index 5 this reads CustomValues[3]. If
       // the array has only 3 entries, an empty string is returned instead of throwing. The entry
       // is passed through ValuesFormat, so a format such as "{0} dB" decorates every label.
-      if ( index - Minimum < CustomValues.Length )
+      if ( CustomValues != null && index - Minimum < CustomValues.Length )
         return String.Format(ValuesFormat, CustomValues[index - Minimum]);
       else
         return String.Empty;
