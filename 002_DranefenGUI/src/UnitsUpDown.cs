@@ -203,9 +203,12 @@ namespace Dranefen.GUI {
       valueUpDown.Maximum = (decimal)(max * rate);
       valueUpDown.Increment = (decimal)(inc * rate);
       decimal newValue = (decimal)(value * rate);
-      // Only the upper limit is clamped here, so the value stays within the Maximum of the inner
-      // control after a limit change.
-      if (newValue <= valueUpDown.Maximum) {
+      // Both limits are clamped here, so the value stays within the Minimum and Maximum of the
+      // inner control after a limit change.
+      if (newValue < valueUpDown.Minimum) {
+        valueUpDown.Value = valueUpDown.Minimum;
+      }
+      else if (newValue <= valueUpDown.Maximum) {
         valueUpDown.Value = newValue;
       }
       else {
