@@ -449,14 +449,17 @@ namespace Dranefen.GUI.UserControls
         private void cmboFamilies_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             FontFamily mFamily = ((cFontnames)cmboFamilies.SelectedItem ).FontFamily;
+            Font current = mFont ?? this.Font;
             // The current size and style are carried over to the new family, and applyNewStyles
             // replaces the style if the family does not support it.
-            applyNewStyles(mFamily, (float)mFont.Size, mFont.Style);
+            applyNewStyles(mFamily, (float)current.Size, current.Style);
         }
 
         //analyze the button states
         private void btnAnyStyle_Click(object sender, System.EventArgs e)
         {
+            if (mFont == null)
+                return;
             FontFamily mFamily = mFont.FontFamily;
             // The size is read from the combo text, so a style click also applies any size typed
             // there.
@@ -504,6 +507,8 @@ namespace Dranefen.GUI.UserControls
         /// </summary>
         private void cmboSizes_Validated(object sender, EventArgs e)
         {
+            if (mFont == null)
+                return;
             FontFamily mFamily = mFont.FontFamily;
             applyNewStyles(mFamily, float.Parse(cmboSizes.Text), mFont.Style);
         }
