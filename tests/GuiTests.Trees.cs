@@ -175,6 +175,11 @@ namespace Tests
 
                 Assert.Equal(0.5f, box.Zoom);
                 Assert.Equal(new Rectangle(0, 0, 800, 800), box.VisibleArea);
+
+                var zoomBox = new ZoomControlBox();
+                zoomBox.ZoomableControl = box;
+                zoomBox.Controls.Find("ib_Zoomin", true).OfType<IButtonControl>().Single().PerformClick();
+                Assert.True(box.Zoom > 0.5f);
             }
         }
     }

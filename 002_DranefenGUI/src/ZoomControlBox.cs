@@ -102,7 +102,7 @@ namespace Dranefen.GUI
             this.ib_Zoomin.Text = " ";
             this.ib_Zoomin.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
             this.toolTip1.SetToolTip(this.ib_Zoomin, "Zoom In");
-            this.ib_Zoomin.Click += new System.EventHandler(this.ZoomOut_Click);
+            this.ib_Zoomin.Click += new System.EventHandler(this.ZoomIn_Click);
             // 
             // tb_Zoom
             // 
@@ -140,7 +140,7 @@ namespace Dranefen.GUI
             this.ib_Zoomout.Text = "     ";
             this.ib_Zoomout.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
             this.toolTip1.SetToolTip(this.ib_Zoomout, "Zoom Out");
-            this.ib_Zoomout.Click += new System.EventHandler(this.ZoomIn_Click);
+            this.ib_Zoomout.Click += new System.EventHandler(this.ZoomOut_Click);
             // 
             // m_panel_fitControl
             // 
