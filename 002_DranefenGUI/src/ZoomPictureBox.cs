@@ -305,6 +305,7 @@ namespace Dranefen.GUI
                 base.OnPaint(e);
                 return;
             }
+            base.OnPaintBackground(e);
             float imageWidth = m_Image.Width * m_Zoom;
             float imageHeight = m_Image.Height * m_Zoom;
             // The offset is kept between Width - imageWidth and 0 so no gap shows. When the zoomed
