@@ -547,8 +547,8 @@ namespace Dranefen.FlickrServices
 			get
 			{
 				// decimal.Parse throws when RawLatitude is null or not a number. It parses with
-				// the current culture, so "51.5" depends on the thread's decimal separator.
-				return decimal.Parse (RawLatitude);
+				// the invariant culture, so "51.5" reads the same whatever the thread's locale.
+				return decimal.Parse (RawLatitude, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			
 		}
@@ -558,7 +558,7 @@ namespace Dranefen.FlickrServices
 			get
 			{
 				// Same preconditions as Latitude: throws on a null or non-numeric RawLongitude.
-				return decimal.Parse (RawLongitude);
+				return decimal.Parse (RawLongitude, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			
 		}
