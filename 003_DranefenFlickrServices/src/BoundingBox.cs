@@ -24,25 +24,25 @@ namespace Dranefen.FlickrServices
         public int MinLatitude
         {
             get { return m_MinLatitude; }
-            set { this.m_MinLatitude = value > 180 ? 180 : this.m_MinLatitude < -90 ? 90 : value; }
+            set { this.m_MinLatitude = value > 180 ? 180 : value < -90 ? -90 : value; }
         }
 
         public int MaxLatitude
         {
             get { return m_MaxLatitude; }
-            set { this.m_MaxLatitude = value > 180 ? 180 : this.m_MaxLatitude < -90 ? 90 : value; }
+            set { this.m_MaxLatitude = value > 180 ? 180 : value < -90 ? -90 : value; }
         }
 
         public int MinLongitude
         {
             get { return m_MinLongitude; }
-            set { this.m_MinLongitude = value > 180 ? 180 : this.m_MinLongitude < -90 ? 90 : value; }
+            set { this.m_MinLongitude = value > 180 ? 180 : value < -180 ? -180 : value; }
         }
 
         public int MaxLongitude
         {
             get { return m_MaxLongitude; }
-            set { this.m_MaxLongitude = value > 180 ? 180 : this.m_MaxLongitude < -90 ? 90 : value; }
+            set { this.m_MaxLongitude = value > 180 ? 180 : value < -180 ? -180 : value; }
         }
 
         #endregion
