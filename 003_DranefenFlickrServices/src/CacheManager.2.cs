@@ -168,7 +168,7 @@ namespace Dranefen.FlickrServices
                             if (item != null)
                             {
                                 // Evict items whose call identity changed or that have expired
-                                if ((item.EntityKey != null && item.CallID != _EntityValidityList.Entities[item.EntityKey].CallID) || (item.TimeToLive != TimeSpan.MaxValue && DateTime.Now > item.ExpirationDate))
+                                if ((item.EntityKey != null && (!_EntityValidityList.Entities.ContainsKey(item.EntityKey) || item.CallID != _EntityValidityList.Entities[item.EntityKey].CallID)) || (item.TimeToLive != TimeSpan.MaxValue && DateTime.Now > item.ExpirationDate))
                                 {
                                     EvictItemFromCache(item);
                                 }
@@ -593,8 +593,8 @@ namespace Dranefen.FlickrServices
                 enumerator.Reset();
                 // The first MoveNext places the enumerator on an entry before Key and Value are
                 // read.
-                enumerator.MoveNext();
-                while (_EntityIDs.Count > 0 && _CacheFolderTotalCacheFolderSize > _CacheFolderMaximumCacheFolderSize)
+                bool hasEntry = enumerator.MoveNext();
+                while (hasEntry && _EntityIDs.Count > 0 && _CacheFolderTotalCacheFolderSize > _CacheFolderMaximumCacheFolderSize)
                 {
                     string urlHash = (string)enumerator.Key;
                     string fileName = Path.Combine(_CachedDataFolder, (string)enumerator.Value);
@@ -611,7 +611,7 @@ namespace Dranefen.FlickrServices
                     // enumerating would invalidate the enumerator.
                     urlHashes.Add(urlHash);
                     File.Delete(fileName);
-                    enumerator.MoveNext();
+                    hasEntry = enumerator.MoveNext();
                 }
                 // Remove removed keys from table.
                 foreach (string urlHash in urlHashes)

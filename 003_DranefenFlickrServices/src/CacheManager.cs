@@ -613,8 +613,8 @@ namespace Dranefen.FlickrServices
 				ArrayList urlHashes = new ArrayList();
 				// Reset the enumerator first.
 				enumerator.Reset();
-				enumerator.MoveNext();
-				while (_EntityIDs.Count > 0 && _CacheFolderTotalCacheFolderSize > _CacheFolderMaximumCacheFolderSize)
+				bool hasEntry = enumerator.MoveNext();
+				while (hasEntry && _EntityIDs.Count > 0 && _CacheFolderTotalCacheFolderSize > _CacheFolderMaximumCacheFolderSize)
 				{
 					string urlHash = (string)enumerator.Key;
 					string fileName = Path.Combine(_CachedDataFolder, (string)enumerator.Value);
@@ -631,7 +631,7 @@ namespace Dranefen.FlickrServices
 					// Hashtable would invalidate the enumerator.
 					urlHashes.Add(urlHash);
 					File.Delete(fileName);
-					enumerator.MoveNext();
+					hasEntry = enumerator.MoveNext();
 				}
 				// Remove removed keys from table.
 				foreach (string urlHash in urlHashes)
