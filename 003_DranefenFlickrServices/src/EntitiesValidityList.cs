@@ -86,6 +86,9 @@ namespace Dranefen.FlickrServices
 
 			}
 
+			// Read the wrapper's end tag
+			reader.ReadEndElement();
+
 		}
 
 		public void WriteXml(XmlWriter writer)
