@@ -155,17 +155,17 @@ namespace Dranefen.FlickrServices
                 state.upCount++;
                 if (state.upCount <= 3)
                 {
-                    // The retry calls the callback again with the same async result rather than
-                    // issuing a new request.
-                    this._AsyncGetResponseCallback(ar);
+                    // The retry issues a new request with the same state object.
+                    state.request = PreparePhotoRequest(this._flickrConnector, this._photoUrl);
+                    state.request.BeginGetResponse(new AsyncCallback(this._AsyncGetResponseCallback), state);
                 }
                 else
                 {
-                    // Nulling the output makes _AsyncReadComplete skip caching, but this path only
-                    // sets the wait handle: no DownloadFinished is raised and _isDown stays true.
+                    // Nulling the output makes _AsyncReadComplete skip caching; it then finishes
+                    // the download with no photo.
                     state.outputStream = null;
                     state.request.Abort();
-                    this._SignalMRE();
+                    this._AsyncReadComplete(state);
                 }
             }
         }
@@ -211,9 +211,10 @@ namespace Dranefen.FlickrServices
                 }
                 else
                 {
-                    // On abort only the wait handle is set: no DownloadFinished, and _isDown stays
-                    // true, so a later download on this instance throws.
-                    this._SignalMRE();
+                    // On abort the partial output is discarded and the download is finished
+                    // without caching.
+                    state.outputStream = null;
+                    this._AsyncReadComplete(state);
                 }
             }
             // retry 3 times, if still error, then handle the exception
@@ -222,14 +223,22 @@ namespace Dranefen.FlickrServices
                 state.upCount++;
                 if (state.upCount <= 3)
                 {
-                    // Retries the read callback with the same async result.
-                    this._AsyncReadCallback(ar);
+                    // The retry drops the partial photo and issues a new request with the same
+                    // state object.
+                    if (state.response != null)
+                    {
+                        state.response.Close();
+                        state.response = null;
+                    }
+                    state.outputStream = new MemoryStream();
+                    state.request = PreparePhotoRequest(this._flickrConnector, this._photoUrl);
+                    state.request.BeginGetResponse(new AsyncCallback(this._AsyncGetResponseCallback), state);
                 }
                 else
                 {
                     state.outputStream = null;
                     state.request.Abort();
-                    this._SignalMRE();
+                    this._AsyncReadComplete(state);
                 }
             }
         }
@@ -445,6 +454,11 @@ namespace Dranefen.FlickrServices
                         throw new FlickrException(9999, "Photo link processing error: " + e.Message + ".");
                     }
                 }
+            }
+            catch
+            {
+                this._isDown = false;
+                throw;
             }
             finally
             {
