@@ -232,7 +232,7 @@ namespace Dranefen.FlickrServices
 		///<value>
 		///0
 		///</value>
-		[XmlIgnore]
+		[XmlEnum("0")]
 		NotSpecified = 0,
 
 		/// <summary>
@@ -723,9 +723,9 @@ namespace Dranefen.FlickrServices
 
         /// <summary>
         /// Attribute names are case sensitive, so this reads only an attribute spelled exactly
-        /// "Total".
+        /// "total".
         /// </summary>
-        [XmlAttribute("Total", Form = XmlSchemaForm.Unqualified)]
+        [XmlAttribute("total", Form = XmlSchemaForm.Unqualified)]
         public int TotalPhotos;
 
         /// <summary>
@@ -797,8 +797,8 @@ namespace Dranefen.FlickrServices
         public int License;
 
         /// <summary>
-        /// Only the listed XmlEnum texts "90", "180" and "270" are accepted; NotSpecified has no
-        /// XML text, so it is never produced from a reply.
+        /// Only the listed XmlEnum texts "0", "90", "180" and "270" are accepted; "0" reads as
+        /// NotSpecified.
         /// </summary>
         [XmlAttribute("rotation", Form = XmlSchemaForm.Unqualified)]
         public RotatationDegrees Rotation;
@@ -840,10 +840,11 @@ namespace Dranefen.FlickrServices
         public PhotoUrls Urls;
 
         /// <summary>
-        /// Each "notes" element found becomes one array entry; the value is null when there are
-        /// none.
+        /// Each "note" element inside the "notes" wrapper becomes one array entry; the value is
+        /// null when the wrapper is absent.
         /// </summary>
-        [XmlElement("notes", Form = XmlSchemaForm.Unqualified)]
+        [XmlArray("notes", Form = XmlSchemaForm.Unqualified)]
+        [XmlArrayItem("note", Form = XmlSchemaForm.Unqualified)]
         public Note[] Notes;
 
         [XmlElement("tags", Form = XmlSchemaForm.Unqualified)]
@@ -1190,9 +1191,9 @@ namespace Dranefen.FlickrServices
         public int PerPage;
 
         /// <summary>
-        /// The attribute name is case sensitive, so only "Total" with a capital T is read.
+        /// The attribute name is case sensitive, so only "total" in lower case is read.
         /// </summary>
-        [XmlAttribute("Total", Form = XmlSchemaForm.Unqualified)]
+        [XmlAttribute("total", Form = XmlSchemaForm.Unqualified)]
         public int Total;
 
         /// <summary>
