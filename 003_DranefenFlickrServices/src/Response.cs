@@ -932,24 +932,24 @@ namespace Dranefen.FlickrServices
 	public sealed class MemberGroupDetails
 	{
 		/// <summary>
-		/// These fields come from child elements, not attributes. If a value arrives as an
-		/// attribute, the field is left at null or 0 with no error.
+		/// These fields come from attributes on the group element. If an attribute is missing,
+		/// the field is left at null or 0 with no error.
 		/// </summary>
-		[XmlElement("nsid", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		[XmlAttribute("nsid", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string NSID;
-		[XmlElement("name", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		[XmlAttribute("name", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public string Name;
-		[XmlElement("admin", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		[XmlAttribute("admin", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public int Admin;
 		/// <summary>
-		/// The element text must map onto a PrivacyLevel member, otherwise deserialization of the
+		/// The attribute text must map onto a PrivacyLevel member, otherwise deserialization of the
 		/// whole reply fails.
 		/// </summary>
-		[XmlElement("privacy", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		[XmlAttribute("privacy", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public PrivacyLevel Privacy;
-		[XmlElement("photos", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		[XmlAttribute("photos", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public int Photos;
-		[XmlElement("iconserver", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
+		[XmlAttribute("iconserver", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
 		public int IconServer;
 	}
 
