@@ -100,8 +100,9 @@ namespace Dranefen.FlickrServices
         /// <returns>Formatted date string.</returns>
         internal static string DateTimeToString(DateTime date)
         {
-            // Uses CacheFilePrefix as a custom DateTime format string.
-            return date.ToString(CacheFilePrefix);
+            // The sortable standard format is used with the invariant culture, so the output
+            // does not depend on the current culture.
+            return date.ToString("s", System.Globalization.CultureInfo.InvariantCulture);
         }
         #endregion
     }

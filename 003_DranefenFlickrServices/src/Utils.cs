@@ -99,9 +99,9 @@ namespace Dranefen.FlickrServices
 		/// <returns>Formatted date string.</returns>
 		internal static string DateTimeToString(DateTime date)
 		{
-			// CacheFilePrefix is passed as the format string, so the output follows the custom
-			// date-format rules for those characters.
-			return date.ToString(CacheFilePrefix);
+			// The sortable standard format is used with the invariant culture, so the output
+			// does not depend on the current culture.
+			return date.ToString("s", System.Globalization.CultureInfo.InvariantCulture);
 		}
 		#endregion
 	}
