@@ -255,7 +255,7 @@ namespace Dranefen.General
 
             csDecrypt.Read(decrypted, 0, decrypted.Length);
 
-            return Encoding.ASCII.GetString(decrypted);
+            return Encoding.ASCII.GetString(decrypted).TrimEnd('\0');
         }
 
         public static string EncryptRJ256(string text)
