@@ -8,8 +8,8 @@ namespace Dranefen.General
 
         public static DateTime UnixTimestampToDate(string timestamp)
         {
-            int d = 0;
-            int.TryParse(timestamp, out d);
+            double d = 0;
+            double.TryParse(timestamp, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d);
             return UnixTimestampToDate((long)d).ToLocalTime();
         }
 
