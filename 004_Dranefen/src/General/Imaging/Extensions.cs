@@ -79,10 +79,10 @@ namespace Dranefen.General.Imaging
 			}
 
 			allPatterns = allPatterns.Remove(allPatterns.Length - 1, 1);
-			// result starts with '|', so this removes its last character, not that leading bar;
-			// the bar then splits the "All" entry from the first format.
-			result = result.Remove(result.Length - 1, 1);
-			result = string.Format("{0} ({1})|{1}", "All Supported Images", allPatterns) + result;
+			// result starts with '|', so this removes that leading bar; the format below puts a
+			// bar back to split the "All" entry from the first format.
+			result = result.Remove(0, 1);
+			result = string.Format("{0} ({1})|{1}|", "All Supported Images", allPatterns) + result;
 			return result;
 		}
 
