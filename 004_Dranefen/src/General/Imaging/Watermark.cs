@@ -133,10 +133,10 @@ namespace Dranefen.General.Imaging
 				g.TranslateTransform(size.Width, 0);
 				g.RotateTransform(90);
 				// Falls back to the short text when the long one is longer than the image height.
-				var str = g.MeasureString(LongText, font).Width >
-				          size.Height
+				var str = text == LongText &&
+				          g.MeasureString(text, font).Width > size.Height
 				          	? ShortText
-				          	: LongText;
+				          	: text;
 				g.DrawString(str, font, shadowBrush, rectangle,
 				             stringFormat);
 				// The shadow is drawn first at the unshifted spot, then the text moves back by the
