@@ -187,6 +187,27 @@ namespace Tests
             Assert.Equal(1, aborted);
         }
 
+        [Fact]
+        public void ACallFromAWorkerToADisposedControlIsSkipped()
+        {
+            var control = new System.Windows.Forms.Control();
+            control.CreateControl();
+            control.Dispose();
+            bool ran = false;
+            Exception error = null;
+
+            var worker = new Thread(() =>
+            {
+                try { InvokeManager.Generic.InvokeMethod(control, new InvokeHandler(() => ran = true)); }
+                catch (Exception e) { error = e; }
+            });
+            worker.Start();
+            worker.Join();
+
+            Assert.Null(error);
+            Assert.False(ran);
+        }
+
         /// <summary>
         /// Sets the original date on a JPEG loaded by ExifEditor and reads it back, raw and as the
         /// date the reference table marks it to be.

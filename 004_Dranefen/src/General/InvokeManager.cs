@@ -48,8 +48,8 @@ namespace Dranefen.General
       //function invoking of parameterized methods, params object[] args are the arguments of the method
       public static T InvokeMethod<T>(Control control, ParameterizedInvokeHandler<T> method)
       {
-        // Passes null rather than an empty array, so a marshalled call goes through Invoke without
-        // parameters, while a direct call hands null to the handler.
+        // Passes null rather than an empty array, so the handler receives null as its args, whether
+        // the call is marshalled or direct.
         return Generic.InvokeMethod<T>(control, method, false, null);
       }
       public static T InvokeMethod<T>(Control control, ParameterizedInvokeHandler<T> method, params object[] args)
@@ -58,8 +58,8 @@ namespace Dranefen.General
       }
       public static T BeginInvokeMethod<T>(Control control, ParameterizedInvokeHandler<T> method)
       {
-        // With async true the marshalled path returns the cast IAsyncResult, but on the UI thread
-        // the handler runs at once and its own result is returned.
+        // With async true the marshalled path queues the handler and returns default(T), but on
+        // the UI thread the handler runs at once and its own result is returned.
         return Generic.InvokeMethod<T>(control, method, true, null);
       }
       public static T BeginInvokeMethod<T>(Control control, ParameterizedInvokeHandler<T> method, params object[] args)
@@ -94,21 +94,21 @@ namespace Dranefen.General
       //invoke a void parameterized method
       private static void InvokeMethod(Control control, ParameterizedInvokeHandler method, bool async, object[] args)
       {
-        // A null or disposing control is skipped silently, so a call during shutdown does nothing
-        // instead of throwing.
-        if (control == null || control.Disposing)
+        // A null, disposing or disposed control is skipped silently, so a call during shutdown does
+        // nothing instead of throwing.
+        if (control == null || control.Disposing || control.IsDisposed)
           return;
 
         // Invoke blocks until the UI thread runs the handler; BeginInvoke queues it and returns at
         // once, so the caller must not rely on its effects having happened yet.
         if (control.InvokeRequired)
         {
-          //if there s no args method has no parameters
+          //if there s no args the handler gets null as its args
           if (args == null)
             if (async)
-              control.BeginInvoke(method);
+              control.BeginInvoke(method, new object[] { args });
             else
-              control.Invoke(method);
+              control.Invoke(method, new object[] { args });
 
           //send method parameters  
           else
@@ -128,24 +128,30 @@ namespace Dranefen.General
       //invoke a function parameterized method
       private static T InvokeMethod<T>(Control control, ParameterizedInvokeHandler<T> method, bool async, object[] args)
       {
-        // For a null or disposing control the caller gets default(T), for example 0 for int or
-        // null for a reference type, not a real result.
-        if (control == null || control.Disposing)
+        // For a null, disposing or disposed control the caller gets default(T), for example 0 for
+        // int or null for a reference type, not a real result.
+        if (control == null || control.Disposing || control.IsDisposed)
           return default(T);
 
         if (control.InvokeRequired)
         {
-          //if there s no args method has no parameters
+          //if there s no args the handler gets null as its args
           if (args == null)
             if (async)
-              return (T)control.BeginInvoke(method);
+            {
+              object result = control.BeginInvoke(method, new object[] { args });
+              return result is T ? (T)result : default(T);
+            }
             else
-              return (T)control.Invoke(method);
+              return (T)control.Invoke(method, new object[] { args });
 
           //send method parameters  
           else
             if (async)
-              return (T)control.BeginInvoke(method, new object[]{ args });
+            {
+              object result = control.BeginInvoke(method, new object[]{ args });
+              return result is T ? (T)result : default(T);
+            }
             else
               return (T)control.Invoke(method, new object[] { args });
         }
@@ -155,7 +161,7 @@ namespace Dranefen.General
       //invokes a void lambda method
       private static void InvokeLambda(Control control, InvokeHandler method, bool async)
       {
-        if (control == null || control.Disposing)
+        if (control == null || control.Disposing || control.IsDisposed)
           return;
 
         if (control.InvokeRequired)
@@ -177,13 +183,16 @@ namespace Dranefen.General
       //invokes a function lambda
       private static T InvokeLambda<T>(Control control, InvokeHandler<T> method, bool async)
       {
-        if (control == null || control.Disposing)
+        if (control == null || control.Disposing || control.IsDisposed)
           return default(T);
 
         if (control.InvokeRequired)
         {
           if (async)
-            return (T)control.BeginInvoke(method);
+          {
+            object result = control.BeginInvoke(method);
+            return result is T ? (T)result : default(T);
+          }
 
           else
             return (T)control.Invoke(method);
