@@ -46,7 +46,7 @@ namespace Dranefen.General.Mail
             // empty.
             String fUsername = String.IsNullOrEmpty(Domain) ? UserName : String.Format("{0}\\{1}", UserName, Domain);
 
-            return String.Format("[User={0}, Password={1}]", fUsername, Password);
+            return String.Format("[User={0}, Password=****]", fUsername);
         }
 
 
