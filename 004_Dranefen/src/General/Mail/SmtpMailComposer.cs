@@ -183,6 +183,7 @@ namespace Dranefen.General.Mail
             message.ReplyTo = this.m_Account.ReplyTo.ToMailAddress();
 
             // Call SendAsync() 
+			this.m_WaitForMessageSentEvent.Reset();
 			this.m_SmtpClient.SendAsync(message, new SendState(this.m_Account, message, wait));
 			
 			// If wait flag is set
@@ -190,9 +191,8 @@ namespace Dranefen.General.Mail
 			{
 				// Halt all other code execution in the current thread until the SendCompleted event fires
 				this.m_WaitForMessageSentEvent.WaitOne();
-				// The event is manual-reset and stays signalled once set, so it has to be reset
-				// here or the next waiting Send would return at once. A send that did not wait
-				// leaves it set.
+				// The event is manual-reset and stays signalled once set, so it is reset here
+				// and again before each send, so a waiting Send never returns at once.
 				m_WaitForMessageSentEvent.Reset();
 			}
 		}
