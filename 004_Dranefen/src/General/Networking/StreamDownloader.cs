@@ -310,12 +310,14 @@ namespace Dranefen.General.Networking
             // Retries share one counter with the read phase, so at most MAX_RETRIES (3) failures
             // are tolerated over the whole download.
             ++reqState.Retries;
-            // The retry calls this callback again with the same asyncResult rather than issuing a
-            // new request.
+            // The retry sends a new request for the same address; its response comes back to this
+            // callback.
             if(reqState.Retries <= MAX_RETRIES)
             {
                // Restart the DL
-               onRespCallback(asyncResult);
+               HttpWebRequest retryRequest = createRequest(req.RequestUri.AbsoluteUri);
+               reqState.req = retryRequest;
+               retryRequest.BeginGetResponse(new AsyncCallback(onRespCallback), reqState);
             }
             else
             {
@@ -387,6 +389,9 @@ namespace Dranefen.General.Networking
                }
                else
                {
+                  // Close the response and cancel the request
+                  requestState.Response.Close();
+                  requestState.req.Abort();
                   // Clean up events and flags
                   unblockCallingThread(true);
                }
@@ -444,6 +449,7 @@ namespace Dranefen.General.Networking
 
       private void unblockCallingThread(bool aborted)
       {
+         this.downloadComplete = false;
          // Null when the download was started without waiting, so there is nobody to release.
          if(resetEvent != null) 
             resetEvent.Set();
@@ -697,8 +703,7 @@ namespace Dranefen.General.Networking
       {
          get
          {
-            // True from BeginDownload until the finish path clears it; failure and abort paths
-            // leave it true.
+            // True from BeginDownload until the download finishes, fails or is aborted.
             return this.downloadComplete;
          }
       }
