@@ -8,13 +8,14 @@ namespace Dranefen.General
 {
   /// <summary>
   /// Collects distinct items and raises Update once no Add has happened for longer than Interval
-  /// milliseconds, then empties the list.
+  /// milliseconds, then drops the items it reported.
   /// </summary>
   public sealed class OnIdleUpdateList<T> : IEnumerable<T>
   {
     #region Private Variables
     private System.Timers.Timer timer;
     private List<T> list = new List<T>();
+    private readonly object m_SyncRoot = new object();
     private int m_LastChangeTicks;
     private int m_Interval = 500;
     #endregion
@@ -35,18 +36,28 @@ namespace Dranefen.General
       // TickCount is in milliseconds and wraps; the subtraction still gives the right elapsed time
       // across a wrap because int arithmetic wraps too.
       int currentTicks = Environment.TickCount;
+      int lastChangeTicks;
+      lock (m_SyncRoot)
+        lastChangeTicks = m_LastChangeTicks;
 
       // The timer fires every Interval, so Update comes between one and two intervals after the
       // last Add. With 500, an Add at tick 1000 is reported at the first tick after 1500.
-      if ((currentTicks - m_LastChangeTicks) > Interval)
+      if ((currentTicks - lastChangeTicks) > Interval)
       {
         // Stopping before raising keeps a slow handler from being re-entered by the next Elapsed.
         this.timer.Stop();
 
+        List<T> reported;
+        lock (m_SyncRoot)
+          reported = new List<T>(this.list);
+
         RaiseUpdateEvent(this, EventArgs.Empty);
 
-        // Clearing after the event lets handlers still enumerate the collected items.
-        this.list.Clear();
+        // Removing only the reported items after the event lets handlers still enumerate the
+        // collected items, and keeps items added meanwhile for the next update.
+        lock (m_SyncRoot)
+          foreach (T item in reported)
+            this.list.Remove(item);
       }
     }
 
@@ -78,7 +89,7 @@ namespace Dranefen.General
 
     public int Count
     {
-      get { return this.list.Count; }
+      get { lock (m_SyncRoot) return this.list.Count; }
     }
     #endregion
 
@@ -88,24 +99,29 @@ namespace Dranefen.General
     /// </summary>
     public void Add(T item)
     {
-      if (!list.Contains(item))
-        this.list.Add(item);
+      lock (m_SyncRoot)
+      {
+        if (!list.Contains(item))
+          this.list.Add(item);
 
-      m_LastChangeTicks = Environment.TickCount;
+        m_LastChangeTicks = Environment.TickCount;
 
-      if (!this.timer.Enabled)
-        StartUpdateTimer();
+        if (!this.timer.Enabled)
+          StartUpdateTimer();
+      }
     }
 
     public void Remove(T item)
     {
-      if (this.list.Contains(item))
-        this.list.Remove(item);
+      lock (m_SyncRoot)
+        if (this.list.Contains(item))
+          this.list.Remove(item);
     }
 
     public void Clear()
     {
-      this.list.Clear();
+      lock (m_SyncRoot)
+        this.list.Clear();
     }
 
     /// <summary>
@@ -115,7 +131,8 @@ namespace Dranefen.General
     {
       StopUpdateTimer();
       RaiseCancelledEvent(this, EventArgs.Empty);
-      this.list.Clear();
+      lock (m_SyncRoot)
+        this.list.Clear();
     }
 
     /// <summary>
@@ -129,7 +146,8 @@ namespace Dranefen.General
 
     public bool Contains(T item)
     {
-      return this.list.Contains(item);
+      lock (m_SyncRoot)
+        return this.list.Contains(item);
     }
 
     #endregion
@@ -217,7 +235,9 @@ namespace Dranefen.General
     /// </summary>
     IEnumerator<T> IEnumerable<T>.GetEnumerator()
     {
-      List<T> items = new List<T>(this.list);
+      List<T> items;
+      lock (m_SyncRoot)
+        items = new List<T>(this.list);
       return items.GetEnumerator();
     }
     #endregion
@@ -225,7 +245,9 @@ namespace Dranefen.General
     #region IEnumerable Members
     IEnumerator IEnumerable.GetEnumerator()
     {
-      List<T> items = new List<T>(this.list);
+      List<T> items;
+      lock (m_SyncRoot)
+        items = new List<T>(this.list);
       return ((IEnumerable)items).GetEnumerator();
     }
     #endregion
