@@ -119,13 +119,17 @@ namespace Dranefen.General
     public void ReadXml(XmlReader reader)
     {
       XmlSerializer serializer = new XmlSerializer(typeof(Parameter));
+      bool isEmpty = reader.IsEmptyElement;
       reader.Read();
+      if (isEmpty)
+        return;
       while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
       {
         Parameter p = (Parameter)serializer.Deserialize(reader);
         reader.MoveToContent();
         this.m_Parameters.Add(p.Name, p.Values);
       }
+      reader.ReadEndElement();
     }
 
     public void WriteXml(XmlWriter writer)
@@ -300,6 +304,8 @@ namespace Dranefen.General
       try
       {
         value = ((string[])m_Parameters[name]);
+        if (!m_Parameters.ContainsKey(name) && m_DefaultParameters.ContainsKey(name))
+          throw new ArgumentException(name);
       }
       catch
       {
