@@ -232,10 +232,9 @@ namespace Dranefen.General.Threading {
                                 // AllThreadsCompleted is skipped when AllThreadsAborted was raised
                                 // on the same tick, so listeners get only one final event.
                                 if(this.activeThreads.Count == 0 && this.waitQueue.Count == 0) {
-                                    if(!aborted) {
-                                        this.hasThreadsCompleted.Set();
+                                    this.hasThreadsCompleted.Set();
+                                    if(!aborted)
                                         OnAllThreadsCompleted(this, EventArgs.Empty);
-                                    }
                                 }
                                 else { dispose = false; }
                             }
@@ -405,9 +404,10 @@ namespace Dranefen.General.Threading {
                     if(this.activeThreads.Contains(q))
                         this.activeThreads.Remove(q);
 
-                    if(!abortAllCompleted && this.activeThreads.Count == 0 && this.waitQueue.Count == 0) {
+                    if(this.activeThreads.Count == 0 && this.waitQueue.Count == 0) {
                         this.hasThreadsCompleted.Set();
-                        OnAllThreadsCompleted(this, EventArgs.Empty);
+                        if(!abortAllCompleted)
+                            OnAllThreadsCompleted(this, EventArgs.Empty);
                     }
                 }
             }
