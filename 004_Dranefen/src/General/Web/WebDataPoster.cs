@@ -275,16 +275,16 @@ namespace Dranefen.General.Web
             string response = string.Empty;
             try
             {
-                System.IO.Stream stream = state.Request.GetRequestStream();
-                stream.Write(state.Data, 0, state.Data.Length);
-                stream.Close();
-                System.Net.WebResponse myResponse = state.Request.GetResponse();
-                stream = myResponse.GetResponseStream();
-                System.IO.StreamReader streamReader = new System.IO.StreamReader(stream);
-                response = streamReader.ReadToEnd();
-                streamReader.Close();
-                stream.Close();
-                myResponse.Close();
+                using (System.IO.Stream stream = state.Request.GetRequestStream())
+                {
+                    stream.Write(state.Data, 0, state.Data.Length);
+                }
+                using (System.Net.WebResponse myResponse = state.Request.GetResponse())
+                using (System.IO.Stream responseStream = myResponse.GetResponseStream())
+                using (System.IO.StreamReader streamReader = new System.IO.StreamReader(responseStream))
+                {
+                    response = streamReader.ReadToEnd();
+                }
             }
             catch (System.Threading.ThreadAbortException)
             {
@@ -296,6 +296,10 @@ namespace Dranefen.General.Web
             }
             catch (System.Exception ex)
             {
+                if (!state.Async && this.Error == null)
+                {
+                    throw;
+                }
                 this.OnError(this, new ExceptionEventArgs(ex));
             }
             finally
@@ -306,7 +310,7 @@ namespace Dranefen.General.Web
             }
 
             // GotResponse fires after errors and aborts too, then carrying an empty response
-            // string.
+            // string; only a blocking Send with no Error handler rethrows instead.
             if (this.GotResponse != null)
             {
                 this.OnGotResponse(this, new ResponseEventArgs(response));
