@@ -183,9 +183,9 @@ namespace Dranefen.Imaging
 			ref byte outputAlpha, ref byte outputRed, ref byte outputGreen, ref byte outputBlue, double factor)
 		{
 			float a = inputAlpha / 255f;
-			// Output alpha grows by the transparency of the input and is capped at 255; an opaque
+			// Output alpha grows by the alpha of the input and is capped at 255; a transparent
 			// input leaves it unchanged.
-			outputAlpha = (byte)System.Math.Min(outputAlpha + 255 - inputAlpha, 255);
+			outputAlpha = (byte)System.Math.Min(outputAlpha + inputAlpha, 255);
 			// Linear interpolation by input alpha: an opaque input replaces the channel, a
 			// transparent input keeps it.
 			outputRed = (byte)(outputRed * (1 - a) + inputRed * a);
