@@ -1080,9 +1080,9 @@ namespace Dranefen.Imaging
                         numerator |= ((uint)(property.Value[1]) << 8);
                         numerator |= ((uint)(property.Value[2]) << 16);
                         numerator |= ((uint)(property.Value[3]) << 24);
-                        // The four bytes are read as an unsigned integer and converted by numeric
-                        // value, not reinterpreted as IEEE float bits.
-                        retVal = System.Convert.ToDouble(numerator).ToString(format);
+                        // The four bytes are read as an unsigned integer and reinterpreted as
+                        // IEEE float bits.
+                        retVal = BitConverter.ToSingle(BitConverter.GetBytes(numerator), 0).ToString(format);
 
                         break;
 
@@ -1097,9 +1097,9 @@ namespace Dranefen.Imaging
                         udlong |= ((ulong)(property.Value[6]) << 48);
                         udlong |= ((ulong)(property.Value[7]) << 56);
 
-                        // The eight bytes are likewise converted as an unsigned integer value, not
+                        // The eight bytes are likewise read as an unsigned integer and
                         // reinterpreted as double bits.
-                        retVal = System.Convert.ToDouble(udlong).ToString(format);
+                        retVal = BitConverter.Int64BitsToDouble((long)udlong).ToString(format);
 
                         break;
 
@@ -1288,7 +1288,7 @@ namespace Dranefen.Imaging
                     numerator |= ((uint)(property.Value[1]) << 8);
                     numerator |= ((uint)(property.Value[2]) << 16);
                     numerator |= ((uint)(property.Value[3]) << 24);
-                    double floatVal = System.Convert.ToDouble(numerator);
+                    float floatVal = BitConverter.ToSingle(BitConverter.GetBytes(numerator), 0);
                     return floatVal.ToString(format);
 
                 case EXIFPropertyTypes.ExifTypeDouble:
@@ -1302,7 +1302,7 @@ namespace Dranefen.Imaging
                     udlong |= ((ulong)(property.Value[6]) << 48);
                     udlong |= ((ulong)(property.Value[7]) << 56);
 
-                    return System.Convert.ToDouble(udlong).ToString(format);
+                    return BitConverter.Int64BitsToDouble((long)udlong).ToString(format);
 
                 default:
                     return null;
