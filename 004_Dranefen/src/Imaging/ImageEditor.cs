@@ -84,7 +84,7 @@ namespace Dranefen.Imaging
 		#region Save
 		public void SaveImage(Stream stream)
 		{
-			SaveImage(stream, m_Bitmap.RawFormat);
+			SaveImage(stream, m_OriginalFormat);
 		}
 	
 		public void SaveImage(Stream stream, ImageFormat format)
@@ -341,6 +341,7 @@ namespace Dranefen.Imaging
 					byte[] b = pi.Value;
 					ms1 = new MemoryStream(b.Length);
 					ms1.Write(b, 0, b.Length);
+					ms1.Position = 0;
 					img = Image.FromStream(ms1);
 
 					ThumbnailAttributes attribs = new ThumbnailAttributes(
@@ -495,14 +496,16 @@ namespace Dranefen.Imaging
 
 		public static Bitmap GetUnlockedCopy(string filename)
 		{
-			return GetUnlockedCopy(Image.FromFile(filename) as Bitmap);
+			using(Image source = Image.FromFile(filename))
+				return GetUnlockedCopy(source as Bitmap);
 		}
 		
 		public static Bitmap GetUnlockedCopy(Bitmap i)
 		{
 			// The copy is drawn into a new bitmap, so it holds no reference to the source file or
-			// stream. Graphics.FromImage throws for indexed pixel formats.
-			Bitmap nb = new Bitmap(i.Width, i.Height, i.PixelFormat);
+			// stream. An indexed source is copied into 32 bpp, as Graphics.FromImage refuses indexed
+			// pixel formats.
+			Bitmap nb = new Bitmap(i.Width, i.Height, (i.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format32bppArgb : i.PixelFormat);
             Graphics g = Graphics.FromImage(nb);
 
             g.DrawImage(i, 0, 0);
@@ -515,7 +518,7 @@ namespace Dranefen.Imaging
 		public static void CropImage(ref Bitmap image, Rectangle cropTarget)
 		{
 			//Create the new image
-			Bitmap dest = new Bitmap(cropTarget.Width, cropTarget.Height, image.PixelFormat);
+			Bitmap dest = new Bitmap(cropTarget.Width, cropTarget.Height, (image.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format32bppArgb : image.PixelFormat);
 			Graphics g = Graphics.FromImage(dest);
 
 			// Use PageUnit govern units of measure used for rendering on the graphic surface

@@ -497,6 +497,7 @@ namespace Dranefen.Thumbnails
 				// file stream can be released.
 				var thumbStream = new MemoryStream(thumbnaibBytes.Length);
 				thumbStream.Write(thumbnaibBytes, 0, thumbnaibBytes.Length);
+				thumbStream.Position = 0;
 
 				// Now create the actual thumbnail
 				thumbnail = Image.FromStream(thumbStream);
