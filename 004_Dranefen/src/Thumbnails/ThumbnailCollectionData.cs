@@ -31,7 +31,10 @@ namespace Dranefen.Thumbnails
       XmlSerializer s = new XmlSerializer(typeof(ThumbnailData));
       // Steps past the wrapper start element to the first item; the loop stops at the wrapper's
       // end element.
+      bool isEmpty = reader.IsEmptyElement;
       reader.Read();
+      if (isEmpty)
+        return;
 			while (reader.NodeType != XmlNodeType.EndElement)
       {
         ThumbnailData td = (ThumbnailData) s.Deserialize(reader);
