@@ -77,6 +77,26 @@ namespace Tests
             File.Delete(image);
             Assert.True(ThumbnailsManager.CleanThumbnailsData() >= 1);
             Assert.False(File.Exists(made.ThumbnailPath));
+
+            // Threads that ask for one new thumbnail at once all get it.
+            string shared = NewImage(Color.Blue);
+            var results = new object[8];
+            var barrier = new Barrier(results.Length);
+            var threads = new Thread[results.Length];
+            for (int i = 0; i < threads.Length; i++)
+            {
+                int n = i;
+                threads[n] = new Thread(() =>
+                {
+                    barrier.SignalAndWait();
+                    try { results[n] = ThumbnailsManager.GetThumbnail(shared, new Size(64, 64)).ThumbnailPath; }
+                    catch (Exception e) { results[n] = e; }
+                });
+                threads[n].Start();
+            }
+            foreach (var thread in threads)
+                thread.Join();
+            Assert.All(results, result => Assert.Equal(results[0], result));
         }
 
         [Fact]

@@ -262,15 +262,15 @@ namespace Dranefen.Thumbnails
 			// Create the hashcode
 			var hashCode = string.Format("{0}|{1}|{2}", imagePath, size, frame).GetHashCode();
 
-			// Check if it already exists
-			if (!_thumbsData.Data.ContainsKey(hashCode))
-				{
-				// Create a new thumbnail data
-				var newThumbData = new ThumbnailData(new FileInfo(imagePath), size, frame);
+			ThumbnailData newThumbData = null;
 
-				// Now save it to the dictionary
-				lock (_lockObject)
-					_thumbsData.Data.Add(hashCode, newThumbData);
+			// Check if it already exists, create a new thumbnail data and save it to the dictionary
+			lock (_lockObject)
+				if (!_thumbsData.Data.ContainsKey(hashCode))
+					_thumbsData.Data.Add(hashCode, newThumbData = new ThumbnailData(new FileInfo(imagePath), size, frame));
+
+			if (newThumbData != null)
+				{
 
 				// Now create the actual thumbnail
 				CreateThumbnail(newThumbData);
@@ -284,7 +284,9 @@ namespace Dranefen.Thumbnails
 			DateTime lastWrite = File.GetLastWriteTime(imagePath);
 			// From here on the entry already exists, so the indexer cannot throw for a missing
 			// key.
-			ThumbnailData existingThumbData = _thumbsData.Data[hashCode];
+			ThumbnailData existingThumbData;
+			lock (_lockObject)
+				existingThumbData = _thumbsData.Data[hashCode];
 			// This is cleared before the checks below; CreateThumbnail sets it again only when a
 			// rebuild happens here.
 			existingThumbData.ProcessedNow = false;
@@ -378,8 +380,9 @@ namespace Dranefen.Thumbnails
 			int count = deleteKeys.Count;
 
 			// The count so far covers removed entries; deleted orphan files are added to it below.
-			foreach (var key in deleteKeys)
-				_thumbsData.Data.Remove(key);
+			lock (_lockObject)
+				foreach (var key in deleteKeys)
+					_thumbsData.Data.Remove(key);
 
 			// Next delete thumbnails that are not in the collection of thumbnails
 			var thumbDataDir = new DirectoryInfo(ThumbnailsFolder);
@@ -393,7 +396,10 @@ namespace Dranefen.Thumbnails
 
 				// The file name must be a whole integer key; any other name with this extension
 				// makes int.Parse throw.
-				if (!_thumbsData.Data.ContainsKey(int.Parse(Path.GetFileNameWithoutExtension(fileInfo.Name))))
+				bool known;
+				lock (_lockObject)
+					known = _thumbsData.Data.ContainsKey(int.Parse(Path.GetFileNameWithoutExtension(fileInfo.Name)));
+				if (!known)
 					{
 					fileInfo.Delete();
 					// The returned total is removed entries plus orphan files, for example 3 plus
@@ -500,7 +506,8 @@ namespace Dranefen.Thumbnails
 				thumbStream.Position = 0;
 
 				// Now create the actual thumbnail
-				thumbnail = Image.FromStream(thumbStream);
+				using (var streamImage = Image.FromStream(thumbStream))
+					thumbnail = new Bitmap(streamImage);
 
 				// Clenaup
 				thumbStream.Dispose();
