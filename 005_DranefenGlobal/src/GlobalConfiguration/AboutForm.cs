@@ -104,7 +104,7 @@ namespace GlobalConfiguration
 			this.linkContext.Size = new System.Drawing.Size(238, 48);
 			this.copyToolStripMenuItem.Name = "copyToolStripMenuItem";
 			this.copyToolStripMenuItem.Size = new System.Drawing.Size(237, 22);
-			this.copyToolStripMenuItem.Text = "Copy Link";
+			this.copyToolStripMenuItem.Text = "Open Link";
 			this.copyToolStripMenuItem.Click += copyBitcoinLink;
 			this.copyLinkToolStripMenuItem.Name = "copyLinkToolStripMenuItem";
 			this.copyLinkToolStripMenuItem.Size = new System.Drawing.Size(237, 22);
