@@ -103,11 +103,13 @@ namespace Dranefen.Global.Mail
                                       EmailSendMethod method, bool confirm, bool setWatermark)
         {
             // Dialogs and cursor changes must run on the owner's thread, so a call from another
-            // thread is re-entered there through SendImagesDelegate.
+            // thread is re-entered there with all of its arguments.
             if (owner != null && owner.InvokeRequired)
             {
-                owner.Invoke(new ImageMailer.SendImagesDelegate(ImageMailer.SendImages), 
-                            new object[] { imagePaths, owner });
+                owner.Invoke((MethodInvoker)delegate
+                {
+                    ImageMailer.SendImages(imagePaths, owner, method, confirm, setWatermark);
+                });
             }
             else
             {
@@ -142,6 +144,7 @@ namespace Dranefen.Global.Mail
                                 }
 
                                 bool askForSize = true;
+                                bool resized = false;
 
                                 // A single image of at most 640x400 is sent without the size
                                 // prompt. For example, 640x400 skips the prompt, but 641x400 asks.
@@ -178,6 +181,7 @@ namespace Dranefen.Global.Mail
                                     {
                                         Size imageSize = ResizeImagesDialog.GetImageSize(MainApplication.Configuration.ResizeOnSendChoice);
                                         imagePaths = ImageMailer.ApplyPreSendAdjustments(imagePaths, str, imageSize, owner, setWatermark);
+                                        resized = true;
                                     }
                                 }
 
@@ -193,6 +197,7 @@ namespace Dranefen.Global.Mail
                                         if (resizeImagesDialog.SelectedSizeType != CustomSizes.Original)
                                         {
                                             imagePaths = ImageMailer.ApplyPreSendAdjustments(imagePaths, str, resizeImagesDialog.SelectedSize, owner, setWatermark);
+                                            resized = true;
                                         }
                                     }
                                     else
@@ -208,7 +213,7 @@ namespace Dranefen.Global.Mail
                                     owner.Cursor = Cursors.WaitCursor;
                                 }
 
-                                if (setWatermark)
+                                if (setWatermark && !resized)
                                 {
                                     imagePaths = ImageMailer.ApplySetWatermark(imagePaths, str, owner);
                                 }
@@ -763,8 +768,7 @@ namespace Dranefen.Global.Mail
         #endregion
 
         /// <summary>
-        /// Its signature matches the SendImages(string[], Control) overload, which is the one the
-        /// marshalled call reaches.
+        /// Its signature matches the SendImages(string[], Control) overload.
         /// </summary>
         private delegate void SendImagesDelegate(string[] imagePaths, Control owner);
     }
