@@ -47,7 +47,9 @@ namespace Dranefen.Global
             // A call from a worker thread is run again on the owner's UI thread.
             if (owner != null && owner.InvokeRequired)
             {
-                owner.Invoke(new ExceptionDialogInvoker(ShowExceptionDialog), new object[] { e, owner, requestedAbort, canIgnore });
+                bool abort = requestedAbort;
+                owner.Invoke(new System.Windows.Forms.MethodInvoker(delegate { ShowExceptionDialog(e, owner, ref abort, canIgnore); }));
+                requestedAbort = abort;
                 return;
             }
 
