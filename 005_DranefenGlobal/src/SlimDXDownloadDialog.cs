@@ -223,7 +223,10 @@ namespace Dranefen.Global
 					this.ancExit(DialogResult.Cancel);
 				}
 			}
-			catch { }
+			catch
+			{
+				this.ancExit(DialogResult.Cancel);
+			}
 		}
 		#endregion
 
@@ -343,7 +346,7 @@ namespace Dranefen.Global
 				DialogResult result = MessageBox.Show("Installing SlimDX runtime failed.\r\nDo you want to run installer again?", "SlimDX Installation Failed", MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 				if (result == DialogResult.Yes)         // <= Yes
 				{
-					this.ancSetupSlimDX();
+					this.Invoke(new MethodInvoker(this.ancSetupSlimDX));
 				}
 				else
 				{
@@ -415,11 +418,11 @@ namespace Dranefen.Global
 			{
 				Microsoft.Win32.RegistryKey regAux = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
 				int value = Int32.Parse(regAux.GetValue("CurrentMajorVersionNumber").ToString());
-				return (value == 1);
+				return (value >= 6);
 			}
 			catch
 			{
-				return false;
+				return true;
 			}
 		}
 		#endregion
