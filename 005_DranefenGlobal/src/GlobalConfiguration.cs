@@ -110,7 +110,7 @@ namespace Dranefen.Global
 			this.Parameters.SetDefaultParameter("SendAnonymousUsageData", bool.TrueString);
 
 			// Date to report usage.
-			this.Parameters.SetDefaultParameter("DateToReportUsage", DateTime.Now.ToShortDateString());
+			this.Parameters.SetDefaultParameter("DateToReportUsage", DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
 			// Usage information events.
 			this.Parameters.SetDefaultParameter("UsageInformationEvents", string.Empty);

@@ -371,13 +371,13 @@ namespace Dranefen.Global.UsageStatistics
 									break;
 
 								case StatisticsResponseErrors.SuspendedForOneWeek:
-									MainApplication.Configuration.DateToReportUsage = DateTime.Now.AddDays(7).ToShortDateString();
+									MainApplication.Configuration.DateToReportUsage = DateTime.Now.AddDays(7).ToString(CultureInfo.InvariantCulture);
 									UsageStatisticsManager.AddUsageInformation(0, 0, (int)Usage.OneWeekSuspendedValuesServerRecieved,
 										new UsageParameter(@"ServerMessage", response.Error.Message));
 									break;
 
 								case StatisticsResponseErrors.SuspendedForOneMonth:
-									MainApplication.Configuration.DateToReportUsage = DateTime.Now.AddMonths(1).ToShortDateString();
+									MainApplication.Configuration.DateToReportUsage = DateTime.Now.AddMonths(1).ToString(CultureInfo.InvariantCulture);
 									UsageStatisticsManager.AddUsageInformation(0, 0, (int)Usage.OneMonthSuspendedValuesServerRecieved,
 										new UsageParameter(@"ServerMessage", response.Error.Message));
 									break;
