@@ -230,6 +230,7 @@ namespace Dranefen.Global.Virality
 		{
 			// Runs on every close, including after a successful send.
 			_recommender.Abort();
+			_messageGenerator.Abort ();
 			base.OnClosing (e);
 		}
 
