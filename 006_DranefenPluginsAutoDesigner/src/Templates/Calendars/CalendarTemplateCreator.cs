@@ -9,7 +9,7 @@ namespace Dranefen.Plugins.AutoDesigner.Templates.Calendars {
         public static void Create(LayersContainer layers, CalendarSettings settings) {
             // Six rows always hold a month, since a 31-day month starting on the last column spans
             // six weeks; one row is reserved for titles when shown.
-            var weeksCount = 6;
+            var weeksCount = 7;
             var daysInWeekCount = 7;
 
             if (!settings.ShowWeekDaysTitles)
@@ -19,7 +19,7 @@ namespace Dranefen.Plugins.AutoDesigner.Templates.Calendars {
             // remainder stays unused on the right and bottom.
             var width = (int)(settings.Rectangle.Width / daysInWeekCount);
             var height = (int)(settings.Rectangle.Height / weeksCount);
-            var daysCount = settings.Culture.DateTimeFormat.Calendar.GetDaysInMonth(settings.Year, settings.Month);
+            var daysCount = DateTime.DaysInMonth(settings.Year, settings.Month);
             // Numbered Sunday = 0, matching DayOfWeek and the DayNames index.
             var startDayOfWeek = (int)settings.Culture.DateTimeFormat.Calendar.GetDayOfWeek(new DateTime(settings.Year, settings.Month, 1));
             var firstDayOfWeek = (int)settings.Culture.DateTimeFormat.FirstDayOfWeek;
