@@ -209,6 +209,9 @@ namespace Dranefen.Plugins.AutoDesigner
 					scaledTPoints);
 			}
 			else {
+				if (scaledTArea == RectangleF.Empty) {
+					scaledTArea = new RectangleF(PointF.Empty, processParams.ScaledSurfaceSize);
+				}
 				drawPoints = FlipFactory.FlipPoints(
 					ownerPage.FlipHorizontally,
 					ownerPage.FlipVertically,
