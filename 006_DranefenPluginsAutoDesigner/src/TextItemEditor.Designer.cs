@@ -99,6 +99,14 @@ namespace Dranefen.Plugins.AutoDesigner
             this.cLineCenter.TabIndex = 4;
             this.cLineCenter.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.cLineCenter.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
+            this.cLineTop.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
+            this.cLineBottom.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
+            this.cLineLeft.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
+            this.cLineTopRight.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
+            this.cLineRightBottom.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
+            this.cLineBottomRight.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
+            this.cLineRight.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
+            this.cRightTop.CheckedChanged += new Dranefen.GUI.RadioButton.CheckedChangedHandler(this.OnAlignmentChanged);
             // 
             // cLineRightBottom
             // 
