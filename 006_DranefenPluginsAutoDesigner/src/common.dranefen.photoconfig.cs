@@ -139,6 +139,8 @@ namespace Dranefen.Plugins.AutoDesigner
 
             this.flip = (FlipType)Enum.Parse(typeof(FlipType),
                 r.ReadElementString(FlipKey));
+
+            r.ReadEndElement();
         }
 
         /// <summary>
@@ -275,8 +277,9 @@ namespace Dranefen.Plugins.AutoDesigner
 
         public override ItemConfiguration Clone()
         {
-            // The clone keeps only the path, never the in-memory photo, so a photo-only config
-            // loses its picture when cloned.
+            // The clone keeps the path when one is set, and otherwise the in-memory photo.
+            if (string.IsNullOrEmpty(this.photoSource) && this.photo != null)
+                return new PhotoItemConfig(this.photo, this.sourceRect, this.rotation, this.flip);
             return new PhotoItemConfig(this.photoSource, this.sourceRect, this.rotation, this.flip);
         }
 
