@@ -860,9 +860,9 @@ namespace Dranefen.PluginServices.Artwork
 					if (enumerator.Current is ArtworkStepBase) {
 						ArtworkStepBase currentArtworkStep = (enumerator.Current as ArtworkStepBase);
 						PluginParameters stepParameters = currentArtworkStep.Parameters;
-						// Unlike the threaded Apply, this version ignores AutoScaleParameters. Any
-						// scalable parameters are scaled whenever the factor is not 1.
-						if (parametersScaling != 1.0f && stepParameters is IParameterScalable)
+						// As in the threaded Apply, scalable parameters are scaled only when the
+						// factor is not 1 and the step allows auto-scaling.
+						if (parametersScaling != 1.0f && currentArtworkStep.AutoScaleParameters && stepParameters is IParameterScalable)
 							stepParameters = (currentArtworkStep.Parameters as IParameterScalable).Scale(parametersScaling);
 						
 						FilteringPluginController controller = null;
