@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using Dranefen.PluginsInterface;
@@ -79,9 +80,9 @@ namespace Dranefen.PluginServices.Automation
 									XmlAttribute attrMaximum = property.Attributes["Maximum"];
 									// A missing bound means unbounded, so a property with neither
 									// attribute spans double.MinValue to double.MaxValue.
-									// double.Parse uses the current culture.
-									double minimum = attrMinimum != null ? double.Parse(attrMinimum.Value) : double.MinValue;
-									double maximum = attrMaximum != null ? double.Parse(attrMaximum.Value) : double.MaxValue;
+									// double.Parse uses the invariant culture.
+									double minimum = attrMinimum != null ? double.Parse(attrMinimum.Value, CultureInfo.InvariantCulture) : double.MinValue;
+									double maximum = attrMaximum != null ? double.Parse(attrMaximum.Value, CultureInfo.InvariantCulture) : double.MaxValue;
 									this.AddRangedRuleProperty(ruleParams, ruleGUID, ruleParameterType, ruleDisplayName, ruleCategory, isEditable, isAvailableIn, minimum, maximum);
 									break;
 								case EditPlatforms.MultiValue | EditPlatforms.TreeBox:
@@ -190,8 +191,8 @@ namespace Dranefen.PluginServices.Automation
 								case VariableEditPlatforms.Ranged:
 									XmlAttribute attrMinimum = parameterNode.Attributes["Minimum"];
 									XmlAttribute attrMaximum = parameterNode.Attributes["Maximum"];
-									double minimum = attrMinimum != null ? double.Parse(attrMinimum.Value) : double.MinValue;
-									double maximum = attrMaximum != null ? double.Parse(attrMaximum.Value) : double.MaxValue;
+									double minimum = attrMinimum != null ? double.Parse(attrMinimum.Value, CultureInfo.InvariantCulture) : double.MinValue;
+									double maximum = attrMaximum != null ? double.Parse(attrMaximum.Value, CultureInfo.InvariantCulture) : double.MaxValue;
 									this.AddRangedParameterValue(_availableVariable, parameterNode, paramDisplayName, isAvailableIn, minimum, maximum);
 									break;
 								case VariableEditPlatforms.Browsable:
