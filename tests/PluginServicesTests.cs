@@ -265,6 +265,31 @@ namespace Tests
             Assert.Equal(Color.FromArgb(245, 235, 225).ToArgb(), bitmap.GetPixel(63, 47).ToArgb());
         }
 
+        /// <summary>
+        /// A filter that fails on every part it is given.
+        /// </summary>
+        public class FailingFilter : InvertFilter
+        {
+            public override void Process(Surface source, Surface target, PluginParameters parameters, ProcessArguments processArgs, IProcessedPartDetails partDetails)
+            {
+                throw new InvalidOperationException("fails");
+            }
+        }
+
+        [Fact]
+        public void FilterThatFailsOnSeveralThreadsEndsTheWaitingApply()
+        {
+            FilterProcessor processor = new FilterProcessor(NewBitmap(Color.White));
+            processor.EnableMultiThreadingOnWait = true;
+            processor.TotalThreads = 3;
+
+            Thread apply = new Thread(() => processor.Apply(new FailingFilter(), null, true));
+            apply.Start();
+
+            Assert.True(apply.Join(10000));
+            Assert.Equal(ProcessStates.Idle, processor.FilterState);
+        }
+
         [Fact]
         public void ArtworkProcessorRunsTheStepsOfAnArtworkPlugin()
         {

@@ -540,8 +540,8 @@ namespace Dranefen.PluginServices.Filtering
 		/// <preliminary/>
 		public void Apply(FilteringPluginBase filter, PluginParameters parameters, Rectangle[] filterBounds, bool wait)
 		{
-			// abortLock is held for the whole run. A waiting Apply keeps it until completion, so a
-			// concurrent Abort on another thread blocks here until the run ends.
+			// abortLock is held while the run is set up. A waiting Apply releases it while it
+			// waits, so Abort can run from a worker or another thread until the run ends.
 			lock (abortLock)
 			{
                 try
@@ -675,10 +675,20 @@ namespace Dranefen.PluginServices.Filtering
 					    for (int x = 0; x < this.multiThreadCount; x++)
 						    filterThreads[x].Start(new PartWorker(filterProcessThreads[x], context, this.threadArguments.GetArguments()));
 					    if (wait) {
-						    manualResetEvent.WaitOne();
+						    Monitor.Exit(abortLock);
+						    try {
+							    manualResetEvent.WaitOne();
+						    } finally {
+							    Monitor.Enter(abortLock);
+						    }
 					    }
 				    } else {
-					    filter.Process(processSurface, displaySurface, parameters, this.threadArguments.GetArguments(), filterProcessThreads[0]);
+					    try {
+						    filter.Process(processSurface, displaySurface, parameters, this.threadArguments.GetArguments(), filterProcessThreads[0]);
+					    } catch {
+						    Abort();
+						    throw;
+					    }
 					    FinishBlock(this.threadArguments);
 					    OnFilterCompleted(this, EventArgs.Empty);
 				    }
