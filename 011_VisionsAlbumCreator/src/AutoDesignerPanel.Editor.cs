@@ -798,7 +798,7 @@ public sealed partial class AutoDesignerPanel
             Page source = page is CopyPage ? (page as CopyPage).CopyOf : page;
             foreach (KeyValuePair<string, Layer> pair in source.Layers)
             {
-                if (pair.Key == key && pair.Value.Visible)
+                if (string.Equals(pair.Key, key, StringComparison.OrdinalIgnoreCase) && pair.Value.Visible)
                 {
                     count++;
                 }

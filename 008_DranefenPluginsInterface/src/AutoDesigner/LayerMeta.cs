@@ -60,9 +60,8 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 		/// </summary>
 		public string Key
 		{
-			// LayersContainer uses this value as its dictionary key. It compares with the default
-			// ordinal, case-sensitive comparer, so two keys that differ only in case count as
-			// different layers.
+			// LayersContainer uses this value as its dictionary key. It compares ordinally,
+			// ignoring case, so two keys that differ only in case count as the same layer.
 			get { return key; }
 		}
 

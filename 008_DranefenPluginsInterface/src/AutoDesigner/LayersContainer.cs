@@ -155,6 +155,6 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 			get { return dict[key]; }
 		}
 
-		private Dictionary<string, Layer> dict = new Dictionary<string, Layer>();
+		private Dictionary<string, Layer> dict = new Dictionary<string, Layer>(StringComparer.OrdinalIgnoreCase);
 	}
 }
