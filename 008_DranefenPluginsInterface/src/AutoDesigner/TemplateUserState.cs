@@ -55,20 +55,21 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 			// PluginGuid must come first, before ItemConfigurations, matching the order WriteXml
 			// uses.
 			this.pluginGuid = new Guid(reader.ReadElementString("PluginGuid"));
+			bool noItems = reader.IsEmptyElement;
 			reader.ReadStartElement("ItemConfigurations");
-			// Each entry is read until the closing ItemConfigurations tag; that end tag itself is
-			// left unread.
-			while(reader.NodeType != XmlNodeType.EndElement)
+			// Each entry is read until the closing ItemConfigurations tag; that end tag and the
+			// enclosing element's end tag are then consumed.
+			while(!noItems && reader.NodeType != XmlNodeType.EndElement)
 			{
 				string itemName = reader.GetAttribute("ItemName");
 				string namespc = reader.GetAttribute("Namespace");
 				string className = reader.GetAttribute("ClassName");
 				reader.ReadStartElement("ITEM_CONFIGURATION");
-				// The type is looked up from the saved namespace and class name alone, so a type
-				// outside the assemblies Type.GetType searches resolves to null.
-				System.Type configType = System.Type.GetType(string.Format("{0}.{1}", namespc, className));
-				// A null type passes this check and reaches the XmlSerializer constructor.
-				if(configType != null && !typeof(ItemConfiguration).IsAssignableFrom(configType))
+				// The type is looked up from the saved namespace and class name in all loaded
+				// assemblies.
+				System.Type configType = FindType(string.Format("{0}.{1}", namespc, className));
+				// A type that cannot be found is rejected before the XmlSerializer constructor.
+				if(configType == null || !typeof(ItemConfiguration).IsAssignableFrom(configType))
 					throw new InvalidOperationException(string.Format("The type {0}.{1} is not an item configuration type.", namespc, className));
 				XmlSerializer serializer = new XmlSerializer(configType);
 				ItemConfiguration config = serializer.Deserialize(reader) as ItemConfiguration;
@@ -77,6 +78,20 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 				configurations.Add(itemName, config);
 				reader.ReadEndElement();
 			}
+			if(!noItems) reader.ReadEndElement();
+			reader.ReadEndElement();
+		}
+
+		private static System.Type FindType(string fullName)
+		{
+			System.Type found = System.Type.GetType(fullName);
+			if(found != null) return found;
+			foreach(System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				found = assembly.GetType(fullName);
+				if(found != null) return found;
+			}
+			return null;
 		}
 
 		public void WriteXml(System.Xml.XmlWriter writer)
