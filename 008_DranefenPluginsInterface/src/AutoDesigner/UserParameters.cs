@@ -20,6 +20,10 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 			this.interpolation = interpolation; this.targetSize = targetSize;
 		}
 
+		private UserParameters()
+		{
+		}
+
 		public Size TargetSize{get{return this.targetSize;}}
 		public System.Drawing.Drawing2D.InterpolationMode Interpolation{get{return this.interpolation;}}
 
@@ -45,6 +49,7 @@ namespace Dranefen.PluginsInterface.AutoDesigner
 			// The mode is stored by enum name, so renaming an InterpolationMode member breaks
 			// files saved earlier.
 			interpolation = (System.Drawing.Drawing2D.InterpolationMode)Enum.Parse(typeof(System.Drawing.Drawing2D.InterpolationMode), reader.ReadElementString("InterpolationMode"));
+			reader.ReadEndElement();
 		}
 
 		public void WriteXml(XmlWriter writer)
