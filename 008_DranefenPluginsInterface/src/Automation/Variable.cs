@@ -67,12 +67,12 @@ namespace Dranefen.PluginsInterface.Automation
 			return variable;
 		}
 		/// <summary>
-		/// This is the inner XML of the variable element, so the root tag itself is not in the
-		/// string. FromXmlString selects that root, so the output may not read back directly.
+		/// This is the outer XML of the variable element, so the root tag itself is in the
+		/// string. FromXmlString selects that root, so the output reads back directly.
 		/// </summary>
 		public string ToXmlString()
 		{
-			return ToXmlNode().InnerXml;
+			return ToXmlNode().OuterXml;
 		}
 		public System.Xml.XmlNode ToXmlNode()
 		{
