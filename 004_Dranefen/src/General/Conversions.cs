@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -17,7 +18,7 @@ namespace Dranefen.General
         public static RectangleF ParseRectangleF(string rectString)
         {
             string[] sides = rectString.Split(new char[] { ',' });
-            return new RectangleF(float.Parse(sides[0]), float.Parse(sides[1]), float.Parse(sides[2]), float.Parse(sides[3]));
+            return new RectangleF(float.Parse(sides[0], CultureInfo.InvariantCulture), float.Parse(sides[1], CultureInfo.InvariantCulture), float.Parse(sides[2], CultureInfo.InvariantCulture), float.Parse(sides[3], CultureInfo.InvariantCulture));
         }
 
         public static Size ParseSize(string sizeString)
@@ -29,7 +30,7 @@ namespace Dranefen.General
         public static SizeF ParseSizeF(string sizeString)
         {
             string[] sides = sizeString.Split(new char[] { ',' });
-            return new SizeF(float.Parse(sides[0]), float.Parse(sides[1]));
+            return new SizeF(float.Parse(sides[0], CultureInfo.InvariantCulture), float.Parse(sides[1], CultureInfo.InvariantCulture));
         }
 
         public static Point ParsePoint(string pointString)
@@ -41,7 +42,7 @@ namespace Dranefen.General
         public static PointF ParsePointF(string pointString)
         {
             string[] sides = pointString.Split(new char[] { ',' });
-            return new PointF(float.Parse(sides[0]), float.Parse(sides[1]));
+            return new PointF(float.Parse(sides[0], CultureInfo.InvariantCulture), float.Parse(sides[1], CultureInfo.InvariantCulture));
         }
 
         public static Color ParseColor(string colorString)

@@ -283,8 +283,8 @@ namespace Dranefen.Plugins.AutoDesigner
                 XmlNode dpiSettings = printSettings.SelectSingleNode("DPISettings");
                 if (dpiSettings != null)
                 {
-                    dpiHorizontal = Single.Parse(GetStringInChild(dpiSettings, "dpiHorizontal"));
-                    dpiVertical = Single.Parse(GetStringInChild(dpiSettings, "dpiVertical"));
+                    dpiHorizontal = Single.Parse(GetStringInChild(dpiSettings, "dpiHorizontal"), CultureInfo.InvariantCulture);
+                    dpiVertical = Single.Parse(GetStringInChild(dpiSettings, "dpiVertical"), CultureInfo.InvariantCulture);
                 }
 
                 XmlNode paperSize = printSettings.SelectSingleNode("paperSize");
@@ -304,11 +304,11 @@ namespace Dranefen.Plugins.AutoDesigner
             // TryParse sets the value to 0 when parsing fails or the element is missing, so 0 is
             // treated as "not given" and changed back to 1. An explicit 0 in the XML therefore
             // also becomes 1.
-            Double.TryParse(GetStringInChild(globalParametersNode, "baseScale"), out baseScale);
+            Double.TryParse(GetStringInChild(globalParametersNode, "baseScale"), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out baseScale);
             if (baseScale == 0)
                 baseScale = 1;
 
-            Double.TryParse(GetStringInChild(globalParametersNode, "scale"), out scale);
+            Double.TryParse(GetStringInChild(globalParametersNode, "scale"), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out scale);
             if (scale == 0)
                 scale = 1;
 
@@ -359,7 +359,7 @@ namespace Dranefen.Plugins.AutoDesigner
             public static Single GetFloat(XmlNode node)
             {
                 Single value;
-                Single.TryParse(node.InnerText, out value);
+                Single.TryParse(node.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
                 return value;
             }
 
@@ -515,7 +515,8 @@ namespace Dranefen.Plugins.AutoDesigner
 
             /// <summary>
             /// On any failure, the fallback font is the generic sans-serif family with whatever
-            /// size and style were parsed before the failure. For example, a bad "italic" value
+            /// size and style were parsed before the failure, using the default font size when no
+            /// positive size was parsed. For example, a bad "italic" value
             /// keeps the parsed size and bold, and the style stays at whatever had been assigned so
             /// far.
             /// </summary>
@@ -552,7 +553,7 @@ namespace Dranefen.Plugins.AutoDesigner
                 }
                 catch
                 {
-                    return new Font(FontFamily.GenericSansSerif, size, style);
+                    return new Font(FontFamily.GenericSansSerif, size > 0 ? size : SystemFonts.DefaultFont.Size, style);
                 }
             }
 
