@@ -182,7 +182,7 @@ namespace Dranefen.PluginsInterface.Filtering
 			System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
 			graphics.DrawImage(m_Bitmap, m_Bounds, m_Bounds, System.Drawing.GraphicsUnit.Pixel);
 			graphics.Dispose();
-			Surface clone = new Surface(bitmap, m_Bounds, readOnly);
+			Surface clone = new Surface(bitmap, m_BoundingBox, readOnly);
 			LockSurface();
 			return clone;
 		}
