@@ -301,14 +301,14 @@ namespace Dranefen.PluginsInterface.Searching
                                         }
                                         if (isMatched)
                                         {
-                                            fileList.Add(file);
+                                            lock (fileList) { fileList.Add(file); }
                                             this.RaiseFoundMatch(this, new SearchResultEventArgs(file));
                                         }
                                     }
                                     catch (ThreadAbortException) { }
                                     catch (Exception ex)
                                     {
-                                        failedFiles.Add(new FailedToAnalyzeItem(file, providerInstanceList[index].Plugin, ex));
+                                        lock (failedFiles) { failedFiles.Add(new FailedToAnalyzeItem(file, providerInstanceList[index].Plugin, ex)); }
                                         this.RaiseFailedToAnalyze(this, new FailedFileSearchEventArgs(providerInstanceList[index].Plugin, file, ex));
                                     }
                                     finally
@@ -318,9 +318,9 @@ namespace Dranefen.PluginsInterface.Searching
                                         if (!this.cancelling)
                                         {
                                             // examinedCount is shared by all workers and
-                                            // incremented without a lock.
-                                            this.examinedCount++;
-                                            this.RaiseFileAnalyzed(this, new SearchProgressEventArgs(file, this.examinedCount, sourceFiles.Count));
+                                            // incremented atomically.
+                                            int examined = Interlocked.Increment(ref this.examinedCount);
+                                            this.RaiseFileAnalyzed(this, new SearchProgressEventArgs(file, examined, sourceFiles.Count));
                                         }
                                         // Every file in the range is disposed once it is examined,
                                         // whether it matched, failed or was cut off by
@@ -402,6 +402,7 @@ namespace Dranefen.PluginsInterface.Searching
         {
             lock (this)
             {
+                CancelSearch(true);
                 if (this.sourceFiles != null)
                 {
                     this.sourceFiles.Clear();
@@ -409,7 +410,6 @@ namespace Dranefen.PluginsInterface.Searching
                 }
                 this.failedFiles.Clear();
                 this.fileList.Clear();
-                CancelSearch(true);
             }
         }
 
@@ -432,7 +432,13 @@ namespace Dranefen.PluginsInterface.Searching
         /// </summary>
         private void CompleteSearch()
         {
-            lock (this)
+            // Waits for the launcher lock, but gives up when a cancellation holding it is waiting
+            // for this worker.
+            while (!Monitor.TryEnter(this, 10))
+            {
+                if (this.cancelling) return;
+            }
+            try
             {
                 // workerThreads is null once the search has been cancelled, so a worker finishing
                 // after that raises no SearchCompleted.
@@ -450,6 +456,10 @@ namespace Dranefen.PluginsInterface.Searching
                         this.backgroundRunning = false;
                     }
                 }
+            }
+            finally
+            {
+                Monitor.Exit(this);
             }
         }
 
