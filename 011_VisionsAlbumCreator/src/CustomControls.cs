@@ -612,7 +612,13 @@ internal sealed class PhotoDownloadControl : UserControl
 		{
 			// BeginInvoke rather than Invoke. The GUI thread may be blocked in Join inside
 			// CancelDownload, and a synchronous Invoke would then wait on it.
-			this.BeginInvoke(new CancelHandler(OnWasAborted));
+			// The notice is dropped if another download thread has replaced this one meanwhile.
+			Thread aborted = Thread.CurrentThread;
+			this.BeginInvoke(new CancelHandler(delegate
+			{
+				if (this.downloadingThread == aborted)
+					OnWasAborted();
+			}));
 			return;
 		}
 
@@ -767,7 +773,7 @@ internal sealed class PhotoDownloadControl : UserControl
 				Bitmap tmp = curBmp = FlickrServices.FlickrPhotoDownloader.DownloadPhoto(flickrService, photoDetails.ID, FlickrServices.FlickrConnector.GetPhotoSourceUrl(flickrService.Provider,photoDetails,"Square"));
 				if (tmp != null)
 				{
-					PicThumbnailBox.Image = tmp;
+					this.BeginInvoke(new MethodInvoker(delegate { PicThumbnailBox.Image = tmp; }));
 				}
 
 
