@@ -234,6 +234,10 @@ sealed public class FlickrConfiguration : Configuration {
 		string defaultAccount = GetToken();
 
 		FlickrConnector conn = new FlickrConnector(_AccounsManager.GetProviderByKey(defaultAccount), StringTable.GetString(-1677524043), StringTable.GetString(-1677524114), defaultAccount);
+		conn.CacheText = GetCacheText();
+		conn.CacheImages = GetCacheImages();
+		conn.CacheTextTimeout = GetCacheTextTimeout();
+		conn.CacheImagesTimeout = GetCacheImagesTimeout();
 		// Only connectors registered here receive later setting changes. Connectors made by
 		// CreateConnector are never updated this way.
 		_FlickrConnectors.Add(conn);
