@@ -885,7 +885,7 @@ internal sealed class PhotoGalleryControl : UserControl {
             if (fpImages.Images.Count > 0) {
                 phPages.SelectedPanel = pgImages;
             } else {
-                lbLoader.Text = "Пожалуйста, подождите ...";
+                lbLoader.Text = emptyText;
                 phPages.SelectedPanel = pgLoader;
             }
             OnLoadingFinished(this, System.EventArgs.Empty);
