@@ -239,8 +239,11 @@ public sealed class ScalingSettingsControl : SynchronizedSettingsControl
 
     public void ApplyUserParameters(UserParameters userParameters)
     {
+        synchronizingBetweenProportionsAndSize = true;
         widthNumericUpDown.Value = userParameters.TargetSize.Width;
         heightNumericUpDown.Value = userParameters.TargetSize.Height;
+        synchronizingBetweenProportionsAndSize = false;
+        InitiateSettingChangedEvent();
         SetInterpolationMode(userParameters.Interpolation);
     }
 
@@ -300,7 +303,7 @@ public sealed class ScalingSettingsControl : SynchronizedSettingsControl
             {
                 synchronizingBetweenProportionsAndSize = true;
                 // Truncates toward zero: width 1000 with scale 1.333 gives height 750.
-                heightNumericUpDown.Value = (int)((int)widthNumericUpDown.Value / scale);
+                heightNumericUpDown.Value = Math.Max(heightNumericUpDown.Minimum, Math.Min(heightNumericUpDown.Maximum, (int)((int)widthNumericUpDown.Value / scale)));
                 synchronizingBetweenProportionsAndSize = false;
             }
         }
@@ -318,9 +321,9 @@ public sealed class ScalingSettingsControl : SynchronizedSettingsControl
             if (keepProportionsCheckBox.Checked)
             {
                 synchronizingBetweenProportionsAndSize = true;
-                // A result above 10000 makes the NumericUpDown throw; height 9000 with scale 1.333
-                // gives 11999.
-                widthNumericUpDown.Value = (int)((int)heightNumericUpDown.Value * scale);
+                // A result above 10000 would make the NumericUpDown throw, so it is kept within the
+                // box limits; height 9000 with scale 1.333 gives 11999.
+                widthNumericUpDown.Value = Math.Max(widthNumericUpDown.Minimum, Math.Min(widthNumericUpDown.Maximum, (int)((int)heightNumericUpDown.Value * scale)));
                 synchronizingBetweenProportionsAndSize = false;
             }
         }
