@@ -171,7 +171,7 @@ namespace Tests
             FlickrConnector connector = SignIn();
             string id = AllPhotos(connector).Single(p => p.Title == "photo0").ID;
 
-            ExifProperty original = connector.Photos_GetExif(id).Properties.Single(p => p.Tag == 36867);
+            ExifProperty original = connector.Photos_GetExif(id).Properties.Single(p => p.Tag == (int)EXIFIDCodes.DateTimeOriginal);
             Assert.Equal(ExifTaken, ExifEditor.ConvertToDateTime(original.Raw));
 
             DateTime taken = new DateTime(2005, 6, 7, 8, 9, 10, DateTimeKind.Utc);

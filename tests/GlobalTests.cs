@@ -107,7 +107,7 @@ namespace Tests
 				panel.CreateNewDesign(Dranefen.PluginServices.PluginsManager.AutoDesignerPlugins.Cast<Dranefen.PluginServices.AutoDesigner.AutoDesignerPluginController>().First(c => c.Instance is VisionsAlbumCreatorTests.CardTemplate).Instance);
 				Action<string, Action<Form>> export = (file, choose) =>
 				{
-					WhenFormShown(f => f.Text == "Output size", sizes => ((IButtonControl)sizes.AcceptButton).PerformClick());
+					WhenFormShown(f => f.Text == "Output size", sizes => sizes.AcceptButton.PerformClick());
 					WhenFormShown(f => f is SaveImageDialog, dialog =>
 					{
 						choose(dialog);
@@ -287,7 +287,7 @@ namespace Tests
 			{
 				caching.ShowAndStart(null);
 			}
-			Func<string[]> cached = () => Directory.GetFiles(Dranefen.Thumbnails.ThumbnailsManager.ThumbnailsFolder).Where(f => Path.GetFileName(f) != "data.xmldb").ToArray();
+			Func<string[]> cached = () => Directory.GetFiles(Dranefen.Thumbnails.ThumbnailsManager.ThumbnailsFolder).Where(f => Path.GetFileName(f) != Dranefen.Thumbnails.ThumbnailsManager.DBFileName).ToArray();
 			int count = cached().Length;
 			Assert.NotEqual(0, count);
 			File.Delete(Path.Combine(folder, "a.jpg"));

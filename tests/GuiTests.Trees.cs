@@ -37,7 +37,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the message loop until the condition holds or ten seconds pass.
+        /// Runs the message loop until the condition holds or thirty seconds pass.
         /// </summary>
         static bool PumpUntil(Func<bool> condition)
         {
