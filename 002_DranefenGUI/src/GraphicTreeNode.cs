@@ -318,7 +318,7 @@ namespace Dranefen.GUI {
 				return;
 
 			if (this.TreeView.Selection.Contains(this))
-                this.TreeView.Selection.asj.Remove(this);
+                this.TreeView.Selection.innerList.Remove(this);
 
 			if (includeChildren) {
 				foreach (GraphicTreeNode node in this.Nodes) {
@@ -400,7 +400,7 @@ namespace Dranefen.GUI {
 					return;
 				// The membership check keeps a node from appearing twice in the selection.
 				if (!this.TreeView.Selection.Contains(this))
-                    this.TreeView.Selection.asj.Add(this);
+                    this.TreeView.Selection.innerList.Add(this);
 			}
 			if (includeChildren) {
 				foreach (GraphicTreeNode node in this.Nodes) {

@@ -14,7 +14,7 @@ namespace Dranefen.GUI
 		/// Internal so the owning tree can add and remove nodes while outside callers only read;
 		/// the order of this list is the order of indexing and enumeration.
 		/// </summary>
-		internal List<GraphicTreeNode> asj = new List<GraphicTreeNode>();
+		internal List<GraphicTreeNode> innerList = new List<GraphicTreeNode>();
 
 		/// <summary>
 		/// Returns an enumerator that can iterate through the list of
@@ -27,7 +27,7 @@ namespace Dranefen.GUI
 		{
 			// This returns the list's own enumerator, so changing the selection during a foreach
 			// throws InvalidOperationException.
-			return asj.GetEnumerator();
+			return innerList.GetEnumerator();
 		}
 
 		/// <summary>
@@ -44,7 +44,7 @@ namespace Dranefen.GUI
 		public GraphicTreeNode this[int index]
 		{
 			// Out-of-range indexes throw ArgumentOutOfRangeException from the list itself.
-			get { return asj[index]; }
+			get { return innerList[index]; }
 		}
 
 		/// <summary>
@@ -59,7 +59,7 @@ namespace Dranefen.GUI
 		{
 			// Uses the list's equality check and walks the whole list, so cost grows with the
 			// number of selected nodes.
-			return asj.Contains(node);
+			return innerList.Contains(node);
 		}
 
 		/// <summary>
@@ -70,7 +70,7 @@ namespace Dranefen.GUI
 		/// </returns>
 		public int Count
 		{
-			get { return asj.Count; }
+			get { return innerList.Count; }
 		}
 
 		/// <summary>
@@ -83,7 +83,7 @@ namespace Dranefen.GUI
 		IEnumerator IEnumerable.GetEnumerator()
 		{
 			// Shares the generic enumerator so both interfaces see the same order.
-			return asj.GetEnumerator();
+			return innerList.GetEnumerator();
 		}
 	}
 }
