@@ -472,7 +472,7 @@ namespace Dranefen.GUI.Dialogs
 
 				this.isChanging = true;
 
-				if (this.ptiWidth)
+				if (this.isPercent)
 
 					this.newSize.Width = (int)Math.Round(this.currentSize.Width * ((float)this.numericWidth.Value / 100));
 
@@ -486,7 +486,7 @@ namespace Dranefen.GUI.Dialogs
 
 					// In percent mode the same percentage is applied to both sides, so the ratio
 					// is kept without using aspectRatio.
-					if (this.ptiWidth)
+					if (this.isPercent)
 
 					{
 
@@ -537,7 +537,7 @@ namespace Dranefen.GUI.Dialogs
 
 				this.isChanging = true;
 
-				if (this.ptiWidth)
+				if (this.isPercent)
 
 					this.newSize.Height = (int)Math.Round(this.currentSize.Height * ((float)this.numericHeight.Value / 100));
 
@@ -550,7 +550,7 @@ namespace Dranefen.GUI.Dialogs
 
 				{
 
-					if (this.ptiWidth)
+					if (this.isPercent)
 
 					{
 
@@ -635,7 +635,7 @@ namespace Dranefen.GUI.Dialogs
 
 				this.isChanging = true;
 
-				if (this.ptiWidth)
+				if (this.isPercent)
 
 				{
 
@@ -764,10 +764,10 @@ namespace Dranefen.GUI.Dialogs
 
 				}
 
-				// ptiWidth is true in percent mode. Both combo boxes always share one unit.
-				this.ptiWidth = senderCombo.SelectedIndex == 0;
+				// isPercent is true in percent mode. Both combo boxes always share one unit.
+				this.isPercent = senderCombo.SelectedIndex == 0;
 
-				if (this.ptiWidth)
+				if (this.isPercent)
 
 				{
 
@@ -919,7 +919,7 @@ namespace Dranefen.GUI.Dialogs
 
 		/// <summary>Is using percent?.</summary>
 
-		private bool ptiWidth = true;
+		private bool isPercent = true;
 
 
 
