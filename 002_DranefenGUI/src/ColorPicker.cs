@@ -33,7 +33,7 @@ namespace Dranefen.GUI
         private Bitmap bmpBrightnessPalette = Dranefen.Skin.Skin.Skin_ColorPicker_BrightnessPalette;
         private Bitmap bmpColorSatPalette = Dranefen.Skin.Skin.Skin_ColorPicker_ColorAndSaturationPalette;
         private Bitmap bmpColorBrightPalette = Dranefen.Skin.Skin.Skin_ColorPicker_ColorAndBrightnessPalette;
-        private PaletteTypes pLetter = PaletteTypes.Color;
+        private PaletteTypes paletteType = PaletteTypes.Color;
         private Color pickedColor = Color.White;
         private Point pickedLocation = Point.Empty;
         private int pickerRaduis = 10;
@@ -96,26 +96,26 @@ namespace Dranefen.GUI
         [DefaultValue( typeof( PaletteTypes ), "Color" )]
         public PaletteTypes Palette
         {
-            get { return pLetter; }
+            get { return paletteType; }
             set
             {
-                pLetter = value;
+                paletteType = value;
                 // A custom palette can only be chosen once a custom bitmap is set; without one the
                 // control falls back to the plain color palette, because PaletteBitmap would
                 // otherwise return null and RePaint would clear the palette.
-                if ( pLetter == PaletteTypes.Custom &&
+                if ( paletteType == PaletteTypes.Custom &&
                      customBmp == null )
                 {
-                    pLetter = PaletteTypes.Color;
+                    paletteType = PaletteTypes.Color;
                 }
 
                 // The two derived palettes are generated from PaletteColor, so they must be
                 // rebuilt before RePaint copies PaletteBitmap into the cached palette.
-                if ( pLetter == PaletteTypes.ColorBrightness )
+                if ( paletteType == PaletteTypes.ColorBrightness )
                 {
                     RePaintColorBrightnessPalette();
                 }
-                else if ( pLetter == PaletteTypes.ColorSaturation )
+                else if ( paletteType == PaletteTypes.ColorSaturation )
                 {
                     RePaintColorSaturationPalette();
                 }
