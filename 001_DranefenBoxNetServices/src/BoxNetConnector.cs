@@ -83,18 +83,18 @@ namespace Dranefen.BoxNetServices
 			restRequest.AddParameter("folder_id", folderId.ToString(CultureInfo.InvariantCulture));
 			// The flag starts out meaning "nozip missing" and is cleared once "nozip" appears; a
 			// null parameters array throws before any request is sent.
-			Boolean nozip = true;
+			Boolean nozipMissing = true;
 			foreach (string p in parameters)
 			{
 				if (p == "nozip")
 				{
-					nozip = false;
+					nozipMissing = false;
 				}
 				restRequest.AddParameter("params[]", p);
 			}
 			// Every parameter is already queued by now, but the call is refused unless "nozip" was
 			// among them.
-			if (nozip) throw new NotSupportedException("NoZip option must be used.");
+			if (nozipMissing) throw new NotSupportedException("NoZip option must be used.");
 			GetAccountTreeResponse restResponse = (GetAccountTreeResponse)this.ProcessResponse(restRequest, typeof(GetAccountTreeResponse));
 
 			if (restResponse.Status == "listing_ok")
@@ -380,16 +380,16 @@ namespace Dranefen.BoxNetServices
 			}
 			// Same nozip rule as GetAccountTree: without "nozip" in parameters, no request is
 			// sent.
-			Boolean nozip = true;
+			Boolean nozipMissing = true;
 			foreach (string p in parameters)
 			{
 				if (p == "nozip")
 				{
-					nozip = false;
+					nozipMissing = false;
 				}
 				restRequest.AddParameter("params[]", p);
 			}
-			if (nozip) throw new NotSupportedException("NoZip option must be used.");
+			if (nozipMissing) throw new NotSupportedException("NoZip option must be used.");
 
 			// The reply is parsed as GetFriendsResponse and used only as its base type, so just
 			// the status is read.
@@ -409,16 +409,16 @@ namespace Dranefen.BoxNetServices
 		public Friend[] GetFriends(string[] parameters)
 		{
 			RestRequest restRequest = new RestRequest("get_friends");
-			Boolean nozip = true;
+			Boolean nozipMissing = true;
 			foreach (string p in parameters)
 			{
 				if (p == "nozip")
 				{
-					nozip = false;
+					nozipMissing = false;
 				}
 				restRequest.AddParameter("params[]", p);
 			}
-			if (nozip) throw new NotSupportedException("NoZip option must be used.");
+			if (nozipMissing) throw new NotSupportedException("NoZip option must be used.");
 
 			GetFriendsResponse restResponse = (GetFriendsResponse)this.ProcessResponse(restRequest, typeof(GetFriendsResponse));
 
