@@ -210,7 +210,7 @@ namespace Dranefen.GUI
             {
                 // This is the keyboard cursor, not the selection. In Multiple mode arrow keys move
                 // it without selecting, and Draw outlines this node with FocusPen.
-                return searchressSelectedNode;
+                return focusedNode;
             }
         }
 
@@ -721,7 +721,7 @@ namespace Dranefen.GUI
             EditableSelection.Clear();
             node.Select();
             lastSelectedNode = node;
-            searchressSelectedNode = null;
+            focusedNode = null;
 
             // Scrolls only when part of the row is off screen, so matches already in view do not
             // make the list jump.
@@ -1207,7 +1207,7 @@ namespace Dranefen.GUI
         {
             this.Focus();
 
-            searchressSelectedNode = null;
+            focusedNode = null;
 
             // Converts the mouse position to tree coordinates by undoing the vertical scroll. The
             // horizontal offset is not removed here.
@@ -1483,10 +1483,10 @@ namespace Dranefen.GUI
         {
             // The keyboard cursor is seeded from the last clicked node. Without any selection,
             // arrow keys do nothing.
-            if (searchressSelectedNode == null)
-                searchressSelectedNode = lastSelectedNodeSearchress = lastSelectedNode;
+            if (focusedNode == null)
+                focusedNode = rangeAnchorNode = lastSelectedNode;
 
-            if (searchressSelectedNode != null)
+            if (focusedNode != null)
             {
                 switch (SelectionType)
                 {
@@ -1494,24 +1494,24 @@ namespace Dranefen.GUI
                         switch (e.KeyCode)
                         {
                             case Keys.Down:
-                                ImagesFolderNode nextNode = searchressSelectedNode.GetNext();
+                                ImagesFolderNode nextNode = focusedNode.GetNext();
                                 if (nextNode != null)
                                 {
                                     EditableSelection.Clear();
                                     nextNode.Select();
-                                    searchressSelectedNode = nextNode;
+                                    focusedNode = nextNode;
 
                                     if (!nextNode.IsCompletelyVisible)
                                         ScrollToNode(nextNode);
                                 }
                                 break;
                             case Keys.Up:
-                                ImagesFolderNode prevNode = searchressSelectedNode.GetPrevious();
+                                ImagesFolderNode prevNode = focusedNode.GetPrevious();
                                 if (prevNode != null)
                                 {
                                     EditableSelection.Clear();
                                     prevNode.Select();
-                                    searchressSelectedNode = prevNode;
+                                    focusedNode = prevNode;
 
                                     if (!prevNode.IsCompletelyVisible)
                                         ScrollToNode(prevNode);
@@ -1522,26 +1522,26 @@ namespace Dranefen.GUI
                         }
                         // In Single mode the range anchor follows the cursor, so a later
                         // Shift-arrow ranges from here.
-                        lastSelectedNodeSearchress = searchressSelectedNode;
+                        rangeAnchorNode = focusedNode;
                         break;
                     case SelectionTypes.Multiple:
                         switch (e.KeyCode)
                         {
                             case Keys.Down:
-                                ImagesFolderNode nextNode = searchressSelectedNode.GetNext();
+                                ImagesFolderNode nextNode = focusedNode.GetNext();
                                 if (nextNode != null)
                                 {
-                                    searchressSelectedNode = nextNode;
+                                    focusedNode = nextNode;
 
                                     if (!nextNode.IsCompletelyVisible)
                                         ScrollToNode(nextNode);
                                 }
                                 break;
                             case Keys.Up:
-                                ImagesFolderNode prevNode = searchressSelectedNode.GetPrevious();
+                                ImagesFolderNode prevNode = focusedNode.GetPrevious();
                                 if (prevNode != null)
                                 {
-                                    searchressSelectedNode = prevNode;
+                                    focusedNode = prevNode;
 
                                     if (!prevNode.IsCompletelyVisible) 
                                         ScrollToNode(prevNode);
@@ -1550,48 +1550,48 @@ namespace Dranefen.GUI
                             // Space toggles the node under the cursor, so Ctrl+arrows plus Space
                             // builds a multi-selection.
                             case Keys.Space:
-                                if (searchressSelectedNode.IsSelected)
-                                    searchressSelectedNode.Deselect();
+                                if (focusedNode.IsSelected)
+                                    focusedNode.Deselect();
                                 else
-                                    searchressSelectedNode.Select();
+                                    focusedNode.Select();
                                 break;
                             case Keys.Right:
                                 break;
                         }
                         Invalidate();
-                        lastSelectedNodeSearchress = searchressSelectedNode;
+                        rangeAnchorNode = focusedNode;
                         break;
                     case SelectionTypes.Range:
                         // The anchor stays fixed while Shift+arrows move the cursor. The range is
                         // rebuilt from scratch on each key press.
-                        if (lastSelectedNodeSearchress == null && root.SubFolders.Count > 0)
-                            lastSelectedNodeSearchress = root.SubFolders[0];
+                        if (rangeAnchorNode == null && root.SubFolders.Count > 0)
+                            rangeAnchorNode = root.SubFolders[0];
 
                         switch (e.KeyCode)
                         {
                             case Keys.Down:
                                 EditableSelection.Clear();
-                                ImagesFolderNode nextNode = searchressSelectedNode.GetNext();
+                                ImagesFolderNode nextNode = focusedNode.GetNext();
                                 if (nextNode != null)
                                 {
-                                    searchressSelectedNode = nextNode;
+                                    focusedNode = nextNode;
 
                                     if (!nextNode.IsCompletelyVisible)
                                         ScrollToNode(nextNode);
                                 }
-                                RangeSelect(lastSelectedNodeSearchress, searchressSelectedNode);
+                                RangeSelect(rangeAnchorNode, focusedNode);
                                 break;
                             case Keys.Up:
                                 EditableSelection.Clear();
-                                ImagesFolderNode prevNode = searchressSelectedNode.GetPrevious();
+                                ImagesFolderNode prevNode = focusedNode.GetPrevious();
                                 if (prevNode != null)
                                 {
-                                    searchressSelectedNode = prevNode;
+                                    focusedNode = prevNode;
 
                                     if (!prevNode.IsCompletelyVisible)
                                         ScrollToNode(prevNode);
                                 }
-                                RangeSelect(lastSelectedNodeSearchress, searchressSelectedNode);
+                                RangeSelect(rangeAnchorNode, focusedNode);
                                 break;
                         }
                         break;
@@ -1602,11 +1602,11 @@ namespace Dranefen.GUI
                 switch (e.KeyCode)
                 {
                     case Keys.Right:
-                        searchressSelectedNode.Collapsed = false;
+                        focusedNode.Collapsed = false;
 
                         break;
                     case Keys.Left:
-                        searchressSelectedNode.Collapsed = true;
+                        focusedNode.Collapsed = true;
                         break;
                 }
             }
@@ -1848,7 +1848,7 @@ namespace Dranefen.GUI
                 // release node references
                 hoveredNode = null;
                 lastSelectedNode = null;
-                searchressSelectedNode = null;
+                focusedNode = null;
 
                 // dispose style preferences
                 Memory.DisposeObject(stylePreferences);
@@ -4236,8 +4236,8 @@ namespace Dranefen.GUI
         /// </summary>
         bool selectionEnabled = true;
         
-        ImagesFolderNode searchressSelectedNode;
-        ImagesFolderNode lastSelectedNodeSearchress;
+        ImagesFolderNode focusedNode;
+        ImagesFolderNode rangeAnchorNode;
 
         Size dragSize = new System.Drawing.Size(2, 2);
 
