@@ -94,13 +94,13 @@ namespace Dranefen.GUI
 		/// This flag decides which strips own the corners, because the strips drawn last overwrite
 		/// the overlaps.
 		/// </summary>
-		bool _paintVerPaintFirst = true;
+		bool _paintVerticalBorderFirst = true;
 		
 		[DefaultValue(true)]
 		public bool PaintVerticalBorderFirst
 		{
-			get{ return _paintVerPaintFirst;}
-			set{ _paintVerPaintFirst = value;Invalidate();}
+			get{ return _paintVerticalBorderFirst;}
+			set{ _paintVerticalBorderFirst = value;Invalidate();}
 		}
 		
 		/// <summary>
