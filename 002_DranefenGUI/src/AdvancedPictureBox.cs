@@ -1466,58 +1466,58 @@ namespace Dranefen.GUI
             using (Graphics g = Graphics.FromImage(this.pageShadowSq))
             {
                 // left corner
-                GraphicsPath path5 = new GraphicsPath();
+                GraphicsPath leftCornerPath = new GraphicsPath();
                 // The ellipse is centred on the strip's top edge at x = shadowW. Only its
                 // lower-left quarter falls inside the fill square, which gives a rounded corner
                 // that fades out.
-                path5.AddEllipse(new RectangleF(
+                leftCornerPath.AddEllipse(new RectangleF(
                                      0,
                                      -shadowW,
                                      (shadowW)*2,
                                      (shadowW)*2)
                     );
-                PathGradientBrush box5 = new PathGradientBrush(path5);
+                PathGradientBrush leftCornerBrush = new PathGradientBrush(leftCornerPath);
 
-                box5.CenterPoint = new PointF(shadowW, 0);
-                box5.CenterColor = this.pageShadowColor;
-                box5.SurroundColors = new Color[] {Color.Transparent};
+                leftCornerBrush.CenterPoint = new PointF(shadowW, 0);
+                leftCornerBrush.CenterColor = this.pageShadowColor;
+                leftCornerBrush.SurroundColors = new Color[] {Color.Transparent};
 
-                g.FillRectangle(box5,
+                g.FillRectangle(leftCornerBrush,
                                 new RectangleF(0, 0, shadowW, shadowW)
                     );
 
                 // right corner
-                GraphicsPath path8 = new GraphicsPath();
+                GraphicsPath rightCornerPath = new GraphicsPath();
                 // This is the mirror image of the left corner, centred shadowW pixels in from the
                 // right end.
-                path8.AddEllipse(new RectangleF(
+                rightCornerPath.AddEllipse(new RectangleF(
                                      pageShadowSq.Width - (shadowW*2),
                                      -shadowW,
                                      (shadowW)*2,
                                      (shadowW)*2)
                     );
-                PathGradientBrush box8 = new PathGradientBrush(path8);
+                PathGradientBrush rightCornerBrush = new PathGradientBrush(rightCornerPath);
 
-                box8.CenterPoint = new PointF(pageShadowSq.Width - shadowW, 0);
-                box8.CenterColor = this.pageShadowColor;
-                box8.SurroundColors = new Color[] {Color.Transparent};
+                rightCornerBrush.CenterPoint = new PointF(pageShadowSq.Width - shadowW, 0);
+                rightCornerBrush.CenterColor = this.pageShadowColor;
+                rightCornerBrush.SurroundColors = new Color[] {Color.Transparent};
 
-                g.FillRectangle(box8,
+                g.FillRectangle(rightCornerBrush,
                                 new RectangleF(pageShadowSq.Width - (shadowW), 0, shadowW, shadowW)
                     );
 
                 // middle strip
-                RectangleF r34432 = new RectangleF((float) shadowW, 0,
+                RectangleF middleStrip = new RectangleF((float) shadowW, 0,
                                                    (float) (pageShadowSq.Width - (shadowW*2)), (float) shadowW);
-                g.FillRectangle(new LinearGradientBrush(r34432,
+                g.FillRectangle(new LinearGradientBrush(middleStrip,
                                                         this.pageShadowColor, Color.Transparent,
                                                         LinearGradientMode.Vertical
-                                    ), r34432);
+                                    ), middleStrip);
 
-                box5.Dispose();
-                path5.Dispose();
-                box8.Dispose();
-                path8.Dispose();
+                leftCornerBrush.Dispose();
+                leftCornerPath.Dispose();
+                rightCornerBrush.Dispose();
+                rightCornerPath.Dispose();
             }
 
             // Shadow right of the page
@@ -1525,30 +1525,30 @@ namespace Dranefen.GUI
             using (Graphics g = Graphics.FromImage(this.pageShadow))
             {
                 // top corner
-                GraphicsPath path63 = new GraphicsPath();
+                GraphicsPath topCornerPath = new GraphicsPath();
                 // This ellipse is centred at (0, shadowW), so the quarter inside the square fades
                 // the top end of the side shadow.
-                path63.AddEllipse(new RectangleF(-shadowW, 0, shadowW*2, shadowW*2));
-                PathGradientBrush box63 = new PathGradientBrush(path63);
+                topCornerPath.AddEllipse(new RectangleF(-shadowW, 0, shadowW*2, shadowW*2));
+                PathGradientBrush topCornerBrush = new PathGradientBrush(topCornerPath);
 
-                box63.CenterPoint = new PointF(0, shadowW);
-                box63.CenterColor = this.pageShadowColor;
-                box63.SurroundColors = new Color[] {Color.Transparent};
+                topCornerBrush.CenterPoint = new PointF(0, shadowW);
+                topCornerBrush.CenterColor = this.pageShadowColor;
+                topCornerBrush.SurroundColors = new Color[] {Color.Transparent};
 
-                g.FillRectangle(box63,
+                g.FillRectangle(topCornerBrush,
                                 new RectangleF(0, 0, shadowW, shadowW)
                     );
 
                 // vertical strip
-                RectangleF r384 = new RectangleF(0, shadowW,
+                RectangleF verticalStrip = new RectangleF(0, shadowW,
                                                  shadowW, (float) (pageShadow.Height - shadowW));
-                g.FillRectangle(new LinearGradientBrush(r384,
+                g.FillRectangle(new LinearGradientBrush(verticalStrip,
                                                         this.pageShadowColor, Color.Transparent,
                                                         LinearGradientMode.Horizontal
-                                    ), r384);
+                                    ), verticalStrip);
 
-                box63.Dispose();
-                path63.Dispose();
+                topCornerBrush.Dispose();
+                topCornerPath.Dispose();
             }
         }
 
