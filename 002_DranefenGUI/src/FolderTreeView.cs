@@ -222,8 +222,7 @@ namespace Dranefen.GUI
 						Size thumbSize = new Size(imageSize.Width / multiplier, imageSize.Height / multiplier);
 						// Thumbnails are fetched at a fixed 128 by 128 and then scaled down to the
 						// cell size when drawn.
-						ThumbnailData tcs = ThumbnailsManager.GetThumbnail(Files[i], new Size(128, 128));
-						string thumbnailPath = tcs.ThumbnailPath;
+						string thumbnailPath = ThumbnailsManager.GetThumbnail(Files[i], new Size(128, 128)).ThumbnailPath;
 						Point thumbLocation = new Point(i % multiplier * thumbSize.Width + imagePadding,
 													   i / multiplier * thumbSize.Height + imagePadding);
 
