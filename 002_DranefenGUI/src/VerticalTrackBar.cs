@@ -325,8 +325,7 @@ namespace Dranefen.GUI
 			using (TextureBrush tb = new TextureBrush(TrackCenterBitmap, r))
 			{
 				Rectangle rt = this.ClientRectangle;
-				ControlButtonPositions mpvp = this.ControlButtonPosition;
-				switch (mpvp)
+				switch (this.ControlButtonPosition)
 				{
 					case ControlButtonPositions.Near:
 						rt = new Rectangle(0, 0, ControlButton.Width, ClientRectangle.Height);
