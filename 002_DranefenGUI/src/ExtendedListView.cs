@@ -220,16 +220,14 @@ namespace Dranefen.GUI
 			{
 				((TrackBar)control).ValueChanged += delegate(object sender, EventArgs e)
 				{
-					int text = (sender as TrackBar).Value;
-					SetBoundedControlSubItemText(sender as Control, text.ToString());
+					SetBoundedControlSubItemText(sender as Control, (sender as TrackBar).Value.ToString());
 				};
 			}
 			if (control is CheckBox)
 			{
 				((CheckBox)control).CheckedChanged += delegate(object sender, EventArgs e)
 				{
-					bool text = (sender as CheckBox).Checked;
-					SetBoundedControlSubItemText(sender as Control, text.ToString());
+					SetBoundedControlSubItemText(sender as Control, (sender as CheckBox).Checked.ToString());
 				};
 			}
 		}
