@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using TG=Dranefen.General;
 namespace Dranefen.Imaging
 {
   public static partial class ImageHistogram
@@ -458,7 +457,7 @@ namespace Dranefen.Imaging
       catch{ }
       finally
       { 
-        TG.Memory.DisposeObject(bitmapFromFile);
+        Dranefen.General.Memory.DisposeObject(bitmapFromFile);
       }
       return surface;
     }
