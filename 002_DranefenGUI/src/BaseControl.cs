@@ -886,7 +886,7 @@ namespace Dranefen.GUI
 		{
 			base.WndProc(ref m);
 			// WM_NCHITTEST
-			if (m.Msg == 0x84)
+			if (m.Msg == Dranefen.General.Windows.NativeMethods.WM_NCHITTEST)
 				OnWMNonClientHitTest(ref m);
 		}
 
