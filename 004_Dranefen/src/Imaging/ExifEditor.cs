@@ -938,7 +938,7 @@ namespace Dranefen.Imaging
                         numerator |= ((uint)(property.Value[1]) << 8);
                         // Type 8 is the signed 16-bit form and is shown as a number. Only the
                         // unsigned form is looked up in the reference table.
-                        if (property.Type == 8)
+                        if (property.Type == (int)EXIFPropertyTypes.ExifTypeSignedChar)
                         {
                             retVal = this.ToSignedInt16((ushort)numerator).ToString(format);
                             break;
@@ -971,7 +971,7 @@ namespace Dranefen.Imaging
                         numerator |= ((uint)(property.Value[1]) << 8);
                         numerator |= ((uint)(property.Value[2]) << 16);
                         numerator |= ((uint)(property.Value[3]) << 24);
-                        if (property.Type == 9)
+                        if (property.Type == (int)EXIFPropertyTypes.ExifTypeSignedInt)
                         {
                             retVal = this.ToSignedInt32(numerator).ToString(format);
                             break;
@@ -1215,7 +1215,7 @@ namespace Dranefen.Imaging
 
                     numerator |= property.Value[0];
                     numerator |= ((uint)(property.Value[1]) << 8);
-                    if (property.Type == 8)
+                    if (property.Type == (int)EXIFPropertyTypes.ExifTypeSignedChar)
                     {
                         return this.ToSignedInt16((ushort)numerator).ToString(format);
                     }
@@ -1231,7 +1231,7 @@ namespace Dranefen.Imaging
                     numerator |= ((uint)(property.Value[1]) << 8);
                     numerator |= ((uint)(property.Value[2]) << 16);
                     numerator |= ((uint)(property.Value[3]) << 24);
-                    if (property.Type == 9)
+                    if (property.Type == (int)EXIFPropertyTypes.ExifTypeSignedInt)
                     {
                         return this.ToSignedInt32(numerator).ToString(format);
                     }
