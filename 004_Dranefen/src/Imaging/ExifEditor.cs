@@ -623,7 +623,7 @@ namespace Dranefen.Imaging
         public void SetProperty(int id, byte value)
         {
             // Type 1 is a byte, but the value is widened to a short, so two bytes are stored.
-            this.SetProperty((short)1, id, BitConverter.GetBytes((short)value));
+            this.SetProperty((short)EXIFPropertyTypes.ExifTypeUnsignedByte, id, BitConverter.GetBytes((short)value));
         }
 
         /// <summary>
@@ -634,7 +634,7 @@ namespace Dranefen.Imaging
         public void SetProperty(int id, sbyte value)
         {
             // Type 6 is a signed byte, stored as two bytes through a short.
-            this.SetProperty((short)6, id, BitConverter.GetBytes((short)value));
+            this.SetProperty((short)EXIFPropertyTypes.ExifTypeSignedByte, id, BitConverter.GetBytes((short)value));
         }
 
         /// <summary>
@@ -645,7 +645,7 @@ namespace Dranefen.Imaging
         public void SetProperty(int id, short value)
         {
             // Type 8 is a signed 16-bit value: two little-endian bytes.
-            this.SetProperty((short)8, id, BitConverter.GetBytes(value));
+            this.SetProperty((short)EXIFPropertyTypes.ExifTypeSignedChar, id, BitConverter.GetBytes(value));
         }
 
         /// <summary>
@@ -656,7 +656,7 @@ namespace Dranefen.Imaging
         public void SetProperty(int id, ushort value)
         {
             // Type 3 is an unsigned 16-bit value: two little-endian bytes.
-            this.SetProperty((short)3, id, BitConverter.GetBytes(value));
+            this.SetProperty((short)EXIFPropertyTypes.ExifTypeUnsignedChar, id, BitConverter.GetBytes(value));
         }
 
         /// <summary>
@@ -667,7 +667,7 @@ namespace Dranefen.Imaging
         public void SetProperty(int id, int value)
         {
             // Type 9 is a signed 32-bit value: four bytes.
-            this.SetProperty((short)9, id, BitConverter.GetBytes(value));
+            this.SetProperty((short)EXIFPropertyTypes.ExifTypeSignedInt, id, BitConverter.GetBytes(value));
         }
 
         /// <summary>
@@ -678,7 +678,7 @@ namespace Dranefen.Imaging
         public void SetProperty(int id, uint value)
         {
             // Type 4 is an unsigned 32-bit value: four bytes.
-            this.SetProperty((short)4, id, BitConverter.GetBytes(value));
+            this.SetProperty((short)EXIFPropertyTypes.ExifTypeUnsignedInt, id, BitConverter.GetBytes(value));
         }
 
         /// <summary>
@@ -691,7 +691,7 @@ namespace Dranefen.Imaging
             try
             {
                 // Type 12 with the eight bytes of the double. The catch only rethrows.
-                this.SetProperty((short)12, id, BitConverter.GetBytes(value));
+                this.SetProperty((short)EXIFPropertyTypes.ExifTypeDouble, id, BitConverter.GetBytes(value));
             }
             catch
             {
@@ -721,7 +721,7 @@ namespace Dranefen.Imaging
             // Type 2 is a string. The bytes carry no terminating null, and an empty or null value
             // is written with length zero.
             byte[] v = this.Convert(value, encodeUsing);
-            this.SetProperty((short)2, id, v);
+            this.SetProperty((short)EXIFPropertyTypes.ExifTypeString, id, v);
         }
 
         /// <summary>
@@ -737,11 +737,11 @@ namespace Dranefen.Imaging
             // layout from Convert.
             if (signed)
             {
-                this.SetProperty((short)10, id, this.Convert(numerator, denominator, signed));
+                this.SetProperty((short)EXIFPropertyTypes.ExifTypeSignedRational, id, this.Convert(numerator, denominator, signed));
             }
             else
             {
-                this.SetProperty((short)5, id, this.Convert(numerator, denominator, signed));
+                this.SetProperty((short)EXIFPropertyTypes.ExifTypeUnsignedRational, id, this.Convert(numerator, denominator, signed));
             }
         }
 
