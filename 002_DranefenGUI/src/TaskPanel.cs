@@ -132,9 +132,9 @@ namespace Dranefen.GUI
 					if (form != null)
 					{
 						// Check that there is a task panel path.
-						if (!string.IsNullOrEmpty(((SkinnedForm)form).SkinDesign.TaskPanel.Path))
+						if (!string.IsNullOrEmpty(form.SkinDesign.TaskPanel.Path))
 						{
-							return ((SkinnedForm)form).SkinDesign.TaskPanel.Path;
+							return form.SkinDesign.TaskPanel.Path;
 						}
 					}
 				}
@@ -159,9 +159,9 @@ namespace Dranefen.GUI
 					if (form != null)
 					{
 						// Check that there is a task panel base color.
-						if (((SkinnedForm)form).SkinDesign.TaskPanel.BaseColor != Color.Empty)
+						if (form.SkinDesign.TaskPanel.BaseColor != Color.Empty)
 						{
-							return ((SkinnedForm)form).SkinDesign.TaskPanel.BaseColor;
+							return form.SkinDesign.TaskPanel.BaseColor;
 						}
 					}
 				}
