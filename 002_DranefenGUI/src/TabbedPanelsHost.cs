@@ -434,19 +434,19 @@ namespace Dranefen.GUI
                         switch (ItemsSizeMode)
                         {
                             case ItemsSizeModes.Individual:
-                                s.Size = new Size(f.TabWidth, (int)(ItemSize.Height));
+                                s.Size = new Size(f.TabWidth, ItemSize.Height);
                                 break;
                             case ItemsSizeModes.FitFixed:
                                 // The last visible tab takes whatever width remains, so rounding
                                 // leftovers are absorbed. For example, width 301 with 3 tabs gives
                                 // 100, 100 and 101.
                                 if (j == visibleCount - 1)
-                                    s.Size = new Size((this.Width - usedWidth - Margin.Horizontal), (int)(ItemSize.Height));
-                                else s.Size = new Size((this.Width - Margin.Horizontal) / visibleCount, (int)(ItemSize.Height));
+                                    s.Size = new Size((this.Width - usedWidth - Margin.Horizontal), ItemSize.Height);
+                                else s.Size = new Size((this.Width - Margin.Horizontal) / visibleCount, ItemSize.Height);
                                 break;
                             case ItemsSizeModes.FitByText:
                                 if (j == visibleCount - 1)
-                                    s.Size = new Size((this.Width - usedWidth - Margin.Horizontal), (int)(ItemSize.Height));
+                                    s.Size = new Size((this.Width - usedWidth - Margin.Horizontal), ItemSize.Height);
                                 else
                                 {
                                     int imageWidth = 0;
@@ -455,7 +455,7 @@ namespace Dranefen.GUI
                                     // example, content widths of 50 and 150 across 400 pixels give
                                     // the first tab 100 pixels; the last tab again takes the
                                     // remainder.
-                                    s.Size = new Size((int)((TextRenderer.MeasureText(buttonGraphics, f.Text, s.Font, s.Size, s.TextFormatFlags).Width + imageWidth) / textWidthSum * (this.Width - Margin.Horizontal)), (int)(ItemSize.Height));
+                                    s.Size = new Size((int)((TextRenderer.MeasureText(buttonGraphics, f.Text, s.Font, s.Size, s.TextFormatFlags).Width + imageWidth) / textWidthSum * (this.Width - Margin.Horizontal)), ItemSize.Height);
                                 }
                                 break;
                             case ItemsSizeModes.ByText:
