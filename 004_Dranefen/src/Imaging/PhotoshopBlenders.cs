@@ -281,9 +281,9 @@ namespace Dranefen.Imaging
             /// </summary>
             public static void PinLightBlender(byte sA, byte sR, byte sG, byte sB, ref byte dA, ref byte dR, ref byte dG, ref byte dB, double factor)
             {
-                dR = dR < 128 ? (sR > dR ? (byte)dR : (byte)sR) : (sR < dR ? (byte)dR : (byte)sR);
-                dG = dG < 128 ? (sG > dG ? (byte)dG : (byte)sG) : (sG < dG ? (byte)dG : (byte)sG);
-                dB = dB < 128 ? (sB > dB ? (byte)dB : (byte)sB) : (sB < dB ? (byte)dB : (byte)sB);
+                dR = dR < 128 ? (sR > dR ? dR : sR) : (sR < dR ? dR : sR);
+                dG = dG < 128 ? (sG > dG ? dG : sG) : (sG < dG ? dG : sG);
+                dB = dB < 128 ? (sB > dB ? dB : sB) : (sB < dB ? dB : sB);
 
                 AlphaBlender(sA, sR, sG, sB, ref dA, ref dR, ref dG, ref dB);
             }
