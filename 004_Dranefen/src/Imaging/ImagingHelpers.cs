@@ -313,14 +313,14 @@ namespace Dranefen.Imaging
 		{
 			// Inputs are 0..1 floats, not bytes. K is the smallest inverted channel. Pure black
 			// gives k = 1, so the three divisions become 0/0 and yield NaN.
-			float c1 = 1 - ((float)r);
-			float m1 = 1 - ((float)g);
-			float y1 = 1 - ((float)b);
+			float c1 = 1 - r;
+			float m1 = 1 - g;
+			float y1 = 1 - b;
 
-			k = (float)Math.Min(Math.Min(c1, m1), y1);
-			c = (float)(1f - (float)r - k) / (1f - (float)k);
-			m = (float)(1f - (float)g - k) / (1f - (float)k);
-			y = (float)(1f - (float)b - k) / (1f - (float)k);
+			k = Math.Min(Math.Min(c1, m1), y1);
+			c = (float)(1f - r - k) / (1f - k);
+			m = (float)(1f - g - k) / (1f - k);
+			y = (float)(1f - b - k) / (1f - k);
 		}
 		/// <summary>
 		/// Convert from CMYK to RGB
@@ -336,9 +336,9 @@ namespace Dranefen.Imaging
 		{
 			// Math.Min keeps each channel at or above 0. For c = 0.5 and k = 0.5 the sum is 0.75,
 			// so r = 0.25.
-			float r1 = 1 - ((float)Math.Min(1, c * (1 - k) + k));	// anomaly fix (or Math error).
-			float g1 = 1 - ((float)Math.Min(1, m * (1 - k) + k));	// anomaly fix (or Math error).
-			float b1 = 1 - ((float)Math.Min(1, y * (1 - k) + k));	// anomaly fix (or Math error).
+			float r1 = 1 - (Math.Min(1, c * (1 - k) + k));	// anomaly fix (or Math error).
+			float g1 = 1 - (Math.Min(1, m * (1 - k) + k));	// anomaly fix (or Math error).
+			float b1 = 1 - (Math.Min(1, y * (1 - k) + k));	// anomaly fix (or Math error).
 
 			r = r1;
 			g = g1;
