@@ -116,17 +116,17 @@ namespace Dranefen.Imaging
 			// Removes the sRGB gamma: the power curve above 0.04045, the linear segment below.
 			// 128/255 = 0.502 becomes about 0.216.
 			if(r1 > 0.04045)
-				r1 = ((float)((float)Math.Pow(((r1 + 0.055f) / (1.055)), 2.4)));
+				r1 = ((float)Math.Pow(((r1 + 0.055f) / (1.055)), 2.4));
 			else
 				r1 = r1 / 12.92f;
 
 			if(g1 > 0.04045)
-				g1 = ((float)((float)Math.Pow(((g1 + 0.055f) / (1.055)), 2.4)));
+				g1 = ((float)Math.Pow(((g1 + 0.055f) / (1.055)), 2.4));
 			else
 				g1 = g1 / 12.92f;
 
 			if(b1 > 0.04045)
-				b1 = ((float)((float)Math.Pow(((b1 + 0.055) / (1.055)), 2.4)));
+				b1 = ((float)Math.Pow(((b1 + 0.055) / (1.055)), 2.4));
 			else
 				b1 = b1 / 12.92f;
 
