@@ -80,7 +80,7 @@ namespace Dranefen.General
 		{
             // 180/π is about 57.2958, so π radians gives 180 degrees; the double product is
             // narrowed to float.
-            return (float)((float)radians * (180 / Math.PI));
+            return (float)(radians * (180 / Math.PI));
 		}
 
 		/// <summary>
@@ -88,7 +88,7 @@ namespace Dranefen.General
 		/// </summary>
 		public static float DegreesToRadians(float degrees)
 		{
-            return (float)((float)degrees * (Math.PI / 180));
+            return (float)(degrees * (Math.PI / 180));
 		}
 
 		/// <summary>
