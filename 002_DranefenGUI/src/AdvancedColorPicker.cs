@@ -95,8 +95,8 @@ namespace Dranefen.GUI
         {
             blockEvents = true;
             if (includeHue) nuHue.Value = (int)Math.Round(h);
-            nuSaturation.Value = (int)Math.Round((double)s * 100);
-            nuValue.Value = (int)Math.Round((double)v * 100);
+            nuSaturation.Value = (int)Math.Round(s * 100);
+            nuValue.Value = (int)Math.Round(v * 100);
             blockEvents = false;
         }
 
