@@ -730,7 +730,7 @@ namespace Dranefen.GUI
 					ColorMatrix cm = new ColorMatrix();
 					// Matrix33 scales alpha. For example, opacity 0.5 draws the thumbnail at half
 					// its alpha.
-					cm.Matrix33 = (float)opacity;
+					cm.Matrix33 = opacity;
 
 					ia.SetColorMatrix(cm, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
