@@ -1507,8 +1507,8 @@ namespace Dranefen.GUI
                     );
 
                 // middle strip
-                RectangleF middleStrip = new RectangleF((float) shadowW, 0,
-                                                   (float) (pageShadowSq.Width - (shadowW*2)), (float) shadowW);
+                RectangleF middleStrip = new RectangleF(shadowW, 0,
+                                                   pageShadowSq.Width - (shadowW*2), shadowW);
                 g.FillRectangle(new LinearGradientBrush(middleStrip,
                                                         this.pageShadowColor, Color.Transparent,
                                                         LinearGradientMode.Vertical
@@ -1541,7 +1541,7 @@ namespace Dranefen.GUI
 
                 // vertical strip
                 RectangleF verticalStrip = new RectangleF(0, shadowW,
-                                                 shadowW, (float) (pageShadow.Height - shadowW));
+                                                 shadowW, pageShadow.Height - shadowW);
                 g.FillRectangle(new LinearGradientBrush(verticalStrip,
                                                         this.pageShadowColor, Color.Transparent,
                                                         LinearGradientMode.Horizontal
