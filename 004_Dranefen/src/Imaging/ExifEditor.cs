@@ -283,11 +283,11 @@ namespace Dranefen.Imaging
 
             if (numerator > EXIF_UNSIGNED_INT_MAX)
             {
-                return (double)(numerator - EXIF_SIGNED_INT_MAX);
+                return numerator - EXIF_SIGNED_INT_MAX;
             }
             else
             {
-                return (double)uint32;
+                return uint32;
             }
         }
 
