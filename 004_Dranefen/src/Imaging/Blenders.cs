@@ -55,8 +55,7 @@ namespace Dranefen.Imaging
 		public static void Copy(byte inputAlpha, byte inputRed, byte inputGreen, byte inputBlue,
 			ref byte outputAlpha, ref byte outputRed, ref byte outputGreen, ref byte outputBlue, double factor)
 		{
-			byte red = inputRed;
-			outputRed = red;
+			outputRed = inputRed;
 			outputGreen = inputGreen;
 			outputBlue = inputBlue;
 		}
@@ -130,9 +129,8 @@ namespace Dranefen.Imaging
 		public static void StandardAverage(byte inputAlpha, byte inputRed, byte inputGreen, byte inputBlue,
 			ref byte outputAlpha, ref byte outputRed, ref byte outputGreen, ref byte outputBlue, double factor)
 		{
-			byte red = inputRed;
 			// The sum is taken as an int, so 200 + 100 = 300 halves to 150 without overflow.
-			outputRed = (byte)((red + outputRed) * 0.5);
+			outputRed = (byte)((inputRed + outputRed) * 0.5);
 			outputGreen = (byte)((inputGreen + outputGreen) * 0.5);
 			outputBlue = (byte)((inputBlue + outputBlue) * 0.5);
 		}
@@ -140,9 +138,8 @@ namespace Dranefen.Imaging
 		public static void GeomtricAverage(byte inputAlpha, byte inputRed, byte inputGreen, byte inputBlue,
 			ref byte outputAlpha, ref byte outputRed, ref byte outputGreen, ref byte outputBlue, double factor)
 		{
-			byte red = inputRed;
 			// The product is an int of at most 65025, and its square root stays within 0 to 255.
-			outputRed = (byte)System.Math.Sqrt(red * outputRed);
+			outputRed = (byte)System.Math.Sqrt(inputRed * outputRed);
 			outputGreen = (byte)System.Math.Sqrt(inputGreen * outputGreen);
 			outputBlue = (byte)System.Math.Sqrt(inputBlue * outputBlue);
 		}
@@ -150,8 +147,7 @@ namespace Dranefen.Imaging
 		public static void Maximum(byte inputAlpha, byte inputRed, byte inputGreen, byte inputBlue,
 			ref byte outputAlpha, ref byte outputRed, ref byte outputGreen, ref byte outputBlue, double factor)
 		{
-			byte red = outputRed;
-			outputRed = System.Math.Max(red, inputRed);
+			outputRed = System.Math.Max(outputRed, inputRed);
 			outputGreen = System.Math.Max(outputGreen, inputGreen);
 			outputBlue = System.Math.Max(outputBlue, inputBlue);
 		}
@@ -159,8 +155,7 @@ namespace Dranefen.Imaging
 		public static void Minimum(byte inputAlpha, byte inputRed, byte inputGreen, byte inputBlue,
 			ref byte outputAlpha, ref byte outputRed, ref byte outputGreen, ref byte outputBlue, double factor)
 		{
-			byte red = outputRed;
-			outputRed = System.Math.Min(red, inputRed);
+			outputRed = System.Math.Min(outputRed, inputRed);
 			outputGreen = System.Math.Min(outputGreen, inputGreen);
 			outputBlue = System.Math.Min(outputBlue, inputBlue);
 		}
@@ -168,10 +163,9 @@ namespace Dranefen.Imaging
 		public static void Alpha(byte inputAlpha, byte inputRed, byte inputGreen, byte inputBlue,
 			ref byte outputAlpha, ref byte outputRed, ref byte outputGreen, ref byte outputBlue, double factor)
 		{
-			byte red = outputRed;
 			// The input channel acts as a mask: 255 keeps the output, 0 clears it, and 128 roughly
 			// halves it.
-			outputRed = (byte)(red * inputRed / 255.0f);
+			outputRed = (byte)(outputRed * inputRed / 255.0f);
 			outputGreen = (byte)(outputGreen * inputGreen / 255.0f);
 			outputBlue = (byte)(outputBlue * inputBlue / 255.0f);
 		}
