@@ -1340,11 +1340,9 @@ namespace Dranefen.GUI
                 foreach	( IntPtr id in this.ParentMenuItem.ControlHandles )
                 {
 
-                    IntPtr	mi	=	id;
-
                     // Handles are compared instead of references because the parent keeps its
                     // children only as handles.
-                    if	( mi != openMenuItem.Handle )
+                    if	( id != openMenuItem.Handle )
                     {
 
                         ( (MenuItem) MenuItem.FromHandle( id ) ).CloseMenu();
