@@ -26,8 +26,7 @@ namespace Dranefen.GUI
                     return;
                 }
 
-                ContentChangedEventArgs eventArgs = args;
-                string changedPath = eventArgs.Path;
+                string changedPath = args.Path;
 
                 // Only exact path matches trigger a refresh. Changes in subfolders are ignored
                 // here.
@@ -156,9 +155,7 @@ namespace Dranefen.GUI
 
         private void OnFileSystemContentChanged(object sender, ContentChangedEventArgs args)
         {
-            ContentChangedEventArgs eventArgs = args;
-
-            string changedPath = eventArgs.Path;
+            string changedPath = args.Path;
 
             if (changedPath == this.Path)
             {
