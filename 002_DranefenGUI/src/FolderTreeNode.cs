@@ -187,8 +187,7 @@ namespace Dranefen.GUI
 		/// <param name="ignoreChildren">Indicates whether child nodes should be collapsed too.</param>
 		public override void Collapse(bool ignoreChildren)
 		{
-			bool ignore = ignoreChildren;
-			base.Collapse(ignore);
+			base.Collapse(ignoreChildren);
 			ExtendedFolderData d = this.GetData(this);
 			if (d != null) { d.IsExpanded = false; }
 		}
