@@ -88,8 +88,7 @@ namespace Dranefen.GUI
             }
             set
             {
-                string _value = value;
-                base.SkinPath = _value;
+                base.SkinPath = value;
             }
         }
         public Bitmap Image

@@ -105,8 +105,7 @@ namespace Dranefen.GUI
             get { return base.SkinPath; }
             set
             {
-                var path = value;
-                base.SkinPath = path;
+                base.SkinPath = value;
             }
         }
 
