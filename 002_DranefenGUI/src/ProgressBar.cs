@@ -397,8 +397,7 @@ namespace Dranefen.GUI
 
             for (XmlNode node = typeData.FirstChild; node != null; node = node.NextSibling)
             {
-                string nodeName = node.Name;
-                name = nodeName;
+                name = node.Name;
 
                 switch (name)
                 {
@@ -410,10 +409,7 @@ namespace Dranefen.GUI
                         XmlAttributeCollection attributes = node.Attributes;
                         foreach (XmlAttribute attribute in attributes)
                         {
-                            string attributeName = attribute.Name;
-                            string key = attributeName;
-
-                            switch (key)
+                            switch (attribute.Name)
                             {
                                 case "wrap":
                                     this.ReadWrapMode(ref this.progressWrap, attribute.Value);

@@ -166,8 +166,7 @@ namespace Dranefen.GUI
 
             for (XmlNode node = typeData.FirstChild; node != null; node = node.NextSibling)
             {
-                string nodeName = node.Name;
-                name = nodeName;
+                name = node.Name;
 
                 switch (name)
                 {
