@@ -284,8 +284,7 @@ namespace Dranefen.GUI
 			{
 				// A resource that exists but is not a Bitmap gives null here without throwing, so
 				// the file fallback is skipped.
-				Bitmap temp = manager.GetObject(path) as Bitmap;
-				image = temp;
+				image = manager.GetObject(path) as Bitmap;
 			}
 			catch
 			{
