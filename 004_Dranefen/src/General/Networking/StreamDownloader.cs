@@ -349,9 +349,8 @@ namespace Dranefen.General.Networking
             // Retrieve the data from the socket
 
             // Read the block of data into the buffer
-            Int32 actual = requestState.StreamResponse.EndRead(asyncResult);
+            bytesRead = requestState.StreamResponse.EndRead(asyncResult);
             // Zero bytes marks the end of the response stream.
-            bytesRead = actual;
             if(requestState.Response != null)
             {
                // Raise the download progress event
