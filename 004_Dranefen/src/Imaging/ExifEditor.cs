@@ -1444,8 +1444,7 @@ namespace Dranefen.Imaging
                 }
                 catch
                 {
-                    PropertyItem p = null;
-                    retVal = p;
+                    retVal = null;
                 }
             }
             else
@@ -1464,10 +1463,9 @@ namespace Dranefen.Imaging
         /// <returns>True/false</returns>
         public static bool IsDateTimeTag(EXIFIDCodes id)
         {
-            int iD = (int)id;
             // The tag counts as a date only when its table node has the date attribute equal to
             // the expected true text. Tags that are not in the table are not dates.
-            XmlNode node = tags.SelectSingleNode(string.Format(UMEXIF.xPathFindByIDFormat, iD.ToString()));
+            XmlNode node = tags.SelectSingleNode(string.Format(UMEXIF.xPathFindByIDFormat, ((int)id).ToString()));
             if (node != null)
             {
                 XmlAttribute attr = node.Attributes[UMEXIF.xmlDocIsDateTimeAttribute];
