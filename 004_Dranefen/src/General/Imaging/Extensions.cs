@@ -246,9 +246,7 @@ namespace Dranefen.General.Imaging
 
 		public static string GetFormatExtensions(string title)
 		{
-			string title2;
-			title2 = title;
-			return GetFormatExtensions(title2, "*.", string.Empty, "{0}",
+			return GetFormatExtensions(title, "*.", string.Empty, "{0}",
 			                                      ";");
 		}
 
