@@ -128,8 +128,7 @@ namespace Dranefen.GUI
 			string text = reader.ReadElementString("IsExpanded");
 			// Both fields take the stored value, so a freshly read entry reports no change in
 			// expanded state.
-			bool createAlbum2 = (isExpanded = bool.Parse(text));
-			this.createAlbum = createAlbum2;
+			this.createAlbum = (isExpanded = bool.Parse(text));
 			data = reader.ReadElementString("SmallAlbumImage");
 			// An empty element stands for no image; WriteXml writes one whenever the bitmap is
 			// null.
