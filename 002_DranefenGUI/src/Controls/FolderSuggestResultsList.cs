@@ -244,9 +244,7 @@ namespace Dranefen.GUI.Controls {
 			// Picking a row removes it from the list before the pick is passed on to this list's
 			// subscribers.
 			control.FolderClicked += delegate(object sender, FolderSuggestEventArgs e) {
-				FolderSuggestResultControl control2 = sender as FolderSuggestResultControl;
-				string path = e.Folder;
-				this.RemoveResult(path, control2);
+				this.RemoveResult(e.Folder, sender as FolderSuggestResultControl);
 			};
 			this.resultsList.Controls.Add(control);
 			this.UpdateSize();
