@@ -4011,16 +4011,14 @@ namespace Dranefen.GUI
                 {
                     // Fully opaque base colour. It is rebuilt on every read, so a change to
                     // BaseColor shows up at the next paint.
-                    int a = 255;
-                    return Color.FromArgb(a, Host.BaseColor);
+                    return Color.FromArgb(255, Host.BaseColor);
                 } 
             }
             public Color SelectedBodyBackgroundColor 
             {
                 get
                 {
-                    int a = 20;
-                    return Color.FromArgb(a, Host.BaseColor);
+                    return Color.FromArgb(20, Host.BaseColor);
                 }
             }
             public Color SelectedTitleFontColor = Color.FromArgb(255, 255, 255);
