@@ -44,17 +44,17 @@ namespace Dranefen.Global
 		/// <summary>
 		/// Prevents the user from closing the dialog while working.
 		/// </summary>
-		private bool ancFromCode;
+		private bool fromCode;
 
 		/// <summary>
 		/// The installing thread.
 		/// </summary>
-		private Thread ancInstallThread;
+		private Thread installThread;
 
 		/// <summary>
 		/// Whether the fallback download was already tried.
 		/// </summary>
-		private bool ancFallback;
+		private bool fallback;
 
 		/// <summary>
 		/// The setup package downloader, from the SlimDXDownloadUrl setting of the application
@@ -81,7 +81,7 @@ namespace Dranefen.Global
 		/// <summary>
 		/// Temporary file name to save.
 		/// </summary>
-		private static readonly string ancDownloadFile = Path.Combine(Path.GetTempPath(), @"SlimDX.msi");
+		private static readonly string downloadFile = Path.Combine(Path.GetTempPath(), @"SlimDX.msi");
 		#endregion
 
 		#region - Dispose control -
@@ -161,12 +161,12 @@ namespace Dranefen.Global
 			this.Text = "SlimDX runtime isn\'t installed!";
 			this.FormClosing += delegate(Object sender, FormClosingEventArgs e)
 			{
-				if ((e.CloseReason == CloseReason.UserClosing) && ancFromCode)
+				if ((e.CloseReason == CloseReason.UserClosing) && fromCode)
 				{
 					e.Cancel = true;
 				}
 			};
-			this.Shown += new EventHandler(ancForm_Shown);
+			this.Shown += new EventHandler(Form_Shown);
 			this.ContainerPanel.ResumeLayout(false);
 			this.ContainerPanel.PerformLayout();
 			this.ResumeLayout(false);
@@ -179,11 +179,11 @@ namespace Dranefen.Global
 		/// </summary>
 		private void InitializeEvents()
 		{
-			this._dlDownload.DownloadStarted += new EventHandler(ancWebClientStreamDownloader_DownloadStarted);
-			this._dlDownload.DownloadProgress += new EventHandler<TransferProgressEventArgs>(ancWebClientStreamDownloader_DownloadProgress);
+			this._dlDownload.DownloadStarted += new EventHandler(WebClientStreamDownloader_DownloadStarted);
+			this._dlDownload.DownloadProgress += new EventHandler<TransferProgressEventArgs>(WebClientStreamDownloader_DownloadProgress);
 
-			this._dlDownload.DownloadFinished += new EventHandler(ancWebClientStreamDownloader_DownloadFinished);
-			this._dlDownload.DownloadFailed += new EventHandler<TransferFailedEventArgs>(ancWebClientStreamDownloader_DownloadFailed);
+			this._dlDownload.DownloadFinished += new EventHandler(WebClientStreamDownloader_DownloadFinished);
+			this._dlDownload.DownloadFailed += new EventHandler<TransferFailedEventArgs>(WebClientStreamDownloader_DownloadFailed);
 		}
 		#endregion
 
@@ -193,21 +193,21 @@ namespace Dranefen.Global
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void ancWebClientStreamDownloader_DownloadFailed(object sender, TransferFailedEventArgs e)
+		private void WebClientStreamDownloader_DownloadFailed(object sender, TransferFailedEventArgs e)
 		{
 			if (this.InvokeRequired)
 			{
-				this.Invoke(new EventHandler<TransferFailedEventArgs>(ancWebClientStreamDownloader_DownloadFailed), new object[] { sender, e });
+				this.Invoke(new EventHandler<TransferFailedEventArgs>(WebClientStreamDownloader_DownloadFailed), new object[] { sender, e });
 				return;
 			}
 
 			try
 			{
-				if (!ancFallback)
+				if (!fallback)
 				{
 					UsageStatisticsManager.AddUsageInformation(0, 0, (int)Usage.DownloadingSlimDXSetupPackageFailed);
 
-					ancFallback = true;
+					fallback = true;
 					this._dlDownload = new StreamDownloader(@"http://download.slimdx.org/SlimDX-net20-x86.msi");
 
 					this.InitializeEvents();
@@ -220,12 +220,12 @@ namespace Dranefen.Global
 
 					MessageBox.Show(this, "SlimDX downloading failed.\r\nYou'll be redirected to official SlimDX download page.", "Downloading Failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					Process.Start(@"http://download.slimdx.org/SlimDX-net20-x86.msi");
-					this.ancExit(DialogResult.Cancel);
+					this.Exit(DialogResult.Cancel);
 				}
 			}
 			catch
 			{
-				this.ancExit(DialogResult.Cancel);
+				this.Exit(DialogResult.Cancel);
 			}
 		}
 		#endregion
@@ -236,11 +236,11 @@ namespace Dranefen.Global
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void ancWebClientStreamDownloader_DownloadFinished(object sender, EventArgs e)
+		private void WebClientStreamDownloader_DownloadFinished(object sender, EventArgs e)
 		{
 			if (this.InvokeRequired)
 			{
-				this.Invoke(new EventHandler(ancWebClientStreamDownloader_DownloadFinished), new object[] { sender, e });
+				this.Invoke(new EventHandler(WebClientStreamDownloader_DownloadFinished), new object[] { sender, e });
 				return;
 			}
 
@@ -251,7 +251,7 @@ namespace Dranefen.Global
 			this.ancProgressBar.Value = 100;
 
 			// Write file.
-			FileStream fsFile = new FileStream(ancDownloadFile, FileMode.Create, FileAccess.Write, FileShare.Read);
+			FileStream fsFile = new FileStream(downloadFile, FileMode.Create, FileAccess.Write, FileShare.Read);
 			int length = (int)this._dlDownload.DownloadedStream.Length;
 			byte[] buffer = new byte[length];
 			this._dlDownload.DownloadedStream.Position = 0;
@@ -261,7 +261,7 @@ namespace Dranefen.Global
 			fsFile = null;
 
 			// Installing.
-			this.ancSetupSlimDX();
+			this.SetupSlimDX();
 		}
 		#endregion
 
@@ -271,11 +271,11 @@ namespace Dranefen.Global
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void ancWebClientStreamDownloader_DownloadProgress(object sender, TransferProgressEventArgs e)
+		private void WebClientStreamDownloader_DownloadProgress(object sender, TransferProgressEventArgs e)
 		{
 			if (this.InvokeRequired)
 			{
-				this.BeginInvoke(new EventHandler<TransferProgressEventArgs>(ancWebClientStreamDownloader_DownloadProgress), new object[] { sender, e });
+				this.BeginInvoke(new EventHandler<TransferProgressEventArgs>(WebClientStreamDownloader_DownloadProgress), new object[] { sender, e });
 				return;
 			}
 
@@ -290,11 +290,11 @@ namespace Dranefen.Global
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void ancWebClientStreamDownloader_DownloadStarted(object sender, EventArgs e)
+		private void WebClientStreamDownloader_DownloadStarted(object sender, EventArgs e)
 		{
 			if (this.InvokeRequired)
 			{
-				this.Invoke(new EventHandler(ancWebClientStreamDownloader_DownloadStarted), new object[] { sender, e });
+				this.Invoke(new EventHandler(WebClientStreamDownloader_DownloadStarted), new object[] { sender, e });
 				return;
 			}
 
@@ -309,13 +309,13 @@ namespace Dranefen.Global
 		/// <summary>
 		/// The setup SlimDX.
 		/// </summary>
-		private void ancSetupSlimDX()
+		private void SetupSlimDX()
 		{
 			this.ancDownloadingLabel.Text = @"Installing SlimDX Runtime...";
 			this.ancProgressBar.Value = 100;
 
-			this.ancInstallThread = new Thread(new ThreadStart(this.ancInstallSlimDX));
-			this.ancInstallThread.Start();
+			this.installThread = new Thread(new ThreadStart(this.InstallSlimDX));
+			this.installThread.Start();
 		}
 		#endregion
 
@@ -323,39 +323,39 @@ namespace Dranefen.Global
 		/// <summary>
 		/// The install SlimDX.
 		/// </summary>
-		private void ancInstallSlimDX()
+		private void InstallSlimDX()
 		{
 			try
 			{
 				string fileName = "msiexec.exe";
-				string arguments = String.Format("/i \"{0}\" {1}", ancDownloadFile, "ADDLOCAL=ALL REINSTALL=ALL /qn");
+				string arguments = String.Format("/i \"{0}\" {1}", downloadFile, "ADDLOCAL=ALL REINSTALL=ALL /qn");
 
 				ProcessStartInfo psiInfo = new ProcessStartInfo(fileName, arguments);
-				psiInfo.Verb = (ancWindowsVistaOrNewOS() ? "runas" : null);
+				psiInfo.Verb = (WindowsVistaOrNewOS() ? "runas" : null);
 
 				Process prc = Process.Start(psiInfo);
 				prc.WaitForExit();
 
-				if (File.Exists(ancDownloadFile)) File.Delete(ancDownloadFile);
+				if (File.Exists(downloadFile)) File.Delete(downloadFile);
 				
-				this.ancExit(DialogResult.OK);
+				this.Exit(DialogResult.OK);
 			}
 			catch
 			{
-				this.ancFromCode = false;
+				this.fromCode = false;
 				DialogResult result = MessageBox.Show("Installing SlimDX runtime failed.\r\nDo you want to run installer again?", "SlimDX Installation Failed", MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
 				if (result == DialogResult.Yes)         // <= Yes
 				{
-					this.Invoke(new MethodInvoker(this.ancSetupSlimDX));
+					this.Invoke(new MethodInvoker(this.SetupSlimDX));
 				}
 				else
 				{
-					this.ancExit(DialogResult.Cancel);
+					this.Exit(DialogResult.Cancel);
 				}
 			}
 			finally
 			{
-				this.ancFromCode = false;
+				this.fromCode = false;
 			}
 		}
 		#endregion
@@ -371,16 +371,16 @@ namespace Dranefen.Global
 		/// The on form closed.
 		/// </summary>
 		/// <param name="dialogResult"></param>
-		private void ancExit(DialogResult dialogResult)
+		private void Exit(DialogResult dialogResult)
 		{
 			if (this.InvokeRequired)
 			{
-				OnFormClosed onFormClosed = new OnFormClosed(this.ancExit);
+				OnFormClosed onFormClosed = new OnFormClosed(this.Exit);
 				this.Invoke(onFormClosed, new object[] { dialogResult });
 				return;
 			}
 
-			this.ancFromCode = false;
+			this.fromCode = false;
 
 			this.DialogResult = dialogResult;
 			this.Close();
@@ -389,14 +389,14 @@ namespace Dranefen.Global
 
 		#region - Form shown -
 		/// <summary>
-		/// The ancForm shown.
+		/// The form shown.
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void ancForm_Shown(object sender, EventArgs e)
+		private void Form_Shown(object sender, EventArgs e)
 		{
 			Application.DoEvents();
-			this.ancFromCode = true;
+			this.fromCode = true;
 
 			this._dlDownload.BeginDownload();
 		}
@@ -404,10 +404,10 @@ namespace Dranefen.Global
 
 		#region - Windows Vista OS check up -
 		/// <summary>
-		/// The ancWindows vista OS check up.
+		/// The Windows Vista OS check up.
 		/// </summary>
 		/// <returns></returns>
-		private static bool ancWindowsVistaOrNewOS()
+		private static bool WindowsVistaOrNewOS()
 		{
 			if (Environment.OSVersion.Version.Major < 6)
 			{
@@ -429,7 +429,7 @@ namespace Dranefen.Global
 
 		#region - SlimDX is installed -
 		/// <summary>
-		/// The ancSlimDx is installed.
+		/// The SlimDX is installed.
 		/// </summary>
 		/// <returns></returns>
 		public static bool IsSlimDxInstalled()
