@@ -34,54 +34,54 @@ namespace Dranefen.Global.UsageStatistics
 		/// <summary>
 		/// Locking object.
 		/// </summary>
-		private static readonly object ancLocker;
+		private static readonly object locker;
 
 		/// <summary>
 		/// Last sent data locker.
 		/// </summary>
-		private static readonly object ancDelayLocker;
+		private static readonly object delayLocker;
 
 		/// <summary>
 		/// The console information flag.
 		/// </summary>
-		private static bool ancConsoleInformationAdded;
+		private static bool consoleInformationAdded;
 
 		/// <summary>
 		/// The server URL.
 		/// </summary>
-		private static readonly string ancServerURL;
+		private static readonly string serverURL;
 
 		/// <summary>
 		/// The commands username for connections.
 		/// </summary>
-		private static readonly SecureString ancCommandsUser;
+		private static readonly SecureString commandsUser;
 
 		/// <summary>
 		/// The command password for connections.
 		/// </summary>
-		private static readonly SecureString ancCommandsPassword;
+		private static readonly SecureString commandsPassword;
 
 		/// <summary>
 		/// The commands codifier password secure string.
 		/// </summary>
-		private static readonly SecureString ancCommandsCodificationPassword;
+		private static readonly SecureString commandsCodificationPassword;
 		#endregion
 
 		#region - Private fields -
 		/// <summary>
 		/// The unique process ID.
 		/// </summary>
-		private static readonly string ancUniqueProcessID;
+		private static readonly string uniqueProcessID;
 
 		/// <summary>
 		/// The product ID.
 		/// </summary>
-		private static int ancProductID;
+		private static int productID;
 
 		/// <summary>
 		/// The sending flag.
 		/// </summary>
-		private static bool ancSending;
+		private static bool sending;
 		#endregion
 
 		#region - Constructors -
@@ -90,20 +90,20 @@ namespace Dranefen.Global.UsageStatistics
 		/// </summary>
 		static UsageStatisticsManager()
 		{
-			ancLocker = new object();
-			ancDelayLocker = new object();
+			locker = new object();
+			delayLocker = new object();
 
-			ancConsoleInformationAdded = false;
-			ancServerURL = $"{MainApplication.ServicesBaseUrl}Statistics.aspx";
+			consoleInformationAdded = false;
+			serverURL = $"{MainApplication.ServicesBaseUrl}Statistics.aspx";
 
-			ancCommandsUser = Cryptography.StringToSecureString("<statistics-commands-user>");
-			ancCommandsPassword = Cryptography.StringToSecureString("<statistics-commands-password>");
-			ancCommandsCodificationPassword = Cryptography.StringToSecureString("<statistics-commands-codification-password>");
+			commandsUser = Cryptography.StringToSecureString("<statistics-commands-user>");
+			commandsPassword = Cryptography.StringToSecureString("<statistics-commands-password>");
+			commandsCodificationPassword = Cryptography.StringToSecureString("<statistics-commands-codification-password>");
 
-			ancProductID = (int)ProductType.Communicator;
+			productID = (int)ProductType.Communicator;
 
-			ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ancValidateServerCertificate);
-			ancUniqueProcessID = Guid.NewGuid().ToString();
+			ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
+			uniqueProcessID = Guid.NewGuid().ToString();
 		}
 		#endregion
 
@@ -115,7 +115,7 @@ namespace Dranefen.Global.UsageStatistics
 		/// </summary>
 		public static string UniqueProcessID
 		{
-			get { return ancUniqueProcessID; }
+			get { return uniqueProcessID; }
 		}
 		#endregion
 
@@ -125,8 +125,8 @@ namespace Dranefen.Global.UsageStatistics
 		/// </summary>
 		public static int ProductID
 		{
-			get { return ancProductID; }
-			set { ancProductID = value; }
+			get { return productID; }
+			set { productID = value; }
 		}
 		#endregion
 
@@ -162,7 +162,7 @@ namespace Dranefen.Global.UsageStatistics
 			}
 
 			// Add console information when load.
-			ancTryAddConsoleInformation();
+			TryAddConsoleInformation();
 
 			// Add different info.
 			StringBuilder sbInfo = new StringBuilder();
@@ -171,13 +171,13 @@ namespace Dranefen.Global.UsageStatistics
 			string eventDate = String.Format("[{0:0000}/{1:00}/{2:00} {3:00}:{4:00}:{5:00}]", now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second);
 
 			sbInfo.AppendLine("  <Event>");
-			sbInfo.AppendFormat("    <RandomValue>{0}</RandomValue>", ancGetRandomString()).AppendLine();
+			sbInfo.AppendFormat("    <RandomValue>{0}</RandomValue>", GetRandomString()).AppendLine();
 			sbInfo.AppendFormat("    <ApplicationID>{0}</ApplicationID>", MainApplication.Configuration.UniqueID).AppendLine();
 			sbInfo.AppendFormat("    <SourceID>{0}</SourceID>", sourceID).AppendLine();
 			sbInfo.AppendFormat("    <CategoryID>{0}</CategoryID>", categoryID).AppendLine();
 			sbInfo.AppendFormat("    <TypeID>{0}</TypeID>", typeID).AppendLine();
 			sbInfo.AppendFormat("    <Info>{0}</Info>", eventDate).AppendLine();
-			sbInfo.AppendFormat("    <ProcessID>{0}</ProcessID>", ancUniqueProcessID).AppendLine();
+			sbInfo.AppendFormat("    <ProcessID>{0}</ProcessID>", uniqueProcessID).AppendLine();
 			sbInfo.AppendLine("    <Parameters>");
 			if (parameters != null)
 			{
@@ -191,7 +191,7 @@ namespace Dranefen.Global.UsageStatistics
 
 			// Set information.
 			MainApplication.Configuration.UsageInformationEvents += sbInfo.ToString();
-			ancCheckSendByDate();
+			CheckSendByDate();
 		}
 		#endregion
 
@@ -199,10 +199,10 @@ namespace Dranefen.Global.UsageStatistics
 		/// <summary>
 		/// Adds some usage information.
 		/// </summary>
-		private static void ancTryAddConsoleInformation()
+		private static void TryAddConsoleInformation()
 		{
 			// If it was already generated => Exit.
-			if (ancConsoleInformationAdded)
+			if (consoleInformationAdded)
 			{
 				return;
 			}
@@ -210,9 +210,9 @@ namespace Dranefen.Global.UsageStatistics
 			#region Information
 			System.Text.StringBuilder sbInfo = new System.Text.StringBuilder();
 			sbInfo.AppendFormat("  <Console [type=\"start\"] />").AppendLine();
-			sbInfo.AppendFormat("    <RandomValue>{0}</RandomValue>", ancGetRandomString()).AppendLine();
-			sbInfo.AppendFormat("    <ProcessID>{0}</ProcessID>", ancUniqueProcessID).AppendLine();
-			sbInfo.AppendFormat("    <ProductID>{0}</ProductID>", ancProductID).AppendLine();
+			sbInfo.AppendFormat("    <RandomValue>{0}</RandomValue>", GetRandomString()).AppendLine();
+			sbInfo.AppendFormat("    <ProcessID>{0}</ProcessID>", uniqueProcessID).AppendLine();
+			sbInfo.AppendFormat("    <ProductID>{0}</ProductID>", productID).AppendLine();
 			sbInfo.AppendFormat("    <ProductVersion>{0}</ProductVersion>", Application.ProductVersion).AppendLine();
 			sbInfo.AppendFormat("    <OSVersion>{0}</OSVersion>", Environment.OSVersion.Version.ToString()).AppendLine();
 			sbInfo.AppendFormat("    <Culture>{0}</Culture>", Application.CurrentCulture.ThreeLetterISOLanguageName).AppendLine();
@@ -220,10 +220,10 @@ namespace Dranefen.Global.UsageStatistics
 			#endregion
 
 			#region Set information
-			lock (ancLocker)
+			lock (locker)
 			{
 				MainApplication.Configuration.UsageInformationProcesses += sbInfo.ToString();
-				ancConsoleInformationAdded = true;
+				consoleInformationAdded = true;
 			}
 			#endregion
 		}
@@ -234,7 +234,7 @@ namespace Dranefen.Global.UsageStatistics
 		/// Gets a random string.
 		/// </summary>
 		/// <returns></returns>
-		private static string ancGetRandomString()
+		private static string GetRandomString()
 		{
 			return ValueGenerator.GenerateRandomInt(1, Int16.MaxValue).ToString(CultureInfo.InvariantCulture);
 		}
@@ -244,9 +244,9 @@ namespace Dranefen.Global.UsageStatistics
 		/// <summary>
 		/// Checks if stated usage information should be sent by date.
 		/// </summary>
-		private static void ancCheckSendByDate()
+		private static void CheckSendByDate()
 		{
-			lock (ancDelayLocker)
+			lock (delayLocker)
 			{
 				DateTime now = DateTime.Now;
 				DateTime sendAfter = DateTime.MinValue;
@@ -293,16 +293,16 @@ namespace Dranefen.Global.UsageStatistics
 			}
 
 			// If it is already sending.
-			if (ancSending)
+			if (sending)
 			{
 				return;
 			}
-			ancSending = true;
+			sending = true;
 
 			// Read info.
 			String xmlUsageInformationEvents = "<Events>";
 
-			lock (ancLocker)
+			lock (locker)
 			{
 				xmlUsageInformationEvents += $"{MainApplication.Configuration.UsageInformationProcesses}{MainApplication.Configuration.UsageInformationEvents}";
 				MainApplication.Configuration.UsageInformationProcesses = String.Empty;
@@ -310,31 +310,31 @@ namespace Dranefen.Global.UsageStatistics
 			}
 
 			// Generate web client.
-			WebDataPoster wdpClient = new WebDataPoster(ancServerURL, 60000);
-			wdpClient.AddParameter(@"ProductID", ancProductID.ToString(CultureInfo.InvariantCulture));
+			WebDataPoster wdpClient = new WebDataPoster(serverURL, 60000);
+			wdpClient.AddParameter(@"ProductID", productID.ToString(CultureInfo.InvariantCulture));
 			wdpClient.AddParameter(@"ProductVersion", Application.ProductVersion);
 			wdpClient.AddParameter(@"Data", new PosterParameter(Cryptography.EncryptRJ256(xmlUsageInformationEvents), @"Encrypted"));
 			wdpClient.AddParameter(@"Action", @"InsertUsageInformationEvent");
 
 			string randomValue = ValueGenerator.GenerateRandomString(32);
 			wdpClient.AddParameter(@"RanVal", randomValue);
-			wdpClient.AddParameter(@"Hash", ancGetSecureHash(randomValue, Cryptography.SecureStringToString(ancCommandsCodificationPassword)));
+			wdpClient.AddParameter(@"Hash", GetSecureHash(randomValue, Cryptography.SecureStringToString(commandsCodificationPassword)));
 			wdpClient.Error += delegate(object sender, WebDataPoster.ExceptionEventArgs e)
 			{
 				int eventsLength;
 				int processesLength;
-				lock (ancLocker)
+				lock (locker)
 				{
 					eventsLength = MainApplication.Configuration.UsageInformationEvents.Length;
 					processesLength = MainApplication.Configuration.UsageInformationProcesses.Length;
 				}
 
 				UsageStatisticsManager.AddUsageInformation(0, 0, (int)Usage.ErrorSendingInformation, new UsageParameter(@"ErrorInformation", e.Exception.Message), new UsageParameter(@"DataSize", (eventsLength + processesLength).ToString(CultureInfo.InvariantCulture)));
-				ancSending = false;
+				sending = false;
 			};
 			wdpClient.GotResponse += delegate(object sender, WebDataPoster.ResponseEventArgs e)
 			{
-				ancSending = false;
+				sending = false;
 				string serverResponse = e.Response;
 
 				XmlSerializer requestXML = null;
@@ -405,11 +405,11 @@ namespace Dranefen.Global.UsageStatistics
 		/// </summary>
 		public static void ClearUsageInformation()
 		{
-			lock (ancLocker)
+			lock (locker)
 			{
 				MainApplication.Configuration.UsageInformationEvents = String.Empty;
 				MainApplication.Configuration.UsageInformationProcesses = String.Empty;
-				ancConsoleInformationAdded = false;
+				consoleInformationAdded = false;
 			}
 		}
 		#endregion
@@ -425,10 +425,10 @@ namespace Dranefen.Global.UsageStatistics
 		/// <param name="random"></param>
 		/// <param name="password"></param>
 		/// <returns></returns>
-		private static string ancGetSecureHash(string random, string password)
+		private static string GetSecureHash(string random, string password)
 		{
 			string fullKey = $"{password}{random}";
-			return ancGetMD5Hash(fullKey);
+			return GetMD5Hash(fullKey);
 		}
 		#endregion
 
@@ -438,7 +438,7 @@ namespace Dranefen.Global.UsageStatistics
 		/// </summary>
 		/// <param name="item"></param>
 		/// <returns></returns>
-		private static string ancGetMD5Hash(string item)
+		private static string GetMD5Hash(string item)
 		{
 			// Generate CSP.
 			MD5CryptoServiceProvider csp = new MD5CryptoServiceProvider();
@@ -466,7 +466,7 @@ namespace Dranefen.Global.UsageStatistics
 		/// <param name="chain"></param>
 		/// <param name="sslPolicyErrors"></param>
 		/// <returns></returns>
-		private static bool ancValidateServerCertificate(object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+		private static bool ValidateServerCertificate(object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors sslPolicyErrors)
 		{
 			return sslPolicyErrors == SslPolicyErrors.None;
 		}
