@@ -18,12 +18,12 @@ namespace Dranefen.Global.UsageStatistics
 		/// <summary>
 		/// Name.
 		/// </summary>
-		private string ancName;
+		private string parameterName;
 		
 		/// <summary>
 		/// Value.
 		/// </summary>
-		private string ancValue;
+		private string parameterValue;
 
 		#endregion
 
@@ -35,8 +35,8 @@ namespace Dranefen.Global.UsageStatistics
 		/// <param name="value">The value of the parameter.</param>
 		public UsageParameter(string name, string value)
 		{
-			ancSetName(name);
-			ancSetValue(value);
+			SetName(name);
+			SetValue(value);
 		}
 		#endregion
 
@@ -50,7 +50,7 @@ namespace Dranefen.Global.UsageStatistics
 		{
 			get
 			{
-				return ancName;
+				return parameterName;
 			}
 		}
 		
@@ -58,9 +58,9 @@ namespace Dranefen.Global.UsageStatistics
 		/// Sets the name of the parameter.
 		/// </summary>
 		/// <param name="value"></param>
-		private void ancSetName(string value)
+		private void SetName(string value)
 		{
-			ancName = value;
+			parameterName = value;
 		}
 		#endregion
 
@@ -72,7 +72,7 @@ namespace Dranefen.Global.UsageStatistics
 		{
 			get
 			{
-				return ancValue;
+				return parameterValue;
 			}
 		}
 		
@@ -80,9 +80,9 @@ namespace Dranefen.Global.UsageStatistics
 		/// Sets the value of the parameter.
 		/// </summary>
 		/// <param name="value"></param>
-		private void ancSetValue(string value)
+		private void SetValue(string value)
 		{
-			ancValue = value;
+			parameterValue = value;
 		}
 		#endregion
 
