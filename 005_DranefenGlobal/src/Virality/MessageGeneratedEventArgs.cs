@@ -18,12 +18,12 @@ namespace Dranefen.Global.Virality
 		/// <summary>
 		/// Gets the subject.
 		/// </summary>
-		private string ancSubject;
+		private string subject;
 
 		/// <summary>
 		/// Gets the body.
 		/// </summary>
-		private string ancBody;
+		private string body;
 		#endregion
 
 		#region - Constructors -
@@ -34,8 +34,8 @@ namespace Dranefen.Global.Virality
 		/// <param name="body">The message body.</param>
 		public MessageGeneratedEventArgs(string subject, string body)
 		{
-			ancSetSubject(subject);
-			ancSetBody(body);
+			SetSubject(subject);
+			SetBody(body);
 		}
 		#endregion
 
@@ -49,7 +49,7 @@ namespace Dranefen.Global.Virality
 		{
 			get
 			{
-				return ancSubject;
+				return subject;
 			}
 		}
 		
@@ -57,9 +57,9 @@ namespace Dranefen.Global.Virality
 		/// Sets the subject.
 		/// </summary>
 		/// <param name="value"></param>
-		private void ancSetSubject(string value)
+		private void SetSubject(string value)
 		{
-			ancSubject = value;
+			subject = value;
 		}
 		#endregion
 
@@ -71,7 +71,7 @@ namespace Dranefen.Global.Virality
 		{
 			get
 			{
-				return ancBody;
+				return body;
 			}
 		}
 		
@@ -79,9 +79,9 @@ namespace Dranefen.Global.Virality
 		/// Sets the body.
 		/// </summary>
 		/// <param name="value"></param>
-		private void ancSetBody(string value)
+		private void SetBody(string value)
 		{
-			ancBody = value;
+			body = value;
 		}
 		#endregion
 
