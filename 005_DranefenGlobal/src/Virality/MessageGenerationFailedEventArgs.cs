@@ -12,12 +12,12 @@ namespace Dranefen.Global.Virality
 		/// <summary>
 		/// The code.
 		/// </summary>
-		private int ancCode;
+		private int code;
 
 		/// <summary>
 		/// The error.
 		/// </summary>
-		private string ancError;
+		private string error;
 		#endregion
 
 		#region - Constructors -
@@ -28,8 +28,8 @@ namespace Dranefen.Global.Virality
 		/// <param name="error">The error message.</param>
 		public MessageGenerationFailedEventArgs(int code, string error)
 		{
-			ancSetCode(code);
-			ancSetError(error);
+			SetCode(code);
+			SetError(error);
 		}
 		#endregion
 
@@ -43,7 +43,7 @@ namespace Dranefen.Global.Virality
 		{
 			get
 			{
-				return ancCode;
+				return code;
 			}
 		}
 		
@@ -51,9 +51,9 @@ namespace Dranefen.Global.Virality
 		/// Sets the code.
 		/// </summary>
 		/// <param name="value"></param>
-		private void ancSetCode(int value)
+		private void SetCode(int value)
 		{
-			ancCode = value;
+			code = value;
 		}
 		#endregion
 
@@ -65,7 +65,7 @@ namespace Dranefen.Global.Virality
 		{
 			get
 			{
-				return ancError;
+				return error;
 			}
 		}
 		
@@ -73,9 +73,9 @@ namespace Dranefen.Global.Virality
 		/// Sets the error.
 		/// </summary>
 		/// <param name="value"></param>
-		private void ancSetError(string value)
+		private void SetError(string value)
 		{
-			ancError = value;
+			error = value;
 		}
 		#endregion
 
