@@ -972,14 +972,14 @@ public sealed partial class AutoDesignerPanel
             autoDesignerProcessor.LayerProcessFinished += OnPreviewLayerFinished;
             autoDesignerProcessor.RequestLayerFromCache += delegate(object sender, CachedLayerEventArgs e)
             {
-                if (layerCache.ob(e.Layer, renderScale))
+                if (layerCache.Contains(e.Layer, renderScale))
                 {
-                    e.CachedResult = layerCache.bjm(e.Layer, renderScale);
+                    e.CachedResult = layerCache.Get(e.Layer, renderScale);
                 }
             };
             autoDesignerProcessor.TrySavingLayerToCache += delegate(object sender, SaveLayerCacheEventArgs e)
             {
-                layerCache.ob(e.Layer, renderScale, e.ResultSurface);
+                layerCache.Put(e.Layer, renderScale, e.ResultSurface);
                 e.Saved = true;
             };
         }

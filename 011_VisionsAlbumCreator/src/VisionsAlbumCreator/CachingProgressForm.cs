@@ -257,8 +257,8 @@ namespace VisionsAlbumCreator
 		{
 
 				// Only a hit fills CachedResult. Without a cache, every layer is rendered.
-				if (cache != null && cache.ob(w.Layer, scale)) {
-						w.CachedResult = cache.bjm(w.Layer, scale);
+				if (cache != null && cache.Contains(w.Layer, scale)) {
+						w.CachedResult = cache.Get(w.Layer, scale);
 				}
 		}
 
@@ -266,7 +266,7 @@ namespace VisionsAlbumCreator
 		{
 
 				if (cache != null) {
-						cache.ob(w.Layer, scale, w.ResultSurface);
+						cache.Put(w.Layer, scale, w.ResultSurface);
 						// Saved is reported only when a cache exists to take the surface.
 						w.Saved = true;
 				}

@@ -16,42 +16,42 @@ namespace VisionsAlbumCreator
 		/// <summary>
 		/// Tells whether the layer is kept at this scale.
 		/// </summary>
-		public bool ob(Layer h, double w)
+		public bool Contains(Layer layer, double scale)
 		{
-				return surfaces.ContainsKey(new LayerKey(h, w));
+				return surfaces.ContainsKey(new LayerKey(layer, scale));
 		}
 
 		/// <summary>
 		/// Returns the layer kept at this scale, or null.
 		/// </summary>
-		public TargetSurface bjm(Layer h, double w)
+		public TargetSurface Get(Layer layer, double scale)
 		{
-				TargetSurface x;
-				surfaces.TryGetValue(new LayerKey(h, w), out x);
-				return x;
+				TargetSurface surface;
+				surfaces.TryGetValue(new LayerKey(layer, scale), out surface);
+				return surface;
 		}
 
 		/// <summary>
 		/// Keeps the layer rendered at this scale, replacing an older one.
 		/// </summary>
-		public void ob(Layer h, double w, TargetSurface x)
+		public void Put(Layer layer, double scale, TargetSurface surface)
 		{
-				surfaces[new LayerKey(h, w)] = x;
+				surfaces[new LayerKey(layer, scale)] = surface;
 		}
 
 		/// <summary>
 		/// Drops every kept rendering of the layer, at any scale.
 		/// </summary>
-		public void Remove(Layer h)
+		public void Remove(Layer layer)
 		{
-				List<LayerKey> x = new List<LayerKey>();
-				foreach (LayerKey y in surfaces.Keys) {
-						if (ReferenceEquals(y.GetLayer(), h)) {
-								x.Add(y);
+				List<LayerKey> staleKeys = new List<LayerKey>();
+				foreach (LayerKey key in surfaces.Keys) {
+						if (ReferenceEquals(key.GetLayer(), layer)) {
+								staleKeys.Add(key);
 						}
 				}
-				foreach (LayerKey y in x) {
-						surfaces.Remove(y);
+				foreach (LayerKey key in staleKeys) {
+						surfaces.Remove(key);
 				}
 		}
 
