@@ -30,7 +30,7 @@ namespace VisionsAlbumCreator
 		/// <summary>
 		/// The place of the area in image coordinates.
 		/// </summary>
-		public Point blv()
+		public Point GetImageLocation()
 		{
 			return imageLocation;
 		}
@@ -38,7 +38,7 @@ namespace VisionsAlbumCreator
 		/// <summary>
 		/// The size of the area in image coordinates.
 		/// </summary>
-		public Size blu()
+		public Size GetImageSize()
 		{
 			return imageSize;
 		}
@@ -46,7 +46,7 @@ namespace VisionsAlbumCreator
 		/// <summary>
 		/// The first caption value.
 		/// </summary>
-		public string aff()
+		public string GetTitle()
 		{
 			return title;
 		}
@@ -54,7 +54,7 @@ namespace VisionsAlbumCreator
 		/// <summary>
 		/// The second caption value.
 		/// </summary>
-		public string blt()
+		public string GetDescription()
 		{
 			return description;
 		}

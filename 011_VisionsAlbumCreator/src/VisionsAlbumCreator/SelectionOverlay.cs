@@ -141,10 +141,10 @@ namespace VisionsAlbumCreator
 													(int)@as.X, (int)@as.Y,
 													(int)@as.Width, (int)@as.Height);
 										} else {
-												by = new Rectangle(y.blv(), y.blu());
+												by = new Rectangle(y.GetImageLocation(), y.GetImageSize());
 										}
 								} else {
-										by = new Rectangle(y.blv(), y.blu());
+										by = new Rectangle(y.GetImageLocation(), y.GetImageSize());
 								}
 
 								Rectangle @do = ImageToScreen(by);
@@ -186,7 +186,7 @@ namespace VisionsAlbumCreator
 								@do.Offset(3, 2);
 
 								string @in = string.Format(StringTable.bha(-1677522341),
-									y.aff(), y.blt());
+									y.GetTitle(), y.GetDescription());
 
 								h.Graphics.DrawString(@in, Font,
 									new SolidBrush(shadowColor), @do);
@@ -212,7 +212,7 @@ namespace VisionsAlbumCreator
 						if (y is SelectionItem) {
 								SelectionItem @as = y as SelectionItem;
 								Rectangle by =
-									new Rectangle(@as.blv(), @as.blu());
+									new Rectangle(@as.GetImageLocation(), @as.GetImageSize());
 								Rectangle @do = ImageToScreen(by);
 								// The first item under the cursor wins. A repaint happens only
 								// when the hovered item changes.
@@ -244,7 +244,7 @@ namespace VisionsAlbumCreator
 								if (w is SelectionItem) {
 										SelectionItem x = w as SelectionItem;
 										Rectangle y =
-											new Rectangle(x.blv(), x.blu());
+											new Rectangle(x.GetImageLocation(), x.GetImageSize());
 										Rectangle @as = ImageToScreen(y);
 										if (Geometry.IsPointInRectangle(h.Location, @as)) {
 												SetSelectedItem(x);
