@@ -47,12 +47,12 @@ namespace VisionsAlbumCreator
 				return selectedItem;
 		}
 
-		public void SetSelectedItem(SelectionItem h)
+		public void SetSelectedItem(SelectionItem item)
 		{
 				// SelectionChanged is raised only on a real change; setting the same item again is
 				// silent.
-				if (selectedItem != h) {
-						selectedItem = h;
+				if (selectedItem != item) {
+						selectedItem = item;
 						RaiseSelectionChanged(this, EventArgs.Empty);
 				}
 		}
@@ -62,9 +62,9 @@ namespace VisionsAlbumCreator
 				return controls;
 		}
 
-		public void SetControls(ControlsList h)
+		public void SetControls(ControlsList value)
 		{
-				controls = h;
+				controls = value;
 		}
 
 		public bool GetShowSelection()
@@ -72,9 +72,9 @@ namespace VisionsAlbumCreator
 				return showSelection;
 		}
 
-		public void SetShowSelection(bool h)
+		public void SetShowSelection(bool value)
 		{
-				showSelection = h;
+				showSelection = value;
 				Invalidate();
 		}
 
@@ -83,9 +83,9 @@ namespace VisionsAlbumCreator
 			return hoverColor;
 		}
 
-		public void SetHoverColor(Color h)
+		public void SetHoverColor(Color value)
 		{
-			hoverColor = h;
+			hoverColor = value;
 		}
 
 		public Color GetSelectedColor()
@@ -93,9 +93,9 @@ namespace VisionsAlbumCreator
 			return selectedColor;
 		}
 
-		public void SetSelectedColor(Color h)
+		public void SetSelectedColor(Color value)
 		{
-			selectedColor = h;
+			selectedColor = value;
 		}
 
 		public Color GetNormalColor()
@@ -103,9 +103,9 @@ namespace VisionsAlbumCreator
 			return normalColor;
 		}
 
-		public void SetNormalColor(Color h)
+		public void SetNormalColor(Color value)
 		{
-			normalColor = h;
+			normalColor = value;
 		}
 
 		public Color GetShadowColor()
@@ -113,141 +113,141 @@ namespace VisionsAlbumCreator
 			return shadowColor;
 		}
 
-		public void SetShadowColor(Color h)
+		public void SetShadowColor(Color value)
 		{
-			shadowColor = h;
+			shadowColor = value;
 		}
 
-		protected override void OnPaint(PaintEventArgs h)
+		protected override void OnPaint(PaintEventArgs e)
 		{
-				base.OnPaint(h);
+				base.OnPaint(e);
 
 				if (!showSelection || controls == null) {
 						return;
 				}
 
-				foreach (Control x in controls.Controls) {
-						if (x is SelectionItem) {
-								SelectionItem y = x as SelectionItem;
-								Rectangle by;
+				foreach (Control control in controls.Controls) {
+						if (control is SelectionItem) {
+								SelectionItem item = control as SelectionItem;
+								Rectangle bounds;
 
 								// While the selected item is being dragged, its frame follows the
 								// live selection bounds rather than its stored position.
-								if (IsSelecting && y == selectedItem) {
+								if (IsSelecting && item == selectedItem) {
 										if (IsSelectionMoving || IsSelecting) {
-												System.Drawing.RectangleF @as =
+												System.Drawing.RectangleF liveBounds =
 													LastSelection.GetBounds();
-												by = new Rectangle(
-													(int)@as.X, (int)@as.Y,
-													(int)@as.Width, (int)@as.Height);
+												bounds = new Rectangle(
+													(int)liveBounds.X, (int)liveBounds.Y,
+													(int)liveBounds.Width, (int)liveBounds.Height);
 										} else {
-												by = new Rectangle(y.GetImageLocation(), y.GetImageSize());
+												bounds = new Rectangle(item.GetImageLocation(), item.GetImageSize());
 										}
 								} else {
-										by = new Rectangle(y.GetImageLocation(), y.GetImageSize());
+										bounds = new Rectangle(item.GetImageLocation(), item.GetImageSize());
 								}
 
-								Rectangle @do = ImageToScreen(by);
+								Rectangle screenBounds = ImageToScreen(bounds);
 
-								if (y == selectedItem && IsSelectionMoving) {
-										@do.Offset(SelectionOffset);
+								if (item == selectedItem && IsSelectionMoving) {
+										screenBounds.Offset(SelectionOffset);
 								}
 
 								// Items with an empty screen rectangle get no frame and no label.
-								if (@do.Size == Size.Empty) {
+								if (screenBounds.Size == Size.Empty) {
 										continue;
 								}
 
 								// Selected takes priority over hovered, and hovered over normal.
-								Color @if =
+								Color frameColor =
 									normalColor;
-								if (y == hoveredItem && y != selectedItem) {
-										@if = hoverColor;
-								} else if (y == selectedItem) {
-										@if = selectedColor;
+								if (item == hoveredItem && item != selectedItem) {
+										frameColor = hoverColor;
+								} else if (item == selectedItem) {
+										frameColor = selectedColor;
 								}
 
 								// The selected item gets no outline, only the tinted fill.
-								if (y != selectedItem) {
-										@do.Offset(1, 1);
-										h.Graphics.DrawRectangle(new Pen(shadowColor, 2), @do);
-										@do.Offset(-1, -1);
-										h.Graphics.DrawRectangle(new Pen(@if, 2), @do);
+								if (item != selectedItem) {
+										screenBounds.Offset(1, 1);
+										e.Graphics.DrawRectangle(new Pen(shadowColor, 2), screenBounds);
+										screenBounds.Offset(-1, -1);
+										e.Graphics.DrawRectangle(new Pen(frameColor, 2), screenBounds);
 								}
 
 								// The fill is at alpha 50. Normal items are tinted black instead
 								// of their white outline colour.
-								h.Graphics.FillRectangle(new SolidBrush(
+								e.Graphics.FillRectangle(new SolidBrush(
 									Color.FromArgb(50,
-									@if == normalColor ? Color.Black : @if)), @do);
+									frameColor == normalColor ? Color.Black : frameColor)), screenBounds);
 
 								// The label is drawn twice, with the shadow one pixel down and
 								// right of the white text.
-								@do.Offset(3, 2);
+								screenBounds.Offset(3, 2);
 
-								string @in = string.Format(StringTable.bha(-1677522341),
-									y.GetTitle(), y.GetDescription());
+								string caption = string.Format(StringTable.bha(-1677522341),
+									item.GetTitle(), item.GetDescription());
 
-								h.Graphics.DrawString(@in, Font,
-									new SolidBrush(shadowColor), @do);
+								e.Graphics.DrawString(caption, Font,
+									new SolidBrush(shadowColor), screenBounds);
 
-								@do.Offset(-1, -1);
-								h.Graphics.DrawString(@in, Font,
-									new SolidBrush(Color.White), @do);
+								screenBounds.Offset(-1, -1);
+								e.Graphics.DrawString(caption, Font,
+									new SolidBrush(Color.White), screenBounds);
 						}
 				}
 		}
 
-		protected override void OnMouseMove(MouseEventArgs h)
+		protected override void OnMouseMove(MouseEventArgs e)
 		{
-				base.OnMouseMove(h);
+				base.OnMouseMove(e);
 
 				if (!showSelection || controls == null) {
 						return;
 				}
 
-				bool w = false;
+				bool found = false;
 
-				foreach (Control y in controls.Controls) {
-						if (y is SelectionItem) {
-								SelectionItem @as = y as SelectionItem;
-								Rectangle by =
-									new Rectangle(@as.GetImageLocation(), @as.GetImageSize());
-								Rectangle @do = ImageToScreen(by);
+				foreach (Control control in controls.Controls) {
+						if (control is SelectionItem) {
+								SelectionItem item = control as SelectionItem;
+								Rectangle bounds =
+									new Rectangle(item.GetImageLocation(), item.GetImageSize());
+								Rectangle screenBounds = ImageToScreen(bounds);
 								// The first item under the cursor wins. A repaint happens only
 								// when the hovered item changes.
-								if (Geometry.IsPointInRectangle(h.Location, @do)) {
-										if (@as != hoveredItem) {
-												hoveredItem = @as;
+								if (Geometry.IsPointInRectangle(e.Location, screenBounds)) {
+										if (item != hoveredItem) {
+												hoveredItem = item;
 												Invalidate();
 										}
 
-										w = true;
+										found = true;
 										break;
 								}
 						}
 				}
 
-				if (!w && hoveredItem != null) {
+				if (!found && hoveredItem != null) {
 						hoveredItem = null;
 						Invalidate();
 				}
 		}
 
-		protected override void OnMouseDown(MouseEventArgs h)
+		protected override void OnMouseDown(MouseEventArgs e)
 		{
 
 				// The selection is updated before the base handler runs, so the base sees the new
 				// item.
 				if (showSelection && controls != null) {
-						foreach (Control w in controls.Controls) {
-								if (w is SelectionItem) {
-										SelectionItem x = w as SelectionItem;
-										Rectangle y =
-											new Rectangle(x.GetImageLocation(), x.GetImageSize());
-										Rectangle @as = ImageToScreen(y);
-										if (Geometry.IsPointInRectangle(h.Location, @as)) {
-												SetSelectedItem(x);
+						foreach (Control control in controls.Controls) {
+								if (control is SelectionItem) {
+										SelectionItem item = control as SelectionItem;
+										Rectangle bounds =
+											new Rectangle(item.GetImageLocation(), item.GetImageSize());
+										Rectangle screenBounds = ImageToScreen(bounds);
+										if (Geometry.IsPointInRectangle(e.Location, screenBounds)) {
+												SetSelectedItem(item);
 												Invalidate();
 												break;
 										}
@@ -255,54 +255,54 @@ namespace VisionsAlbumCreator
 						}
 				}
 
-				base.OnMouseDown(h);
+				base.OnMouseDown(e);
 		}
 
-		protected override void OnMouseUp(MouseEventArgs h)
+		protected override void OnMouseUp(MouseEventArgs e)
 		{
-				base.OnMouseUp(h);
+				base.OnMouseUp(e);
 				Invalidate();
 		}
 
-		protected override void OnMouseLeave(EventArgs h)
+		protected override void OnMouseLeave(EventArgs e)
 		{
-			base.OnMouseLeave(h);
+			base.OnMouseLeave(e);
 			hoveredItem = null;
 			Invalidate();
 		}
 
-		public void AddSelectionChanged(System.EventHandler h)
+		public void AddSelectionChanged(System.EventHandler handler)
 		{
-				EventHandler w = selectionChanged;
-				EventHandler x;
+				EventHandler current = selectionChanged;
+				EventHandler expected;
 				// Lock-free add: if another thread swapped the delegate meanwhile, the loop
 				// retries with the newer value.
 				do {
-						x = w;
-						EventHandler y = (EventHandler)
-								System.Delegate.Combine(x, h);
-						w = System.Threading.Interlocked.CompareExchange(
-								ref selectionChanged, y, x);
-				} while ((object)w != (object)x);
+						expected = current;
+						EventHandler combined = (EventHandler)
+								System.Delegate.Combine(expected, handler);
+						current = System.Threading.Interlocked.CompareExchange(
+								ref selectionChanged, combined, expected);
+				} while ((object)current != (object)expected);
 		}
 
-		public void RemoveSelectionChanged(System.EventHandler h)
+		public void RemoveSelectionChanged(System.EventHandler handler)
 		{
-				EventHandler w = selectionChanged;
-				EventHandler x;
+				EventHandler current = selectionChanged;
+				EventHandler expected;
 				do {
-						x = w;
-						EventHandler y = (EventHandler)
-								System.Delegate.Remove(x, h);
-						w = System.Threading.Interlocked.CompareExchange(
-								ref selectionChanged, y, x);
-				} while ((object)w != (object)x);
+						expected = current;
+						EventHandler combined = (EventHandler)
+								System.Delegate.Remove(expected, handler);
+						current = System.Threading.Interlocked.CompareExchange(
+								ref selectionChanged, combined, expected);
+				} while ((object)current != (object)expected);
 		}
 
-		private void RaiseSelectionChanged(object h, EventArgs w)
+		private void RaiseSelectionChanged(object sender, EventArgs e)
 		{
 				if (selectionChanged != null) {
-						selectionChanged(h, w);
+						selectionChanged(sender, e);
 				}
 		}
 	}
