@@ -55,24 +55,24 @@ namespace VisionsAlbumCreator
 
 		private PageLayerCache cache;
 
-		public CachingProgressForm(AutoDesignerPluginBase h, PagesContainer w, PluginParameters x,
-			double y, PageLayerCache @as, bool by)
+		public CachingProgressForm(AutoDesignerPluginBase plugin, PagesContainer pages, PluginParameters parameters,
+			double scale, PageLayerCache cache, bool optionFlag)
 		{
 				InitializeComponent();
-				this.plugin = h;
-				this.pages = w;
-				this.parameters = x;
-				this.cache = @as;
-				this.scale = y;
-				this.optionFlag = by;
+				this.plugin = plugin;
+				this.pages = pages;
+				this.parameters = parameters;
+				this.cache = cache;
+				this.scale = scale;
+				this.optionFlag = optionFlag;
 				// The page bar only appears when there is more than one page; a single page shows
 				// just the layer bar.
 				pageProgressBar.Visible = (this.pages!=null && this.pages.Count>1);
 		}
 
-		protected override void OnLoad(EventArgs h)
+		protected override void OnLoad(EventArgs e)
 		{
-				base.OnLoad(h);
+				base.OnLoad(e);
 				// The scale is fixed before any page is queued, and the cache lookups and saves
 				// use that same value.
 				scale = AdjustScale(scale);
@@ -112,9 +112,9 @@ namespace VisionsAlbumCreator
 				ProcessNextPage();
 		}
 
-		private double AdjustScale(double h)
+		private double AdjustScale(double value)
 		{
-				return h;
+				return value;
 		}
 
 		private void ProcessNextPage()
@@ -126,28 +126,28 @@ namespace VisionsAlbumCreator
 
 		private List<Page> GetPagesToProcess()
 		{
-				List<Page> h = new List<Page>();
+				List<Page> result = new List<Page>();
 
-				foreach (Page x in pages) {
-						if (! (x is CopyPage)) {
-								h.Add(x);
+				foreach (Page page in pages) {
+						if (! (page is CopyPage)) {
+								result.Add(page);
 						}
 				}
 
-				return h;
+				return result;
 		}
 
-		private void OnProcessFailed(object h,
-			AutoDesignerProcessFailedEventArgs w)
+		private void OnProcessFailed(object sender,
+			AutoDesignerProcessFailedEventArgs e)
 		{
 
 				// Processor events can arrive off the UI thread, so the handler re-posts itself to
 				// the form's thread before touching controls.
 				if (InvokeRequired) {
-						EventHandler<AutoDesignerProcessFailedEventArgs> by =
+						EventHandler<AutoDesignerProcessFailedEventArgs> handler =
 							new EventHandler<AutoDesignerProcessFailedEventArgs>(
 							this.OnProcessFailed);
-						BeginInvoke(by, new object[] { h, w });
+						BeginInvoke(handler, new object[] { sender, e });
 						return;
 				}
 
@@ -160,9 +160,9 @@ namespace VisionsAlbumCreator
 							MessageBoxIcon.Error,
 							this);
 				} else {
-						string y = string.Format(StringTable.bha(-1677510903),
-							w.Exception.Message);
-						MsgBox.Show(y,
+						string message = string.Format(StringTable.bha(-1677510903),
+							e.Exception.Message);
+						MsgBox.Show(message,
 							StringTable.bha(-1677510938),
 							MessageBoxButtons.OK,
 							MessageBoxIcon.Error,
@@ -174,28 +174,28 @@ namespace VisionsAlbumCreator
 				Close();
 		}
 
-		private void OnProcessFinished(object h,
-			AutoDesignerProcessEventArgs w)
+		private void OnProcessFinished(object sender,
+			AutoDesignerProcessEventArgs e)
 		{
 
 				if (InvokeRequired) {
-						EventHandler<AutoDesignerProcessEventArgs> @do =
+						EventHandler<AutoDesignerProcessEventArgs> handler =
 							new EventHandler<AutoDesignerProcessEventArgs>(
 							this.OnProcessFinished);
-						BeginInvoke(@do, new object[] { h, w });
+						BeginInvoke(handler, new object[] { sender, e });
 						return;
 				}
 
 				processedCount++;
 				// For example, 2 of 5 pages done gives 40.
 				pageProgressBar.Value = (int)((float)processedCount / totalCount * 100);
-				foreach (KeyValuePair<Page, Bitmap> @as in w.Result) {
+				foreach (KeyValuePair<Page, Bitmap> result in e.Result) {
 						// Dictionary.Add throws if the same page is reported twice.
-						results.Add(@as.Key, @as.Value);
-						pendingPages.Remove(@as.Key);
+						results.Add(result.Key, result.Value);
+						pendingPages.Remove(result.Key);
 						statusLabel.Text = string.Format(
 							StringTable.bha(-1677510967),
-							@as.Key.Title);
+							result.Key.Title);
 				}
 
 				if (pendingPages.Count == 0) {
@@ -206,13 +206,13 @@ namespace VisionsAlbumCreator
 				}
 		}
 
-		private void OnProcessStarted(object h, EventArgs w)
+		private void OnProcessStarted(object sender, EventArgs e)
 		{
 
 				if (InvokeRequired) {
-						EventHandler @as =
+						EventHandler handler =
 							new EventHandler(this.OnProcessStarted);
-						BeginInvoke(@as, new object[] { h, w });
+						BeginInvoke(handler, new object[] { sender, e });
 						return;
 				}
 
@@ -220,55 +220,55 @@ namespace VisionsAlbumCreator
 				layerProgressBar.Value = 0;
 		}
 
-		private void OnLayerProcessFinished(object h,
-			LayerProcessEventArgs w)
+		private void OnLayerProcessFinished(object sender,
+			LayerProcessEventArgs e)
 		{
 
 				if (InvokeRequired) {
-						EventHandler<LayerProcessEventArgs> @as =
+						EventHandler<LayerProcessEventArgs> handler =
 							new EventHandler<LayerProcessEventArgs>(this.OnLayerProcessFinished);
-						BeginInvoke(@as, new object[] { h, w });
+						BeginInvoke(handler, new object[] { sender, e });
 						return;
 				}
 
-				int lastIndex = w.Page.Layers.Count - 1;
+				int lastIndex = e.Page.Layers.Count - 1;
 				// For example, with 5 layers index 2 gives 2 / 4 * 100 = 50. A page with one layer
 				// goes straight to 100, which also avoids dividing by zero.
 				layerProgressBar.Value = lastIndex > 0
-					? (int)(w.Index / ((float)lastIndex) * 100)
+					? (int)(e.Index / ((float)lastIndex) * 100)
 					: 100;
 		}
 
-		private void OnLayerProcessStarted(object h,
-			LayerProcessEventArgs w)
+		private void OnLayerProcessStarted(object sender,
+			LayerProcessEventArgs e)
 		{
 
 				if (InvokeRequired) {
-						EventHandler<LayerProcessEventArgs> @as =
+						EventHandler<LayerProcessEventArgs> handler =
 							new EventHandler<LayerProcessEventArgs>(this.OnLayerProcessStarted);
-						BeginInvoke(@as, new object[] { h, w });
+						BeginInvoke(handler, new object[] { sender, e });
 						return;
 				}
 
-				statusLabel.Text = string.Format(StringTable.bha(-1677511039), w.Page.Title);
+				statusLabel.Text = string.Format(StringTable.bha(-1677511039), e.Page.Title);
 		}
 
-		private void OnRequestLayerFromCache(object h, CachedLayerEventArgs w)
+		private void OnRequestLayerFromCache(object sender, CachedLayerEventArgs e)
 		{
 
 				// Only a hit fills CachedResult. Without a cache, every layer is rendered.
-				if (cache != null && cache.Contains(w.Layer, scale)) {
-						w.CachedResult = cache.Get(w.Layer, scale);
+				if (cache != null && cache.Contains(e.Layer, scale)) {
+						e.CachedResult = cache.Get(e.Layer, scale);
 				}
 		}
 
-		private void OnTrySavingLayerToCache(object h, SaveLayerCacheEventArgs w)
+		private void OnTrySavingLayerToCache(object sender, SaveLayerCacheEventArgs e)
 		{
 
 				if (cache != null) {
-						cache.Put(w.Layer, scale, w.ResultSurface);
+						cache.Put(e.Layer, scale, e.ResultSurface);
 						// Saved is reported only when a cache exists to take the surface.
-						w.Saved = true;
+						e.Saved = true;
 				}
 		}
 
@@ -281,7 +281,7 @@ namespace VisionsAlbumCreator
 				return results;
 		}
 
-		private void OnCancelClick(object h, EventArgs w)
+		private void OnCancelClick(object sender, EventArgs e)
 		{
 
 				// Set before Abort so that a failure raised by the abort shows the cancellation
@@ -290,9 +290,9 @@ namespace VisionsAlbumCreator
 				processor.Abort();
 
 				if (results != null) {
-						foreach (KeyValuePair<Page, Bitmap> y in results) {
-								if (y.Value != null) {
-										y.Value.Dispose();
+						foreach (KeyValuePair<Page, Bitmap> entry in results) {
+								if (entry.Value != null) {
+										entry.Value.Dispose();
 								}
 						}
 						results.Clear();
@@ -303,12 +303,12 @@ namespace VisionsAlbumCreator
 				Close();
 		}
 
-		protected override void Dispose(bool h)
+		protected override void Dispose(bool disposing)
 		{
-				if (h && components != null) {
+				if (disposing && components != null) {
 						components.Dispose();
 				}
-				base.Dispose(h);
+				base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()
