@@ -12,64 +12,64 @@ namespace VisionsAlbumCreator {
 
 		private double scale;
 
-		public LayerKey(Layer h, double w) {
-			SetLayer(h);
-			SetScale(w);
+		public LayerKey(Layer layer, double scale) {
+			SetLayer(layer);
+			SetScale(scale);
 		}
 
 		public Layer GetLayer() {
 			return layer;
 		}
 
-		private void SetLayer(Layer h) {
-			layer = h;
+		private void SetLayer(Layer value) {
+			layer = value;
 		}
 
 		public double GetScale() {
 			return scale;
 		}
 
-		private void SetScale(double h) {
-			scale = h;
+		private void SetScale(double value) {
+			scale = value;
 		}
 
-		public bool Equals(LayerKey h) {
+		public bool Equals(LayerKey other) {
 
-			if (Object.ReferenceEquals(h, null)) {
+			if (Object.ReferenceEquals(other, null)) {
 				return false;
 			}
 
 			// Layers match by reference, not Equals. Scales must be bit-equal doubles, so 0.5 and
 			// a computed 0.4999999 are different keys.
-			return ReferenceEquals(GetLayer(), h.GetLayer()) && (GetScale() == h.GetScale());
+			return ReferenceEquals(GetLayer(), other.GetLayer()) && (GetScale() == other.GetScale());
 		}
 
-		public override bool Equals(object h) {
+		public override bool Equals(object obj) {
 
-			return Equals(h as LayerKey);
+			return Equals(obj as LayerKey);
 		}
 
-		public static bool operator !=(LayerKey h, LayerKey w) {
+		public static bool operator !=(LayerKey left, LayerKey right) {
 
-			bool x = Object.ReferenceEquals(h, null);
-			bool y = Object.ReferenceEquals(w, null);
-			if (x || y) {
+			bool leftIsNull = Object.ReferenceEquals(left, null);
+			bool rightIsNull = Object.ReferenceEquals(right, null);
+			if (leftIsNull || rightIsNull) {
 				// Null keys equal each other only when both are null.
-				return (x != y);
+				return (leftIsNull != rightIsNull);
 			}
 
-			return (!ReferenceEquals(h.GetLayer(), w.GetLayer()) || (h.GetScale() != w.GetScale()));
+			return (!ReferenceEquals(left.GetLayer(), right.GetLayer()) || (left.GetScale() != right.GetScale()));
 		}
 
-		public static bool operator ==(LayerKey h, LayerKey w) {
+		public static bool operator ==(LayerKey left, LayerKey right) {
 
-			bool x = Object.ReferenceEquals(h, null);
-			bool y = Object.ReferenceEquals(w, null);
-			if (x || y) {
-				return (x == y);
+			bool leftIsNull = Object.ReferenceEquals(left, null);
+			bool rightIsNull = Object.ReferenceEquals(right, null);
+			if (leftIsNull || rightIsNull) {
+				return (leftIsNull == rightIsNull);
 			}
 
-			return ReferenceEquals(h.GetLayer(), w.GetLayer()) && (h.GetScale() == w.GetScale());
+			return ReferenceEquals(left.GetLayer(), right.GetLayer()) && (left.GetScale() == right.GetScale());
 		}
 
 		public override int GetHashCode() {
