@@ -14,10 +14,10 @@ namespace VisionsAlbumCreator
 
 		private string title;
 
-		public RenderedImageEventArgs(Bitmap h, string w)
+		public RenderedImageEventArgs(Bitmap image, string title)
 		{
-			image = h;
-			title = w;
+			this.image = image;
+			this.title = title;
 		}
 
 		public Bitmap GetImage()
