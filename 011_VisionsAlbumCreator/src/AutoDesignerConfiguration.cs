@@ -122,7 +122,7 @@ public sealed class AutoDesignerConfiguration : PluginConfiguration
    /// <summary>
    /// The caching threshold handed to the page renderer.
    /// </summary>
-   public int biq()
+   public int CachingThreshold()
    {
       return int.Parse(Parameters.GetParameter("CachingThreshold"), CultureInfo.InvariantCulture);
    }

@@ -965,7 +965,7 @@ public sealed partial class AutoDesignerPanel
         if (autoDesignerProcessor == null)
         {
             autoDesignerProcessor = new AutoDesignerProcessor();
-            autoDesignerProcessor.CachingThreshold = Settings.biq();
+            autoDesignerProcessor.CachingThreshold = Settings.CachingThreshold();
             autoDesignerProcessor.ProcessFinished += OnPreviewFinished;
             autoDesignerProcessor.ProcessFailed += OnPreviewFailed;
             autoDesignerProcessor.ProcessAborted += OnPreviewAborted;

@@ -95,7 +95,7 @@ namespace VisionsAlbumCreator
 				totalCount = pendingPages.Count;
 
 				processor = new AutoDesignerProcessor();
-				processor.CachingThreshold = AutoDesignerPanel.Settings.biq();
+				processor.CachingThreshold = AutoDesignerPanel.Settings.CachingThreshold();
 
 				processor.ProcessStarted += this.OnProcessStarted;
 				processor.LayerProcessStarted += this.OnLayerProcessStarted;
