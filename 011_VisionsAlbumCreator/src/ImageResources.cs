@@ -12,7 +12,7 @@ internal static class ImageResources {
     }
 
     internal static System.Drawing.Bitmap FlickrLogoB() {
-        return ImageResources2.GetBitmapResource10();
+        return ImageResources2.GetFlickrLogoB();
     }
 
     internal static System.Drawing.Bitmap VisionAlbumLogo() {

@@ -41,7 +41,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource01() {
+    internal static System.Drawing.Bitmap GetBackbutt() {
         object obj = GetResourceManager().GetObject("backbutt", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -49,7 +49,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource02() {
+    internal static System.Drawing.Bitmap GetBackIcon() {
         object obj = GetResourceManager().GetObject("BackIcon", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -57,7 +57,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource03() {
+    internal static System.Drawing.Bitmap GetCloseBtn() {
         object obj = GetResourceManager().GetObject("CloseBtn", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -65,7 +65,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource04() {
+    internal static System.Drawing.Bitmap GetCreateAlbumIcon() {
         object obj = GetResourceManager().GetObject("CreateAlbumIcon", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -73,7 +73,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource05() {
+    internal static System.Drawing.Bitmap GetCreateAlbumIconDown() {
         object obj = GetResourceManager().GetObject("CreateAlbumIconDown", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -81,7 +81,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource06() {
+    internal static System.Drawing.Bitmap GetCreateAlbumIconRollOver() {
         object obj = GetResourceManager().GetObject("CreateAlbumIconRollOver", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -89,7 +89,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource07() {
+    internal static System.Drawing.Bitmap GetDefaultPhotoSetIcon() {
         object obj = GetResourceManager().GetObject("DefaultPhotoSetIcon", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -97,7 +97,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource08() {
+    internal static System.Drawing.Bitmap GetDefaultPhotoSetMouseIcon() {
         object obj = GetResourceManager().GetObject("DefaultPhotoSetMouseIcon", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -105,7 +105,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource09() {
+    internal static System.Drawing.Bitmap GetFlickrLogoA() {
         object obj = GetResourceManager().GetObject("FlickrLogoA", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -113,7 +113,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource10() {
+    internal static System.Drawing.Bitmap GetFlickrLogoB() {
         object obj = GetResourceManager().GetObject("FlickrLogoB", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -121,7 +121,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource11() {
+    internal static System.Drawing.Bitmap GetPhotoSetsIcon() {
         object obj = GetResourceManager().GetObject("PhotoSetsIcon", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -129,7 +129,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource12() {
+    internal static System.Drawing.Bitmap GetPhotoSetNoPageIcon() {
         object obj = GetResourceManager().GetObject("PhotoSetNoPageIcon", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -137,7 +137,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource13() {
+    internal static System.Drawing.Bitmap GetPhotoSetNoPageIconDown() {
         object obj = GetResourceManager().GetObject("PhotoSetNoPageIconDown", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -145,7 +145,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource14() {
+    internal static System.Drawing.Bitmap GetPhotoSetNoPageIconRollOver() {
         object obj = GetResourceManager().GetObject("PhotoSetNoPageIconRollOver", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -153,7 +153,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource15() {
+    internal static System.Drawing.Bitmap GetPhotoSetWithPageMouseOver() {
         object obj = GetResourceManager().GetObject("PhotoSetWithPageMouseOver", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }
@@ -161,7 +161,7 @@ internal sealed class ImageResources2 {
     /// <summary>
     ///   Looks up a localized resource of type System.Drawing.Bitmap.
     /// </summary>
-    internal static System.Drawing.Bitmap GetBitmapResource16() {
+    internal static System.Drawing.Bitmap GetPhotoSetWithUrlDown() {
         object obj = GetResourceManager().GetObject("PhotoSetWithUrlDown", resourceCulture);
         return ((System.Drawing.Bitmap)(obj));
     }

@@ -251,19 +251,19 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		//add configurations panels
 		pref.AddConfigPanel((Dranefen.General.Configuration)PluginsManager.Configuration,
 			Strings.PluginsPreferencesMenuItem,
-			ImageResources2.GetBitmapResource02());
+			ImageResources2.GetBackIcon());
 		pref.AddConfigPanel((Dranefen.General.Configuration)AppServices.SynchronizerConfiguration, 
 			Strings.VisionsPreferencesMenuItem,
-			ImageResources2.GetBitmapResource12());
+			ImageResources2.GetPhotoSetNoPageIcon());
 		pref.AddConfigPanel(Dranefen.BoxNetServices.BoxNetConfiguration.Instance,
 			Strings.BackupPreferencesMenuItem,
-			ImageResources2.GetBitmapResource12());
+			ImageResources2.GetPhotoSetNoPageIcon());
 		pref.AddConfigPanel((Dranefen.General.Configuration)AutoDesignerPanel.Settings, 
 			Strings.VisionsSettingsPreferencesMenuItem,
-			ImageResources2.GetBitmapResource04());
+			ImageResources2.GetCreateAlbumIcon());
 		pref.AddConfigPanel((Dranefen.General.Configuration)Dranefen.Global.MainApplication.Configuration, 
 			Strings.GeneralPreferencesMenuItem,
-			ImageResources2.GetBitmapResource06());
+			ImageResources2.GetCreateAlbumIconRollOver());
 		
 
 		//set the selected configuration for display
@@ -327,7 +327,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 	/// <param name="e">standard event arguments</param>
 	private void OnMenuAboutItemClick(object sender, System.EventArgs e)
 	{
-		About about = new About(Application.ProductName, Application.ProductVersion.ToString(), Dranefen.Global.MainApplication.ApplicationStage, ImageResources2.GetBitmapResource01());
+		About about = new About(Application.ProductName, Application.ProductVersion.ToString(), Dranefen.Global.MainApplication.ApplicationStage, ImageResources2.GetBackbutt());
 		try
 		{
 			about.ShowDialog(this);
@@ -449,7 +449,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		// 
 		// visionsPreferencesMenuItem
 		// 
-		this.visionsPreferencesMenuItem.Image = ImageResources2.GetBitmapResource09();
+		this.visionsPreferencesMenuItem.Image = ImageResources2.GetFlickrLogoA();
 		this.visionsPreferencesMenuItem.Name = "visionsPreferencesMenuItem";
 		this.visionsPreferencesMenuItem.Size = new System.Drawing.Size(180, 22);
 		this.visionsPreferencesMenuItem.Text = "Visions";
@@ -457,7 +457,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		// 
 		// generalPreferencesMenuItem
 		// 
-		this.generalPreferencesMenuItem.Image = ImageResources2.GetBitmapResource13();
+		this.generalPreferencesMenuItem.Image = ImageResources2.GetPhotoSetNoPageIconDown();
 		this.generalPreferencesMenuItem.Name = "generalPreferencesMenuItem";
 		this.generalPreferencesMenuItem.Size = new System.Drawing.Size(180, 22);
 		this.generalPreferencesMenuItem.Text = "General";
@@ -475,7 +475,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		// 
 		// visionsMenuItem
 		// 
-		this.visionsMenuItem.Image = ImageResources2.GetBitmapResource07();
+		this.visionsMenuItem.Image = ImageResources2.GetDefaultPhotoSetIcon();
 		this.visionsMenuItem.Name = "visionsMenuItem";
 		this.visionsMenuItem.Size = new System.Drawing.Size(152, 22);
 		this.visionsMenuItem.Text = "Visions Website";
@@ -483,7 +483,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		// 
 		// helpMenuItem
 		// 
-		this.helpMenuItem.Image = ImageResources2.GetBitmapResource11();
+		this.helpMenuItem.Image = ImageResources2.GetPhotoSetsIcon();
 		this.helpMenuItem.Name = "helpMenuItem";
 		this.helpMenuItem.Size = new System.Drawing.Size(152, 22);
 		this.helpMenuItem.Text = "Help";
@@ -491,7 +491,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		// 
 		// aboutMenuItem
 		// 
-		this.aboutMenuItem.Image = ImageResources2.GetBitmapResource08();
+		this.aboutMenuItem.Image = ImageResources2.GetDefaultPhotoSetMouseIcon();
 		this.aboutMenuItem.Name = "aboutMenuItem";
 		this.aboutMenuItem.Size = new System.Drawing.Size(152, 22);
 		this.aboutMenuItem.Text = "About";
@@ -571,7 +571,7 @@ public sealed class MainForm : Dranefen.GUI.SkinnedForm
 		// visionsPictureBox
 		// 
 		this.visionsPictureBox.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-		this.visionsPictureBox.Image = ImageResources2.GetBitmapResource14();
+		this.visionsPictureBox.Image = ImageResources2.GetPhotoSetNoPageIconRollOver();
 		this.visionsPictureBox.Location = new System.Drawing.Point(720, 5);
 		this.visionsPictureBox.Name = "visionsPictureBox";
 		this.visionsPictureBox.Size = new System.Drawing.Size(163, 20);
