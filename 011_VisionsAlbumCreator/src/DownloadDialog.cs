@@ -217,7 +217,7 @@ public sealed class DownloadDialog : SkinnedForm
 	{
 		if (success && uploader.GetPhotoId() != null)
 		{
-			if (uploader.IsFile())
+			if (uploader.ReplacesPhoto())
 			{
 				_dict.Add(uploader.GetPhotoId(), 
 					new LabelPair(uploader.GetSource(), uploader.GetPhotoId()));
@@ -225,7 +225,7 @@ public sealed class DownloadDialog : SkinnedForm
 			else
 			{
 				_dict.Add(uploader.GetPhotoId(), 
-					new LabelPair(uploader.GetSource(), uploader.GetStream(), uploader.GetTitle()));
+					new LabelPair(uploader.GetSource(), uploader.GetDescription(), uploader.GetTitle()));
 			}
 		}
 

@@ -14,7 +14,7 @@ public sealed class DownloadTask : UserControl
 	private readonly string replacePhotoId;
 	private readonly string title;
 	private readonly string description;
-	private readonly bool isFile;
+	private readonly bool replacesPhoto;
 	private FlickrPhotoUploader uploader;
 	private Stream stream;
 	private string photoId;
@@ -44,14 +44,14 @@ public sealed class DownloadTask : UserControl
 	{
 	}
 
-	private DownloadTask(FlickrConnector connector, string file, string title, string description, string replacePhotoId, bool isFile)
+	private DownloadTask(FlickrConnector connector, string file, string title, string description, string replacePhotoId, bool replacesPhoto)
 	{
 		this.connector = connector;
 		this.source = file;
 		this.title = title;
 		this.description = description;
 		this.replacePhotoId = replacePhotoId;
-		this.isFile = isFile;
+		this.replacesPhoto = replacesPhoto;
 
 		nameLabel = new Label();
 		nameLabel.AutoEllipsis = true;
@@ -103,7 +103,7 @@ public sealed class DownloadTask : UserControl
 			return;
 		}
 
-		uploader = isFile
+		uploader = replacesPhoto
 			? new FlickrPhotoUploader(connector, stream, replacePhotoId)
 			: new FlickrPhotoUploader(connector, stream, title, description, string.Empty, 0, 0, 0);
 		uploader.UploadProgress += OnUploadProgress;
@@ -201,9 +201,9 @@ public sealed class DownloadTask : UserControl
 		return progress;
 	}
 
-	public bool IsFile()
+	public bool ReplacesPhoto()
 	{
-		return isFile;
+		return replacesPhoto;
 	}
 
 	public string GetSource()
@@ -211,7 +211,7 @@ public sealed class DownloadTask : UserControl
 		return source;
 	}
 
-	public string GetStream()
+	public string GetDescription()
 	{
 		return description;
 	}
