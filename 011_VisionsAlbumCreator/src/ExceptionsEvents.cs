@@ -1,10 +1,10 @@
-// packs callback target, its name, timing and arguments
+// packs callback target, its name, page, page size and arguments
 sealed class PendingCall
 {
 	private readonly CallTarget target;
 	private readonly object[] arguments;
-	private readonly long startTime;
-	private readonly long endTime;
+	private readonly long page;
+	private readonly long pageSize;
 	private readonly string name;
 
 
@@ -12,13 +12,13 @@ sealed class PendingCall
 	/// <summary>
 	/// Arguments are stored by reference, so the array is shared with the caller.
 	/// </summary>
-	public PendingCall(CallTarget target, string name, long startTime, long endTime, object[] arguments)
+	public PendingCall(CallTarget target, string name, long page, long pageSize, object[] arguments)
 	{
 		this.name = name;
 		this.target = target;
 		this.arguments = arguments;
-		this.startTime = startTime;
-		this.endTime = endTime;
+		this.page = page;
+		this.pageSize = pageSize;
 	}
 
 
@@ -32,14 +32,14 @@ sealed class PendingCall
 		return target;
 	}
 
-	public long GetEndTime()
+	public long GetPageSize()
 	{
-		return endTime;
+		return pageSize;
 	}
 
-	public long GetStartTime()
+	public long GetPage()
 	{
-		return startTime;
+		return page;
 	}
 
 	public string GetName()

@@ -1559,10 +1559,8 @@ internal sealed class PhotoGalleryControl : UserControl {
     private void GoBack() {
         historyPosition--;
         PendingCall entry = history[historyPosition - 1];
-        // These two getters return the page and the page size that the PendingCall constructor
-        // received in PushPage.
-        currentPage = entry.GetStartTime();
-        pageSize = entry.GetEndTime();
+        currentPage = entry.GetPage();
+        pageSize = entry.GetPageSize();
         SetTitle(entry.GetName());
         LoadPage(entry.GetTarget(), entry.GetArguments());
     }
@@ -1574,8 +1572,8 @@ internal sealed class PhotoGalleryControl : UserControl {
     private void GoForward() {
         historyPosition++;
         PendingCall entry = history[historyPosition - 1];
-        currentPage = entry.GetStartTime();
-        pageSize = entry.GetEndTime();
+        currentPage = entry.GetPage();
+        pageSize = entry.GetPageSize();
         SetTitle(entry.GetName());
         LoadPage(entry.GetTarget(), entry.GetArguments());
     }
