@@ -144,15 +144,15 @@ public sealed class DownloadDialog : SkinnedForm
 				_current++;
 				LabelPair photo = _uploadQueue.Dequeue();
 
-				// A non-null second part selects the file constructor. Otherwise the three-part
+				// A non-null photo id selects the replacing constructor. Otherwise the three-part
 				// constructor is used.
-				if(photo.GetSecond() != null)
+				if(photo.GetPhotoId() != null)
 				{
-					uploadPanel = new DownloadTask(_connector, photo.GetFirst(), photo.GetSecond());
+					uploadPanel = new DownloadTask(_connector, photo.GetFile(), photo.GetPhotoId());
 				}
 				else
 				{
-					uploadPanel = new DownloadTask(_connector, photo.GetFirst(), photo.GetMiddle(), photo.GetThird());
+					uploadPanel = new DownloadTask(_connector, photo.GetFile(), photo.GetTitle(), photo.GetDescription());
 				}
 
 				uploadPanel.AttachHandler(new EventHandler<CompletionEventArgs>(this.uploadPanel_Complete));

@@ -52,48 +52,48 @@ sealed class PendingCall
 // holds two or three related strings
 public sealed class LabelPair
 {
-	private string second;
-	private string first;
-	private string middle;
-	private string third;
+	private string photoId;
+	private string file;
+	private string title;
+	private string description;
 
 	/// <summary>
-	/// With this constructor, middle and third stay null.
+	/// With this constructor, title and description stay null.
 	/// </summary>
-	public LabelPair(string first, string second)
+	public LabelPair(string file, string photoId)
 	{
-		this.first = first;
-		this.second = second;
+		this.file = file;
+		this.photoId = photoId;
 	}
 	/// <summary>
-	/// With this constructor, second stays null. Only the getter matching the constructor used
+	/// With this constructor, photoId stays null. Only the getter matching the constructor used
 	/// returns a value.
 	/// </summary>
-	public LabelPair(string first, string middle, string third)
+	public LabelPair(string file, string title, string description)
 	{
-		this.first = first;
-		this.middle = middle;
-		this.third = third;
+		this.file = file;
+		this.title = title;
+		this.description = description;
 	}
 
 
-	public string GetThird()
+	public string GetDescription()
 	{
-		return third;
+		return description;
 	}
 
-	public string GetMiddle()
+	public string GetTitle()
 	{
-		return middle;
+		return title;
 	}
 
-	public string GetSecond()
+	public string GetPhotoId()
 	{
-		return second;
+		return photoId;
 	}
 
-	public string GetFirst()
+	public string GetFile()
 	{
-		return first;
+		return file;
 	}
 }
