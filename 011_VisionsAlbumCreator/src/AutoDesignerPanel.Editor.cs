@@ -173,7 +173,7 @@ public sealed partial class AutoDesignerPanel
             PluginPickerControl picker = new PluginPickerControl();
             picker.Dock = DockStyle.Top;
             picker.LoadPlugins(controller.Instance.Type, controller.Instance.Category);
-            picker.add_PluginClick(delegate(object sender, PluginEventArgs e) { CreateNewDesign(e.GetPlugin()); });
+            picker.AddPluginClick(delegate(object sender, PluginEventArgs e) { CreateNewDesign(e.GetPlugin()); });
             startSimplePanel.Controls.Add(picker);
             picker.BringToFront();
         }

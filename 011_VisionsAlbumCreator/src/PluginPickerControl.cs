@@ -129,7 +129,7 @@ public sealed class PluginPickerControl : UserControl
     /// <summary>
     /// Method to attach an EventHandler to the PluginClick event
     /// </summary>
-    public void add_PluginClick(EventHandler<PluginEventArgs> e)
+    public void AddPluginClick(EventHandler<PluginEventArgs> e)
     {
         // Lock-free add: retries the combine whenever another thread swapped the delegate between
         // the read and the CompareExchange. This is the same pattern the compiler uses for
@@ -150,7 +150,7 @@ public sealed class PluginPickerControl : UserControl
     /// <summary>
     /// Method to detach an EventHandler from the PluginClick event
     /// </summary>
-    public void remove_PluginClick(EventHandler<PluginEventArgs> e)
+    public void RemovePluginClick(EventHandler<PluginEventArgs> e)
     {
         // Same retry loop as the add method. Removing a handler that was never added leaves the
         // list unchanged.
@@ -180,7 +180,7 @@ public sealed class PluginPickerControl : UserControl
     /// <summary>
     /// Method to attach an EventHandler to the PluginDoubleClick event
     /// </summary>
-    public void add_PluginDoubleClick(EventHandler<PluginEventArgs> e)
+    public void AddPluginDoubleClick(EventHandler<PluginEventArgs> e)
     {
         EventHandler<PluginEventArgs> eh = MouseDoubleClick_EventHandler;
         EventHandler<PluginEventArgs> eh_check;
@@ -198,7 +198,7 @@ public sealed class PluginPickerControl : UserControl
     /// <summary>
     /// Method to detach an EventHandler from the PluginDoubleClick event
     /// </summary>
-    public void remove_PluginDoubleClick(EventHandler<PluginEventArgs> e)
+    public void RemovePluginDoubleClick(EventHandler<PluginEventArgs> e)
     {
         EventHandler<PluginEventArgs> eh = MouseDoubleClick_EventHandler;
         EventHandler<PluginEventArgs> eh_check;
