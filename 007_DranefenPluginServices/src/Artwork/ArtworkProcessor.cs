@@ -742,10 +742,10 @@ namespace Dranefen.PluginServices.Artwork
 		/// The value before the increment is reported, so the first call reports 0 of totalSteps.
 		/// </summary>
 		private void OnIncrementFilterThreadsCounter(object sender) {
-			int silly = currentStepCounter;
-			currentStepCounter = silly + 1;
+			int reportedStep = currentStepCounter;
+			currentStepCounter = reportedStep + 1;
 			
-			OnLayerBlendingProgress(this, new ProgressEventArgs(silly, totalSteps));
+			OnLayerBlendingProgress(this, new ProgressEventArgs(reportedStep, totalSteps));
 		}
 		#endregion
 
