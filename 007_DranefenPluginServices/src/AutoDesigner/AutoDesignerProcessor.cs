@@ -781,9 +781,9 @@ namespace Dranefen.PluginServices.AutoDesigner
         /// </summary>
         private void PageProcessDeleate(AutoDesignerPluginBase plugin, Page page, PluginParameters parameters, PageRenderContext args)
         {
-            Size were = args.ProcessParams.ScaledSurfaceSize;
+            Size surfaceSize = args.ProcessParams.ScaledSurfaceSize;
             // 32bpp ARGB keeps an alpha channel so transparent layer areas blend correctly.
-            Bitmap designedResult = new Bitmap(were.Width, were.Height, PixelFormat.Format32bppArgb);
+            Bitmap designedResult = new Bitmap(surfaceSize.Width, surfaceSize.Height, PixelFormat.Format32bppArgb);
             Graphics graphics = Graphics.FromImage(designedResult);
 
             // The bitmap and graphics are shared through the context by all layer workers of this
