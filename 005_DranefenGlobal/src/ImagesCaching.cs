@@ -220,11 +220,11 @@ namespace Dranefen.Global
 				Thread.Sleep(100);
 			}
 
-			Size vls = GetSize(ThumbnailSize.VeryLow);
+			Size veryLow = GetSize(ThumbnailSize.VeryLow);
 			Size low = GetSize(ThumbnailSize.Low);
-			Size nml = GetSize(ThumbnailSize.Normal);
+			Size normal = GetSize(ThumbnailSize.Normal);
 			Size high = GetSize(ThumbnailSize.High);
-			Size vhg = GetSize(ThumbnailSize.VeryHigh);
+			Size veryHigh = GetSize(ThumbnailSize.VeryHigh);
 
 			List<List<string>> folders = new List<List<string>>();
 
@@ -273,19 +273,19 @@ namespace Dranefen.Global
 
 					// processed ends up true if any requested size reports ProcessedNow.
 					if ((this.CacheQuality & CacheQualities.VeryLow) > 0)
-						processed |= ThumbnailsManager.GetThumbnail(image, vls).ProcessedNow;
+						processed |= ThumbnailsManager.GetThumbnail(image, veryLow).ProcessedNow;
 
 					if ((this.CacheQuality & CacheQualities.Low) > 0)
 						processed |= ThumbnailsManager.GetThumbnail(image, low).ProcessedNow;
 
 					if ((this.CacheQuality & CacheQualities.Normal) > 0)
-						processed |= ThumbnailsManager.GetThumbnail(image, nml).ProcessedNow;
+						processed |= ThumbnailsManager.GetThumbnail(image, normal).ProcessedNow;
 
 					if ((this.CacheQuality & CacheQualities.High) > 0)
 						processed |= ThumbnailsManager.GetThumbnail(image, high).ProcessedNow;
 
 					if ((this.CacheQuality & CacheQualities.VeryHigh) > 0)
-						processed |= ThumbnailsManager.GetThumbnail(image, vhg).ProcessedNow;
+						processed |= ThumbnailsManager.GetThumbnail(image, veryHigh).ProcessedNow;
 
 					// fileCount starts at 1, so the last file reads 100; the 3rd of 4 gives 75.
 					float progressLocal = ((float)fileCount / (float)images.Count) * 100.0f;
