@@ -339,7 +339,7 @@ internal sealed class PhotoDownloadControl : UserControl
 	private FlickrServices.FlickrPhotoDownloader downloader;
 
 	// Downloaded percentage
-	private int dwnldV;
+	private int downloadedPercent;
 
 	// designer variables
 	private IContainer components;
@@ -548,8 +548,8 @@ internal sealed class PhotoDownloadControl : UserControl
 		// Ignores reports after an abort or failure, and reports that belong to another photo ID.
 		if (!wasAborted && e.PhotoID == this.photoID)
 		{
-			this.dwnldV = (int)e.ProgressPercents;
-			this.PicThumbnailBox.Text = string.Format("Downloading {0}%", this.dwnldV);
+			this.downloadedPercent = (int)e.ProgressPercents;
+			this.PicThumbnailBox.Text = string.Format("Downloading {0}%", this.downloadedPercent);
 			RaiseThumbnailDownloadProgress(this, e);
 		}
 	}
@@ -643,7 +643,7 @@ internal sealed class PhotoDownloadControl : UserControl
 		string title = this.photoDetails != null ? this.photoDetails.Title : this.photoID;
 		this.PicThumbnailBox.Text = string.Format("Download {0} failed.\nReason: {1}", title, ex.Message);
 		// Reports 100 so that progress readers treat a failed tile as finished.
-		this.dwnldV = 100;
+		this.downloadedPercent = 100;
 		// With Tag "Close", the button runs CancelDownload instead of disposing the tile.
 		this.BtnDone.Tag = "Close";
 		this.BtnDone.Text = "Close";
@@ -661,7 +661,7 @@ internal sealed class PhotoDownloadControl : UserControl
 		}
 
 		// flag that it is completed
-		this.dwnldV = 100;
+		this.downloadedPercent = 100;
 
 
 		this.PicThumbnailBox.Text = "Download Completed";
@@ -696,7 +696,7 @@ internal sealed class PhotoDownloadControl : UserControl
 			this.wasAborted = false;
 			this.lastDwnldPath = null;
 			this.thumbnail = null;
-			this.dwnldV = 0;
+			this.downloadedPercent = 0;
 
 			// flag that this thread is doing something
 			this.OnThreadStateChanged(true);
@@ -864,7 +864,7 @@ internal sealed class PhotoDownloadControl : UserControl
 	// getter for current percentage of download completed
 	public int GetProgressPercent()
 	{
-		return this.dwnldV;
+		return this.downloadedPercent;
 	}
 
 
