@@ -655,8 +655,8 @@ namespace Dranefen.Global
 
             // Each side is clamped to the original, so the thumbnail is never larger than the
             // source image.
-            newSize.Height = (int) Math.Min( original.Height, newSize.Height );
-            newSize.Width = (int) Math.Min( original.Width, newSize.Width );
+            newSize.Height = Math.Min( original.Height, newSize.Height );
+            newSize.Width = Math.Min( original.Width, newSize.Width );
 
             ThumbnailAttributes tAtt = new ThumbnailAttributes( newSize, ThumbnailFitTypes.Fit );
             // Lower ratios mean stronger shrinking and get the costlier filter. Example: with a
