@@ -32,7 +32,7 @@ namespace Dranefen.Plugins.AutoDesigner
             defaultConfig = config;
             textEditorControl.Text = config.Text;
             textEditorControl.SelectedFont = config.Font;
-            textEditorControl.SelectedFontColor = (Color)config.Color;
+            textEditorControl.SelectedFontColor = config.Color;
             // Direction must be set before the alignment buttons are chosen, because the button
             // mapping reads the right-to-left flag.
             textEditorControl.TextRightToLeft = (config.TextFormat.FormatFlags & StringFormatFlags.DirectionRightToLeft) != 0;
@@ -40,7 +40,7 @@ namespace Dranefen.Plugins.AutoDesigner
             // This must follow the font assignment above, because the offset is derived from the
             // selected font's size.
             CalculateGraphicsOffset();
-            graphicsColor = (Color)Color.DarkGray;
+            graphicsColor = Color.DarkGray;
 
             textEditorControl.EnabledShadow = config.Shadowed;
             // This keeps a reference to the stored configuration's format, not a copy, so the
