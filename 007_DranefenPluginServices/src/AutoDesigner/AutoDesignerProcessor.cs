@@ -757,10 +757,10 @@ namespace Dranefen.PluginServices.AutoDesigner
         /// </summary>
         private void PageProcessRoutine(QueuedThreadState state)
         {
-            AutoDesignerPluginBase plugin = ((Object[])state.Parameters)[0] as AutoDesignerPluginBase;
-            Page page = ((Object[])state.Parameters)[1] as Page;
-            PluginParameters parameters = ((Object[])state.Parameters)[2] as PluginParameters;
-            PageRenderContext arguments = ((Object[])state.Parameters)[3] as PageRenderContext;
+            AutoDesignerPluginBase plugin = state.Parameters[0] as AutoDesignerPluginBase;
+            Page page = state.Parameters[1] as Page;
+            PluginParameters parameters = state.Parameters[2] as PluginParameters;
+            PageRenderContext arguments = state.Parameters[3] as PageRenderContext;
 
             try
             {
@@ -818,7 +818,7 @@ namespace Dranefen.PluginServices.AutoDesigner
 
                     this.layerQueueManager.EnqueueThread((QueuedThreadState state) =>
                     {
-                        LayerProcessContext lp = ((Object[])state.Parameters)[0] as LayerProcessContext;
+                        LayerProcessContext lp = state.Parameters[0] as LayerProcessContext;
                         PageRenderContext currentargs = lp.Arguments;
 
                         try
