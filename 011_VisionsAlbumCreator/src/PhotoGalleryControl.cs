@@ -979,9 +979,9 @@ internal sealed class PhotoGalleryControl : UserControl {
     /// it can touch the paging fields or queue work.
     /// </summary>
     private void LoadPageWorker(QueuedThreadState state) {
-        CallTarget target = (CallTarget) ((object[]) state.Parameters)[0];
-        System.DateTime stamp = (System.DateTime) ((object[]) state.Parameters)[1];
-        IPhotosPage page = target((long) pageSize, (long) currentPage, (object[]) ((object[]) state.Parameters)[2]);
+        CallTarget target = (CallTarget) state.Parameters[0];
+        System.DateTime stamp = (System.DateTime) state.Parameters[1];
+        IPhotosPage page = target(pageSize, currentPage, (object[]) state.Parameters[2]);
         // The target call has already run by this point. Only its result is discarded when the
         // stamp no longer matches or the queue asked this job to abort.
         if(stamp != loadStamp || state.Abort) return;
@@ -1016,9 +1016,9 @@ internal sealed class PhotoGalleryControl : UserControl {
     private void LoadPhotoWorker(QueuedThreadState state) {
         FullPhotoDetails details = null;
         System.Drawing.Bitmap bitmap = null;
-        if(!state.Abort) details = connector.Photos_GetInfo((string) ((object[]) state.Parameters)[0]);
+        if(!state.Abort) details = connector.Photos_GetInfo((string) state.Parameters[0]);
         if(!state.Abort) bitmap = FlickrPhotoDownloader.DownloadPhoto(connector, details.ID, FlickrConnector.GetPhotoSourceUrl(connector.Provider, details.Farm, details.Server, details.ID, details.Secret, StringTable.bha(-1677520648), StringTable.bha(-1677520650)));
-        if(!state.Abort) AddPhoto(bitmap, details, (System.DateTime) ((object[]) state.Parameters)[1]);
+        if(!state.Abort) AddPhoto(bitmap, details, (System.DateTime) state.Parameters[1]);
     }
 
     /// <summary>
