@@ -86,8 +86,7 @@ namespace Dranefen.PluginsInterface.Automation
 			{
 				try
 				{
-					AutomationEvent evt = GetEvent(type);
-					return evt;
+					return GetEvent(type);
 				}
 				catch (Exception) {throw;}
 				
