@@ -32,13 +32,11 @@ namespace Dranefen.Update
 		#region Public methods
 
 		public static UpdateWizard GetUpdateWizardInstance(string productName, SerializableVersion version, ReleaseStage stage, bool restartWhenDone) {
-			UpdateWizard updWiz = new UpdateWizard(ApplicationLocations.FromRunningApplication(), GetUpdateServerDetails(), productName, version, stage, restartWhenDone);
-			return updWiz;
+			return new UpdateWizard(ApplicationLocations.FromRunningApplication(), GetUpdateServerDetails(), productName, version, stage, restartWhenDone);
 		}
 
 		public static UpdateWizard GetUpdateWizardInstance(ProductVersion currentVersion, ProductVersion targetVersion, bool restartWhenDone) {
-			UpdateWizard updWiz = new UpdateWizard(ApplicationLocations.FromRunningApplication(), GetUpdateServerDetails(), currentVersion, targetVersion, restartWhenDone);
-			return updWiz;
+			return new UpdateWizard(ApplicationLocations.FromRunningApplication(), GetUpdateServerDetails(), currentVersion, targetVersion, restartWhenDone);
 		}
 
 		private static UpdateServerDetails GetUpdateServerDetails() {
