@@ -41,6 +41,8 @@ namespace Tests
 
             public override TargetSurface Draw(Page ownerPage, ItemConfiguration config, TemplateGlobalParameters templateParams, ProcessParameters processParams)
             {
+                // Takes a moment, as a real item's drawing does.
+                Thread.Sleep(50);
                 Size size = processParams.ScaledSurfaceSize;
                 Bitmap bitmap = new Bitmap(size.Width / 2, size.Height / 2);
                 using (Graphics g = Graphics.FromImage(bitmap))
@@ -184,6 +186,17 @@ namespace Tests
 
                 // The back page has no layers and must still finish.
                 Assert.Equal(new Size(200, 100), Render(controller.Instance, all[1]).Size);
+
+                // All pages in one run: each page's layers are drawn on that page.
+                controller.Instance.FillDefaultPages(pages, null);
+                AutoDesignerProcessor processor = new AutoDesignerProcessor();
+                ManualResetEvent done = new ManualResetEvent(false);
+                System.Collections.Generic.Dictionary<Page, Bitmap> result = null;
+                processor.ProcessFinished += (s, e) => { result = e.Result; done.Set(); };
+                processor.ProcessFailed += (s, e) => done.Set();
+                processor.ProcessAll(controller.Instance, pages, null);
+                Assert.True(done.WaitOne(10000), "the pages never finished");
+                Assert.Equal(new[] { Color.Blue.ToArgb(), 0, Color.Blue.ToArgb(), 0 }, pages.Cast<Page>().Select(p => result[p].GetPixel(10, 10).ToArgb()).ToArray());
             }
             finally
             {

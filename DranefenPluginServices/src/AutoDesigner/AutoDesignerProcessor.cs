@@ -764,7 +764,19 @@ namespace Dranefen.PluginServices.AutoDesigner
 
             try
             {
+                // A page queued behind an abort is not started.
+                if (this.state != ProcessStates.Running)
+                {
+                    return;
+                }
                 this.PageProcessDeleate(plugin, page, parameters, arguments);
+                // The next page reuses the shared context, result list and layer counter, so
+                // this page's layers must all be done before the routine returns.
+                ThreadQueueManager layers = this.layerQueueManager;
+                if (layers != null)
+                {
+                    layers.WaitUntilAllThreadsCompleted();
+                }
             }
             catch (Exception ex)
             {

@@ -188,6 +188,7 @@ namespace Dranefen.General.Threading {
                 // With nothing running, clearing the queue already finishes all work, so
                 // completion is reported straight away.
                 if(this.activeThreads.Count == 0) {
+                    this.hasThreadsCompleted.Set();
                     OnAllThreadsCompleted(this, EventArgs.Empty);
                     return;
                 }
@@ -329,13 +330,14 @@ namespace Dranefen.General.Threading {
 
         /// <summary>
         /// Blocks the caller without a timeout. Reset happens under the lock, so a completion
-        /// already signalled before this call cannot leave the caller waiting.
+        /// already signalled before this call cannot leave the caller waiting, and queued work
+        /// that has not started yet is waited for too.
         /// </summary>
         public void WaitUntilAllThreadsCompleted() {
             bool waitTime = false;
 
             lock(this.thisLock) {
-                if(this.activeThreads.Count > 0) {
+                if(this.activeThreads.Count > 0 || this.waitQueue.Count > 0) {
                     this.hasThreadsCompleted.Reset();
                     waitTime = true;
                 }
