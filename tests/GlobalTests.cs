@@ -156,6 +156,13 @@ namespace Tests
 			Assert.NotNull(account);
 			Assert.Equal("127.0.0.1", account.Server.Host);
 			Assert.Contains(MainApplication.Configuration.EmailSettings.Accounts, a => a.Server.Host == "127.0.0.1");
+
+			// Loaded again, the manager lists each account once.
+			using (SmtpAccountsConfigWindow window = new SmtpAccountsConfigWindow())
+			{
+				ControlsOf(window).OfType<Dranefen.Mail.SmtpAccountManager>().Single().LoadAccounts();
+				Assert.Equal(MainApplication.Configuration.EmailSettings.Accounts.Count, ControlsOf(window).OfType<Dranefen.Mail.SmtpAccountHostedPanel>().Count());
+			}
 		}
 
 		[Fact]
@@ -204,6 +211,20 @@ namespace Tests
 				.Cast<Match>().Select(m => Image.FromStream(new MemoryStream(Convert.FromBase64String(m.Groups[1].Value))).Size).ToList();
 			Assert.Equal(2, attached.Count);
 			Assert.All(attached, size => Assert.True(size.Width <= 640 && size.Height <= 480));
+
+			// An account made in code has no reply-to address, and its mail is sent all the same.
+			SmtpMailComposer composer = new SmtpMailComposer(new SmtpAccount("code", new SmtpEmail("me@example.org", "Me"), new SmtpServer("127.0.0.1", StandIns.SmtpSink.Port, false), new SmtpCredentials(string.Empty, string.Empty, string.Empty)));
+			bool ended = false;
+			composer.SendCompleted += (s, e) => ended = true;
+			composer.SendFailed += (s, e) => ended = true;
+			string other = Guid.NewGuid().ToString("N") + "@example.org";
+			composer.Send(new System.Net.Mail.MailMessage("me@example.org", other, "From code", "Body"));
+			for (int i = 0; i < 100 && !ended; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(100);
+			}
+			Assert.Contains(Directory.GetFiles(mail).Select(File.ReadAllText), m => m.Contains(other));
 		}
 
 		[Fact]

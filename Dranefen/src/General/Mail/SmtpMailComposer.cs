@@ -178,9 +178,10 @@ namespace Dranefen.General.Mail
 
             // Define the message headers as specified by the account configuration
             message.From = this.m_Account.Email.ToMailAddress();
-            // From and ReplyTo on the caller's message are overwritten with the account's
-            // addresses, so any values set on the message beforehand are lost.
-            message.ReplyTo = this.m_Account.ReplyTo.ToMailAddress();
+            // From, and ReplyTo where the account has one, on the caller's message are
+            // overwritten with the account's addresses, so values set beforehand are lost.
+            if (this.m_Account.ReplyTo != null)
+                message.ReplyTo = this.m_Account.ReplyTo.ToMailAddress();
 
             // Call SendAsync() 
 			this.m_WaitForMessageSentEvent.Reset();

@@ -303,6 +303,10 @@ namespace Dranefen.Mail
 		{
 			currentAccount = null;
 			smtpAccountsComboBox.Items.Clear();
+			// A reload drops the panels of the accounts loaded before.
+			foreach (SmtpAccountHostedPanel hp in this.tables.Values)
+				this.smtpConfigurationsPanels.HostedPanels.Remove(hp);
+			this.tables.Clear();
 
 			Dranefen.General.Mail.SmtpSettings settings = Dranefen.Global.MainApplication.Configuration.EmailSettings;
 			Dranefen.General.Mail.SmtpAccountsCollection accountsCollection = settings.Accounts;
