@@ -792,12 +792,13 @@ namespace Dranefen.GUI {
 					// Bitblit the data back to the actual window
 					NativeMethods.BitBlt(hRealDC, 0, 0, rc.Width, rc.Height, hPaintDC, 0, 0, NativeMethods.TernaryRasterOperations.SRCCOPY);
 				} finally {
-					// The compatible bitmap and DC are released even if painting throws. The
-					// window DC is not released in this method.
+					// The compatible bitmap and DC are released even if painting throws.
 					NativeMethods.DeleteObject(hBitmap);
 					NativeMethods.DeleteDC(hPaintDC);
 				}
 			}
+			// The window DC is released once the graphics made from it is disposed.
+			NativeMethods.ReleaseDC(hWnd, hRealDC);
 		}
 
 		/// <summary>
