@@ -2427,8 +2427,8 @@ namespace Dranefen.GUI
             if (LimitSelectionToBounds &&
                 selectionBounds.Left + SelectionOffset.X / Zoom < 0)
             {
-                PointF snap = ImageToScreen(selectionBounds.Location);
-                SelectionOffset.X = -(int)(snap.X / Zoom);
+                // The offset is in screen pixels, so the image distance to x = 0 is zoomed.
+                SelectionOffset.X = -(int)(selectionBounds.Left * Zoom);
             }
             UpdateSelectionClip();
             Invalidate();
