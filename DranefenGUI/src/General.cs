@@ -134,7 +134,7 @@ namespace Dranefen.GUI
                 }
             }
 
-            if (IsDataTypeSuppported(ImageDropDataTypes.PathsList, imageDropDataType))
+            if (IsDataTypeSuppported(ImageDropDataTypes.SystemFileDrop, imageDropDataType))
             {
                 if (dragArgs.Data.GetDataPresent(DataFormats.FileDrop))
                 {
