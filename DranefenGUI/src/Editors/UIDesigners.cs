@@ -117,7 +117,7 @@ namespace Dranefen.GUI.Editors
 
 		{
 
-      return typeof(MenuItem);
+      return typeof(Button);
 
     }
 
