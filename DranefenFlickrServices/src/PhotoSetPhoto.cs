@@ -73,9 +73,9 @@ namespace Dranefen.FlickrServices
         public string OriginalFormat;
 
         /// <summary>
-        /// Carries no XmlAttribute, so XmlSerializer maps it as a child element named
-        /// RawLastUpdate. LastUpdate parses this text.
+        /// The raw Unix timestamp text of the last update. LastUpdate parses this text.
         /// </summary>
+        [XmlAttribute("lastupdate", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string RawLastUpdate;
 
         [XmlAttribute("datetakengranularity", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
@@ -101,7 +101,6 @@ namespace Dranefen.FlickrServices
         /// <summary>
         /// The date the photo was uploaded.
         /// </summary>
-        [XmlAttribute("lastupdate", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public DateTime DateUpload
         {
             // Converts the raw Unix timestamp text on every read. It is not cached.
