@@ -4,7 +4,7 @@ namespace Dranefen.General
     using System.Runtime.InteropServices;
     using System.Security.Permissions;
 
-#if false // Second copy: WIN32_FIND_DATA and FINDEX_* are built from NativeMethods.cs, whose field names callers use and whose FINDEX_SEARCH_OPS order is the one Windows uses.
+#if false // Second copy: WIN32_FIND_DATA and FINDEX_* are built from NativeMethods.cs, whose field names callers use.
     /// <summary>
     /// The layout and fixed string sizes must match the native find-data structure, or marshalling
     /// will read the fields at the wrong offsets.
@@ -50,9 +50,9 @@ namespace Dranefen.General
     {
         FindExSearchNameMatch,
 
-        FindExSearchLimitToDevices,
+        FindExSearchLimitToDirectories,
 
-        FindExSearchLimitToDirectories
+        FindExSearchLimitToDevices
     }
 
 #endif
