@@ -211,7 +211,7 @@ namespace Dranefen.BoxNetServices
 
 			//	Prepare parameters for transmission
 			RestParamCollection	parameters = new RestParamCollection();
-			parameters.Add("folder_id", (this.isShared == true) ? "0" : "-1");
+			parameters.Add("share", (this.isShared == true) ? "1" : "0");
 
 			//	Prepare HTTP Request
 			StringBuilder	sb = this.PrepareStringRequestContent(this.currentConnector, parameters);
