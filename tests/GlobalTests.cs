@@ -219,11 +219,7 @@ namespace Tests
 			composer.SendFailed += (s, e) => ended = true;
 			string other = Guid.NewGuid().ToString("N") + "@example.org";
 			composer.Send(new System.Net.Mail.MailMessage("me@example.org", other, "From code", "Body"));
-			for (int i = 0; i < 100 && !ended; i++)
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep(100);
-			}
+			GuiTests.PumpUntil(() => ended);
 			Assert.Contains(Directory.GetFiles(mail).Select(File.ReadAllText), m => m.Contains(other));
 		}
 

@@ -39,7 +39,7 @@ namespace Tests
         /// <summary>
         /// Runs the message loop until the condition holds or thirty seconds pass.
         /// </summary>
-        static bool PumpUntil(Func<bool> condition)
+        internal static bool PumpUntil(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(30);
             while (!condition() && DateTime.Now < end)
