@@ -157,12 +157,20 @@ namespace Tests
 			Assert.Equal("127.0.0.1", account.Server.Host);
 			Assert.Contains(MainApplication.Configuration.EmailSettings.Accounts, a => a.Server.Host == "127.0.0.1");
 
-			// Loaded again, the manager lists each account once.
+			// Loaded again, the manager lists each account once; with another account made, the
+			// default is removed, and no account is saved as the default.
 			using (SmtpAccountsConfigWindow window = new SmtpAccountsConfigWindow())
 			{
 				ControlsOf(window).OfType<Dranefen.Mail.SmtpAccountManager>().Single().LoadAccounts();
 				Assert.Equal(MainApplication.Configuration.EmailSettings.Accounts.Count, ControlsOf(window).OfType<Dranefen.Mail.SmtpAccountHostedPanel>().Count());
+				window.Show();
+				Func<string, Dranefen.GUI.Button> Named = name => ControlsOf(window).OfType<Dranefen.GUI.Button>().Single(b => b.Name == name);
+				Named("createAccountButton").PerformClick();
+				ControlsOf(window).OfType<ComboBox>().Single(c => c.Name == "smtpAccountsComboBox").SelectedItem = account;
+				Named("remoteAccountButton").PerformClick();
+				Named("OkButton").PerformClick();
 			}
+			Assert.Null(MainApplication.Configuration.DefaultEmailAccount);
 		}
 
 		[Fact]

@@ -110,7 +110,8 @@ namespace Dranefen.Mail
 			this.smtpAccountsComboBox.SelectedIndexChanged += delegate(object sender, System.EventArgs e)
 			{
 				Dranefen.General.Mail.SmtpAccount account = smtpAccountsComboBox.SelectedItem as Dranefen.General.Mail.SmtpAccount;
-				SwitchAccount(account);
+				// Removing the selected account leaves no selection for a moment.
+				if (account != null) SwitchAccount(account);
 			};
 			// 
 			// smtpAccountsLabel
@@ -376,6 +377,12 @@ namespace Dranefen.Mail
 			smtpConfigurationsPanels.HostedPanels.Remove(tables[account]);
 
 			this.tables.Remove(account);
+
+			// A removed default account is no longer the default.
+			if (this.currentAccount == account)
+			{
+				this.currentAccount = null;
+			}
 
 			if (smtpAccountsComboBox.Items.Count == 0)
 			{
