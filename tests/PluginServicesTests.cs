@@ -197,6 +197,23 @@ namespace Tests
                 processor.ProcessAll(controller.Instance, pages, null);
                 Assert.True(done.WaitOne(10000), "the pages never finished");
                 Assert.Equal(new[] { Color.Blue.ToArgb(), 0, Color.Blue.ToArgb(), 0 }, pages.Cast<Page>().Select(p => result[p].GetPixel(10, 10).ToArgb()).ToArray());
+
+                // A run of no pages finishes at once.
+                done.Reset();
+                processor.ProcessAll(controller.Instance, new PagesContainer(), null);
+                Assert.True(done.WaitOne(10000), "the empty run never finished");
+                Assert.Empty(result);
+
+                // Pages started from a ProcessFinished handler, as the caching window starts its
+                // next page, run to their end too.
+                PagesContainer next = new PagesContainer();
+                controller.Instance.FillDefaultPages(next, null);
+                ManualResetEvent nextDone = new ManualResetEvent(false);
+                int finished = 0;
+                processor.ProcessFinished += (s, e) => { if (++finished == 1) processor.ProcessAll(controller.Instance, next, null); else nextDone.Set(); };
+                processor.ProcessPage(controller.Instance, all[1], null);
+                Assert.True(nextDone.WaitOne(10000), "the pages started from the handler never finished");
+                Assert.Equal(Color.Blue.ToArgb(), result[next.Cast<Page>().First()].GetPixel(10, 10).ToArgb());
             }
             finally
             {

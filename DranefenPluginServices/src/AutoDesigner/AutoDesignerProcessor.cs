@@ -519,6 +519,12 @@ namespace Dranefen.PluginServices.AutoDesigner
                     {
                         this.pageQueueManager.EnqueueThread(this.PageProcessRoutine, new object[] { plugin, item, parameters, args });
                     }
+                    // With no page, no FinishPage would end the run.
+                    if (pages.Count == 0)
+                    {
+                        this.state = ProcessStates.Idle;
+                        this.RaiseProcessFinished(this, new AutoDesignerProcessEventArgs(args.PageBitmaps));
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -943,10 +949,10 @@ namespace Dranefen.PluginServices.AutoDesigner
 
                 if (this.pagesDone == args.PageIndex)
                 {
-                    this.RaiseProcessFinished(this, new AutoDesignerProcessEventArgs(args.PageBitmaps));
-                    // The run returns to Idle only after the last page, so a new run started from
-                    // a ProcessFinished handler still sees Running and aborts first.
+                    // The run returns to Idle after the last page and before ProcessFinished, so
+                    // a new run started from a handler is not reset afterwards.
                     this.state = ProcessStates.Idle;
+                    this.RaiseProcessFinished(this, new AutoDesignerProcessEventArgs(args.PageBitmaps));
                 }
             }
         }
