@@ -117,6 +117,34 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// The pixel helpers given a rectangle away from the origin work on that rectangle alone.
+        /// </summary>
+        [Fact]
+        public void PixelHelpersWorkOnTheRectangleGiven()
+        {
+            Rectangle quarter = new Rectangle(8, 8, 8, 8);
+            using (var bitmap = new Bitmap(16, 16, PixelFormat.Format32bppPArgb))
+            using (var mask = new Bitmap(16, 16, PixelFormat.Format32bppArgb))
+            {
+                using (var g = Graphics.FromImage(bitmap)) g.Clear(Color.White);
+                ImagingHelpers.FillColor(bitmap, Color.Red, true, quarter);
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(8, 8).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(7, 7).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), ImagingHelpers.GetImageStats(bitmap, quarter).AverageColorArgb);
+
+                // A clear mask takes the alpha of the rectangle only.
+                ImagingHelpers.ApplyMask(bitmap, mask, quarter);
+                Assert.Equal(0, bitmap.GetPixel(8, 8).A);
+                Assert.Equal(255, bitmap.GetPixel(7, 7).A);
+            }
+
+            // Red with more blue than green: a hue just under the full turn.
+            ushort hue, lightness, saturation;
+            ImagingHelpers.RGBToHLS(255, 0, 128, out hue, out lightness, out saturation);
+            Assert.Equal(330, hue);
+        }
+
         [Fact]
         public void DistortImagePlacesTheImageInsideTheQuad()
         {
@@ -280,6 +308,10 @@ namespace Tests
                 Assert.Equal("Right, top", editor.GetPropertyString(EXIFIDCodes.Orientation));
                 Assert.Equal((2.8f).ToString(), editor.GetPropertyString(EXIFIDCodes.FNumber));
                 Assert.Equal("28/10", editor.GetPropertyString(EXIFIDCodes.FNumber, null, false));
+
+                // Text set as Unicode is stored as UTF-16.
+                editor.SetProperty((int)EXIFIDCodes.ImageDescription, "Café", EncodingType.Unicode);
+                Assert.Equal("Café", System.Text.Encoding.Unicode.GetString(editor.GetPropertyByID(EXIFIDCodes.ImageDescription).Value));
                 editor.Dispose();
             }
         }

@@ -261,11 +261,8 @@ namespace Dranefen.Imaging
                 case EncodingType.UTF8:
                     return UTF8Encoding.UTF8.GetBytes(stringValue);
 
-                // This case uses the system default code page, not UTF-16, so it produces
-                // different bytes from the Unicode branch in the SetProperty that takes an
-                // ExifTag.
                 case EncodingType.Unicode:
-                    return Encoding.Default.GetBytes(stringValue);
+                    return Encoding.Unicode.GetBytes(stringValue);
 
                 default:
                     return Encoding.Default.GetBytes(stringValue);

@@ -622,18 +622,21 @@ namespace Dranefen.Imaging
 				// Each delta is that channel's distance from the maximum, in sixths of HLSMAX. The
 				// hue starts at 0, HLSMAX/3 or 2*HLSMAX/3 for the dominant channel and is shifted
 				// by the other two deltas. Pure red has Bdelta = Gdelta = 60, so H = 0.
+				// The hue is wrapped into 0..HLSMAX before the cast, as it can be negative.
+				float hue;
 				if(R == cMax)
-					H = (ushort) (Bdelta - Gdelta);
+					hue = Bdelta - Gdelta;
 				else if(G == cMax)
-					H = (ushort) ((HLSMAX / 3) + Rdelta - Bdelta);
+					hue = (HLSMAX / 3) + Rdelta - Bdelta;
 				else
-					H = (ushort) (((2 * HLSMAX) / 3) + Gdelta - Rdelta);
+					hue = ((2 * HLSMAX) / 3) + Gdelta - Rdelta;
 
-				if(H < 0)
-					H = (ushort) (H + HLSMAX);
+				if(hue < 0)
+					hue = hue + HLSMAX;
 
-				if(H > HLSMAX)
-					H = (ushort) (H - HLSMAX);
+				if(hue > HLSMAX)
+					hue = hue - HLSMAX;
+				H = (ushort) hue;
 			}
 		}
 		/// <summary>
@@ -781,7 +784,8 @@ namespace Dranefen.Imaging
 			for(int y = rect.Top; y < rect.Bottom; y += scanSkipY)
 				for(int x = rect.Left; x < rect.Right; x += scanSkipX)
 				{
-					pixel = bitmapPointer + (y * bitmapData.Stride) + (x * 3);
+					// The locked data starts at the rectangle's corner.
+					pixel = bitmapPointer + ((y - rect.Top) * bitmapData.Stride) + ((x - rect.Left) * 3);
 
 					totalRed += (uint)pixel[2];
 					totalGreen += (uint)pixel[1];
@@ -840,10 +844,10 @@ namespace Dranefen.Imaging
 					// With affectAlpha, the whole ARGB value is written in one int store.
 					// Otherwise only B, G and R are written and the existing alpha stays.
 					if(affectAlpha)
-						*(int*)(bitmapPointer + (y * bitmapData.Stride) + (x * 4)) = colorArgb;
+						*(int*)(bitmapPointer + ((y - rect.Top) * bitmapData.Stride) + ((x - rect.Left) * 4)) = colorArgb;
 					else
 					{
-						pixel = bitmapPointer + (y * bitmapData.Stride) + (x * 4);
+						pixel = bitmapPointer + ((y - rect.Top) * bitmapData.Stride) + ((x - rect.Left) * 4);
 
 						pixel[2] = fillColor.R;
 						pixel[1] = fillColor.G;
@@ -918,7 +922,8 @@ namespace Dranefen.Imaging
 				for(int x = x1; x < x2; x++)
 				{
 					maskPixel = maskPointer + (y * maskData.Stride) + (x * 4);
-					bitmapPixel = bitmapPointer + ((y - mpY) * bitmapData.Stride) + ((x - mpX) * 4);
+					// The locked bitmap data starts at the rectangle's corner.
+					bitmapPixel = bitmapPointer + ((y - mpY - rect.Y) * bitmapData.Stride) + ((x - mpX - rect.X) * 4);
 
 					// Only alpha changes: it is multiplied by the mask alpha / 255. Mask 255 keeps
 					// the value, 0 clears it, and 128 turns 200 into 100. The result is truncated.
@@ -946,7 +951,7 @@ namespace Dranefen.Imaging
 			for(int y = rect.Top; y < rect.Bottom; y++)
 				for(int x = rect.Left; x < rect.Right; x++)
 				{
-					pixel = bitmapPointer + (y * bitmapData.Stride) + (x * 4);
+					pixel = bitmapPointer + ((y - rect.Top) * bitmapData.Stride) + ((x - rect.Left) * 4);
 					
 					// Greyscale using 0.299/0.587/0.114 weights, truncated. Alpha is then scaled
 					// by the alpha argument and also truncated.
