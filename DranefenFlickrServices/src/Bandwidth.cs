@@ -10,18 +10,17 @@ namespace Dranefen.FlickrServices
     [System.Serializable()]
     public sealed class Bandwidth
     {
-        private int m_Max;
+        private long m_Max;
 
         /// <summary>
-        /// These are Int32 fields, so XmlSerializer throws if the service returns a byte count
-        /// above Int32.MaxValue.
+        /// Byte counts are Int64 fields, as larger accounts report limits of 2 GB and more.
         /// </summary>
-        private int m_MaxBytes;
+        private long m_MaxBytes;
         private int m_MaxKB;
-        private int m_Used;
-        private int m_UsedBytes;
+        private long m_Used;
+        private long m_UsedBytes;
         private int m_UsedKB;
-        private int m_RemainingBytes;
+        private long m_RemainingBytes;
 
         private int m_RemainingKB;
         /// <summary>
@@ -31,14 +30,14 @@ namespace Dranefen.FlickrServices
         private int m_Unlimited;
 
         [XmlAttribute("max", Form = XmlSchemaForm.Unqualified)]
-        public int Max
+        public long Max
         {
             get { return m_Max; }
             set { m_Max = value; }
         }
 
         [XmlAttribute("maxbytes", Form = XmlSchemaForm.Unqualified)]
-        public int MaxBytes
+        public long MaxBytes
         {
             get { return m_MaxBytes; }
             set { m_MaxBytes = value; }
@@ -52,14 +51,14 @@ namespace Dranefen.FlickrServices
         }
 
         [XmlAttribute("used", Form = XmlSchemaForm.Unqualified)]
-        public int Used
+        public long Used
         {
             get { return m_Used; }
             set { m_Used = value; }
         }
 
         [XmlAttribute("usedbytes", Form = XmlSchemaForm.Unqualified)]
-        public int UsedBytes
+        public long UsedBytes
         {
             get { return m_UsedBytes; }
             set { m_UsedBytes = value; }
@@ -73,7 +72,7 @@ namespace Dranefen.FlickrServices
         }
 
         [XmlAttribute("remainingbytes", Form = XmlSchemaForm.Unqualified)]
-        public int RemainingBytes
+        public long RemainingBytes
         {
             get { return m_RemainingBytes; }
             set { m_RemainingBytes = value; }

@@ -123,15 +123,14 @@ namespace Dranefen.FlickrServices
                 // Bandwidth.
                 if (retVal.Bandwidth == null)
                     retVal.Bandwidth = new Bandwidth();
-                // Every listed attribute must be present on bandwidth. A byte count above
-                // int.MaxValue throws OverflowException.
-                retVal.Bandwidth.Max = System.Convert.ToInt32(xmlBandwidth.Attributes["max"].Value);
-                retVal.Bandwidth.MaxBytes = System.Convert.ToInt32(xmlBandwidth.Attributes["maxbytes"].Value);
+                // Every listed attribute must be present on bandwidth.
+                retVal.Bandwidth.Max = System.Convert.ToInt64(xmlBandwidth.Attributes["max"].Value);
+                retVal.Bandwidth.MaxBytes = System.Convert.ToInt64(xmlBandwidth.Attributes["maxbytes"].Value);
                 retVal.Bandwidth.MaxKB = System.Convert.ToInt32(xmlBandwidth.Attributes["maxkb"].Value);
-                retVal.Bandwidth.Used = System.Convert.ToInt32(xmlBandwidth.Attributes["used"].Value);
-                retVal.Bandwidth.UsedBytes = System.Convert.ToInt32(xmlBandwidth.Attributes["usedbytes"].Value);
+                retVal.Bandwidth.Used = System.Convert.ToInt64(xmlBandwidth.Attributes["used"].Value);
+                retVal.Bandwidth.UsedBytes = System.Convert.ToInt64(xmlBandwidth.Attributes["usedbytes"].Value);
                 retVal.Bandwidth.UsedKB = System.Convert.ToInt32(xmlBandwidth.Attributes["usedkb"].Value);
-                retVal.Bandwidth.RemainingBytes = System.Convert.ToInt32(xmlBandwidth.Attributes["remainingbytes"].Value);
+                retVal.Bandwidth.RemainingBytes = System.Convert.ToInt64(xmlBandwidth.Attributes["remainingbytes"].Value);
                 retVal.Bandwidth.RemainingKB = System.Convert.ToInt32(xmlBandwidth.Attributes["remainingkb"].Value);
                 retVal.Bandwidth.Unlimited = System.Convert.ToInt32(xmlBandwidth.Attributes["unlimited"].Value);
             }

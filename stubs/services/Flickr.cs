@@ -285,7 +285,7 @@ namespace StandIns
         string UploadStatusXml()
         {
             long used = photos.Sum(ph => (long)ph.Data.Length);
-            const long max = 2L * 1024 * 1024 * 1024 - 1;
+            const long max = 4L * 1024 * 1024 * 1024;
             return "<user" + Attr("id", UserId) + Attr("ispro", 1) + ">\n<username>" + UserName + "</username>\n<bandwidth"
                 + Attr("max", max) + Attr("maxbytes", max) + Attr("maxkb", max / 1024) + Attr("used", used) + Attr("usedbytes", used)
                 + Attr("usedkb", used / 1024) + Attr("remainingbytes", max - used) + Attr("remainingkb", (max - used) / 1024) + Attr("unlimited", 1)
