@@ -135,6 +135,8 @@ namespace Tests
 
             Assert.Equal(auth.User.NSID, connector.Test_Login().ID);
             Assert.Equal(PermissionLevels.Write, connector.ApplicationPermissoions);
+            // The stand-in's account has a 4 GB upload limit, past Int32.
+            Assert.Equal(4L << 30, connector.AccountDetails.Bandwidth.MaxBytes);
         }
 
         [Fact]
@@ -163,6 +165,10 @@ namespace Tests
 
             FlickrConnector.CacheManager.Clear();
             Assert.Equal(0, FlickrConnector.CacheManager.TotalCacheFolderSize);
+
+            // A photo the service does not have: the waiting download throws its HTTP status.
+            FlickrPhotoDownloader missing = new FlickrPhotoDownloader(connector, id, square.Source.Replace(id + "_", "0_"));
+            Assert.Equal(404, Assert.Throws<FlickrException>(() => missing.DownloadPhotoAndWait()).Code);
         }
 
         [Fact]

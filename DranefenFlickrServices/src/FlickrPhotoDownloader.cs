@@ -71,6 +71,9 @@ namespace Dranefen.FlickrServices
             // up count
             public int upCount = 0;
 
+            // the error that ended the download after its retries
+            public Exception error;
+
         }
 
         public FlickrPhotoDownloader(FlickrConnector connector, string photoID, string url) : this(connector, photoID, url, CachingModes.Custom)
@@ -148,7 +151,7 @@ namespace Dranefen.FlickrServices
                 state.responseStream.BeginRead(state.buffer, 0, 16384, new AsyncCallback(this._AsyncReadCallback), state);
             }
             // retry 3 times, if still error, then handle the exception
-            catch (Exception)
+            catch (Exception ex)
             {
                 // One upCount is shared by the response and read phases, so three failures in
                 // total, not per phase, exhaust the retries.
@@ -162,8 +165,9 @@ namespace Dranefen.FlickrServices
                 else
                 {
                     // Nulling the output makes _AsyncReadComplete skip caching; it then finishes
-                    // the download with no photo.
+                    // the download with no photo, and a waiting call throws the error.
                     state.outputStream = null;
+                    state.error = ex;
                     state.request.Abort();
                     this._AsyncReadComplete(state);
                 }
@@ -218,7 +222,7 @@ namespace Dranefen.FlickrServices
                 }
             }
             // retry 3 times, if still error, then handle the exception
-            catch (Exception)
+            catch (Exception ex)
             {
                 state.upCount++;
                 if (state.upCount <= 3)
@@ -237,6 +241,7 @@ namespace Dranefen.FlickrServices
                 else
                 {
                     state.outputStream = null;
+                    state.error = ex;
                     state.request.Abort();
                     this._AsyncReadComplete(state);
                 }
@@ -417,14 +422,18 @@ namespace Dranefen.FlickrServices
                         if (canWait)
                         {
                             // Blocks until a callback signals completion, an abort, or retries
-                            // running out.
+                            // running out, whose error is thrown here.
                             this._MRE.WaitOne();
+                            if (this._state.error != null)
+                            {
+                                throw this._state.error;
+                            }
                         }
                     }
                     catch (WebException e)
                     {
-                        // Only errors thrown while starting the request arrive here; errors inside
-                        // the callbacks are handled by the retry code instead.
+                        // Errors thrown while starting the request arrive here, and so do those
+                        // the callbacks ended with after their retries.
                         if (e.Status == WebExceptionStatus.ProtocolError)
                         {
                             HttpWebResponse httpRes = e.Response as HttpWebResponse;
