@@ -411,19 +411,25 @@ namespace Dranefen.General.Networking
             requestState.Retries++;
             if (requestState.Retries <= MAX_RETRIES)
             {
-               // Restart the reader
-               readCallback(asyncResult);
+               // Restart the reader with a new read, as the failed one cannot be ended again
+               try
+               {
+                  requestState.StreamResponse.BeginRead(requestState.BufferRead, 0,
+                      16384, new AsyncCallback(readCallback), requestState);
+                  return;
+               }
+               catch (Exception)
+               {
+                  // A read that cannot start fails the transfer below
+               }
             }
-            else
-            {
-               // Signal transfer failure
-               requestState.Stream = null;
-               requestState.req.Abort();
-               unblockCallingThread(false);
+            // Signal transfer failure
+            requestState.Stream = null;
+            requestState.req.Abort();
+            unblockCallingThread(false);
 
-               // Raise the failure event
-               onDownloadFailed(this, new TransferFailedEventArgs(ex));
-            }
+            // Raise the failure event
+            onDownloadFailed(this, new TransferFailedEventArgs(ex));
          }
       }
 
