@@ -314,6 +314,12 @@ namespace Tests
 
                 Assert.Equal(2, gallery.GetCurrentPage());
                 Assert.Empty(Titles(gallery).Intersect(first));
+
+                // A thumbnail rebuilt lets go of the one it replaces.
+                GraphicImage image = Field<ImagesFlowPanel>(gallery, "fpImages").Images.Cast<GraphicImage>().First();
+                System.Drawing.Bitmap replaced = image.Image;
+                image.UpdateImage();
+                Assert.Throws<ArgumentException>(() => replaced.Width);
             }
         }
 
@@ -399,6 +405,14 @@ namespace Tests
                 // The link that reads the date from the photo's EXIF data.
                 Call(dates, "OnLinkClick", dates, null);
                 Assert.Equal(ExifTaken, dates.GetTakenDate());
+
+                // For a photo the service no longer has, the link shows the service's error and
+                // gives the cursor back.
+                typeof(PhotoDateControl).GetField("_photoId", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dates, "0");
+                Func<string> error = AnswerMessage("buttonOK");
+                Call(dates, "OnLinkClick", dates, null);
+                Assert.StartsWith("Error: ", error());
+                Assert.Equal(Cursors.Default, dates.Cursor);
                 Field<ContextMenuStrip>(gallery, "cmImageContextMenu").Close();
             }
         }

@@ -608,6 +608,8 @@ namespace Dranefen.GUI
 			//this should prevent any thread issues
             lock (lockObject)
             {
+				// The thumbnail built before is disposed once the new one stands in its place.
+				Bitmap previous = image;
 				//check to see if a image was passed to this object's constructor checking
 				//against a path (constructing an object from a "live" image in memory
 				if (newImageToMakeFromFile != null)
@@ -631,6 +633,10 @@ namespace Dranefen.GUI
 					{
 						g.DrawImageUnscaled(((IGraphicImagesListHolder)Parent).BorderImage, new Point(0, 0));
 					}
+				}
+				if (previous != null)
+				{
+					previous.Dispose();
 				}
 			}
 

@@ -284,7 +284,18 @@ sealed class PhotoDateControl: UserControl
     private void OnLinkClick(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
     {
         Cursor = Cursors.WaitCursor;
-        ExifProperties exif = AppServices.Instance.GetFlickrConnector().Photos_GetExif(_photoId);
+        ExifProperties exif;
+        try
+        {
+            exif = AppServices.Instance.GetFlickrConnector().Photos_GetExif(_photoId);
+        }
+        catch (System.Exception ex)
+        {
+            // A failed call is shown as ApplyDates shows one, and the cursor comes back.
+            Cursor = Cursors.Default;
+            MsgBox.Show("Error: " + ex.Message, "Flickr error", MessageBoxButtons.OK, MessageBoxIcon.Hand, this);
+            return;
+        }
         bool disp = false;
         if (exif != null && exif.Properties != null)
         {
