@@ -215,6 +215,13 @@ namespace Tests
             {
                 AutoDesignerPanel panel = PanelOf(main);
 
+                // Laid out again after the task menu's window handles are made anew.
+                Dranefen.GUI.Menu menu = Named<Dranefen.GUI.Menu>(panel, "taskMenu");
+                typeof(Control).GetMethod("RecreateHandle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(menu, null);
+                Dranefen.GUI.MenuItem item = AllControls(menu).OfType<Dranefen.GUI.MenuItem>().Single(i => i.Text == "New design");
+                item.Width = 1;
+                Assert.Equal(menu.ClientSize.Width, item.Width);
+
                 BoxNetServicesTests.MouseClick(AllControls(panel).OfType<Dranefen.GUI.MenuItem>().Single(i => i.Text == "New design"));
 
                 Assert.Same(Named<Control>(panel, "welcomeHostedPanel"), Named<Dranefen.GUI.PanelsHost>(panel, "mainPanelsHost").SelectedPanel);

@@ -26,7 +26,7 @@ namespace Dranefen.GUI
         private int internalFirstLevelBetweenSpacing = 5;
         private int firstLevelBetweenSpacing = -1;
         private int groupSpacing = -1;
-        private IntPtr[] controlsHandles = new IntPtr[0];
+        private Control[] addedControls = new Control[0];
         private ExpandedBoolean openOnHover = ExpandedBoolean.Default;
         private ExpandedBoolean internalOpenOnHover;
         private string menuItemDefaultSkinPath = UI.Directories.Design + UI.Directories.MenuItem + "\\Default" + UI.Extensions.Skin;
@@ -326,11 +326,10 @@ namespace Dranefen.GUI
             // its new width or height.
             e.Control.Resize += new EventHandler(Control_Resize);
 
-            // Reading e.Control.Handle creates the child's window handle if it has none yet. The
-            // handle is kept so that ArrangeControls can lay items out in the order they were
-            // added.
-            Array.Resize(ref controlsHandles, this.controlsHandles.Length + 1);
-            this.controlsHandles[this.controlsHandles.Length - 1] = e.Control.Handle;
+            // The control is kept so that ArrangeControls can lay items out in the order they
+            // were added, whatever becomes of their window handles.
+            Array.Resize(ref addedControls, this.addedControls.Length + 1);
+            this.addedControls[this.addedControls.Length - 1] = e.Control;
 
             ArrangeControls();
 
@@ -366,11 +365,9 @@ namespace Dranefen.GUI
                 case LayoutStyles.Bottom:
                     {
                         int position = 0;
-                        for (int i = 0; i < controlsHandles.Length; i++)
+                        for (int i = 0; i < addedControls.Length; i++)
                         {
-                            // Control.FromHandle returns null for a handle that no longer maps to
-                            // a control, and such entries are skipped without taking up space.
-                            Control control = Control.FromHandle(this.controlsHandles[i]);
+                            Control control = this.addedControls[i];
                             if (control != null)
                             {
                                 control.Height = this.ClientRectangle.Height;
@@ -389,9 +386,9 @@ namespace Dranefen.GUI
                 case LayoutStyles.Right:
                     {
                         int position = 0;
-                        for (int i = 0; i < controlsHandles.Length; i++)
+                        for (int i = 0; i < addedControls.Length; i++)
                         {
-                            Control control = Control.FromHandle(this.controlsHandles[i]);
+                            Control control = this.addedControls[i];
                             if (control != null)
                             {
                                 control.Width = this.ClientRectangle.Width;
@@ -408,19 +405,19 @@ namespace Dranefen.GUI
 
         protected override void OnControlRemoved(ControlEventArgs e)
         {
-            // The base handler runs before the handle list is updated, so the removed control has
-            // already left Controls when the list shrinks.
+            // The base handler runs before the list of added controls is updated, so the removed
+            // control has already left Controls when the list shrinks.
             base.OnControlRemoved(e);
 
-            int index = Array.IndexOf(this.controlsHandles, e.Control.Handle);
-            // Shifts the later handles down one slot to close the gap, keeping the added order for
-            // the rest.
-            for (int i = index; i < this.controlsHandles.Length - 1; i++)
+            int index = Array.IndexOf(this.addedControls, e.Control);
+            // Shifts the later controls down one slot to close the gap, keeping the added order
+            // for the rest.
+            for (int i = index; i < this.addedControls.Length - 1; i++)
             {
-                this.controlsHandles[i] = this.controlsHandles[i + 1];
+                this.addedControls[i] = this.addedControls[i + 1];
             }
 
-            Array.Resize(ref this.controlsHandles, this.controlsHandles.Length - 1);
+            Array.Resize(ref this.addedControls, this.addedControls.Length - 1);
 
             ArrangeControls();
         }
