@@ -21,6 +21,11 @@ namespace Tests
 
 			Assert.False(button.GetImageSize().IsEmpty);
 			Assert.False(panel.GetImageSize().IsEmpty);
+
+			// With effects off, a progress bar shows a new value at once.
+			Dranefen.GUI.ProgressBar progress = new Dranefen.GUI.ProgressBar { EffectsEnabled = ExpandedBoolean.False };
+			progress.Value = 60;
+			Assert.Equal(60f, typeof(Dranefen.GUI.ProgressBar).GetField("displayedValue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(progress));
 		}
 
 		[Fact]

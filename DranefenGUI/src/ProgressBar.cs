@@ -131,9 +131,9 @@ namespace Dranefen.GUI
                 // with no event raised.
                 if (value != this.currentValue && value >= 0 && value <= 100)
                 {
-                    // The tween runs only when EffectsEnabled is False and the value increases.
+                    // The tween runs only when EffectsEnabled is True and the value increases.
                     // Any other change jumps straight to the new value.
-                    bool wait = this.EffectsEnabled == ExpandedBoolean.False && value > this.Value;
+                    bool wait = this.EffectsEnabled == ExpandedBoolean.True && value > this.Value;
                     // The tween starts from whatever is on screen now, so a change made mid-tween
                     // continues smoothly from the partial fill rather than restarting.
                     this.effectStartValue = this.displayedValue;
@@ -268,9 +268,9 @@ namespace Dranefen.GUI
 
             Rectangle bounds = this.ClientRectangle;
 
-            // The animated displayed value is painted only when EffectsEnabled is False and the
+            // The animated displayed value is painted only when EffectsEnabled is True and the
             // control is enabled. Every other case paints the target value directly.
-            if (this.EffectsEnabled == ExpandedBoolean.False)
+            if (this.EffectsEnabled == ExpandedBoolean.True)
             {
                 if (this.Enabled)
                 {
