@@ -144,6 +144,13 @@ namespace Tests
                 Assert.Equal(new[] { "Alpha", "Beta" }, tree.Nodes[0].Nodes.Cast<GraphicTreeNode>().Select(n => n.Text));
                 Assert.Equal(4, tree.GetFilesList().Count);
                 Assert.Equal(4, Directory.GetFiles(tree.CacheFolder).Length);
+
+                // A node let go of leaves the mosaic that its folder data keeps whole.
+                FolderTreeNode node = (FolderTreeNode)tree.Nodes[0];
+                Assert.True(PumpUntil(() => node._smallImage != null));
+                Bitmap kept = ((ExtendedFolderData)node.LogicalNode.FolderData).SmallImage;
+                node.Dispose();
+                Assert.Equal(32, kept.Width);
                 tree.Abort();
             }
         }
@@ -160,6 +167,14 @@ namespace Tests
                 Rectangle bounds = box.CurrentImageBounds;
                 Assert.Equal(new Size(80, 60), bounds.Size);
                 Assert.True(bounds.X > 0 && bounds.Y > 0 && box.ClientRectangle.Contains(bounds));
+
+                // The selection at twice its size, asked for twice, is the same each time.
+                box.SelectAll();
+                using (Graphics g = box.CreateGraphics())
+                {
+                    box.GetScaledSelection(2, 2).Dispose();
+                    Assert.Equal(new RectangleF(0, 0, 80, 60), box.GetScaledSelection(2, 2).GetBounds(g));
+                }
             }
         }
 

@@ -3031,38 +3031,39 @@ namespace Dranefen.GUI
             m.Scale(xRatio, yRatio);
             foreach (SelectionState sels in this.savedSelectionStates)
             {
-                // Each recorded path is transformed in place, so the scale stays applied to it
-                // after this call.
-                sels.Path.Transform(m);
+                // A copy of each recorded path is scaled, so the history keeps the selection's
+                // own size.
+                GraphicsPath path = (GraphicsPath)sels.Path.Clone();
+                path.Transform(m);
                 switch (sels.Mode)
                 {
                     case CombineMode.Complement:
                     {
-                        newSel.Complement(sels.Path);
+                        newSel.Complement(path);
                         break;
                     }
 
                     case CombineMode.Exclude:
                     {
-                        newSel.Exclude(sels.Path);
+                        newSel.Exclude(path);
                         break;
                     }
 
                     case CombineMode.Intersect:
                     {
-                        newSel.Intersect(sels.Path);
+                        newSel.Intersect(path);
                         break;
                     }
 
                     case CombineMode.Union:
                     {
-                        newSel.Union(sels.Path);
+                        newSel.Union(path);
                         break;
                     }
 
                     case CombineMode.Xor:
                     {
-                        newSel.Xor(sels.Path);
+                        newSel.Xor(path);
                         break;
                     }
                 }

@@ -1141,7 +1141,8 @@ namespace Dranefen.GUI {
 			// does not start a caption drag from the button. Other frame clicks fall through to
 			// default handling, which carries out the move or resize chosen by the hit test.
 			if(this.OnNonClientMouseButton(args, e)) {
-				this.InvalidateNonClient();
+				// The close button may have disposed the form, which then has no frame to repaint.
+				if(!this.IsDisposed) this.InvalidateNonClient();
 			} else if(!args.Handled) {
 				this.DefWndProc(ref m);
 			}

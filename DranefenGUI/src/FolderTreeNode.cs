@@ -217,22 +217,23 @@ namespace Dranefen.GUI
 		}
 
 		/// <summary>
-		/// Disposes whichever mosaics are held; these can be shared skin bitmaps or images also
-		/// stored in the folder data.
+		/// Disposes the mosaics this node holds alone; those also stored in the folder data stay
+		/// with the folder data, which the tree view's cache shares.
 		/// </summary>
 		public void Dispose()
 		{
-			if (_smallImage != null)
+			ExtendedFolderData data = _logicalNode.FolderData as ExtendedFolderData;
+			if (_smallImage != null && (data == null || _smallImage != data.SmallImage))
 			{
 				_smallImage.Dispose();
 			}
 			_smallImage = null;
-			if (_mediumImage != null)
+			if (_mediumImage != null && (data == null || _mediumImage != data.MediumImage))
 			{
 				_mediumImage.Dispose();
 			}
 			_mediumImage = null;
-			if (_largeImage != null)
+			if (_largeImage != null && (data == null || _largeImage != data.LargeImage))
 			{
 				_largeImage.Dispose();
 			}
