@@ -215,6 +215,23 @@ namespace Tests
             Assert.Equal("2 of 2 file(s) could not be backed up.", messages[1]);
         }
 
+        [Fact]
+        public void AnUploadWhoseReplyFailsRaisesUploadFailed()
+        {
+            var connector = new BoxNetConnector("YOUR_BOXNET_API_KEY", null);
+            string ticket = connector.GetTicket();
+            new WebClient().DownloadString(connector.GetAuthUrl(ticket) + "&login=" + Uri.EscapeDataString(Login) + "&password=" + Password);
+            connector = new BoxNetConnector("YOUR_BOXNET_API_KEY", connector.GetAuthToken(ticket).AuthTokenString);
+            WebServices.Upload = WebServices.Login + "/nowhere/";
+            var failures = new List<string>();
+            var uploader = new BoxNetFileUploader(connector, File.OpenRead(NewFile("a.jpg", 40000)), "a.jpg", UploadMode.Upload, "0", false);
+            uploader.UploadFailed += (sender, e) => failures.Add(e.UploadResult.Status);
+
+            uploader.UploadPhotoAndWait();
+
+            Assert.Contains("404", failures.Single());
+        }
+
         /// <summary>
         /// Runs the action on the UI thread once a form of the type is shown (after the timer's
         /// tick, as what the action starts may open a message box).

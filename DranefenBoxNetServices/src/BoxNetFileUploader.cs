@@ -125,34 +125,53 @@ namespace Dranefen.BoxNetServices
 			const int	bufferLength = 16384;
 			int			bytesToWrite = Math.Min(bufferLength, ui.UploadContent.Length);
 			int			bytesTransfered = 0;
-			while(bytesToWrite > 0)
+			try
 			{
-				try
+				while(bytesToWrite > 0)
 				{
-					// The counter advances only after a successful write, so a failed write
-					// retries the same chunk on the next pass.
-					ui.RequestStream.Write(ui.UploadContent, bytesTransfered, bytesToWrite);
-					bytesTransfered += bytesToWrite;
-				}
-				catch(ThreadAbortException)
-				{
-				}
-				catch(Exception)
-				{
-					// Errors is counted across the whole upload, not per chunk. The fourth failure
-					// rethrows and leaves the loop before FinishTransfer is reached.
-					++ui.Errors;
-					if(ui.Errors > 3)
-						throw;
-				}
+					try
+					{
+						// The counter advances only after a successful write, so a failed write
+						// retries the same chunk on the next pass.
+						ui.RequestStream.Write(ui.UploadContent, bytesTransfered, bytesToWrite);
+						bytesTransfered += bytesToWrite;
+					}
+					catch(ThreadAbortException)
+					{
+					}
+					catch(Exception)
+					{
+						// Errors is counted across the whole upload, not per chunk. The fourth failure
+						// rethrows and leaves the loop before FinishTransfer is reached.
+						++ui.Errors;
+						if(ui.Errors > 3)
+							throw;
+					}
 
-				// Raised after every pass, including failed ones. In BeginPhotoUpload this runs on
-				// the background thread, so handlers that touch Windows Forms controls must
-				// marshal to the UI thread.
-				this.RaiseTransferProgressEvent(this, new TransferProgressEventArgs(bytesTransfered, ui.UploadContent.Length));
-				bytesToWrite = Math.Min(bufferLength, ui.UploadContent.Length - bytesTransfered);
+					// Raised after every pass, including failed ones. In BeginPhotoUpload this runs on
+					// the background thread, so handlers that touch Windows Forms controls must
+					// marshal to the UI thread.
+					this.RaiseTransferProgressEvent(this, new TransferProgressEventArgs(bytesTransfered, ui.UploadContent.Length));
+					bytesToWrite = Math.Min(bufferLength, ui.UploadContent.Length - bytesTransfered);
+				}
+				this.FinishTransfer(ui);
 			}
-			this.FinishTransfer(ui);
+			catch(ThreadAbortException)
+			{
+			}
+			catch(Exception ex)
+			{
+				// The fourth write failure, or a failed reply, ends the upload: the request is
+				// aborted and its stream closed, the busy state cleared, and UploadFailed raised
+				// with the error's message as the status.
+				ui.Request.Abort();
+				ui.RequestStream.Close();
+				this.ResetConnectionSpecificData();
+				UploadedFilesResponse	response = new UploadedFilesResponse();
+				response.Status = ex.Message;
+				this.RaiseTransferFailedEvent(this, new UploadFinishedEventArgs(response));
+				return;
+			}
 
 			ui.RequestStream.Close();
 		}
