@@ -140,6 +140,17 @@ namespace Tests
             return root == null ? null : root.GetFolder(DateTime.Now.ToString("yyyy-MM-dd"), false);
         }
 
+        /// <summary>
+        /// Signs the account in through a ticket, as the sign-in page does, and gives its token.
+        /// </summary>
+        static string NewToken()
+        {
+            var connector = new BoxNetConnector("YOUR_BOXNET_API_KEY", null);
+            string ticket = connector.GetTicket();
+            new WebClient().DownloadString(connector.GetAuthUrl(ticket) + "&login=" + Uri.EscapeDataString(Login) + "&password=" + Password);
+            return connector.GetAuthToken(ticket).AuthTokenString;
+        }
+
         [Fact]
         public void DropSwitchWithOneFileSignsInAndBacksItUp()
         {
@@ -197,10 +208,7 @@ namespace Tests
         [Fact]
         public void BackupWithARevokedAccountReportsTheFailure()
         {
-            var connector = new BoxNetConnector("YOUR_BOXNET_API_KEY", null);
-            string ticket = connector.GetTicket();
-            new WebClient().DownloadString(connector.GetAuthUrl(ticket) + "&login=" + Uri.EscapeDataString(Login) + "&password=" + Password);
-            string token = connector.GetAuthToken(ticket).AuthTokenString;
+            string token = NewToken();
             new BoxNetConnector("YOUR_BOXNET_API_KEY", token).Logout();
             BoxNetConfiguration.Instance.CurrentAuthKey = token;
             string list = Path.Combine(data, "list.tmp");
@@ -218,10 +226,7 @@ namespace Tests
         [Fact]
         public void AnUploadWhoseReplyFailsRaisesUploadFailed()
         {
-            var connector = new BoxNetConnector("YOUR_BOXNET_API_KEY", null);
-            string ticket = connector.GetTicket();
-            new WebClient().DownloadString(connector.GetAuthUrl(ticket) + "&login=" + Uri.EscapeDataString(Login) + "&password=" + Password);
-            connector = new BoxNetConnector("YOUR_BOXNET_API_KEY", connector.GetAuthToken(ticket).AuthTokenString);
+            var connector = new BoxNetConnector("YOUR_BOXNET_API_KEY", NewToken());
             WebServices.Upload = WebServices.Login + "/nowhere/";
             var failures = new List<string>();
             var uploader = new BoxNetFileUploader(connector, File.OpenRead(NewFile("a.jpg", 40000)), "a.jpg", UploadMode.Upload, "0", false);
